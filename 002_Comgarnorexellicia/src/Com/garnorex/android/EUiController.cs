@@ -1,0 +1,7 @@
+namespace com.garnorex.android
+{
+    /// <summary>
+    /// UI callback that carries a single string.
+    /// </summary>
+    delegate void UiEvent(string str);
+}

@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using com.garnorex.ellicia.chat;
+using com.garnorex.ellicia.framework.scene;
+using com.garnorex.ellicia.item;
+using java.io;
+
+namespace com.garnorex.ellicia.network.protocol.set.player
+{
+	/// <summary>
+	/// Batches item uses between periodic sends: set() collects into itemLog, setSendData() moves
+	/// it into sendItemLog, and setParameter() writes it out.
+	/// </summary>
+	public class PlayerItemUse : PeriodicDataSetProtocol
+	{
+		public PlayerItemUse()
+		{
+			itemLog = null;
+			sendItemLog = null;
+			sentLog = null;
+			category = 5;
+			command = 34;
+		}
+		public void set(FieldScene fs, com.garnorex.ellicia.item.Item itemLog, ItemBag bag)
+		{
+			fieldScene = fs;
+			sm_bag = bag;
+			if (this.itemLog == null)
+			{
+				this.itemLog = itemLog;
+				return;
+			}
+			// A repeat use of an item already in the chain only raises its stackControlCount, so
+			// each id appears once.
+			for (com.garnorex.ellicia.item.Item item = this.itemLog; item != null; item = item.nextItem)
+			{
+				if (item.id == itemLog.id)
+				{
+					item.stackControlCount++;
+					return;
+				}
+				if (item.nextItem == null)
+				{
+					// The new item's own link is cut before it is appended, so a stale chain from
+					// an earlier batch is not dragged in.
+					bool flag = itemLog.nextItem != null;
+					if (flag)
+					{
+						itemLog.nextItem = null;
+					}
+					item.nextItem = itemLog;
+					return;
+				}
+			}
+		}
+		public override bool isSet()
+		{
+			bool result;
+			if (sendItemLog != null)
+			{
+				result = true;
+			}
+			else
+			{
+				bool flag = itemLog != null;
+				if (flag)
+				{
+					result = true;
+				}
+				else
+				{
+					result = false;
+				}
+			}
+			return result;
+		}
+		public override void setSendData()
+		{
+			if (sendItemLog == null)
+			{
+				sendItemLog = itemLog;
+			}
+			else
+			{
+				// Pending items are merged into the outgoing chain, stopping at the first id
+				// already present in it.
+				for (com.garnorex.ellicia.item.Item item = sendItemLog; item != null; item = item.nextItem)
+				{
+					for (com.garnorex.ellicia.item.Item item2 = itemLog; item2 != null; item2 = item2.nextItem)
+					{
+						if (item.id == item2.id)
+						{
+							break;
+						}
+						if (item.nextItem == null)
+						{
+							item.nextItem = item2;
+							break;
+						}
+					}
+				}
+			}
+			itemLog = null;
+		}
+		public override bool setParameter(DataOutputStream dos)
+		{
+			try
+			{
+				base.setRequestHeader(dos);
+				// The header count is the total number of uses, not the number of distinct items;
+				// one id is written per use, so the reply lines up one-to-one with sentLog.
+				int num = 0;
+				for (com.garnorex.ellicia.item.Item item = sendItemLog; item != null; item = item.nextItem)
+				{
+					num += item.stackControlCount;
+				}
+				dos.writeByte(num);
+				com.garnorex.ellicia.item.Item item2 = null;
+				sentLog = new List<com.garnorex.ellicia.item.Item>();
+				for (com.garnorex.ellicia.item.Item item3 = sendItemLog; item3 != null; item3 = item3.nextItem)
+				{
+					bool flag = item2 != null;
+					if (flag)
+					{
+						// Links are cut one step behind the cursor, so the chain is taken apart
+						// while it is walked and each item ends up detached.
+						item2.nextItem = null;
+					}
+					for (int i = 0; i < item3.stackControlCount; i++)
+					{
+						dos.writeUTF(item3.id);
+						this.sentLog.Add(item3);
+					}
+					// Counters are reset so the same item object starts a fresh count the next
+					// time it is used.
+					item3.stackControlCount = 1;
+					item3.useCount = 0;
+					item2 = item3;
+				}
+			}
+			catch (Exception ex)
+			{
+				ex.printStackTrace();
+				return false;
+			}
+			sendItemLog = null;
+			return true;
+		}
+		protected override void getOriginalParameter(DataInputStream dis)
+		{
+			if (result)
+			{
+				// Each result byte matches one entry of sentLog in order; entries past the end of
+				// the array are treated as code 0, a successful use.
+				int num = (int)dis.readByte();
+				bool flag = num >= 1;
+				if (flag)
+				{
+					int[] array = new int[num];
+					for (int i = 0; i < num; i++)
+					{
+						array[i] = (int)dis.readByte();
+					}
+					int num2 = 0;
+					foreach (com.garnorex.ellicia.item.Item current in this.sentLog)
+					{
+						bool useCheck = true;
+						int num3 = 0;
+						bool flag2 = num2 < array.Length;
+						if (flag2)
+						{
+							num3 = array[num2];
+						}
+						switch (num3)
+						{
+						case 0:
+							break;
+						case 1:
+						{
+							useCheck = false;
+							bool flag3 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
+							if (flag3)
+							{
+								string msg = "ｴﾗｰが発生したため、ｱｲﾃﾑを使用できませんでした。";
+								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
+							}
+							break;
+						}
+						case 2:
+						{
+							useCheck = false;
+							bool flag5 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
+							if (flag5)
+							{
+								string msg = "ｱｲﾃﾑ所持数が一杯のため、宝箱は使えませんでした。";
+								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
+							}
+							break;
+						}
+						case 3:
+						{
+							useCheck = false;
+							bool flag6 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
+							if (flag6)
+							{
+								string msg = "ﾒｲﾝｿｻｴﾃｨが登録されていないため、使用できませんでした。";
+								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
+							}
+							break;
+						}
+						case 4:
+						{
+							useCheck = false;
+							bool flag7 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
+							if (flag7)
+							{
+								string msg = "ｿｻｴﾃｨのﾚﾍﾞﾙが最大のため、使用できませんでした。";
+								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
+							}
+							break;
+						}
+						}
+						// Every sent use is reported to the bag, with useCheck false for any
+						// non-zero result code.
+						sm_bag.UseCheck(current, useCheck);
+						num2++;
+					}
+				}
+				com.garnorex.ellicia.item.Item[] array2 = Tools_common.reiceiveItemData(dis);
+				fieldScene.pc.receivedItemLIst(array2);
+			}
+			// This check runs whether or not the request succeeded; error 5 reloads all item data
+			// and money.
+			bool flag4 = error == 5;
+			if (flag4)
+			{
+				fieldScene.pc.resetAllItemDataAndMoney();
+			}
+			// sentLog is created in setParameter, so a reply handled before any send would find it
+			// null.
+			this.sentLog.Clear();
+		}
+		public override void dispose()
+		{
+			sendItemLog = null;
+		}
+		private FieldScene fieldScene;
+		private com.garnorex.ellicia.item.Item itemLog;
+		private List<com.garnorex.ellicia.item.Item> sentLog;
+		private com.garnorex.ellicia.item.Item sendItemLog;
+		public static ItemBag sm_bag;
+	}
+}
