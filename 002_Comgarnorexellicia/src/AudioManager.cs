@@ -5,7 +5,6 @@ using Android.Media;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using Java.IO;
-using com.garnorex.network;
 using System.Threading;
 using File = System.IO.File;
 

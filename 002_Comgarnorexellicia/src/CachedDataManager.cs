@@ -1,7 +1,6 @@
 using System;
 using com.tordetra.io;
 using com.tordetra.ui;
-using com.tordetra.text;
 
 namespace com.garnorex.ellicia
 {

@@ -486,7 +486,7 @@ namespace com.garnorex.ellicia
 				return RESPONSE.TRUE;
 			}
 			string param = "platform_code=android";
-			string response = GetResponse("http://sp.game.example/api/checkGameMaintenance", param);
+			string response = GetResponse(NetworkConfig.GAME_API_URL + "/api/checkGameMaintenance", param);
 			if (response != null && response != "")
 			{
 				com.garnorex.ellicia.JsonParser parser = new com.garnorex.ellicia.JsonParser();
@@ -523,7 +523,7 @@ namespace com.garnorex.ellicia
 			param += "&garnorex_id=" + Setting.garnorexID;
 			param += "&garnorex_token=" + Setting.garnorexToken;
 			param += "&distribution_code=googleplay";
-			string url = Tools_common.replaceURLtoHTTPS ("http://sp.game.example/api/checkOpenBrowser");
+			string url = Tools_common.replaceURLtoHTTPS (NetworkConfig.GAME_API_URL + "/api/checkOpenBrowser");
 			string response = GetResponse(url, param);
 			if (response != null && response != "")
 			{
@@ -649,7 +649,7 @@ namespace com.garnorex.ellicia
 			string param = "platform_code=android";
 			param += "&garnorex_id=" + Setting.garnorexID;
 			param += "&garnorex_token=" + Setting.garnorexToken;
-			string url = "http://sp.game.example/api/checkDisplayTitle";
+			string url = NetworkConfig.GAME_API_URL + "/api/checkDisplayTitle";
 			url = Tools_common.replaceURLtoHTTPS (url);
 			string response = GetResponse(url, param);
 			if (response != null && response != "")

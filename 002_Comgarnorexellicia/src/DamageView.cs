@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using com.tordetra.ui;
 using com.tordetra.ui.graphics3d;
-using com.tordetra.ui.util;
 using com.tordetra.ui.util3d;
 using OpenTK.Graphics;
 using OpenTK.Graphics.ES11;

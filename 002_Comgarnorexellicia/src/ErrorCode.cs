@@ -1,14 +1,10 @@
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.network;
-using com.garnorex.ellicia.network.connector;
 using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.util;
-using com.garnorex.ellicia.util.store;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework;
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.ellicia.obj.monster;
-using com.garnorex.ellicia.obj.skill;
 using com.garnorex.ellicia.master;
 using com.tordetra;
 

@@ -4,11 +4,9 @@ using System.Threading;
 using com.garnorex.ellicia;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.ui.image;
-using com.garnorex.ellicia.common;
 using com.tordetra.system;
 using com.tordetra.ui;
 using com.garnorex.ellicia.config;
-using com.garnorex.ellicia.device;
 using com.garnorex.ellicia.media.sd;
 using com.garnorex.ellicia.util;
  

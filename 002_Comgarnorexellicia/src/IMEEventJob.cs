@@ -7,6 +7,8 @@ namespace com.garnorex.ellicia
     {
         // 種類毎にメソッドの引数は変更になります.  IMEは入力文字列を返します
         void IMEEvent(int type, string text);
+
+        const int IMEEND_INPUT = com.tordetra.ui.Canvas.IME_COMMITTED;
     }
 
 }

@@ -55,7 +55,7 @@ namespace ui
             // SHOW is cleared each pass and set again only if a pointer is still inside the
             // button.
             m_tap &= (byte)~tap;
-            foreach (Control.TouchPointer o in Control.TouchManager.mUnsyncTouchPointer)
+            foreach (TouchPointer o in TouchManager.mUnsyncTouchPointer)
             {
                 if (o != null)
                 {
@@ -102,7 +102,7 @@ namespace ui
             bool nonSave = true;	// 掴んでいるポインターがリスト中にあるかどうか
             byte tap = SHOW;
             m_tap &= (byte)~tap;
-            foreach (Control.TouchPointer o in Control.TouchManager.mTouchPointer)
+            foreach (TouchPointer o in TouchManager.mTouchPointer)
             {
                 if (o != null)
                 {
@@ -134,10 +134,10 @@ namespace ui
 
         /// <summary> ひな形ボタンの反応 ほとんどをはじく
         /// </summary>
-        private void ReAction(Control.TouchPointer _t)
+        private void ReAction(TouchPointer _t)
         {
-            int x = Control.TouchManager.convert_to_buffer_point_x(_t.mX);
-            int y = Control.TouchManager.convert_to_buffer_point_y(_t.mY);
+            int x = TouchManager.convert_to_buffer_point_x(_t.mX);
+            int y = TouchManager.convert_to_buffer_point_y(_t.mY);
 
             // Bounds are exclusive on every edge, so a touch exactly on the border misses.
             if (x > m_Xpos && x < (m_Xpos + m_Width) && y > m_Ypos && y < (m_Ypos + m_Height))	//フィールドに入っている
@@ -165,8 +165,8 @@ namespace ui
         private void DragUpdate()
         {
             // Centres the button on the pointer: a 40-wide button at pointer x 100 gets m_Xpos 80.
-            m_Xpos = Control.TouchManager.convert_to_buffer_point_x(m_SavePointer.mX) - (m_Width>>1);
-            m_Ypos = Control.TouchManager.convert_to_buffer_point_y(m_SavePointer.mY) - (m_Height>>1);
+            m_Xpos = TouchManager.convert_to_buffer_point_x(m_SavePointer.mX) - (m_Width>>1);
+            m_Ypos = TouchManager.convert_to_buffer_point_y(m_SavePointer.mY) - (m_Height>>1);
             DragReAction();
         }
 

@@ -1,4 +1,3 @@
-using com.garnorex.ellicia.ui.key;
 
 namespace com.garnorex.ellicia
 {
@@ -22,6 +21,93 @@ namespace com.garnorex.ellicia
         public static long smartphonelongDownKey = 0L;
         private static int longDownKey = -1;
         private static int longDownCount = 0;
+
+        // Key codes under the spellings the UI files use. Each is the phone key of
+        // com.tordetra.ui.Display; the pad and shoulder buttons of the touch version stand for
+        // the phone keys the older screens read for the same action.
+        public const int LEFT = com.tordetra.ui.Display.KEY_LEFT;
+        public const int KEY_LEFT = com.tordetra.ui.Display.KEY_LEFT;
+        public const int CODE_LEFT = com.tordetra.ui.Display.KEY_LEFT;
+        public const int BUTTON_LEFT = com.tordetra.ui.Display.KEY_LEFT;
+        public const int UP = com.tordetra.ui.Display.KEY_UP;
+        public const int KEY_UP = com.tordetra.ui.Display.KEY_UP;
+        public const int CODE_UP = com.tordetra.ui.Display.KEY_UP;
+        public const int BUTTON_UP = com.tordetra.ui.Display.KEY_UP;
+        public const int TOP = com.tordetra.ui.Display.KEY_UP;
+        public const int RIGHT = com.tordetra.ui.Display.KEY_RIGHT;
+        public const int KEY_RIGHT = com.tordetra.ui.Display.KEY_RIGHT;
+        public const int CODE_RIGHT = com.tordetra.ui.Display.KEY_RIGHT;
+        public const int BUTTON_RIGHT = com.tordetra.ui.Display.KEY_RIGHT;
+        public const int DOWN = com.tordetra.ui.Display.KEY_DOWN;
+        public const int DOWM = com.tordetra.ui.Display.KEY_DOWN;
+        public const int KEY_DOWN = com.tordetra.ui.Display.KEY_DOWN;
+        public const int CODE_DOWN = com.tordetra.ui.Display.KEY_DOWN;
+        public const int BUTTON_DOWN = com.tordetra.ui.Display.KEY_DOWN;
+        public const int BOTTOM = com.tordetra.ui.Display.KEY_DOWN;
+        public const int NUM0 = com.tordetra.ui.Display.KEY_0;
+        public const int KEY_NUM0 = com.tordetra.ui.Display.KEY_0;
+        public const int BUTTON_NUMBER0 = com.tordetra.ui.Display.KEY_0;
+        public const int NUM1 = com.tordetra.ui.Display.KEY_1;
+        public const int KEY_NUM1 = com.tordetra.ui.Display.KEY_1;
+        public const int NUM2 = com.tordetra.ui.Display.KEY_2;
+        public const int KEY_NUM2 = com.tordetra.ui.Display.KEY_2;
+        public const int NUM3 = com.tordetra.ui.Display.KEY_3;
+        public const int KEY_NUM3 = com.tordetra.ui.Display.KEY_3;
+        public const int NUM4 = com.tordetra.ui.Display.KEY_4;
+        public const int KEY_NUM4 = com.tordetra.ui.Display.KEY_4;
+        public const int BUTTON_NUMBER4 = com.tordetra.ui.Display.KEY_4;
+        public const int NUM5 = com.tordetra.ui.Display.KEY_5;
+        public const int KEY_NUM5 = com.tordetra.ui.Display.KEY_5;
+        public const int NUM6 = com.tordetra.ui.Display.KEY_6;
+        public const int KEY_NUM6 = com.tordetra.ui.Display.KEY_6;
+        public const int BUTTON_NUMBER6 = com.tordetra.ui.Display.KEY_6;
+        public const int NUM7 = com.tordetra.ui.Display.KEY_7;
+        public const int KEY_NUM7 = com.tordetra.ui.Display.KEY_7;
+        public const int NUM8 = com.tordetra.ui.Display.KEY_8;
+        public const int KEY_NUM8 = com.tordetra.ui.Display.KEY_8;
+        public const int NUM9 = com.tordetra.ui.Display.KEY_9;
+        public const int KEY_NUM9 = com.tordetra.ui.Display.KEY_9;
+        // 決定 (○)
+        public const int CENTER = com.tordetra.ui.Display.KEY_SELECT;
+        public const int ENTER = com.tordetra.ui.Display.KEY_SELECT;
+        public const int KEY_ENTER = com.tordetra.ui.Display.KEY_SELECT;
+        public const int KEY_CONFIRM = com.tordetra.ui.Display.KEY_SELECT;
+        public const int CODE_SELECT = com.tordetra.ui.Display.KEY_SELECT;
+        public const int BUTTON_FIRE = com.tordetra.ui.Display.KEY_SELECT;
+        public const int KEY_CIRCLE = com.tordetra.ui.Display.KEY_SELECT;
+        public const int BUTTON1 = com.tordetra.ui.Display.KEY_SELECT;
+        public const int CODE_BUTTON1 = com.tordetra.ui.Display.KEY_SELECT;
+        // 情報
+        public const int BUTTON2 = com.tordetra.ui.Display.KEY_ASTERISK;
+        public const int CODE_BUTTON2 = com.tordetra.ui.Display.KEY_ASTERISK;
+        // 戻る・閉じる (×)
+        public const int CLEAR = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int KEY_CLEAR = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int CANCEL = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int KEY_CANCEL = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int CODE_CANCEL = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int BACK = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int BUTTON_BACK = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int BUTTON3 = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int BUTTON4 = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int KEY_TRIANGLE = com.tordetra.ui.Display.KEY_CLEAR;
+        public const int ID_TRIANGLE = com.tordetra.ui.Display.KEY_CLEAR;
+        // 左右ソフトキー（左上・右上のボタン）
+        public const int SOFT1 = com.tordetra.ui.Display.KEY_SOFT1;
+        public const int LEFT_SOFT = com.tordetra.ui.Display.KEY_SOFT1;
+        public const int BUTTON_LEFT_SOFT = com.tordetra.ui.Display.KEY_SOFT1;
+        public const int BUTTON_UL = com.tordetra.ui.Display.KEY_SOFT1;
+        public const int LSIDE = com.tordetra.ui.Display.KEY_SOFT1;
+        public const int ID_X = com.tordetra.ui.Display.KEY_SOFT1;
+        public const int SOFT2 = com.tordetra.ui.Display.KEY_SOFT2;
+        public const int RIGHT_SOFT = com.tordetra.ui.Display.KEY_SOFT2;
+        public const int BUTTON_UR = com.tordetra.ui.Display.KEY_SOFT2;
+        public const int RSIDE = com.tordetra.ui.Display.KEY_SOFT2;
+        // Frames before a held key repeats (the second argument of isKeyLongDown).
+        public const int LONG_KEY_INTERVAL = 5;
+        public const int OPERATION_CYCLE = 5;
+        // IME event type of a finished input.
+        public const int FINISH = com.tordetra.ui.Canvas.IME_COMMITTED;
 
         public static bool isLongKeyDownSmartphone(int key)
         {

@@ -1,5 +1,4 @@
 using com.tordetra.ui;
-using com.garnorex.ellicia.@base;
 using com.garnorex.ellicia.media;
 using com.garnorex.ellicia.data.field;
 

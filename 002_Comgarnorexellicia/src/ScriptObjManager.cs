@@ -36,7 +36,7 @@ namespace com.garnorex.ellicia{
 		{
 			mScriptObj=new ScriptObj[SCRIPTOBJ_MAX];
 			mImg=new Image[IMAGE_MAX];
-			mImgReservationFlag=new Boolean[IMAGE_MAX];
+			mImgReservationFlag=new bool[IMAGE_MAX];
 			readTaskList=new int[IMAGE_MAX];
 			readTaskListFileLocation=new String[IMAGE_MAX];
 			readTaskListFile=new String[IMAGE_MAX];

@@ -209,7 +209,7 @@ namespace com.garnorex.ellicia
 
                 if (canvas == null)
                 {
-                    canvas = new Canvas();
+                    canvas = new Android.Graphics.Canvas();
                     canvas.ClipRect(0, 0, bitmap.Width, bitmap.Height);
                 }
                 canvas.SetBitmap(bitmap);

@@ -15,6 +15,21 @@ namespace com.garnorex.ellicia
 			m_thread = new System.Threading.Thread (new ThreadStart(run.run));
 		}
 
+		// System.Threading-style forms: a method or lambda runs on the new thread.
+		public Thread(ThreadStart start){
+			m_thread = new System.Threading.Thread (start);
+		}
+
+		public static void Sleep(int mtime){
+			System.Threading.Thread.Sleep(mtime);
+		}
+
+		public bool IsAlive { get { return m_thread.IsAlive; } }
+
+		public void Start(){
+			m_thread.Start ();
+		}
+
 		public static void sleep(long mtime){
 			Tools_common.ThreadSleep((int)mtime);
 		}

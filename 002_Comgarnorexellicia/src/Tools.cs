@@ -2,16 +2,10 @@ using System;
 
 using System.Collections.Generic;
 using System.Text;
-using com.garnorex.framework;
-using com.garnorex.framework.activity;
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.data;
-using com.garnorex.framework.androidx;
-using com.garnorex.resource;
 using Android.Media;
 using System.Net;
 using System.IO;
-using com.garnorex.scenes;
 using Java.Security;
 using Java.Net;
 using com.garnorex.android;
@@ -491,7 +485,7 @@ namespace com.garnorex.ellicia
             //androidQ以上では/sdcard/DCIM/ElliciaSSが書き込み不可能なので、とりあえず弾く
             if ((int)Android.OS.Build.VERSION.SdkInt >= 29)
             {
-                ChatLog log = ChatLog.createMessageLog(null, "スクリーンショットは保存されませんでした。", ChatLog.TYPE_SYSTEM);
+                MessageLog log = ChatLog.createMessageLog(null, "スクリーンショットは保存されませんでした。", ChatLog.TYPE_SYSTEM);
 
                 FieldData.CHAT.addLog(s_fs, log);
                 return;
@@ -516,7 +510,7 @@ namespace com.garnorex.ellicia
 
             var file = new FileStream(fileName, FileMode.Create, FileAccess.Write);
 
-            ChatLog log2 = ChatLog.createMessageLog(null, "/ElliciaSS/ss[" + ssCount + "].jpgを保存しました", ChatLog.TYPE_SYSTEM);
+            MessageLog log2 = ChatLog.createMessageLog(null, "/ElliciaSS/ss[" + ssCount + "].jpgを保存しました", ChatLog.TYPE_SYSTEM);
 
             FieldData.CHAT.addLog(s_fs, log2);
 
@@ -774,7 +768,7 @@ namespace com.garnorex.ellicia
                     Directory.CreateDirectory(SDcardPath);
                 }
 
-                Stream stream = response.GetResponseStream();
+                System.IO.Stream stream = response.GetResponseStream();
 
 
                 if (fs == null)
@@ -809,7 +803,7 @@ namespace com.garnorex.ellicia
         {
             if (updateState == UPDATE_STATE.DOWNLOAD)
             {
-                Stream stream = (Stream)ar.AsyncState;
+                System.IO.Stream stream = (System.IO.Stream)ar.AsyncState;
                 retryCount = 0;//読み込みが進んだならちゃんと進んでいるので、リトライカウントをリセット
 
                 lastTime = SystemTool.currentTimeMillis();
@@ -907,7 +901,7 @@ namespace com.garnorex.ellicia
         {
             try
             {
-                string url = "http://api.publisher.example/registerMac?";
+                string url = com.garnorex.ellicia.config.NetworkConfig.PUBLISHER_API_URL + "/registerMac?";
                 url = Tools_common.replaceURLtoHTTPS(url);
 
                 String json = UUIDLib.ReadUUID();

@@ -10,6 +10,14 @@ namespace com.garnorex.ellicia
     {
         public const int BACKGROUND_TYPE_PARCHMENT = 1;
         public const int BACKGROUND_TYPE_FRAME = 2;
+        public const int BACKGROUND_MENU = BACKGROUND_TYPE_FRAME;
+        public const int BACKGROUND_TYPE_DIRECT = FRAME_TYPE_NORMAL;
+        public const int ANCHOR_LEFT = ANCHOR_TYPE_LEFT;
+        public const int ANCHOR_HCENTER = ANCHOR_TYPE_CENTER;
+        public const int ANCHOR_RIGHT = ANCHOR_TYPE_RIGHT;
+        public const int TITLE_BOTTOM = TITLESTYLE_LINE;
+        // control() returns this when nothing was chosen this frame.
+        public const int CANCEL = -1;
         private TableField[] titleField;
         private TableField[][] contentField;
         private bool[] lineBoxFlag;

@@ -88,7 +88,7 @@ namespace com.garnorex.ellicia
             this.type = type;
         }
 
-        public override void onCreate()
+        public void onCreate()
         {
             ErrorCode.setCodeScene(ErrorCode.CODE_SCENE_WEBVIEW);
             Global.gotoShopDirectlyFlag = false;
@@ -442,7 +442,7 @@ namespace com.garnorex.ellicia
 
         }
 
-        public override void onExecute(GameThread gt)
+        public void onExecute(GameThread gt)
         {
             if (mNeedCheckUntreatedTicket)
             {
@@ -468,7 +468,7 @@ namespace com.garnorex.ellicia
             Global_each_platform.mActivity.PurchasePostDelayed();
         }
 
-        public override void onDispose()
+        public void onDispose()
         {
             GLView1.stoppingOnRenderFrameFlag = false;
             if (mButtonsInstanceFlag)
@@ -568,11 +568,11 @@ namespace com.garnorex.ellicia
             });
         }
 
-        public override void disposeField()
+        public void disposeField()
         {
         }
 
-        public override void onPause()
+        public void onPause()
         {
         }
 

@@ -38,7 +38,7 @@ namespace com
 								httpConnection.setRequestMethod(0);
 								httpConnection.setRequestProperty(global::com.garnorex.ellicia.network.NetworkResourceRequest.REQUEST_PROPERTY_CONTENT_TYPE, global::com.garnorex.ellicia.network.NetworkResourceRequest.CONTENT_TYPE);
 								outputStream = httpConnection.openOutputStream();
-								outputStream.write(global::ExMethod.getBytes(command));
+								outputStream.write(ExMethod.getBytes(command));
 								outputStream.flush();
 								// The body must be fully written and closed before connect.
 								outputStream.close();
@@ -56,7 +56,7 @@ namespace com
 							}
 							catch (Exception ex)
 							{
-								global::ExMethod.printStackTrace(ex);
+								ExMethod.printStackTrace(ex);
 								response = null;
 								continue;
 							}
@@ -84,7 +84,7 @@ namespace com
 								}
 								catch (Exception ex2)
 								{
-									global::ExMethod.printStackTrace(ex2);
+									ExMethod.printStackTrace(ex2);
 								}
 							}
 

@@ -132,7 +132,7 @@ namespace com
 						}
 						catch (Exception ex)
 						{
-							global::ExMethod.printStackTrace(ex);
+							ExMethod.printStackTrace(ex);
 							return false;
 						}
 						return true;
@@ -163,7 +163,7 @@ namespace com
 						}
 						catch (Exception ex)
 						{
-							global::ExMethod.printStackTrace(ex);
+							ExMethod.printStackTrace(ex);
 							return false;
 						}
 						return true;

@@ -103,7 +103,7 @@ namespace com
 						}
 						// Shifts the origin by the screen offsets so that panels stay at the left
 						// edge; it is reset to 0,0 at the end.
-						g.setOrigin(-global::GLView1.coordinateSystemDocomo.mOffsetX + global::GLView1.mOffsetLeftDocomo, 0);
+						g.setOrigin(-GLView1.coordinateSystemDocomo.mOffsetX + GLView1.mOffsetLeftDocomo, 0);
 						// Walks every slot and skips empty ones, so a panel's row comes from its
 						// slot index, not from its position among the filled slots.
 						for (int i = 0; i < com.garnorex.ellicia.party.Party.MAX_PARTY_MEMBER; i++)
@@ -124,7 +124,7 @@ namespace com
 								{
 									drawBar(g, drawX, drawY, partyMember.hp, partyMember.maxHp, partyMember.sp, partyMember.maxSp);
 									partyMember.changeStatus.DrawIcon(g, (drawX + drawGaugeW) + 2, drawY, 7, 7);
-									global::SmartphoneUIFlag.show(52 + i);
+									SmartphoneUIFlag.show(52 + i);
 								}
 								drawY += 10;
 								drawY++;

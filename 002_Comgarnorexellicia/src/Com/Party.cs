@@ -1,5 +1,4 @@
 using System;
-using javax.microedition.lcdui;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.character.model;
 using com.garnorex.ellicia.character.status;

@@ -1,4 +1,3 @@
-using javax.microedition.lcdui;
 using com.garnorex.ellicia.quest;
 namespace com
 {

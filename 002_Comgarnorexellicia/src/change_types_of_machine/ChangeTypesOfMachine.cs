@@ -16,7 +16,6 @@ using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.network.protocol.set.player;
 using com.garnorex.ellicia.ui;
 using com.tordetra;
-using com.tordetra.lib.authlib;
 using com.tordetra.ui;
 
 namespace com.garnorex.ellicia.change_types_of_machine
@@ -182,7 +181,7 @@ namespace com.garnorex.ellicia.change_types_of_machine
         public bool onExecute(GameThread gt)
         {
             // Reset first, so that no tap state from an earlier frame remains.
-            ImageButton.Reset();
+            com.garnorex.ellicia.ui.ImageButton.Reset();
             if (Tscene.state == TitleScene.STATE_OPEN_MENU) { // ゲーム起動中の場合
                 return true;
             }

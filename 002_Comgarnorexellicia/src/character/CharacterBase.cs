@@ -2,7 +2,6 @@ using com.tordetra.ui.util3d;
 using com.tordetra.ui.graphics3d;
 using com.garnorex.ellicia.framework.scene;
 using com.tordetra.ui;
-using com.tordetra.ui.math;
 using com.garnorex.ellicia.character.status;
 using com.garnorex.ellicia.util;
 using com.garnorex.ellicia.character.log;
@@ -14,7 +13,6 @@ using com.garnorex.ellicia.character.model;
 using com.garnorex.ellicia.framework.job.field;
 using com.garnorex.ellicia.fieldwork;
 using com.garnorex.ellicia.camera;
-using com.tordetra.ui.title;
 using com.garnorex.ellicia.master;
 namespace com.garnorex.ellicia.character
 {
@@ -40,6 +38,17 @@ namespace com.garnorex.ellicia.character
 		public const sbyte CONDITION_SIT = 4;
 
 		public const sbyte CONDITION_FISHING = 6;
+
+		// Other names callers use for the conditions, types and sub types above.
+		public const sbyte CONDITION_FIELD = CONDITION_NORMAL;
+		public const sbyte CONDITION_N_ATTACK = CONDITION_BATTLE;
+		public const sbyte CONDITION_GHOST = CONDITION_DEAD;
+		public const sbyte CONDITION_SITDOWN = CONDITION_SIT;
+		public const sbyte CONDITION_SETED = CONDITION_SIT;
+		public const sbyte TYPE_ENEMY = TYPE_MONSTER;
+		public const sbyte PC_HIMSELF = SUB_TYPE_MAIN_PLAYER;
+		public const sbyte PC_OTHER = SUB_TYPE_OTHER_PLAYER;
+		public const sbyte PC_OPC = SUB_TYPE_OTHER_MINION;
 
 		public const sbyte TYPE_NON = 0;
 

@@ -168,7 +168,7 @@ namespace com.garnorex.ellicia.character
 			{
 				for (FieldIcon fieldIcon = next; fieldIcon != null; fieldIcon = fieldIcon.next)
 				{
-					fieldIcon.render(gt.g);
+					fieldIcon.render((Graphics3D) gt.g);
 				}
 			}
 			return true;

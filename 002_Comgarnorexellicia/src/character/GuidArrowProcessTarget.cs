@@ -1,6 +1,4 @@
 using System;
-using com.garnorex.ellicia.character.cyrera;
-using com.garnorex.ellicia.data.mst;
 using com.garnorex.ellicia.data.@field;
 using com.garnorex.ellicia.ui;
 using com.garnorex.ellicia.ui.image;

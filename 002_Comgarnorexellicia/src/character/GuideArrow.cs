@@ -4,7 +4,6 @@ using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.master.events;
 using com.garnorex.ellicia.media;
-using com.garnorex.ellicia.network.http;
 using com.garnorex.ellicia.network.protocol.request.player;
 using com.garnorex.ellicia.network.protocol.set.player;
 using com.garnorex.ellicia.util;

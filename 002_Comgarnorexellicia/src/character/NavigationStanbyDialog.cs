@@ -35,7 +35,7 @@ namespace com.garnorex.ellicia.character
       this.fieldScene.fieldMenu.close(this.fieldScene);
       if (this.fieldScene.pc.condition != (sbyte) 4)
         return;
-      this.fieldScene.pc.reserveAction = (CharacterAction) new StandupAction(this.fieldScene.pc);
+      this.fieldScene.pc.reserveAction = (com.garnorex.ellicia.character.action.Action) new StandupAction(this.fieldScene.pc);
     }
   }
 }

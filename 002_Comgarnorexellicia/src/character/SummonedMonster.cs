@@ -7,7 +7,7 @@ namespace com.garnorex.ellicia.character
 	using FieldConfig = com.garnorex.ellicia.config.FieldConfig;
 	using Heightmap = com.garnorex.ellicia.media.Heightmap;
 	using VectorUtil = com.garnorex.ellicia.util.VectorUtil;
-	using SystemTool = com.garnorex.ellicia.util.SystemTool;
+	using SystemTool = com.garnorex.ellicia.SystemTool;
 	using Vector3D = com.tordetra.ui.util3d.Vector3D;
 	using Graphics3D = com.tordetra.ui.graphics3d.Graphics3D;
 
@@ -24,6 +24,9 @@ namespace com.garnorex.ellicia.character
 		private int order = ORDER_NONE;
 		public const int ORDER_NONE = 0;
 		public const int ORDER_ATTACK = 1;
+		// A summon attacking a target is in battle; one following the player wanders in the field.
+		public const sbyte CONDITION_ATTACK = CONDITION_BATTLE;
+		public const sbyte CONDITION_WANDER = CONDITION_NORMAL;
 
 		public int summonIndex;
 		public float skillLvScale;

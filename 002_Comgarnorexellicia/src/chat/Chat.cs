@@ -3,15 +3,14 @@ using System;
 namespace com.garnorex.ellicia.chat
 {
 
-	using Ellicia = com.garnorex.ellicia.framework.Ellicia;
 	using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 	using CharacterBase = com.garnorex.ellicia.character.CharacterBase;
 	using CharacterType = com.garnorex.ellicia.character.CharacterType;
 	using FieldData = com.garnorex.ellicia.data.field.FieldData;
 	using MasterData = com.garnorex.ellicia.master.MasterData;
-	using PopupChatManager = com.garnorex.ellicia.effect.PopupChatManager;
+	using PopupChatManager = com.garnorex.ellicia.PopupChatManager;
 	using Configuration = com.garnorex.ellicia.configuration.Configuration;
-	using ExMethod = com.garnorex.ellicia.util.ExMethod;
+	using ExMethod = com.garnorex.ellicia.ExMethod;
 	using ChatWindow = com.garnorex.ellicia.ui.@field.ChatWindow;
 
 	using Graphics = com.tordetra.ui.Graphics;

@@ -3,8 +3,6 @@ using System;
 namespace com.garnorex.ellicia.config
 {
 
-	using Ellicia = com.garnorex.ellicia.framework.Ellicia;
-	using Configure = com.garnorex.ellicia.util.Configure;
 
 	public abstract class NetworkConfig
 	{
@@ -23,6 +21,8 @@ namespace com.garnorex.ellicia.config
 		public static string WEBVIEW_NOTICE;
 		public static string LANDING_PAGE_URL;
 		public static string DOMAIN_URL;
+		public static string GAME_API_URL = "http://sp.game.example";
+		public static string PUBLISHER_API_URL = "http://api.publisher.example";
 
 		public static void load()
 		{
@@ -79,6 +79,8 @@ namespace com.garnorex.ellicia.config
 				nullCheckAndOverWriteParameter(ref AUTH_GETASOID_URL, cnf.getValue("AUTH_GETASOID_URL"));
 				nullCheckAndOverWriteParameter(ref NEW_AUTH_HELP_URL, cnf.getValue("NEW_AUTH_HELP_URL"));
 				nullCheckAndOverWriteParameter(ref WEBVIEW_NOTICE, cnf.getValue("WEBVIEW_NOTICE"));
+				nullCheckAndOverWriteParameter(ref GAME_API_URL, cnf.getValue("GAME_API_URL"));
+				nullCheckAndOverWriteParameter(ref PUBLISHER_API_URL, cnf.getValue("PUBLISHER_API_URL"));
 
 			}
 			catch (Exception)

@@ -1,8 +1,7 @@
 namespace com.garnorex.ellicia.config
 {
 
-	using Ellicia = com.garnorex.ellicia.framework.Ellicia;
-	using Configure = com.garnorex.ellicia.util.Configure;
+	using Ellicia = com.garnorex.ellicia.Ellicia;
 
 	using StringUtil = com.garnorex.ellicia.util.StringUtil;
 

@@ -1,10 +1,7 @@
-using com.garnorex.ellicia.field.mesh;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.ellicia.resource;
-using com.garnorex.util;
 
 namespace com.garnorex.ellicia.configuration
 {
@@ -14,6 +11,9 @@ namespace com.garnorex.ellicia.configuration
 	/// </summary>
 	public class Configuration
 	{
+		// Height of the 240x320 screen the menus are laid out on.
+		public const int SCREEN_HEIGHT = 320;
+
 		// ローカルにセッティングを管理するクラス。（メニュー情報）
 		public static ConfigurationMenu getMenu()
 		{

@@ -1,4 +1,3 @@
-using com.garnorex.utility;
 
 namespace com.garnorex.ellicia.data
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 namespace com.garnorex.ellicia.effect
 {
-	using garnorex.framework;
-	using garnorex.framework.lowlayer;
 	using OpenTK.Graphics.ES11;
 	using CharacterBase = com.garnorex.ellicia.character.CharacterBase;
 	using EffectAnimation = com.garnorex.ellicia.effect.animation.EffectAnimation;

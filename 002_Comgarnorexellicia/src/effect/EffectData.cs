@@ -1,10 +1,7 @@
 namespace com.garnorex.ellicia.effect
 {
-	using garnorex.framework;
-	using garnorex.framework.lowlayer;
 	using OpenTK.Graphics.ES11;
 	using Graphics3D = com.tordetra.ui.graphics3d.Graphics3D;
-	using RefEffect = com.garnorex.ellicia.media.reference.RefEffect;
 	using RefBaseContainer = com.garnorex.ellicia.media.reference.RefBaseContainer;
 	using RefBase = com.garnorex.ellicia.media.reference.RefBase;
 	using Resource = com.garnorex.ellicia.media.Resource;

@@ -2,7 +2,6 @@ namespace com.garnorex.ellicia.effect
 {
 	using Graphics3D = com.tordetra.ui.graphics3d.Graphics3D;
 	using Figure = com.tordetra.ui.graphics3d.Figure;
-	using ActionTable = com.tordetra.ui.actiontable.ActionTable;
 	using CharacterBase = com.garnorex.ellicia.character.CharacterBase;
 	using SinglePartModel = com.garnorex.ellicia.character.model.SinglePartModel;
 	using EffectAnimation = com.garnorex.ellicia.effect.animation.EffectAnimation;

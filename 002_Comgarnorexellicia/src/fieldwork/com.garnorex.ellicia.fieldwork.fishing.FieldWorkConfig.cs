@@ -1,7 +1,5 @@
 namespace com.garnorex.ellicia.fieldwork
 {
-	using Ellicia = com.garnorex.ellicia.framework.jbase.Ellicia;
-	using GameThread = com.garnorex.ellicia.framework.jbase.GameThread;
 
 	public class FieldWorkConfig
 	{

@@ -5,7 +5,6 @@ namespace com.garnorex.ellicia.fieldwork
 	using MasterData = com.garnorex.ellicia.master.MasterData;
 	using MasterItem = com.garnorex.ellicia.master.item.MasterItem;
 
-	using Int32 = com.tordetra.constant.Int32;
 	public class FishingConfig
 	{
 		/// <summary>

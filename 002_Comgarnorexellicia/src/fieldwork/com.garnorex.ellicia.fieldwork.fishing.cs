@@ -3,12 +3,11 @@ using System;
 namespace com.garnorex.ellicia.fieldwork
 {
 	using EmotionLog = com.garnorex.ellicia.character.log.EmotionLog;
-	using Player = com.garnorex.ellicia.character.player.Player;
 	using ChatLog = com.garnorex.ellicia.chat.ChatLog;
 	using Chat = com.garnorex.ellicia.chat.Chat;
 	using FieldData = com.garnorex.ellicia.data.field.FieldData;
-	using Ellicia = com.garnorex.ellicia.framework.jbase.Ellicia;
-	using GameThread = com.garnorex.ellicia.framework.jbase.GameThread;
+	using Ellicia = com.garnorex.ellicia.Ellicia;
+	using GameThread = com.garnorex.ellicia.GameThread;
 	using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 	using Vector3D = com.tordetra.ui.util3d.Vector3D;
 	using Configuration = com.garnorex.ellicia.configuration.Configuration;
@@ -16,15 +15,13 @@ namespace com.garnorex.ellicia.fieldwork
 	using MasterFishingCostItem = com.garnorex.ellicia.master.item.MasterFishingCostItem;
 	using MasterFishingPlace = com.garnorex.ellicia.master.events.MasterFishingPlace;
 	using Item = com.garnorex.ellicia.item.Item;
-	using ItemManager = com.garnorex.ellicia.item.ItemManager;
-	using NetworkThread = com.garnorex.ellicia.network.NetworkThread;
+	using NetworkThread = com.garnorex.ellicia.NetworkThread;
 	using PlayerFieldWorkSet = com.garnorex.ellicia.network.protocol.set.player.PlayerFieldWorkSet;
 	using VectorUtil = com.garnorex.ellicia.util.VectorUtil;
 	using ImagePanel = com.garnorex.ellicia.ui.image.ImagePanel;
 	using ImageUI = com.garnorex.ellicia.ui.image.ImageUI;
 
 	using Graphics = com.tordetra.ui.Graphics;
-	using Int32 = com.tordetra.constant.Int32;
 	/// <summary>
 	/// Fishing runs START, CASTING, GAME, FINISH. Inside GAME the bite loop runs START, WAIT (FAKE
 	/// or FISHING), END. frameCount counts game frames within a gameStep and is reset at each

@@ -1,6 +1,5 @@
 using System;
 using java.io;
-using com.garnorex.ellicia.network.connect;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
@@ -272,6 +271,7 @@ namespace com.garnorex.ellicia.guild
     public class GuildMember
     {
         public const sbyte TYPE_NORMAL = 1;
+        public const sbyte TYPE_MEMBER = TYPE_NORMAL;
         public const sbyte TYPE_MASTER = 2;
         public const sbyte TYPE_SUB_MASTER = 3;
 

@@ -386,7 +386,7 @@ namespace com.garnorex.ellicia.item
                     max = accountWarehouseReq.slotMax;
                     itemCount = accountWarehouseReq.itemTotal;
                     warehouseSearchCondition.total = accountWarehouseReq.searchTotal;
-                    setItem(accountWarehouseReq.datas);
+                    setItem((Item[])accountWarehouseReq.datas);
                     accountWarehouseReq = null;
                 }
             }
@@ -448,6 +448,8 @@ namespace com.garnorex.ellicia.item
     public class WarehouseSearchCondition
     {
         public static string UNSETTING = "指定無し";
+        // categoryId / subCategoryId when no category is chosen.
+        public const int UNSETTING_ID = 0;
         public static string[] SORT_TYPE = { UNSETTING, "あいうえお順", null, null };
 
         public int page;

@@ -1,4 +1,3 @@
-using javax.microedition.m3g;
 using com.garnorex.ellicia.m3g;
 using OpenTK.Graphics.ES11;
 using OpenTK.Graphics;

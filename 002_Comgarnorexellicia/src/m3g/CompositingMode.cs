@@ -13,7 +13,12 @@ namespace com.garnorex.ellicia.m3g
 			MODULATE	=	66,
 			MODULATE_X2	=	67,
 			REPLACE		=	68,
-			NONE		=   -1
+			NONE		=   -1,
+			// Names the renderer switches on: each is the mode with the same blend function.
+			ALPHA_ALPHA		=	ALPHA,
+			ALPHA_ALPHA_ADD	=	MODULATE_X2,
+			ALPHA_MODULATE	=	MODULATE,
+			ALPHA_REPLACE	=	REPLACE
 		};
 		
 		private Field mBlendingMode;

@@ -27,6 +27,9 @@ namespace com.garnorex.ellicia.m3g
         TYPE_KEYFRAMESEQUENCE = 19,
         TYPE_VERTEXARRAY = 20,
         TYPE_VERTEXBUFFER = 21,
-        TYPE_WORLD = 22
+        TYPE_WORLD = 22,
+        // Other spellings World uses for the same types.
+        TYPE_SPRITE3D = TYPE_SPRITE,
+        TYPE_MORPHING_MESH = TYPE_MORPHINGMESH
     }
 }

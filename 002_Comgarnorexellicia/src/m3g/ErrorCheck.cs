@@ -12,7 +12,7 @@ namespace com.garnorex.ellicia.m3g
     public static bool Check()
     {
       error = (All) 0;
-      error = GL.GetError();
+      error = (All) GL.GetError();
       return (uint) error != 0U;
     }
 

@@ -114,7 +114,7 @@ namespace com.garnorex.ellicia.m3g
 			GL.DisableClientState(AII.ColorArray);
 			GL.DisableClientState(AII.VertexArray);
 			GL.Color4x(255,255,255,255);
-			GL.FrontFace(AII.CCW);
+			GL.FrontFace(AII.Ccw);
 			GL.Enable(AII.CullFace);
 			GL.CullFace(AII.Back);
 			GL.ShadeModel(AII.Smooth);
@@ -670,11 +670,11 @@ namespace com.garnorex.ellicia.m3g
 			switch (appearance.polygonMode.Winding)
 			{
 			case PolygonMode.Field.WINDING_CCW:
-				GL.FrontFace(AII.CCW);
+				GL.FrontFace(AII.Ccw);
 				break;
 				
 			case PolygonMode.Field.WINDING_CW:
-				GL.FrontFace(AII.CW);
+				GL.FrontFace(AII.Cw);
 				break;
 			}
 			
@@ -734,29 +734,29 @@ namespace com.garnorex.ellicia.m3g
 				}
 				else
 				{
-					switch ((ComposingMode.Field)mState.blending)
+					switch ((CompositingMode.Field)mState.blending)
 					{
-					case ComposingMode.Field.ALPHA_ADD:
+					case CompositingMode.Field.ALPHA_ADD:
 						GL.Enable(AII.Blend);
 						GL.BlendFunc(AII.SrcAlpha, AII.One);
 						break;
 						
-					case ComposingMode.Field.ALPHA_ALPHA:
+					case CompositingMode.Field.ALPHA_ALPHA:
 						GL.Enable(AII.Blend);
 						GL.BlendFunc(AII.SrcAlpha, AII.OneMinusSrcAlpha);
 						break;
 						
-					case ComposingMode.Field.ALPHA_ALPHA_ADD:
+					case CompositingMode.Field.ALPHA_ALPHA_ADD:
 						GL.Enable(AII.Blend);
 						GL.BlendFunc(AII.DstColor, AII.SrcColor);
 						break;
 						
-					case ComposingMode.Field.ALPHA_MODULATE:
+					case CompositingMode.Field.ALPHA_MODULATE:
 						GL.Enable(AII.Blend);
 						GL.BlendFunc(AII.DstColor, AII.Zero);
 						break;
 						
-					case ComposingMode.Field.ALPHA_REPLACE:
+					case CompositingMode.Field.ALPHA_REPLACE:
 						GL.Disable(AII.Blend);
 						GL.BlendFunc(AII.One, AII.Zero);
 						break;

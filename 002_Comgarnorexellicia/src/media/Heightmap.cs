@@ -34,21 +34,21 @@ namespace com.garnorex.ellicia.media
 				{
 					return;
 				}
-				inputStream.skip(8L);
+				inputStream.skip(8);
 				// Offset of pixel data from file start.
 				int num = this.readInt(inputStream);
-				inputStream.skip(4L);
+				inputStream.skip(4);
 				this.width = this.readInt(inputStream);
 				this.height = this.readInt(inputStream);
 				this.pixels = new sbyte[this.width * this.height];
-				inputStream.skip(2L);
+				inputStream.skip(2);
 				// Only 8 bits per pixel are accepted; pixels is already allocated but stays zero
 				// on return.
 				if (this.readShort(inputStream) != 8)
 				{
 					return;
 				}
-				inputStream.skip(24L);
+				inputStream.skip(24);
 				int[] array = new int[256];
 				for (int i = 0; i < array.Length; i++)
 				{
@@ -58,7 +58,7 @@ namespace com.garnorex.ellicia.media
 				int num2 = num - 1078;
 				if (num2 > 0)
 				{
-					inputStream.skip((long)num2);
+					inputStream.skip(num2);
 				}
 				// BMP rows are padded to 4 bytes: width 10 reads 12 bytes per row.
 				int num3 = (this.width + 3) / 4 * 4;

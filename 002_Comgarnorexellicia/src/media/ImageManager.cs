@@ -5,9 +5,8 @@ namespace com.garnorex.ellicia.media
 	using com.tordetra.media;
 	using com.tordetra.ui;
 	using java.io;
-	using com.garnorex.ellicia.root;
-	using GameThread = com.garnorex.ellicia.root.GameThread;
-	using Global = com.garnorex.ellicia.root.Global;
+	using GameThread = com.garnorex.ellicia.GameThread;
+	using Global = com.garnorex.ellicia.Global;
 	using com.garnorex.ellicia.util;
 
 	/// <summary>

@@ -4,7 +4,6 @@ namespace com.garnorex.ellicia.media
 	using com.garnorex.ellicia.media.reference;
 	using com.tordetra.media;
 	using com.tordetra.ui;
-	using com.garnorex.ellicia.root;
 	using com.garnorex.ellicia.util;
 
 	public class MLD

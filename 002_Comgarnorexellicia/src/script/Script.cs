@@ -2,7 +2,6 @@ using com.garnorex.ellicia.camera;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.ellicia.maingame;
 using com.garnorex.ellicia.network.protocol.request;
 using com.garnorex.ellicia.network.protocol.request.master;
 using com.garnorex.ellicia.network.protocol.set;

@@ -1,4 +1,3 @@
-using com.garnorex.ellicia.maingame;
 
 using java.io;
 

@@ -667,19 +667,19 @@ namespace com.garnorex.ellicia.script
 				// entirely on what getObj does for the given id.
 				case 125:  this.script.scriptObjManager.getObj(pd[0]._int); break;
 				
-				case 126:  com.garnorex.ellicia.script.ScriptObj objc = this.script.scriptObjManager.getObj(pd[0]._int); objc.setColor(pd[1]._int, pd[2]._int, pd[3]._int, pd[4]._int); break;
+				case 126:  com.garnorex.ellicia.ScriptObj objc = this.script.scriptObjManager.getObj(pd[0]._int); objc.setColor(pd[1]._int, pd[2]._int, pd[3]._int, pd[4]._int); break;
 				
-				case 127:  com.garnorex.ellicia.script.ScriptObj objft = this.script.scriptObjManager.getObj(pd[0]._int); objft.setFillRect(pd[1]._int, pd[2]._int); break;
+				case 127:  com.garnorex.ellicia.ScriptObj objft = this.script.scriptObjManager.getObj(pd[0]._int); objft.setFillRect(pd[1]._int, pd[2]._int); break;
 				
-				case 128:  com.garnorex.ellicia.script.ScriptObj objt = this.script.scriptObjManager.getObj(pd[0]._int); objt.setText(pd[1]._String); break;
+				case 128:  com.garnorex.ellicia.ScriptObj objt = this.script.scriptObjManager.getObj(pd[0]._int); objt.setText(pd[1]._String); break;
 				
-				case 129:  com.garnorex.ellicia.script.ScriptObj obji = this.script.scriptObjManager.getObj(pd[0]._int); obji.setImageNumber(pd[1]._int); break;
+				case 129:  com.garnorex.ellicia.ScriptObj obji = this.script.scriptObjManager.getObj(pd[0]._int); obji.setImageNumber(pd[1]._int); break;
 				
-				case 130:  com.garnorex.ellicia.script.ScriptObj objs = this.script.scriptObjManager.getObj(pd[0]._int); objs.setPosFromScreenCenter(pd[1]._int, pd[2]._int); break;
+				case 130:  com.garnorex.ellicia.ScriptObj objs = this.script.scriptObjManager.getObj(pd[0]._int); objs.setPosFromScreenCenter(pd[1]._int, pd[2]._int); break;
 				
-				case 131:  com.garnorex.ellicia.script.ScriptObj obja = this.script.scriptObjManager.getObj(pd[0]._int); obja.setAnchor(pd[1]._int); break;
+				case 131:  com.garnorex.ellicia.ScriptObj obja = this.script.scriptObjManager.getObj(pd[0]._int); obja.setAnchor(pd[1]._int); break;
 				
-				case 132:  com.garnorex.ellicia.script.ScriptObj objd = this.script.scriptObjManager.getObj(pd[0]._int); objd.setDrawFlag(pd[1]._int != 0); break;
+				case 132:  com.garnorex.ellicia.ScriptObj objd = this.script.scriptObjManager.getObj(pd[0]._int); objd.setDrawFlag(pd[1]._int != 0); break;
 				
 				// An id of -1 deletes every object. Any other id deletes only that one.
 				case 133:  if (pd[0]._int == - 1) this.script.scriptObjManager.deleteAllObj(); else this.script.scriptObjManager.deleteObj(pd[0]._int); break;
@@ -691,7 +691,7 @@ namespace com.garnorex.ellicia.script
 				
 				case 136:  waitScreenTouch(); break;
 				
-				case 137:  com.garnorex.ellicia.script.ScriptObj objsi = this.script.scriptObjManager.getObj(pd[0]._int); objsi.setSize(pd[1]._int, pd[2]._int); break;
+				case 137:  com.garnorex.ellicia.ScriptObj objsi = this.script.scriptObjManager.getObj(pd[0]._int); objsi.setSize(pd[1]._int, pd[2]._int); break;
 				
 				case 138:  
 				{
@@ -723,9 +723,9 @@ namespace com.garnorex.ellicia.script
 				
 				case 143:  this.script.scriptObjManager.setObjOffset(pd[0]._int, pd[1]._int); break;
 				
-				case 144:  com.garnorex.ellicia.script.ScriptObj objcut = this.script.scriptObjManager.getObj(pd[0]._int); objcut.setCutOutArea(pd[1]._int, pd[2]._int, pd[3]._int, pd[4]._int); break;
+				case 144:  com.garnorex.ellicia.ScriptObj objcut = this.script.scriptObjManager.getObj(pd[0]._int); objcut.setCutOutArea(pd[1]._int, pd[2]._int, pd[3]._int, pd[4]._int); break;
 				
-				case 145:  com.garnorex.ellicia.script.ScriptObj obja2 = this.script.scriptObjManager.getObj(pd[0]._int); obja2.setAngle(pd[1]._int); break;
+				case 145:  com.garnorex.ellicia.ScriptObj obja2 = this.script.scriptObjManager.getObj(pd[0]._int); obja2.setAngle(pd[1]._int); break;
 				
 				case 146:  waitReadImage(); break;
 				
@@ -786,11 +786,11 @@ namespace com.garnorex.ellicia.script
 				// open.
 				case 155:  com.garnorex.ellicia.ui.dialog.field.FieldFortBattleRoomListDialog roomListDialog = new com.garnorex.ellicia.ui.dialog.field.FieldFortBattleRoomListDialog(); roomListDialog.create(this.script); this.script.fieldScene.dialog.addFront(roomListDialog); this.script.isPause = true; break;
 				
-				case 156:  com.garnorex.ellicia.script.ScriptObj objaa = this.script.scriptObjManager.getObj(pd[0]._int); objaa.getAndCreateAction().setAppearanceType(pd[1]._int); break;
+				case 156:  com.garnorex.ellicia.ScriptObj objaa = this.script.scriptObjManager.getObj(pd[0]._int); objaa.getAndCreateAction().setAppearanceType(pd[1]._int); break;
 				
-				case 157:  com.garnorex.ellicia.script.ScriptObj objad = this.script.scriptObjManager.getObj(pd[0]._int); objad.getAndCreateAction().setDisappearanceType(pd[1]._int); break;
+				case 157:  com.garnorex.ellicia.ScriptObj objad = this.script.scriptObjManager.getObj(pd[0]._int); objad.getAndCreateAction().setDisappearanceType(pd[1]._int); break;
 				
-				case 158:  com.garnorex.ellicia.script.ScriptObj objal = this.script.scriptObjManager.getObj(pd[0]._int); objal.getAndCreateAction().setLifeTime(pd[1]._int); break;
+				case 158:  com.garnorex.ellicia.ScriptObj objal = this.script.scriptObjManager.getObj(pd[0]._int); objal.getAndCreateAction().setLifeTime(pd[1]._int); break;
 				
 				case 159:  
 				{
@@ -804,7 +804,7 @@ namespace com.garnorex.ellicia.script
 				
 				case 160:  
 				{
-					com.garnorex.ellicia.script.ScriptObj objdel = this.script.scriptObjManager.getObj(pd[0]._int);
+					com.garnorex.ellicia.ScriptObj objdel = this.script.scriptObjManager.getObj(pd[0]._int);
 					objdel.deleteAction();
 					break;
 				}

@@ -7,12 +7,15 @@ namespace com.garnorex.ellicia.ui
 		public enum DRAW_TYPE_MASK
 		{
 			NON = 0,
+			NORMAL = NON,
 			FILL = 1,
 			ANCHOR_LEFT = 2,
 			ANCHOR_CENTER = 4,
 			ANCHOR_RIGHT = 8,
+			EXTEND_COLUMNS = 16,
 			BOX_CENTER = 32,
 			BOX_RIGHT = 64,
+			NO_CURSOR = 128,
 		}
 
 		public static int sm_MaxLabelWidth;

@@ -23,6 +23,13 @@ namespace com.garnorex.ellicia.character.model {
 		public abstract Figure getFigure();
 
 		public abstract int getWeaponId();
+
+		/// <summary>
+		/// True when the model wears item; only a player character model wears items.
+		/// </summary>
+		public virtual bool isItem(com.garnorex.ellicia.item.Item item) {
+			return false;
+		}
 		
 
 		/// <summary>

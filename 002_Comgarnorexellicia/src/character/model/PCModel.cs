@@ -947,7 +947,7 @@ namespace com.garnorex.ellicia.character.model
         /// </summary>
         /// <param name="item">アイテム</param>
         /// <returns>装備中か</returns>
-        public bool isItem(com.garnorex.ellicia.item.Item item)
+        public override bool isItem(com.garnorex.ellicia.item.Item item)
         {
             if (isEquipment(item))
             {

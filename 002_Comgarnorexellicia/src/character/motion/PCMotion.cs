@@ -6,7 +6,6 @@ namespace com.garnorex.ellicia.character.motion {
     using RefBaseContainer = com.garnorex.ellicia.media.reference.RefBaseContainer;
     using RefMT = com.garnorex.ellicia.media.reference.RefMT;
 	using MasterData = com.garnorex.ellicia.master.MasterData;
-	using MasterWeaponMotion = com.garnorex.ellicia.master.MasterWeaponMotion;
 	using MotionConfig = com.garnorex.ellicia.config.MotionConfig;
 	using Action = com.garnorex.ellicia.character.action.Action;
 	

@@ -3,10 +3,6 @@ using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.master;
-using com.garnorex.framework.data;
-using com.garnorex.framework.draw;
-using com.garnorex.framework.opengl;
-using com.garnorex.framework.sound;
 
 namespace com.garnorex.ellicia.character.status
 {

@@ -9,7 +9,6 @@ using com.garnorex.ellicia.network.protocol;
 using com.garnorex.ellicia.network.protocol.request.ec;
 using com.garnorex.ellicia.network.protocol.request.player;
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.ellicia.dialog;
 using com.garnorex.ellicia.character.status;
 using com.garnorex.ellicia.item;
 using com.garnorex.ellicia.quest;
@@ -20,8 +19,6 @@ using com.garnorex.ellicia.fieldwork;
 using com.garnorex.ellicia.blacklist;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.guild;
-using com.garnorex.ellicia.character.view;
-using com.garnorex.opengl;
 
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.network.protocol.request;

@@ -46,7 +46,7 @@ namespace com.garnorex.ellicia.framework.job
         if (this.frame < frame) {
           this.frame = frame;
         }
-        com.garnorex.ellicia.framework.tools.Tools.trace("frame = " + frame + " this.frame = " + this.frame);
+        com.garnorex.ellicia.Tools.trace("frame = " + frame + " this.frame = " + this.frame);
       }
     }
 
@@ -59,7 +59,7 @@ namespace com.garnorex.ellicia.framework.job
 
     // オーバーライドしたメソッド.
     /** ジョブの内容を実行する */
-    public bool onExecute(com.garnorex.ellicia.framework.GameThread gt) {
+    public bool onExecute(com.garnorex.ellicia.GameThread gt) {
       if(0 < frame) {
         // Dividing the remaining gap by the steps left makes the last step land exactly on the
         // target.
@@ -70,7 +70,7 @@ namespace com.garnorex.ellicia.framework.job
         frame--;
       }
       if (0 < a) {
-        com.garnorex.ellicia.media.NewFadeInOut.setThisFrameFadeColor(r, g, b, a);
+        com.garnorex.ellicia.NewFadeInOut.setThisFrameFadeColor(r, g, b, a);
       }
       return true;
     }

@@ -11,7 +11,6 @@ using com.garnorex.ellicia.media.sd;
 using com.garnorex.ellicia.network;
 using com.garnorex.ellicia.network.model;
 using com.garnorex.ellicia.network.protocol.request;
-using com.garnorex.ellicia.network.protocol.response;
 using com.garnorex.ellicia.camera;
 using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.ui;

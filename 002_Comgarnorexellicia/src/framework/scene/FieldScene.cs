@@ -1204,9 +1204,7 @@ namespace com.garnorex.ellicia.framework.scene
 					RefBaseContainer.mt.Out(DATA_MTS[i].id);
 					DATA_MTS[i] = null;
 				}
-				// After the MT loop, DATA_FIGURES is set to null rather than DATA_MTS, so DATA_MTS
-				// keeps its old entries until it is reassigned later.
-				DATA_FIGURES = null;
+				DATA_MTS = null;
 			}
 
 			if (DATA_SCRIPTS != null)

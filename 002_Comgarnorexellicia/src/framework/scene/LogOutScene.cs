@@ -1,5 +1,4 @@
 using com.garnorex.ellicia.network.protocol.push.field;
-using com.garnorex.ellicia.network.protocol.response;
 using com.garnorex.ellicia.network.protocol.set.player;
 using com.garnorex.ellicia.network;
 using Java.Lang;

@@ -1,4 +1,3 @@
-using com.garnorex.ellicia.authenticate;
 using com.garnorex.ellicia.change_types_of_machine;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.configuration;
@@ -11,11 +10,9 @@ using com.garnorex.ellicia.ui.menu;
 using com.garnorex.ellicia.ui.menu.title;
 using com.garnorex.ellicia.network;
 using com.garnorex.ellicia.network.protocol.push;
-using com.garnorex.ellicia.network.protocol.response;
 using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.ui;
 using com.garnorex.ellicia.ui.dialog;
-using com.tordetra.graphics;
 using com.tordetra.ui;
 using Java.Lang;
 using com.tordetra.ui.graphics3d;

@@ -2,8 +2,6 @@ using System;
 
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.chat;
-using com.garnorex.ellicia.ui.dialog.create;
-using com.garnorex.ellicia.ui.softkey;
 using com.garnorex.ellicia.ui;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.character.model;
@@ -11,7 +9,6 @@ using com.garnorex.ellicia.item;
 using com.garnorex.ellicia.camera;
 using com.garnorex.ellicia.media;
 
-using Droid.util;
 using com.garnorex.ellicia.framework.job;
 using com.garnorex.ellicia.framework.job.charactercreate;
 using com.garnorex.ellicia.framework.job.characterselect;
@@ -80,7 +77,7 @@ namespace com.garnorex.ellicia.framework.scene
             pipline.add(new BLandsUpdate());
             pipline.add(new PlayerCharacterUpdate(this));
             pipline.add(new FLandsUpdate());
-            pipline.add(new CameraUpdate(this));
+            pipline.add(new com.garnorex.ellicia.framework.job.charactercreate.CameraUpdate(this));
             pipline.add(new SkydomeView(camera.viewTransform));
             pipline.add(new BLandsView(camera.viewTransform));
             pipline.add(new PlayerCharacterView(this));
@@ -88,7 +85,7 @@ namespace com.garnorex.ellicia.framework.scene
             pipline.add(new G3DFlush());
             pipline.add(new CharacterCreateMenuControl(this));
             pipline.add(new CharacterCreateMenuView(this));
-            pipline.add(new BGMControl(this));
+            pipline.add(new com.garnorex.ellicia.framework.job.charactercreate.BGMControl(this));
             pipline.add(new SoftKeyMenuUpdate());
 
             // Ends the loading screen only after every resource above has been built.

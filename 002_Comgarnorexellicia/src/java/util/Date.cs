@@ -69,6 +69,9 @@ namespace java.util
 		public const int DAY_OF_MONTH = 6;
 		public const int MONTH = 7;
 		public const int YEAR = 8;
+		public const int DAY_OF_YEAR = 9;
+		public const int WEEK_OF_MONTH = 10;
+		public const int ERA = 11;
 
 		private Date m_date;
 
@@ -112,6 +115,13 @@ namespace java.util
 				// January is 0 and December is 11.
 				case MONTH:			return m_date.m_dateTime.Month - 1;
 				case YEAR:			return m_date.m_dateTime.Year;
+				// January 1st is 1.
+				case DAY_OF_YEAR:	return m_date.m_dateTime.DayOfYear;
+				// Weeks start on Sunday and week 1 holds the 1st, so Sunday the 3rd is in week 2
+				// when the 1st is a Friday.
+				case WEEK_OF_MONTH:	return (m_date.m_dateTime.Day - 1 + (int)m_date.m_dateTime.AddDays(1 - m_date.m_dateTime.Day).DayOfWeek) / 7 + 1;
+				// Always AD, which is 1.
+				case ERA:			return 1;
 				default:			break;
 			}
 			// Unknown field codes give 0.

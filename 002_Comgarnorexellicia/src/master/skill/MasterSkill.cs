@@ -89,6 +89,11 @@ namespace com.garnorex.ellicia.master.skill
 		public static sbyte TYPE_RESURRECTION = 4;
 		public static sbyte TYPE_SUMMON = 7;
 
+		/// <summary>
+		/// A special buff that targets the player character itself.
+		/// </summary>
+		public static sbyte TARGET_PC = MasterSpecialBuff.TARGET_PLAYER;
+
 		public int id;
 
 		public string name;

@@ -1,4 +1,3 @@
-using com.garnorex.ellicia.utils;
 
 namespace com.garnorex.ellicia.media.reference
 {

@@ -1,7 +1,6 @@
 using System;
 using com.garnorex.ellicia.media.sd;
 using com.tordetra.media;
-using com.tordetra.tool;
 using com.tordetra.ui.graphics3d;
 using java;
 using java.util;

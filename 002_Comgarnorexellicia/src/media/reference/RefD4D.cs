@@ -1,4 +1,3 @@
-using com.tordetra.tool;
 using com.tordetra.ui.graphics3d;
 
 namespace com.garnorex.ellicia.media.reference

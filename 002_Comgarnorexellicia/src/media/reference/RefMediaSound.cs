@@ -1,5 +1,4 @@
 using com.tordetra.media;
-using com.tordetra.tool;
 
 namespace com.garnorex.ellicia.media.reference
 {

@@ -1,5 +1,4 @@
 using java;
-using MediaSound = com.tordetra.media.MediaSound;
 
 namespace com.garnorex.ellicia.media.reference
 {

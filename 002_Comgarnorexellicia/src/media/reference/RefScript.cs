@@ -1,4 +1,3 @@
-using com.tordetra.tool;
 
 namespace com.garnorex.ellicia.media.reference
 {

@@ -3,9 +3,9 @@ namespace com.garnorex.ellicia.media.sd
 	using System;
 	using java.util;
 	using ResourceList = com.garnorex.ellicia.data.ResourceList;
-	using IDResource = com.garnorex.ellicia.data.interfaces.IDResource;
+	using IDResource = com.garnorex.ellicia.media.IDResource;
 	using com.garnorex.ellicia.media.reference;
-	using NetworkThread = com.garnorex.ellicia.networkThread.NetworkThread;
+	using NetworkThread = com.garnorex.ellicia.NetworkThread;
 	using com.garnorex.ellicia.util;
 	using System.Collections.Generic;
 

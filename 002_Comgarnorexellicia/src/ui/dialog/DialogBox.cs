@@ -1,6 +1,4 @@
 using com.tordetra.ui;
-using com.garnorex.ellicia.ui.@event;
-using com.garnorex.ellicia.ui.userinterface;
 
 namespace com.garnorex.ellicia.ui.dialog
 {

@@ -1,5 +1,4 @@
 using com.tordetra.ui;
-using com.garnorex.ellicia.utility;
 
 namespace com.garnorex.ellicia.ui.dialog
 {

@@ -19,7 +19,6 @@ using com.garnorex.ellicia.script;
 using com.garnorex.ellicia.ui;
 using com.garnorex.ellicia.ui.image;
 using com.tordetra.ui;
-using com.tordetra.ui.text;
 namespace com.garnorex.ellicia.ui.dialog
 {
 	/// <summary>

@@ -2,9 +2,7 @@ using com.tordetra.ui;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.media;
 using com.garnorex.ellicia.ui.dialog;
-using com.garnorex.ellicia.ui.hint;
 using com.garnorex.ellicia.ui.image;
-using com.garnorex.ellicia.ui.userinterface;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.configuration;
 

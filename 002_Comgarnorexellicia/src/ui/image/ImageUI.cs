@@ -158,6 +158,7 @@ namespace com.garnorex.ellicia.ui.image
         public static ImageUI parchmentSide;
         public static ImageUI parchmentCenter;
         public static ImageUI parchmentDesign;
+        public const int PANEL_SIZE = ImageParchment.PANELSIZE;
         public static ImageUI panelCornerOriginal;
         public static ImageUI panelCornerS;
         public static ImageUI panelCornerM;

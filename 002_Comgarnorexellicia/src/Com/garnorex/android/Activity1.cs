@@ -30,6 +30,7 @@ using String = System.String;
 using Process = System.Diagnostics.Process;
 using AudioManager = com.garnorex.ellicia.AudioManager;
 using Stream = System.IO.Stream;
+using Thread = System.Threading.Thread;
 
 namespace com.garnorex.android
 {
@@ -370,11 +371,9 @@ namespace com.garnorex.android
 					}
 
 					//　コメントの説明
-					//　●強制的に振り分けすることがあるから注意してください。
-					// 【GLView1.mResume = 2】の場合は、中断時間が 10分以上（テスト用は1分）だったら、マスタデータを削除する
-					// 【GLView1.mResume = 1,3,4】の場合は、中断時間が10分以上（テスト用は1分）だったら、マスタデータを削除する
+					// 【GLView1.mResume = 2】の場合は、中断時間が設定値（suspend_time_to_delete_masterdata、既定は5分）以上だったら、マスタデータを削除する
+					// 【GLView1.mResume = 1,3,4】の場合は、中断時間が設定値（suspend_time_to_delete_masterdata、既定は5分）以上だったら、マスタデータを削除する
 					int suspendTimeToDeleteMasterData = ImmediateEffectConfig.getSuspendTimeToDeleteMasterData();
-					suspendTimeToDeleteMasterData = 1; //　テスト用
 					Tools.trace("if the suspend time is over " + suspendTimeToDeleteMasterData + " minutes , all master data be deleted");
 
 					if (suspendTimeToDeleteMasterData != -1 && currentTime >= suspendTimeToDeleteMasterData * 60 * 1000)

@@ -102,7 +102,6 @@ namespace com.tordetra.io
 		/// </summary>
 		public java.io.InputStream openInputStream()
 		{
-			var mem = new BinaryReader(m_stream);
 			var inputStream = new java.io.InputStream(m_buf);
 			return inputStream;
 		}

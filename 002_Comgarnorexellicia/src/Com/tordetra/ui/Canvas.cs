@@ -12,6 +12,9 @@ namespace com.tordetra.ui {
         public const int SOFT_KEY_1           = 1;
         public const int SOFT_KEY_2           = 2;
         public const int IME_COMMITTED        = 3;
+        public const int SOFT1                = SOFT_KEY_1;
+        public const int SELECT               = SOFT_KEY_2;
+        public const int JAVA_IME_ON          = IME_COMMITTED;
 
         public long         mKeyState = 0;
         public void setSoftLabel(int key,object o) {}

@@ -1,5 +1,4 @@
 using Android.Graphics;
-using com.garnorex.opengl;
 using com.tordetra.media;
 
 namespace com.tordetra.ui {

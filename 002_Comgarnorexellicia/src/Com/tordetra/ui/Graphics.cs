@@ -3,7 +3,6 @@ using System.IO;
 using Android.Graphics;
 using com.garnorex.ellicia;
 using com.garnorex.ellicia.media;
-using com.garnorex.opengl;
 using com.tordetra.ui.graphics3d;
 
 namespace com.tordetra.ui {

@@ -1,6 +1,7 @@
 namespace com.garnorex.ellicia.character.action.@field
 {
 	using System;
+	using Action = com.garnorex.ellicia.character.action.Action;
 
 	using ActionLog = com.garnorex.ellicia.character.log.ActionLog;
 	using DamageLog = com.garnorex.ellicia.character.log.DamageLog;
@@ -176,7 +177,7 @@ namespace com.garnorex.ellicia.character.action.@field
 			}
 			// Condition 3 is treated as dead. Resurrection needs a dead target; every other skill
 			// needs a living one.
-			if (MasterSkill.TYPE_RESURRECTION == skill.type)
+			if (MasterSkill.TYPE_RESURRECTION == this.skill.type)
 			{
 				if (3 != target.condition)
 				{

@@ -387,7 +387,7 @@ namespace com.garnorex.ellicia.character.action.field
 							this.isEffectStarts[i][0] = true;
 							Particle eff = new Particle(1, this.fieldScene.fieldCamera);
 							eff.create(this.owner, this.target, 0);
-							this.fieldScene.effectPlayer.add(this.owner, this.masterMonster.hitEffects[i].effectType, this.masterMonster.hitEffects[i].effectId, (float)this.masterMonster.hitEffects[i].effectPlayFrame, eff);
+							this.fieldScene.effectPlayer.add(this.owner, this.masterMonster.hitEffects[i].effectType, this.masterMonster.hitEffects[i].effectId, this.masterMonster.hitEffects[i].effectPlayFrame, eff);
 							this.fieldScene.sePlayer.play(this.masterMonster.hitEffects[i].seId);
 						}
 					}

@@ -1,7 +1,6 @@
 using com.garnorex.ellicia;
 using com.garnorex.ellicia.buff;
 using com.garnorex.ellicia.character.action.field;
-using com.garnorex.ellicia.character.controller;
 using com.garnorex.ellicia.character.log;
 using com.garnorex.ellicia.character.model;
 using com.garnorex.ellicia.character.motion;

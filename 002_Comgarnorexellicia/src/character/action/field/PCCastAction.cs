@@ -1,7 +1,6 @@
 using System;
 using com.garnorex.ellicia;
 using com.garnorex.ellicia.character.action.field;
-using com.garnorex.ellicia.character.controller;
 using com.garnorex.ellicia.character.motion;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.configuration;

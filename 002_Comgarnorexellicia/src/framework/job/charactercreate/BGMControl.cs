@@ -1,11 +1,11 @@
 using System;
-using Job = com.tordetra.ui.job.Job;
-using GameThread = com.tordetra.ui.util.GameThread;
-using Key = com.garnorex.ellicia.ui.Key;
+using Job = com.garnorex.ellicia.framework.job.Job;
+using GameThread = com.garnorex.ellicia.GameThread;
+using Key = com.garnorex.ellicia.Key;
 using CharacterSelectScene = com.garnorex.ellicia.framework.scene.CharacterSelectScene;
 using CharacterCreateScene = com.garnorex.ellicia.framework.scene.CharacterCreateScene;
 using System.Text;
-using IMEEventJob = com.garnorex.ellicia.job.IMEEventJob;
+using IMEEventJob = com.garnorex.ellicia.IMEEventJob;
 using DialogUtil = com.garnorex.ellicia.util.DialogUtil;
 
 namespace com.garnorex.ellicia.framework.job.charactercreate {
@@ -350,7 +350,7 @@ namespace com.garnorex.ellicia.framework.job.charactercreate {
         /// keeps the previous name.
         /// </summary>
         public void IMEEvent(int type, string text) {
-            if (type == com.garnorex.ellicia.ui.Key.FINISH) {
+            if (type == com.garnorex.ellicia.Key.FINISH) {
                 if (text.Length > 0) {
                     changeName(text);
                 }

@@ -4,11 +4,10 @@ namespace com.garnorex.ellicia.framework.job.charactercreate
 {
 	using Display = com.tordetra.ui.Display;
 	using Graphics = com.tordetra.ui.Graphics;
-	using Tools_common = com.garnorex.ellicia.media.basic.Tools_common;
+	using Tools_common = com.garnorex.ellicia.Tools_common;
 	using ImagePanel = com.garnorex.ellicia.ui.image.ImagePanel;
 	using ImageUI = com.garnorex.ellicia.ui.image.ImageUI;
 
-	using Int32 = com.tordetra.constant.Int32;
 	public class SexMenu : CharacterCreateMenuJob
 	{
 

@@ -2,9 +2,8 @@ using System;
 
 namespace com.garnorex.ellicia.framework.job.charactercreate
 {
-	using Ellicia = com.garnorex.ellicia.framework.jbase.Ellicia;
-	using GameThread = com.garnorex.ellicia.framework.jbase.GameThread;
-	using Job = com.garnorex.ellicia.framework.jbase.model.@interface.Job;
+	using GameThread = com.garnorex.ellicia.GameThread;
+	using Job = com.garnorex.ellicia.framework.job.Job;
 	using CharacterCreateScene = com.garnorex.ellicia.framework.scene.CharacterCreateScene;
 	using PCModel = com.garnorex.ellicia.character.model.PCModel;
 	using PCMotion = com.garnorex.ellicia.character.motion.PCMotion;
@@ -13,11 +12,9 @@ namespace com.garnorex.ellicia.framework.job.charactercreate
 	using Graphics3D = com.tordetra.ui.graphics3d.Graphics3D;
 	using RefBase = com.garnorex.ellicia.media.reference.RefBase;
 	using MasterData = com.garnorex.ellicia.master.MasterData;
-	using Tools_common = com.garnorex.ellicia.media.basic.Tools_common;
 	using ImagePanel = com.garnorex.ellicia.ui.image.ImagePanel;
 	using ImageUI = com.garnorex.ellicia.ui.image.ImageUI;
 
-	using Int32 = com.tordetra.constant.Int32;
 	/// <summary>
 	/// Rebuilds the preview character from the current menu choices each frame, then advances its
 	/// action queue.

@@ -1,12 +1,10 @@
 namespace com.garnorex.ellicia.framework.job.charactercreate
 {
-	using Ellicia = com.garnorex.ellicia.framework.jbase.Ellicia;
-	using GameThread = com.garnorex.ellicia.framework.jbase.GameThread;
-	using Job = com.garnorex.ellicia.framework.jbase.model.@interface.Job;
+	using GameThread = com.garnorex.ellicia.GameThread;
+	using Job = com.garnorex.ellicia.framework.job.Job;
 	using CharacterCreateScene = com.garnorex.ellicia.framework.scene.CharacterCreateScene;
 	using Display = com.tordetra.ui.Display;
 	using Graphics3D = com.tordetra.ui.graphics3d.Graphics3D;
-	using Tools_common = com.garnorex.ellicia.media.basic.Tools_common;
 	using ImagePanel = com.garnorex.ellicia.ui.image.ImagePanel;
 	using ImageUI = com.garnorex.ellicia.ui.image.ImageUI;
 

@@ -1,8 +1,7 @@
 namespace com.garnorex.ellicia.framework.job.charactercreate
 {
-	using Ellicia = com.garnorex.ellicia.framework.jbase.Ellicia;
-	using GameThread = com.garnorex.ellicia.framework.jbase.GameThread;
-	using Job = com.garnorex.ellicia.framework.jbase.model.@interface.Job;
+	using GameThread = com.garnorex.ellicia.GameThread;
+	using Job = com.garnorex.ellicia.framework.job.Job;
 
 	public class SoftKeyMenuUpdate : Job
 	{

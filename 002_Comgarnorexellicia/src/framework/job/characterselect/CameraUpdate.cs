@@ -1,6 +1,5 @@
 using com.garnorex.ellicia.framework.scene;
 using com.tordetra.ui.util3d;
-using com.garnorex.ellicia.screen;
 using com.tordetra.ui.graphics3d;
 using com.garnorex.ellicia.config;
 

@@ -1,5 +1,5 @@
-using Job = com.tordetra.ui.job.Job;
-using GameThread = com.tordetra.ui.util.GameThread;
+using Job = com.garnorex.ellicia.framework.job.Job;
+using GameThread = com.garnorex.ellicia.GameThread;
 using CharacterSelectScene = com.garnorex.ellicia.framework.scene.CharacterSelectScene;
 
 namespace com.garnorex.ellicia.framework.job.characterselect {

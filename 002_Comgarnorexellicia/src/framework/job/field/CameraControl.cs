@@ -4,7 +4,6 @@ using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.configuration;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.util;
-using com.tordetra.api.hardkey;
 
 namespace com.garnorex.ellicia.framework.job.field { 
 	/// <summary>

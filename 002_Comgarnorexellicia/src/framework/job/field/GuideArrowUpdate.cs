@@ -1,5 +1,4 @@
 using com.garnorex.ellicia.character;
-using com.garnorex.ellicia.network.protocol.command.field;
 using com.tordetra.ui.graphics3d;
 
 namespace com.garnorex.ellicia.framework.job.field

@@ -1,7 +1,7 @@
 namespace com.garnorex.ellicia.framework.job.field
 {
 
-    using SDThread = com.garnorex.ellicia.framework.SDThread;
+    using SDThread = com.garnorex.ellicia.SDThread;
     using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 
     /// <summary>

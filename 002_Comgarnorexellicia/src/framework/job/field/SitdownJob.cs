@@ -5,7 +5,7 @@ namespace com.garnorex.ellicia.framework.job.field
     using PCSitdownAction = com.garnorex.ellicia.character.action.PCSitdownAction;
     using Footstep = com.garnorex.ellicia.character.log.Footstep;
     using Configuration = com.garnorex.ellicia.configuration.Configuration;
-    using ImmediateEffectConfig = com.garnorex.ellicia.config.ImmediateEffectConfig;
+    using ImmediateEffectConfig = com.garnorex.ellicia.ImmediateEffectConfig;
     using FieldData = com.garnorex.ellicia.data.field.FieldData;
     using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
     using LogOutScene = com.garnorex.ellicia.framework.scene.LogOutScene;

@@ -334,7 +334,7 @@ namespace com.garnorex.ellicia.framework.job.field
 			
 			// Removes at most one monster per pass, with up to the configured maximum passes, so
 			// the list is never changed while a foreach is reading it.
-			for (int counter = 0; counter < com.garnorex.ellicia.config.ImmediateEffectConfig.valMinionMaxMonthlyCourse; counter++)
+			for (int counter = 0; counter < com.garnorex.ellicia.ImmediateEffectConfig.valMinionMaxMonthlyCourse; counter++)
 		    {
 		        SummonedMonster tempMinion = null;
 

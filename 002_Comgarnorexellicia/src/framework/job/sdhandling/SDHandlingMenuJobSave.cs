@@ -1,7 +1,6 @@
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.configuration;
 using com.garnorex.ellicia.framework.job.sdhandling;
-using com.garnorex.ellicia.language;
 using com.garnorex.ellicia.media;
 using com.garnorex.ellicia.media.sd;
 using com.garnorex.ellicia.network;

@@ -237,7 +237,7 @@ namespace com.garnorex.ellicia.framework.job.title
                 content += "&garnorex_id=" + Setting.garnorexID;
                 content += "&garnorex_token=" + Setting.garnorexToken;
                 content += "&distribution_code=googleplay";
-                String wURL = Tools_common.replaceURLtoHTTPS("http://sp.game-portal.example/api/getTopicList");
+                String wURL = Tools_common.replaceURLtoHTTPS(com.garnorex.ellicia.config.NetworkConfig.DOMAIN_URL + "/api/getTopicList");
                 string response = CommonInitialize.GetResponse(wURL, content);
                 StringReader sr = new StringReader(response);
                 // Fixed room for 20 banners; all three arrays share one index.

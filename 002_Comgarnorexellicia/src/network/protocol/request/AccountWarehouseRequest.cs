@@ -1,8 +1,6 @@
 using System;
 
 using java.io;
-using com.garnorex.framework;
-using com.garnorex.exception;
 using com.garnorex.ellicia.item;
 using com.garnorex.ellicia.network.protocol;
 

@@ -1,9 +1,6 @@
 using System;
 
 using java.io;
-using com.garnorex.framework;
-using com.garnorex.network;
-using com.garnorex.exception;
 using com.garnorex.ellicia.network.protocol;
 
 namespace com.garnorex.ellicia.network.protocol.request

@@ -1,5 +1,4 @@
 using java.io;
-using com.garnorex.framework;
 using com.garnorex.ellicia.fieldwork;
 
 namespace com.garnorex.ellicia.network.protocol.request
@@ -25,7 +24,7 @@ namespace com.garnorex.ellicia.network.protocol.request
 					int destroyedCrystal = dis.readByte();
 					if (mFieldFortBattle != null)
 					{
-						mFieldFortBattle.teamInfo[teamNumber - 1].setDestroyedCrystal(destroyedCrystal, doDrawing: true);
+						mFieldFortBattle.teamInfo[teamNumber - 1].setDestroyedCrystal(destroyedCrystal, effectFlag: true);
 					}
 					break;
 				}

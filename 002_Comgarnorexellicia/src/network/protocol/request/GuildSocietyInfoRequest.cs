@@ -1,8 +1,6 @@
 using System;
 
 using java.io;
-using com.garnorex.framework;
-using com.garnorex.exception;
 using com.garnorex.ellicia.guild;
 using com.garnorex.ellicia.network.protocol;
 

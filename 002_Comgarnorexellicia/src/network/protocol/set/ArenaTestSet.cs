@@ -11,6 +11,11 @@ namespace com.garnorex.ellicia.network.protocol.set
     /// </summary>
     public class ArenaTestSet : DataSetProtocol
     {
+        // mode: create a room in a field (sends the field id) or join a room (sends its id).
+        public const int TYPE_CREATE = 1;
+
+        public const int TYPE_JOIN = 2;
+
         public const int ERROR_NAME_NG = 2;
 
         public const int ERROR_NAME_BLANK = 3;

@@ -11,21 +11,21 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private int slotUpperBound;
 		private int daysUpperBound;
 		private global::com.garnorex.ellicia.auction.AuctionItem[] exhibitMenus;
-		private global::MenuCursor exhibitMenuCursor;
+		private MenuCursor exhibitMenuCursor;
 		private int itemMenuViewNum = 10;
 		private global::com.garnorex.ellicia.item.Item[] itemMenus;
-		private global::MenuCursor itemMenuCursor;
-		private global::MenuCursor itemSelectCursor;
+		private MenuCursor itemMenuCursor;
+		private MenuCursor itemSelectCursor;
 		private int itemSelectViewNum = 13;
-		private global::MenuCursor menuCursor;
+		private MenuCursor menuCursor;
 		private bool isYes;
 		private global::com.garnorex.ellicia.item.Item selectItem;
 		private int selectStack;
 		private int selectUnitPrice;
 		private int selectPrice;
 		private int selectDays;
-		private global::MenuCursor countCursor;
-		private global::MenuCursor selectCursor;
+		private MenuCursor countCursor;
+		private MenuCursor selectCursor;
 		private int selectMoney;
 		/// <summary>
 		/// Cap on a listing's total price. Each digit key checks it right away, so selectMoney
@@ -35,13 +35,13 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private int maxPrice = 99999999;
 		private bool isConnect;
 		private string[] mesInfo;
-		private global::Info itemInfo;
+		private Info itemInfo;
 		private global::com.garnorex.ellicia.item.Item commentItem;
 		private global::com.tordetra.ui.Image imgBG;
 		private global::com.tordetra.ui.Image imgConnect;
 		private global::com.tordetra.ui.Image imgSelectCursor;
-		private global::QuillPen cursorIcon;
-		private global::ImagePageCursor arrowCursor;
+		private QuillPen cursorIcon;
+		private ImagePageCursor arrowCursor;
 		private global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest auctionExhibitReq;
 		private global::com.garnorex.ellicia.network.protocol.set.auction.AuctionExhibitionSet auctionExhibitionSet;
 		private global::com.garnorex.ellicia.network.protocol.set.auction.AuctionCancelSet auctionCancelSet;
@@ -158,28 +158,28 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		/// </summary>
 		public void create()
 		{
-			this.itemSelectCursor = new global::MenuCursor();
+			this.itemSelectCursor = new MenuCursor();
 			this.itemSelectCursor.menuListNum = this.itemSelectViewNum;
-			this.menuCursor = new global::MenuCursor();
+			this.menuCursor = new MenuCursor();
 			this.menuCursor.menuListNum = FieldAuctionExhibitDialog.MENU_NUM;
-			this.exhibitMenuCursor = new global::MenuCursor();
+			this.exhibitMenuCursor = new MenuCursor();
 			// exhibitMenuCursor holds the scroll offset of the listing table, not a row. The
 			// visible row is itemSelectCursor.point, so the listing index is the sum of the two.
 			// It has one position until the server reply sets the real range.
 			this.exhibitMenuCursor.menuListNum = 1;
-			this.itemMenuCursor = new global::MenuCursor();
+			this.itemMenuCursor = new MenuCursor();
 			// Only viewNum is set here. menuListNum is filled in by setItemMenu each time the bag
 			// list is rebuilt.
 			this.itemMenuCursor.viewNum = this.itemMenuViewNum;
-			this.countCursor = new global::MenuCursor();
+			this.countCursor = new MenuCursor();
 			// Three positions select the hundreds, tens and ones digit of the quantity.
 			this.countCursor.menuListNum = 3;
-			this.selectCursor = new global::MenuCursor();
+			this.selectCursor = new MenuCursor();
 			this.selectCursor.menuListNum = FieldAuctionExhibitDialog.EXHIBITION_NUM;
-			this.itemInfo = new global::Info();
+			this.itemInfo = new Info();
 			this.itemInfo.create();
 			this.auctionExhibitReq = new global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest();
-			global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
+			NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
 			this.isConnect = true;
 		}
 
@@ -195,12 +195,12 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			}
 			if (this.cursorIcon == null)
 			{
-				this.cursorIcon = new global::QuillPen();
+				this.cursorIcon = new QuillPen();
 				this.cursorIcon.create();
 			}
 			if (this.arrowCursor == null)
 			{
-				this.arrowCursor = new global::ImagePageCursor();
+				this.arrowCursor = new ImagePageCursor();
 				this.arrowCursor.create(global::com.tordetra.ui.Graphics.getColorOfRGB(197, 71, 23));
 			}
 			// createImage only builds images that are missing, so calling it again after
@@ -210,11 +210,11 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		private void createBG()
 		{
-			global::Tools.trace("use auction_bg file");
+			Tools.trace("use auction_bg file");
 
 			if (this.imgBG == null)
 			{
-				global::Tools.trace("load auction_bg file");
+				Tools.trace("load auction_bg file");
 
 				global::com.tordetra.ui.Image image = global::com.garnorex.ellicia.media.ImageManager.createImage("smartphone_other/auction_bg.png");
 
@@ -223,7 +223,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				image.setReregisterTexture(false);
 				global::com.tordetra.ui.Graphics graphics = image.getGraphics();
 
-				global::Tools.trace("before write strings");
+				Tools.trace("before write strings");
 				graphics.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
 				graphics.drawString("ｵｰｸｼｮﾝ 出品・確認", 69, 6 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				graphics.drawString("出品物一覧", 89, 28 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
@@ -231,11 +231,11 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				graphics.drawString("個", 96, 46 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				graphics.drawString("価格", 135, 46 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				graphics.drawString("出品状態", 183, 46 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
-				global::Tools.trace("after write strings");
+				Tools.trace("after write strings");
 				image.setReregisterTexture(true);
 
 				this.imgBG = image;
-				global::Tools.trace("img is copied");
+				Tools.trace("img is copied");
 
 			}
 		}
@@ -299,7 +299,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				this.arrowCursor.dispose();
 				this.arrowCursor = null;
 			}
-			global::Tools_common.SystemGCCollect();
+			Tools_common.SystemGCCollect();
 			this.isCreateImage = true;
 		}
 
@@ -403,9 +403,9 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				}
 			}
 			this.auctionRealizationSet = new global::com.garnorex.ellicia.network.protocol.set.auction.AuctionRealizationSet(itemIds);
-			global::NetworkThread.gameServerTCPConnector.add(this.auctionRealizationSet);
+			NetworkThread.gameServerTCPConnector.add(this.auctionRealizationSet);
 			this.auctionExhibitReq = new global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest();
-			global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
+			NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
 		}
 
 		/// <summary>
@@ -438,7 +438,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		{
 			if (this.mesInfo != null)
 			{
-				if (global::Key.isKeyPush(20))
+				if (Key.isKeyPush(20))
 				{
 					this.mesInfo = null;
 				}
@@ -448,11 +448,11 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			if (this.itemInfo.isDraw)
 			{
 				SmartphoneUIFlag.show(32);
-				if (global::Key.isKeyPush(32))
+				if (Key.isKeyPush(32))
 				{
 					this.itemInfo.isDraw = false;
 				}
-				else if (global::Key.isKeyPush(10))
+				else if (Key.isKeyPush(10))
 				{
 					this.itemInfo.isDraw = false;
 				}
@@ -512,7 +512,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			if (FieldAuctionExhibitDialog.MODE_MENU != this.mode)
 			{
 				SmartphoneUIFlag.show(32);
-				if (global::Key.isKeyPush(10) && this.commentItem != null)
+				if (Key.isKeyPush(10) && this.commentItem != null)
 				{
 					this.itemInfo.setItem(this.commentItem);
 					this.itemInfo.isDraw = true;
@@ -528,7 +528,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		{
 			SmartphoneUIFlag.show(2);
 			SmartphoneUIFlag.show(43);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				// A row past the end of the listings acts as a "new listing" slot, so confirming
 				// on an empty row starts the listing flow.
@@ -564,18 +564,18 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					}
 				}
 			}
-			else if (global::Key.isKeyPush(21))
+			else if (Key.isKeyPush(21))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_MENU;
 			}
-			else if (global::Key.isKeyPush(22))
+			else if (Key.isKeyPush(22))
 			{
 				// Manual refresh. A new request replaces the field, and updateConnect only reads
 				// the most recent one.
 				this.auctionExhibitReq = new global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest();
-				global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
+				NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
 			}
-			else if (global::Key.isKeyLongDown(17, 5) || global::Key.isKeyPush(17))
+			else if (Key.isKeyLongDown(17, 5) || Key.isKeyPush(17))
 			{
 				// At the top visible row, moving up scrolls the table. If it is already scrolled
 				// to the top, both cursors wrap, so the selection jumps to the last row of the
@@ -593,7 +593,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					this.itemSelectCursor.up();
 				}
 			}
-			else if (global::Key.isKeyLongDown(19, 5) || global::Key.isKeyPush(19))
+			else if (Key.isKeyLongDown(19, 5) || Key.isKeyPush(19))
 			{
 				// Same as moving up, mirrored: at the bottom row it scrolls, and at the final
 				// offset both cursors wrap back to the first row.
@@ -616,7 +616,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		{
 			SmartphoneUIFlag.show(2);
 			SmartphoneUIFlag.show(1);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				if (FieldAuctionExhibitDialog.MENU_NEW_EXHIBITION == this.menuCursor.point)
 				{
@@ -661,21 +661,21 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			}
 			else
 			{
-				if (global::Key.isKeyPush(32))
+				if (Key.isKeyPush(32))
 				{
 					this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 					return;
 				}
-				if (global::Key.isKeyPush(21))
+				if (Key.isKeyPush(21))
 				{
 					this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 					return;
 				}
-				if (global::Key.isKeyLongDown(17, 5) || global::Key.isKeyPush(17))
+				if (Key.isKeyLongDown(17, 5) || Key.isKeyPush(17))
 				{
 					this.menuCursor.upLoop();
 				}
-				else if (global::Key.isKeyLongDown(19, 5) || global::Key.isKeyPush(19))
+				else if (Key.isKeyLongDown(19, 5) || Key.isKeyPush(19))
 				{
 					this.menuCursor.downLoop();
 				}
@@ -686,7 +686,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		{
 			SmartphoneUIFlag.show(44);
 			SmartphoneUIFlag.show(1);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				if (this.itemMenus.Length == 0)
 				{
@@ -712,20 +712,20 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					this.mode = FieldAuctionExhibitDialog.MODE_EXHIBIT_COUNT;
 				}
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 			}
-			else if (global::Key.isKeyPush(22))
+			else if (Key.isKeyPush(22))
 			{
 				this.sortItem(this.itemMenus);
 			}
-			else if (global::Key.isKeyLongDown(17, 5) || global::Key.isKeyPush(17))
+			else if (Key.isKeyLongDown(17, 5) || Key.isKeyPush(17))
 			{
 				this.itemMenuCursor.upLoop();
 				this.cursorIcon.change();
 			}
-			else if (global::Key.isKeyLongDown(19, 5) || global::Key.isKeyPush(19))
+			else if (Key.isKeyLongDown(19, 5) || Key.isKeyPush(19))
 			{
 				this.itemMenuCursor.downLoop();
 				this.cursorIcon.change();
@@ -742,7 +742,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private void controlExhibitCount()
 		{
 			SmartphoneUIFlag.show(1);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				// Price and unit price are cleared whenever the quantity is confirmed, because a
 				// price set for the old quantity would no longer match.
@@ -752,19 +752,19 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				this.selectCursor.point = FieldAuctionExhibitDialog.EXHIBITION_PRICE;
 				this.mode = FieldAuctionExhibitDialog.MODE_EXHIBIT_SETTING;
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_EXHIBIT_MENU;
 			}
-			else if (global::Key.isKeyPush(16))
+			else if (Key.isKeyPush(16))
 			{
 				this.countCursor.upLoop();
 			}
-			else if (global::Key.isKeyPush(18))
+			else if (Key.isKeyPush(18))
 			{
 				this.countCursor.downLoop();
 			}
-			else if (global::Key.isKeyLongDown(17, 5) || global::Key.isKeyPush(17))
+			else if (Key.isKeyLongDown(17, 5) || Key.isKeyPush(17))
 			{
 				// Steps are 100, 10 or 1 depending on the digit selected. The result is clamped to
 				// the range 1..item stack, so it never wraps.
@@ -785,7 +785,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					this.selectStack = this.selectItem.stack;
 				}
 			}
-			else if (global::Key.isKeyLongDown(19, 5) || global::Key.isKeyPush(19))
+			else if (Key.isKeyLongDown(19, 5) || Key.isKeyPush(19))
 			{
 				if (this.countCursor.point == 0)
 				{
@@ -813,8 +813,8 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private void controlExhibitPrice()
 		{
 			SmartphoneUIFlag.show(1);
-			global::Tools_common.show_number_buttons();
-			if (global::Key.isKeyPush(20))
+			Tools_common.show_number_buttons();
+			if (Key.isKeyPush(20))
 			{
 				if (this.mode == FieldAuctionExhibitDialog.MODE_EXHIBIT_PRICE)
 				{
@@ -837,11 +837,11 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				}
 				this.mode = FieldAuctionExhibitDialog.MODE_EXHIBIT_SETTING;
 			}
-			else if (global::Key.isKeyLongDown(32, 5))
+			else if (Key.isKeyLongDown(32, 5))
 			{
 				this.selectMoney = 0;
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				if (this.selectMoney == 0)
 				{
@@ -852,43 +852,43 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					this.selectMoney /= 10;
 				}
 			}
-			else if (global::Key.isKeyPush(0))
+			else if (Key.isKeyPush(0))
 			{
 				this.selectMoney *= 10;
 			}
-			else if (global::Key.isKeyPush(1))
+			else if (Key.isKeyPush(1))
 			{
 				this.selectMoney = this.selectMoney * 10 + 1;
 			}
-			else if (global::Key.isKeyPush(2))
+			else if (Key.isKeyPush(2))
 			{
 				this.selectMoney = this.selectMoney * 10 + 2;
 			}
-			else if (global::Key.isKeyPush(3))
+			else if (Key.isKeyPush(3))
 			{
 				this.selectMoney = this.selectMoney * 10 + 3;
 			}
-			else if (global::Key.isKeyPush(4))
+			else if (Key.isKeyPush(4))
 			{
 				this.selectMoney = this.selectMoney * 10 + 4;
 			}
-			else if (global::Key.isKeyPush(5))
+			else if (Key.isKeyPush(5))
 			{
 				this.selectMoney = this.selectMoney * 10 + 5;
 			}
-			else if (global::Key.isKeyPush(6))
+			else if (Key.isKeyPush(6))
 			{
 				this.selectMoney = this.selectMoney * 10 + 6;
 			}
-			else if (global::Key.isKeyPush(7))
+			else if (Key.isKeyPush(7))
 			{
 				this.selectMoney = this.selectMoney * 10 + 7;
 			}
-			else if (global::Key.isKeyPush(8))
+			else if (Key.isKeyPush(8))
 			{
 				this.selectMoney = this.selectMoney * 10 + 8;
 			}
-			else if (global::Key.isKeyPush(9))
+			else if (Key.isKeyPush(9))
 			{
 				this.selectMoney = this.selectMoney * 10 + 9;
 			}
@@ -918,15 +918,15 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private void controlExhibitDays()
 		{
 			SmartphoneUIFlag.show(1);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_EXHIBIT_SETTING;
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_EXHIBIT_SETTING;
 			}
-			else if (global::Key.isKeyLongDown(16, 5) || global::Key.isKeyPush(16))
+			else if (Key.isKeyLongDown(16, 5) || Key.isKeyPush(16))
 			{
 				// Days wrap in both directions within 1..daysUpperBound, the bound sent by the
 				// server.
@@ -936,7 +936,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					this.selectDays = this.daysUpperBound;
 				}
 			}
-			else if (global::Key.isKeyLongDown(18, 5) || global::Key.isKeyPush(18))
+			else if (Key.isKeyLongDown(18, 5) || Key.isKeyPush(18))
 			{
 				this.selectDays++;
 				if (this.selectDays > this.daysUpperBound)
@@ -949,7 +949,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private void controlExhibitSetting()
 		{
 			SmartphoneUIFlag.show(1);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				if (FieldAuctionExhibitDialog.EXHIBITION_ITEM == this.selectCursor.point)
 				{
@@ -1002,25 +1002,25 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 						auctionExhibition.price = this.selectPrice;
 						auctionExhibition.day = this.selectDays;
 						this.auctionExhibitionSet = new global::com.garnorex.ellicia.network.protocol.set.auction.AuctionExhibitionSet(auctionExhibition);
-						global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitionSet);
+						NetworkThread.gameServerTCPConnector.add(this.auctionExhibitionSet);
 						// The listing refresh is queued after the listing request, so
 						// updateConnect handles the listing result before the table reloads.
 						this.auctionExhibitReq = new global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest();
-						global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
+						NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
 						this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 					}
 				}
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 			}
-			else if (global::Key.isKeyLongDown(17, 5) || global::Key.isKeyPush(17))
+			else if (Key.isKeyLongDown(17, 5) || Key.isKeyPush(17))
 			{
 				this.selectCursor.upLoop();
 				this.cursorIcon.change();
 			}
-			else if (global::Key.isKeyLongDown(19, 5) || global::Key.isKeyPush(19))
+			else if (Key.isKeyLongDown(19, 5) || Key.isKeyPush(19))
 			{
 				this.selectCursor.downLoop();
 				this.cursorIcon.change();
@@ -1030,7 +1030,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		private void controlCancel()
 		{
 			SmartphoneUIFlag.show(1);
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				if (this.isYes)
 				{
@@ -1038,21 +1038,21 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					// either way. isYes was cleared when this dialog opened, so the default answer
 					// is "no".
 					this.auctionCancelSet = new global::com.garnorex.ellicia.network.protocol.set.auction.AuctionCancelSet(this.selectItem.id);
-					global::NetworkThread.gameServerTCPConnector.add(this.auctionCancelSet);
+					NetworkThread.gameServerTCPConnector.add(this.auctionCancelSet);
 					this.auctionExhibitReq = new global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest();
-					global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
+					NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
 				}
 				this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 			}
-			else if (global::Key.isKeyPush(16))
+			else if (Key.isKeyPush(16))
 			{
 				this.isYes = true;
 			}
-			else if (global::Key.isKeyPush(18))
+			else if (Key.isKeyPush(18))
 			{
 				this.isYes = false;
 			}
@@ -1060,13 +1060,13 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		private void controlRealization()
 		{
-			if (global::Key.isKeyPush(20))
+			if (Key.isKeyPush(20))
 			{
 				if (this.isYes)
 				{
 					bool overMax = false;
 					int price = this.exhibitMenus[this.exhibitMenuCursor.point + this.itemSelectCursor.point].price;
-					global::Tools.trace("price=" + price);
+					Tools.trace("price=" + price);
 					// Collecting money is refused on the client if the price would push held money
 					// over the limit. The server may still report a wallet error in updateConnect.
 					if (global::com.garnorex.ellicia.data.field.FieldData.PLAYER_MONEY.checkOverMax(price))
@@ -1081,22 +1081,22 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 						{
 							this.selectItem.id
 						});
-						global::NetworkThread.gameServerTCPConnector.add(this.auctionRealizationSet);
+						NetworkThread.gameServerTCPConnector.add(this.auctionRealizationSet);
 						this.auctionExhibitReq = new global::com.garnorex.ellicia.network.protocol.request.auction.AuctionExhibitRequest();
-						global::NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
+						NetworkThread.gameServerTCPConnector.add(this.auctionExhibitReq);
 					}
 				}
 				this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 			}
-			else if (global::Key.isKeyPush(32))
+			else if (Key.isKeyPush(32))
 			{
 				this.mode = FieldAuctionExhibitDialog.MODE_NORMAL;
 			}
-			else if (global::Key.isKeyPush(16))
+			else if (Key.isKeyPush(16))
 			{
 				this.isYes = true;
 			}
-			else if (global::Key.isKeyPush(18))
+			else if (Key.isKeyPush(18))
 			{
 				this.isYes = false;
 			}
@@ -1348,7 +1348,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			}
 			if (this.isConnect)
 			{
-				global::Tools_common.drawConnectingImage(g);
+				Tools_common.drawConnectingImage(g);
 			}
 		}
 
@@ -1367,7 +1367,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		private void drawNormal(global::com.tordetra.ui.Graphics g)
 		{
-			global::Tools_common.drawMenuBack();
+			Tools_common.drawMenuBack();
 			g.drawImage(this.imgBG, 0, 0);
 			g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
 			if (0 <= this.slotUpperBound)
@@ -1464,7 +1464,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				}
 
 				g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
-				g.drawString(global::ExMethod.substring(comment, start, lineBreak), 12, 277 + 14 * i + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
+				g.drawString(ExMethod.substring(comment, start, lineBreak), 12, 277 + 14 * i + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				start = lineBreak;
 			}
 		}

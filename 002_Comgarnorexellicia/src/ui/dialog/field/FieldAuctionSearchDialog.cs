@@ -4,16 +4,12 @@ using com.garnorex.ellicia;
 using com.garnorex.ellicia.auction;
 using com.garnorex.ellicia.framework;
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.ellicia.graphic.field;
 using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.media;
 using com.garnorex.ellicia.network.protocol.request.auction;
-using com.garnorex.ellicia.ui.button;
 using com.garnorex.ellicia.ui.image;
 using com.garnorex.ellicia.util;
-using com.garnorex.opengl;
 
-using com.tordetra.device;
 using com.tordetra.io;
 using com.tordetra.ui;
 using com.tordetra.util;
@@ -656,7 +652,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
                     else
                     {
                         auctionSearchCondition.total = auctionItemReq.itemTotal;
-                        FieldAuctionBuyDialog dialog = new FieldAuctionBuyDialog(fieldScene, auctionSearchCondition, auctionItemReq.datas);
+                        FieldAuctionBuyDialog dialog = new FieldAuctionBuyDialog(fieldScene, auctionSearchCondition, (AuctionItem[])auctionItemReq.datas);
                         dialog.create();
                         fieldScene.dialog.addFront(dialog);
                         isActive = false;

@@ -16,6 +16,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 	/// </summary>
 	public class FieldFortBattleRoomListDialog : DialogBoxJob
 	{
+		private const int SCREEN_SIZE_X = 240;
 		/// <summary>
 		/// Declared but not read in this class.
 		/// </summary>

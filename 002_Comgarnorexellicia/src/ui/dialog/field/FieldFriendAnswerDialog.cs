@@ -1,7 +1,6 @@
 namespace com.garnorex.ellicia.ui.dialog.@field
 {
 
-	using Ellicia = com.garnorex.ellicia.framework.Ellicia;
 	using FriendAnswerSet = com.garnorex.ellicia.network.protocol.set.FriendAnswerSet;
 
 	/// <summary>

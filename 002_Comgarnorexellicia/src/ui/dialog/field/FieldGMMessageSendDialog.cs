@@ -1,7 +1,7 @@
 namespace com.garnorex.ellicia.ui.dialog.@field
 {
 
-	using Ellicia = com.garnorex.ellicia.framework.Ellicia;
+	using Ellicia = com.garnorex.ellicia.Ellicia;
 	using ChatLog = com.garnorex.ellicia.chat.ChatLog;
 	using FieldData = com.garnorex.ellicia.data.field.FieldData;
 	using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;

@@ -4,7 +4,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 	using Guild = com.garnorex.ellicia.guild.Guild;
 	using FieldData = com.garnorex.ellicia.data.field.FieldData;
 	using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
-	using Tools = com.garnorex.ellicia.framework.Tools;
+	using Tools = com.garnorex.ellicia.Tools;
 	using GuildAnswerSet = com.garnorex.ellicia.network.protocol.set.GuildAnswerSet;
 	using GuildDataRequest = com.garnorex.ellicia.network.protocol.request.GuildDataRequest;
 	using Graphics = com.tordetra.ui.Graphics;

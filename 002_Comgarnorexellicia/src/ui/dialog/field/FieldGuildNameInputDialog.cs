@@ -1,7 +1,7 @@
 namespace com.garnorex.ellicia.ui.dialog.@field
 {
 
-	using Ellicia = com.garnorex.ellicia.framework.Ellicia;
+	using Ellicia = com.garnorex.ellicia.Ellicia;
 	using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 	using TextImageManager = com.garnorex.ellicia.media.TextImageManager;
 	using ImageParchment = com.garnorex.ellicia.ui.image.ImageParchment;

@@ -10,7 +10,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field {
     using com.garnorex.ellicia.network.protocol.@set.player;
     using com.garnorex.ellicia.ui.image;
     using com.tordetra.ui;
-    using Tools_common = com.garnorex.ellicia.ui.Tools;
+    using Tools_common = com.garnorex.ellicia.Tools_common;
 
     /// <summary>
     /// Full-screen dialog that fuses one main avatar item, four slot items and one material into a

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using OpenTK.Graphics.ES20;
 using com.tordetra.ui;
 using Org.Json;
-using com.garnorex.ellicia.cash;
 using com.garnorex.ellicia.util;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.config;
@@ -10,7 +9,6 @@ using com.garnorex.ellicia.data.@field;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.item;
 using com.garnorex.ellicia.master;
-using com.garnorex.ellicia.master.field;
 using com.garnorex.ellicia.network.protocol;
 using com.tordetra.ui;
 

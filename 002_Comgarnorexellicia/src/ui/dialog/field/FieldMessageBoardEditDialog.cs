@@ -12,7 +12,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 	using ImageParchment = com.garnorex.ellicia.ui.image.ImageParchment;
 	using Font = com.tordetra.ui.Font;
 	using Graphics = com.tordetra.ui.Graphics;
-	using IMEEventJob = com.tordetra.ui.IMEEventJob;
+	using IMEEventJob = com.garnorex.ellicia.IMEEventJob;
 	using StringInfo = System.Globalization.StringInfo;
 
 	public class FieldMessageBoardEditDialog : DialogBoxJob, IMEEventJob

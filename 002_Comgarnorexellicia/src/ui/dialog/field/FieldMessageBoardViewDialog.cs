@@ -6,7 +6,6 @@ using com.tordetra.ui;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
-using com.garnorex.ellicia.data.share;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.messageboard;

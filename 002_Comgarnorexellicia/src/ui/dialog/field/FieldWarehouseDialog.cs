@@ -1047,7 +1047,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			if (this.accountWarehouseReq.datas != null)
 			{
 				this.warehouseSearchCondition.total = this.accountWarehouseReq.searchTotal;
-				this.warehouse = new Warehouse(this.fieldScene, this, this.warehouseSearchCondition, this.accountWarehouseReq.slotMax, this.accountWarehouseReq.itemTotal, this.accountWarehouseReq.datas);
+				this.warehouse = new Warehouse(this.fieldScene, this, this.warehouseSearchCondition, this.accountWarehouseReq.slotMax, this.accountWarehouseReq.itemTotal, (Item[])this.accountWarehouseReq.datas);
 			}
 		}
 

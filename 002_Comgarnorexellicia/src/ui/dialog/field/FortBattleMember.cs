@@ -12,6 +12,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 		public const int PERMISSION_NONE = 0;
 		public const int PERMISSION_NORMAL = 1;
 		public const int PERMISSION_ROOMLEADER = 2;
+		public const int PERMISSION_PARTY_MASTER = PERMISSION_ROOMLEADER;
 		public int state;
 		public int team;
 	}

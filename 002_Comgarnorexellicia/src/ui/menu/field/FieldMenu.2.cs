@@ -4,12 +4,10 @@ using com.garnorex.ellicia.blacklist;
 using com.garnorex.ellicia.buff;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.chat;
-using com.garnorex.ellicia.common;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.configuration;
 using com.garnorex.ellicia.data;
 using com.garnorex.ellicia.data.@field;
-using com.garnorex.ellicia.fort;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.macro;
 using com.garnorex.ellicia.master;
@@ -196,7 +194,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				fs.periodicConnect.blackListRequest.isUpdate = true;
 				if (fs.periodicConnect.blackListRequest.datas != null)
 				{
-					FieldData.BLACKLIST.merge(fs.periodicConnect.blackListRequest.datas);
+					FieldData.BLACKLIST.merge((BlackPlayer[])fs.periodicConnect.blackListRequest.datas);
 					fs.periodicConnect.blackListRequest.datas = null;
 				}
 			}

@@ -3,7 +3,6 @@ namespace com.garnorex.ellicia.ui.menu.@field
 	using Android.OS;
 	using FieldData = com.garnorex.ellicia.data.field.FieldData;
 	using MasterData = com.garnorex.ellicia.master.MasterData;
-	using MasterField = com.garnorex.ellicia.master.world.MasterField;
 	using FieldAreaRequest = com.garnorex.ellicia.network.protocol.request.FieldAreaRequest;
 	using Font = com.tordetra.ui.Font;
 	using Graphics = com.tordetra.ui.Graphics;
@@ -294,11 +293,11 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				//UIを表示させるフラグ処理
 				if (isKakushuHiji == true)
 				{
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(3);
+					SmartphoneUIFlag.show(3);
 				}
 				else
 				{
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(1);
+					SmartphoneUIFlag.show(1);
 				}
 
 				// A touch on no button over a full-screen menu flips whether the buttons are
@@ -332,9 +331,9 @@ namespace com.garnorex.ellicia.ui.menu.@field
 
 				if (isShowButtons == true)
 				{
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(5);
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(6);
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(7);
+					SmartphoneUIFlag.show(5);
+					SmartphoneUIFlag.show(6);
+					SmartphoneUIFlag.show(7);
 				}
 			}
 			else
@@ -343,7 +342,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				if (Configuration.PARAMETERS[Configuration.ID_UI_NODRAW - 1].value == Configuration.OFF &&
 					Configuration.PARAMETERS[Configuration.ID_UI_CHATFIELD - 1].value == Configuration.ON)
 				{
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(8);
+					SmartphoneUIFlag.show(8);
 					// Maps the current chat mode to its touch button; a mode not listed here shows
 					// no chat button (-1).
 					int command = -1;
@@ -378,7 +377,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 					}
 					if (command != -1)
 					{
-						com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(command);
+						SmartphoneUIFlag.show(command);
 					}
 				}
 
@@ -386,14 +385,14 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				// active.
 				if (6 != fieldScene.pc.condition && !fieldScene.fieldFishing.isActive)
 				{
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(2);
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(4);
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(58);
+					SmartphoneUIFlag.show(2);
+					SmartphoneUIFlag.show(4);
+					SmartphoneUIFlag.show(58);
 				}
 
-				com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(5);
-				com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(6);
-				com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(7);
+				SmartphoneUIFlag.show(5);
+				SmartphoneUIFlag.show(6);
+				SmartphoneUIFlag.show(7);
 				// Maps target mode 0-5 to its button; any other mode shows none.
 				int str2 = -1;
 				if (fieldScene.target.mode == 0)
@@ -431,7 +430,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				}
 				if (str2 != -1)
 				{
-					com.garnorex.ellicia.ui.menu.@field.SmartphoneUIFlag.show(str2);
+					SmartphoneUIFlag.show(str2);
 				}
 			}
 

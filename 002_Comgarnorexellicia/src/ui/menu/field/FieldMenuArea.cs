@@ -1,4 +1,3 @@
-using com.garnorex.ellicia.network.protocol.response;
 namespace com.garnorex.ellicia.ui.menu.@field
 {
 	using Graphics = com.tordetra.ui.Graphics;
@@ -7,7 +6,6 @@ using Font = com.tordetra.ui.Font;
 	using MasterArea = com.garnorex.ellicia.master.world.MasterArea;
 	using FieldData = com.garnorex.ellicia.data.field.FieldData;
 	using FieldAreaRequest = com.garnorex.ellicia.network.protocol.request.FieldAreaRequest;
-	using AbstractResponse = com.garnorex.ellicia.network.protocol.response.AbstractResponse;
 	using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 
 	/// <summary>
@@ -191,7 +189,7 @@ using Font = com.tordetra.ui.Font;
 			{
 				if (fieldAreaReq.datas != null)
 				{
-					mstAreas = fieldAreaReq.datas;
+					mstAreas = (MasterArea[])fieldAreaReq.datas;
 					cursor.point = 0;
 					cursor.menuListNum = mstAreas.Length;
 					fieldAreaReq = null;

@@ -257,7 +257,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 
 		if (fs.periodicConnect.friendListRequest.datas != null)
 		{
-		  FieldData.FRIEND.merge(fs.periodicConnect.friendListRequest.datas);
+		  FieldData.FRIEND.merge((com.garnorex.ellicia.friend.Friend[])fs.periodicConnect.friendListRequest.datas);
 		  fs.periodicConnect.friendListRequest.datas = null;
 		}
 

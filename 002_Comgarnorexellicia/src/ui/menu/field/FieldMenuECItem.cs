@@ -5,7 +5,6 @@ using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.item;
-using com.garnorex.ellicia.item.external;
 using com.garnorex.ellicia.ui.image;
 
 using com.tordetra.ui;

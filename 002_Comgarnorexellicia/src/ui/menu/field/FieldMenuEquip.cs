@@ -1,5 +1,4 @@
 using com.garnorex.ellicia.framework.scene;
-using com.garnorex.ellicia.character.scene;
 using com.garnorex.ellicia.character.model;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.item;

@@ -1,33 +1,17 @@
 using System;
-using android.app;
-using com.garnorex.billings;
 using OpenTK.Graphics.ES11;
 using com.garnorex.ellicia;
-using com.garnorex.framework.resolution;
 using com.garnorex.ellicia.camera;
 using com.garnorex.ellicia.character;
-using com.garnorex.ellicia.character.discipline;
-using com.garnorex.ellicia.character.weight;
 using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data;
-using com.garnorex.ellicia.data.battle;
 using com.garnorex.ellicia.data.field;
-using com.garnorex.ellicia.data.weight;
-using com.garnorex.ellicia.dictionary;
 using com.garnorex.ellicia.effect;
-using com.garnorex.ellicia.eventscript;
-using com.garnorex.ellicia.eventscript.battle;
-using com.garnorex.ellicia.eventscript.command;
-using com.garnorex.ellicia.eventscript.field;
 using com.garnorex.ellicia.fieldwork;
 using com.garnorex.ellicia.friend;
 using com.garnorex.ellicia.item;
-using com.garnorex.ellicia.package;
-using com.garnorex.ellicia.scenario;
 using com.garnorex.ellicia.ui.image;
-using com.garnorex.framework;
-using com.garnorex.utility;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.skill;
 using com.tordetra.ui;
@@ -35,7 +19,6 @@ using   com.garnorex.ellicia.character.model;
 using   com.garnorex.ellicia.network.protocol.set.player;
 using   com.garnorex.ellicia.master;
 using   com.garnorex.ellicia.master.item;
-using   com.garnorex.ellicia.ui.menu.battle;
 
 
 namespace com.garnorex.ellicia.ui.menu.@field
@@ -720,7 +703,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				fs.periodicConnect.friendListRequest.isUpdate = true;
 				if (fs.periodicConnect.friendListRequest.datas != null)
 				{
-					FieldData.FRIEND.merge(fs.periodicConnect.friendListRequest.datas);
+					FieldData.FRIEND.merge((Friend[])fs.periodicConnect.friendListRequest.datas);
 					fs.periodicConnect.friendListRequest.datas = null;
 				}
 			}

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using Key = com.garnorex.ellicia.framework.@event.Key;
+using Key = com.garnorex.ellicia.Key;
 using LoadMasterDataScene = com.garnorex.ellicia.framework.scene.LoadMasterDataScene;
 using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 using SEConfig = com.garnorex.ellicia.config.SEConfig;

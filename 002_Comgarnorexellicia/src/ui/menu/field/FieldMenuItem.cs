@@ -1,5 +1,4 @@
 using System;
-using Key = com.garnorex.ellicia.framework.@event.Key;
 using FieldScene = com.garnorex.ellicia.framework.scene.FieldScene;
 using SEConfig = com.garnorex.ellicia.config.SEConfig;
 using MenuNormal = com.garnorex.ellicia.ui.menu.field.MenuNormal;

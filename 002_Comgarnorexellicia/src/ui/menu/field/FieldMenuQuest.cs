@@ -68,7 +68,7 @@ namespace com.garnorex.ellicia.ui.menu.field
       this.menus = (QuestTitle[]) null;
       if (NetworkThread.gameServerTCPConnector.isExists((GameServerProtocol) this.questTitleReq))
         return;
-      this.questTitleReq.datas = (object) null;
+      this.questTitleReq.datas = (object[]) null;
       NetworkThread.gameServerTCPConnector.add((GameServerProtocol) this.questTitleReq);
     }
 

@@ -2,7 +2,6 @@ using System.Threading;
 using com.tordetra.ui;
 using com.garnorex.ellicia.character.model;
 using com.garnorex.ellicia.character.status;
-using com.garnorex.ellicia.common;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework.scene;

@@ -1,4 +1,3 @@
-using com.garnorex.opengl;
 using java.io;
 
 namespace com.tordetra.ui.graphics3d {

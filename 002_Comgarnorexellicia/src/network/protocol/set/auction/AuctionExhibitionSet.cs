@@ -1,8 +1,6 @@
 using System;
 
 using java.io;
-using com.garnorex.framework;
-using com.garnorex.exception;
 using com.garnorex.ellicia.auction;
 using com.garnorex.ellicia.network.protocol;
 

@@ -1,8 +1,6 @@
 using System;
 
 using java.io;
-using com.garnorex.framework;
-using com.garnorex.exception;
 using com.garnorex.ellicia.network.protocol;
 
 namespace com.garnorex.ellicia.network.protocol.@set.messageboard

@@ -3,6 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Thread = System.Threading.Thread;
 
 using Android.Util;
 using Android.App;
@@ -541,6 +542,10 @@ namespace com.garnorex.android.android.Billing2020_sou
 			}
 
 			debugLog( "LOG AndroidGooglePurchase: onFailer code = " + code.ToString() + ( " errCode = " + errCode ) ) ;
+			if ( purchaseListener != null )
+			{
+				purchaseListener.OnFailer( code, errCode ) ;
+			}
 
 		}
 

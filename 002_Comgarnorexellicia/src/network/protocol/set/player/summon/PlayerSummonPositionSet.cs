@@ -1,5 +1,4 @@
 using java.io;
-using com.garnorex.framework;
 
 namespace com.garnorex.ellicia.network.protocol.@set.player.summon
 {
@@ -37,7 +36,7 @@ namespace com.garnorex.ellicia.network.protocol.@set.player.summon
 			fieldScene = fs;
 			category = GameServerProtocol.CATEGORY_PLAYER_SUMMON;
 			command = GameServerProtocol.COM_PLAYER_SUMMON_SAVE_POSITION;
-			eachMonsFootStep = new PlayerSummonPositionSet.EachMonsFootStep[com.garnorex.ellicia.config.ImmediateEffectConfig.valMinionMaxMonthlyCourse];
+			eachMonsFootStep = new PlayerSummonPositionSet.EachMonsFootStep[com.garnorex.ellicia.ImmediateEffectConfig.valMinionMaxMonthlyCourse];
 			for (int i = 0; i < eachMonsFootStep.Length; i++)
 			{
 				eachMonsFootStep[i] = new PlayerSummonPositionSet.EachMonsFootStep();

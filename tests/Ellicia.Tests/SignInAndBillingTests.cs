@@ -1,0 +1,119 @@
+using System;
+using Stopwatch = System.Diagnostics.Stopwatch;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Thread = System.Threading.Thread;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Com.Garnorex.Auth;
+using com.garnorex.android;
+using com.garnorex.android.android.Billing2020_sou;
+using com.garnorex.ellicia;
+using com.garnorex.ellicia.config;
+using Xunit;
+
+namespace Ellicia.Tests
+{
+	// Sign-in and billing go through the host's UI thread: the launcher's thread runs what the game
+	// queues for it while the game's own thread does the work.
+	public class SignInAndBillingTests
+	{
+		sealed class Host : Activity
+		{
+			readonly Action work;
+			public Exception failure;
+
+			public Host(Action work)
+			{
+				this.work = work;
+			}
+
+			protected override void OnCreate(Bundle savedInstanceState)
+			{
+				new Thread(() =>
+				{
+					try { work(); }
+					catch (Exception e) { failure = e; }
+					finally { Finish(); }
+				}).Start();
+			}
+		}
+
+		static void RunWithUiThread(Action work)
+		{
+			Activity1 game = new Activity1();
+			Global_each_platform.mActivity = game;
+			Global_each_platform.mContext = game;
+			Host host = new Host(work);
+			Launcher.Run(host, null);
+			if (host.failure != null)
+			{
+				throw new Exception("game thread failed", host.failure);
+			}
+		}
+
+		static bool WaitFor(Func<bool> done)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!done() && watch.ElapsedMilliseconds < 10000)
+			{
+				Thread.Sleep(20);
+			}
+			return done();
+		}
+
+		// From its start state the scene signs in through the SDK and keeps what the SDK issued.
+		[Fact]
+		public void AuthenticateSceneSavesIdAndTokenIssuedBySignIn()
+		{
+			RunWithUiThread(() =>
+			{
+				Setting.garnorexID = "";
+				Setting.garnorexToken = "";
+				AuthenticateScene.isReject = false;
+				AuthenticateScene scene = new AuthenticateScene(false);
+				scene.onCreate();
+				Assert.True(WaitFor(() => !scene.onExecute()));
+			});
+
+			Assert.NotEqual("", Setting.garnorexID);
+			IntegrationApi sdk = new IntegrationApi();
+			Assert.True(sdk.CheckIntegrationAuth(Setting.garnorexToken));
+			Assert.Equal(Setting.garnorexID, sdk.GetIntegrationId(Setting.garnorexToken));
+			ISharedPreferences saved = Global_each_platform.mActivity.GetSharedPreferences("Ellicia", FileCreationMode.Private);
+			Assert.Equal(Setting.garnorexID, saved.GetString("AsoID", ""));
+			Assert.Equal(Setting.garnorexToken, saved.GetString("garnorexToken", ""));
+		}
+
+		// The store stand-in's user cancels: no receipt reaches the coin register API, and the game's
+		// listener puts up its failure dialog.
+		[Fact]
+		public void ShopPurchaseEndsUnpaidAndGameIsTold()
+		{
+			TcpListener port = new TcpListener(IPAddress.Loopback, 0);
+			port.Start();
+			string server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port;
+			port.Stop();
+			using HttpListener receipts = new HttpListener();
+			receipts.Prefixes.Add(server + "/");
+			receipts.Start();
+			int posted = 0;
+			receipts.BeginGetContext(r => Interlocked.Increment(ref posted), null);
+			NetworkConfig.DOMAIN_URL = server;
+
+			bool told = false;
+			RunWithUiThread(() =>
+			{
+				Global_each_platform.Alert_Dialog_Close();
+				BillingSou2020.getInstance().initialize("1000000001", "0123456789abcdef", "android", "googleplay");
+				Global_each_platform.RunOnUiThread(() => BillingSou2020.getInstance().purchase("garnorexpayment:ellicia.coin100"));
+				told = WaitFor(Global_each_platform.isAlertDialogActive);
+			});
+
+			Assert.True(told);
+			Assert.Equal(0, posted);
+		}
+	}
+}
