@@ -77,6 +77,12 @@ namespace Android.App
 		readonly List<View> contentViews = new List<View>();
 		internal volatile bool finishing;
 
+		static Activity()
+		{
+			// The device's runtime (Mono for Android) carries the Shift_JIS code page the game reads CSVs and names in; .NET keeps it in a provider.
+			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+		}
+
 		public Intent Intent { get; set; }
 
 		public Window Window

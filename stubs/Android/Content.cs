@@ -453,14 +453,10 @@ namespace Android.Content.PM
 
 	public class PackageInfo : Java.Lang.Object
 	{
-		/// <summary>The version name of the package (its assembly's version).</summary>
+		/// <summary>The version name of the package, from its manifest.</summary>
 		public string VersionName
 		{
-			get
-			{
-				Version v = System.Reflection.Assembly.GetEntryAssembly() != null ? System.Reflection.Assembly.GetEntryAssembly().GetName().Version : null;
-				return v != null ? v.Major + "." + v.Minor + "." + v.Build : "1.0.0";
-			}
+			get { return HostSettings.VersionName; }
 		}
 	}
 

@@ -36,10 +36,14 @@ namespace Android.Support.V4.App
 {
 	public static class ActivityCompat
 	{
-		/// <summary>The person grants every permission; the answer comes back on the UI thread.</summary>
+		/// <summary>The person grants each permission the manifest asks for; the answer comes back on the UI thread.</summary>
 		public static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
 		{
 			Permission[] results = new Permission[permissions.Length];
+			for (int i = 0; i < permissions.Length; i++)
+			{
+				results[i] = Android.Support.V4.Content.ContextCompat.CheckSelfPermission(activity, permissions[i]);
+			}
 			UiThread.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
 		}
 	}
@@ -49,10 +53,10 @@ namespace Android.Support.V4.Content
 {
 	public static class ContextCompat
 	{
-		/// <summary>Storage under the data folder is writable: granted.</summary>
+		/// <summary>Granted when the app's manifest asks for the permission.</summary>
 		public static Permission CheckSelfPermission(Context context, string permission)
 		{
-			return Permission.Granted;
+			return System.Array.IndexOf(HostSettings.Permissions, permission) >= 0 ? Permission.Granted : Permission.Denied;
 		}
 	}
 }

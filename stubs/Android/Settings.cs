@@ -4,7 +4,7 @@
 //                     Default: ~/.ellicia
 //   ELLICIA_PACKAGE   the app's package file (the zip the build packs Assets/ into). Default: <program folder>/Ellicia.apk
 //   ELLICIA_ACCOUNTS  the device's Google accounts (type com.google), comma-separated. Default: player@example.com
-//   ELLICIA_SCREEN    the display (and window) size, WIDTHxHEIGHT. Default: 960x640
+//   ELLICIA_SCREEN    the display (and window) size, WIDTHxHEIGHT. Default: 480x320, a 320-high screen, the height of the game's GL viewport (GLView1.InitGL)
 //   ELLICIA_FONT      the font family drawn for text (must hold Japanese). Default: IPAGothic
 //   ELLICIA_SDK_INT   the Android API level reported by Build.VERSION.SdkInt. Default: 33
 using System;
@@ -14,7 +14,17 @@ namespace Android.App
 {
 	internal static class HostSettings
 	{
-		public const string PackageName = "com.garnorex.ellicia";
+		/// <summary>The app's manifest (AndroidManifest.xml beside the program): its package name, version and permissions.</summary>
+		static readonly System.Xml.Linq.XElement Manifest = System.Xml.Linq.XElement.Load(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
+
+		static readonly System.Xml.Linq.XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+
+		public static readonly string PackageName = (string)Manifest.Attribute("package");
+
+		public static readonly string VersionName = (string)Manifest.Attribute(AndroidNs + "versionName");
+
+		/// <summary>The permissions the manifest asks for; the stand-in grants these and no others.</summary>
+		public static readonly string[] Permissions = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Manifest.Elements("uses-permission"), e => (string)e.Attribute(AndroidNs + "name")));
 
 		static string Get(string name, string fallback)
 		{
@@ -39,7 +49,7 @@ namespace Android.App
 
 		static HostSettings()
 		{
-			string[] size = Get("ELLICIA_SCREEN", "960x640").ToLowerInvariant().Split('x');
+			string[] size = Get("ELLICIA_SCREEN", "480x320").ToLowerInvariant().Split('x');
 			ScreenWidth = int.Parse(size[0]);
 			ScreenHeight = int.Parse(size[1]);
 		}

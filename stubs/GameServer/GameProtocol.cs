@@ -94,6 +94,9 @@ namespace GameServer
 		static GameProtocol()
 		{
 			AccountHandlers.Register();
+			MasterHandlers.Register();
+			PlayerHandlers.Register();
+			FieldHandlers.Register();
 		}
 
 		static int Key(int category, int command) { return category << 16 | (command & 0xFFFF); }

@@ -27,6 +27,7 @@ namespace GameServer
 			addr.HttpPort = Port(args, "--http", "GAMESERVER_HTTP_PORT", DEFAULT_HTTP_PORT);
 			addr.TcpPort = Port(args, "--tcp", "GAMESERVER_TCP_PORT", DEFAULT_TCP_PORT);
 			world = new World();
+			world.ServerAddresses = addr;
 			resources = new Resources(world, addr);
 			webApi = new WebApi(world, addr);
 

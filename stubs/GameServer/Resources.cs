@@ -26,6 +26,8 @@ namespace GameServer
 			files["fv.txt"] = () => Zip("fv.txt", Lines(Versions("# field package versions", world.FieldVersions)));
 			files["dv.txt"] = () => Zip("dv.txt", Lines(Versions("# design resource versions", world.DesignVersions)));
 			files["bgm2.zip"] = BgmTable;
+			MasterResources.Register(this, world);
+			FieldPackage.Register(this, world);
 		}
 
 		public void Add(string name, Func<byte[]> maker)
@@ -58,7 +60,7 @@ namespace GameServer
 					return Png.Blank(t.Width, t.Height);
 				}
 			}
-			return null;
+			return FieldPackage.Get(world, name);
 		}
 
 		/// <summary>version_a, not zipped: VersionCheck reads 32 bits least significant first, i.e. a little-endian int.</summary>

@@ -33,7 +33,7 @@ namespace GameServer
 		public bool Transition;
 	}
 
-	public class World
+	public partial class World
 	{
 		readonly object sync = new object();
 

@@ -12,6 +12,7 @@ namespace Ellicia.Tests
 {
 	// Resources come zipped from NetworkConfig.RESOURCE_SERVER: DownloadResource fetches one and
 	// ReadZipArray unpacks it.
+	[Collection("GameSettings")]
 	public class ResourceDownloadTests
 	{
 		[Fact]

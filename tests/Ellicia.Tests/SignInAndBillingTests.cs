@@ -18,6 +18,7 @@ namespace Ellicia.Tests
 {
 	// Sign-in and billing go through the host's UI thread: the launcher's thread runs what the game
 	// queues for it while the game's own thread does the work.
+	[Collection("GameSettings")]
 	public class SignInAndBillingTests
 	{
 		sealed class Host : Activity

@@ -1,0 +1,362 @@
+// Stands in for the game server's master database (category 2 tables): a few rows of each table that LoadMasterDataScene, the character screens and the field read, plus the comment texts of mst_comment.bin.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	/// <summary>A row with an id, so DataRequest ids and pages can pick it.</summary>
+	public interface IMasterRow
+	{
+		int RowId { get; }
+	}
+
+	/// <summary>MasterBaseLevel (2/12) and MasterJobLevel (2/21; no status point).</summary>
+	public class MstLevel : IMasterRow
+	{
+		public int Level;
+		public long Experience;
+		public int StatusPoint;
+		public int RowId { get { return Level; } }
+	}
+
+	/// <summary>MasterJob.read.</summary>
+	public class MstJob : IMasterRow
+	{
+		public int Id;
+		public string Name;
+		public int Category;
+		public int MultiHp = 100;
+		public int MultiSp = 100;
+		public int BonusStatusId = 1;
+		public int[] SkillIds = new int[0];
+		public int RowId { get { return Id; } }
+	}
+
+	/// <summary>MasterHairType (Sex 1 male, 2 female), MasterHairColor (Sex unused, TextureId), MasterFace.</summary>
+	public class MstLook : IMasterRow
+	{
+		public int Id;
+		public string Name;
+		public int Sex;
+		public bool IsCreate = true;
+		public int ModelId;
+		public int TextureId;
+		public int RowId { get { return Id; } }
+	}
+
+	/// <summary>MasterField.create: SystemPath names the field package (FieldConfig.load, Field.create).</summary>
+	public class MstField : IMasterRow
+	{
+		public int Id;
+		public string Name;
+		public string SystemPath;
+		public int BgmId = 1;
+		public int RegionId = 1;
+		/// <summary>"" = no field script.</summary>
+		public string ScriptPath = "";
+		public int SyncLevel;
+		public int MonsterCountSetting2 = 5;
+		public int MonsterCountSetting1 = 5;
+		public int[] MonsterIds = new int[0];
+		public int NpcCountSetting2 = 1;
+		public int NpcCountSetting1 = 1;
+		public int[] NpcIds = new int[0];
+		public int RowId { get { return Id; } }
+	}
+
+	/// <summary>
+	/// A master item (Item.read + MasterItem.createMaster): Category 1 equipment, 2 consumption, 4 sphere,
+	/// anything else the base fields only. Only the fields of its category are written.
+	/// </summary>
+	public class MstItem : IMasterRow
+	{
+		public int Id;
+		public int Category;
+		public int SubCategory = 1;
+		public string Name;
+		public int CommentId;
+		public int BuyPrice;
+		public int SellPrice;
+		/// <summary>MasterItem.USE_* bits: 1 discard, 2 sell, 4 warehouse, 8 trade, 16 auction, 32 avatar.</summary>
+		public int UseFlag = 1 | 2 | 4 | 8 | 16;
+		// equipment
+		public int[] EquipmentSlots = new int[0];
+		public int[] HiddenParts = new int[0];
+		public int WeaponId;
+		public int Level = 1;
+		public int Atk, Matk, Def, Mdef;
+		public int UseLevelMin = 1, UseLevelMax;
+		/// <summary>1 male, 2 female, 3 both.</summary>
+		public int Sex = 3;
+		public int[] Jobs = new int[0];
+		public int AvatarRank;
+		public int SphereSlotDefault = 1, SphereSlotRelease;
+		public int BonusStatusId = 1, SpecialBuffId, AttributeId = 7;
+		public int ComposeNeedMoney, ComposeNextGrade, ComposeOdds;
+		public int UpgradeId = 1;
+		public int[] MaleMbacIds = new int[0], MaleTexIds = new int[0], FemaleMbacIds = new int[0], FemaleTexIds = new int[0];
+		// consumption
+		public int RecoveryHp, RecoverySp, RecoveryMultiHp, RecoveryMultiSp, BuffId, Delay = 1000, RecipeId;
+		public string ScriptFile = "";
+		// sphere
+		public int SphereFlag = 1, Group = 1;
+		public int RowId { get { return Id; } }
+
+		/// <summary>MasterItem.createMaster: byte category, then read of the category's class.</summary>
+		public void WriteMaster(JavaWriter w)
+		{
+			w.WriteByte(Category);
+			w.WriteByte(SubCategory);
+			w.WriteUTF(Name);
+			w.WriteInt(CommentId);
+			w.WriteInt(BuyPrice);
+			w.WriteInt(SellPrice);
+			w.WriteInt(UseFlag);
+			if (Category == 1)
+			{
+				Bytes(w, EquipmentSlots);
+				Bytes(w, HiddenParts);
+				w.WriteInt(WeaponId);
+				w.WriteShort(Level);
+				w.WriteInt(Atk);
+				w.WriteInt(Matk);
+				w.WriteInt(Def);
+				w.WriteInt(Mdef);
+				w.WriteShort(UseLevelMin);
+				w.WriteShort(UseLevelMax);
+				w.WriteByte(Sex);
+				w.WriteByte(Jobs.Length);
+				foreach (int j in Jobs) w.WriteInt(j);
+				w.WriteByte(AvatarRank);
+				w.WriteByte(SphereSlotDefault);
+				w.WriteByte(SphereSlotRelease);
+				w.WriteInt(BonusStatusId);
+				w.WriteInt(SpecialBuffId);
+				w.WriteInt(AttributeId);
+				w.WriteInt(ComposeNeedMoney);
+				w.WriteByte(ComposeNextGrade);
+				w.WriteByte(ComposeOdds);
+				w.WriteInt(UpgradeId);
+				Ids(w, MaleMbacIds);
+				Ids(w, MaleTexIds);
+				Ids(w, FemaleMbacIds);
+				Ids(w, FemaleTexIds);
+			}
+			else if (Category == 2)
+			{
+				w.WriteShort(RecoveryHp);
+				w.WriteShort(RecoverySp);
+				w.WriteShort(RecoveryMultiHp);
+				w.WriteShort(RecoveryMultiSp);
+				w.WriteInt(BuffId);
+				w.WriteInt(Delay);
+				w.WriteInt(RecipeId);
+				w.WriteUTF(ScriptFile);
+			}
+			else if (Category == 4)
+			{
+				w.WriteInt(SphereFlag);
+				w.WriteByte(Group);
+				w.WriteInt(AttributeId);
+				w.WriteInt(BonusStatusId);
+				w.WriteInt(SpecialBuffId);
+			}
+		}
+
+		static void Bytes(JavaWriter w, int[] v)
+		{
+			w.WriteByte(v.Length);
+			foreach (int b in v) w.WriteByte(b);
+		}
+
+		static void Ids(JavaWriter w, int[] v)
+		{
+			w.WriteByte(v.Length);
+			foreach (int i in v) w.WriteInt(i);
+		}
+	}
+
+	/// <summary>MasterWeapon.read; the motion table's file ids name an action table (at) and a trace (mt), design ids of one id space.</summary>
+	public class MstWeapon : IMasterRow
+	{
+		public int Id;
+		public string Name;
+		public float Range = 1.5f;
+		public int Delay = 1000;
+		public bool IsLongRange, IsMagicAttack;
+		public int MotionFileId, TraceFileId;
+		public int RowId { get { return Id; } }
+	}
+
+	/// <summary>MasterSkill: passive (base fields only) or active.</summary>
+	public class MstSkill : IMasterRow
+	{
+		public int Id;
+		public string Name;
+		public bool Passive;
+		public int CommentId;
+		public int AttributeId = 7;
+		/// <summary>MasterSkill.TYPE_*: 1 attack, 2 recovery, 3 buff, 4 resurrection, 7 summon.</summary>
+		public int Type = 1;
+		public int BonusStatusId = 1;
+		public int SkillCategory = 1;
+		public int CostSp = 5;
+		public float Range = 2f;
+		public int CastingId = 1;
+		public int MultiHitId;
+		public int RowId { get { return Id; } }
+	}
+
+	public partial class World
+	{
+		public List<MstLevel> BaseLevels = Levels(10, 100, 3);
+		public List<MstLevel> JobLevels = Levels(10, 50, 0);
+
+		public List<MstJob> Jobs = new List<MstJob>
+		{
+			new MstJob { Id = 1, Name = "ソードマン", Category = 2, SkillIds = new[] { 1, 2 } },
+			new MstJob { Id = 18, Name = "見習い冒険者", Category = 1, SkillIds = new[] { 1, 2 } },
+		};
+
+		/// <summary>Hair models (mbac ids) per sex, offered at character creation.</summary>
+		public List<MstLook> Hairs = new List<MstLook>
+		{
+			new MstLook { Id = 1, Name = "ショート", Sex = 1, ModelId = 1001 },
+			new MstLook { Id = 2, Name = "ロング", Sex = 2, ModelId = 1002 },
+		};
+
+		/// <summary>Hair colours (texture ids).</summary>
+		public List<MstLook> HairColors = new List<MstLook>
+		{
+			new MstLook { Id = 1, Name = "黒", TextureId = 1101 },
+			new MstLook { Id = 2, Name = "茶", TextureId = 1102 },
+		};
+
+		public List<MstLook> Faces = new List<MstLook>
+		{
+			new MstLook { Id = 1, Name = "顔A", Sex = 1, ModelId = 1201, TextureId = 1301 },
+			new MstLook { Id = 2, Name = "顔B", Sex = 2, ModelId = 1202, TextureId = 1302 },
+		};
+
+		/// <summary>
+		/// Field 1 is where characters play (monsters and NPC of FieldWorld's MonsterMasters/NpcMasters); 17 is CharacterSelectScene.MASTER_FIELD_ID,
+		/// the character screens' backdrop. SystemPath is the field package's name.
+		/// </summary>
+		public List<MstField> Fields = new List<MstField>
+		{
+			new MstField { Id = 1, Name = "はじまりの草原", SystemPath = "field001", MonsterIds = new[] { 1, 2 }, NpcIds = new[] { 1 } },
+			new MstField { Id = 17, Name = "旅立ちの丘", SystemPath = "field017", MonsterCountSetting2 = 0, MonsterCountSetting1 = 0, NpcCountSetting2 = 0, NpcCountSetting1 = 0 },
+		};
+
+		public List<MstItem> Items = new List<MstItem>
+		{
+			new MstItem { Id = 1, Category = 1, SubCategory = 1, Name = "ショートソード", CommentId = 1, BuyPrice = 100, SellPrice = 50,
+				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 10,
+				MaleMbacIds = new[] { 2001 }, MaleTexIds = new[] { 2101 }, FemaleMbacIds = new[] { 2001 }, FemaleTexIds = new[] { 2101 } },
+			new MstItem { Id = 2, Category = 1, SubCategory = 2, Name = "布の服", CommentId = 2, BuyPrice = 80, SellPrice = 40,
+				EquipmentSlots = new[] { 2 }, HiddenParts = new[] { 3 }, Def = 5, UseFlag = 1 | 2 | 4 | 8 | 16 | 32,
+				MaleMbacIds = new[] { 2002 }, MaleTexIds = new[] { 2102 }, FemaleMbacIds = new[] { 2003 }, FemaleTexIds = new[] { 2103 } },
+			new MstItem { Id = 3, Category = 2, Name = "ポーション", CommentId = 3, BuyPrice = 20, SellPrice = 10, RecoveryHp = 50 },
+			new MstItem { Id = 4, Category = 4, Name = "力のスフィア", CommentId = 4, BuyPrice = 500, SellPrice = 250 },
+			new MstItem { Id = 5, Category = 3, Name = "薬草", CommentId = 5, BuyPrice = 5, SellPrice = 2 },
+		};
+
+		public List<MstWeapon> Weapons = new List<MstWeapon>
+		{
+			new MstWeapon { Id = 1, Name = "素手", MotionFileId = 11, TraceFileId = 21 },
+			new MstWeapon { Id = 2, Name = "剣", MotionFileId = 12, TraceFileId = 22 },
+		};
+
+		public List<MstSkill> Skills = new List<MstSkill>
+		{
+			new MstSkill { Id = 1, Name = "剣の心得", Passive = true, Type = 3 },
+			new MstSkill { Id = 2, Name = "強打", Type = 1 },
+		};
+
+		/// <summary>Comment master (mst_comment.bin): id -> text; MasterItem.commentId and MasterSkill.commentId point here.</summary>
+		public SortedDictionary<int, string> Comments = new SortedDictionary<int, string>
+		{
+			{ 1, "初心者向けの片手剣。" },
+			{ 2, "丈夫な布で作られた服。" },
+			{ 3, "HPを50回復する。" },
+			{ 4, "装備にセットすると力が上がる。" },
+			{ 5, "薬の材料になる草。" },
+		};
+		/// <summary>mst_comment.ver: the client downloads mst_comment.bin again when this differs from its copy.</summary>
+		public string CommentVersion = "1";
+
+		// The smaller tables, one object[] per row in the reader's column order (see MasterHandlers).
+		/// <summary>2/40: count, statusPoint, multiExperience, maxStatus, maxLevel, needLevel.</summary>
+		public List<object[]> BaseTransmigrations = new List<object[]> { new object[] { 1, 10, 150, 120, 10, 10 } };
+		/// <summary>2/43: id, name, lvId, skill ids (int[]), skill levels (int[]).</summary>
+		public List<object[]> Societies = new List<object[]> { new object[] { 1, "冒険者の会", 1, new int[0], new int[0] } };
+		/// <summary>2/42: lvId, lv, neededExp.</summary>
+		public List<object[]> SocietyLevels = new List<object[]> { new object[] { 1, 1, 0L }, new object[] { 2, 2, 1000L } };
+		/// <summary>2/18: id, mbac id, mtra id, texture ids (int[]); effect_master.txt overwrites these rows in the client.</summary>
+		public List<object[]> MbacEffects = new List<object[]> { new object[] { 1, 1, 1, new[] { 1 } } };
+		/// <summary>2/26: id, name, max, min.</summary>
+		public List<object[]> SkillProficiencies = new List<object[]> { new object[] { 1, "剣術", 100, 0 } };
+		/// <summary>2/31: id, name, auctionExhibitCost, auctionToMoneyCost.</summary>
+		public List<object[]> Regions = new List<object[]> { new object[] { 1, "エリシア地方", 10, 5 } };
+		/// <summary>2/30: id, name, sub categories (object[] of {number, name, type}).</summary>
+		public List<object[]> ItemCategories = new List<object[]>
+		{
+			new object[] { 1, "装備", new object[] { new object[] { 1, "武器", 1 }, new object[] { 2, "防具", 2 } } },
+			new object[] { 2, "消耗品", new object[] { new object[] { 1, "回復", 1 } } },
+			new object[] { 3, "素材", new object[] { new object[] { 1, "素材", 1 } } },
+			new object[] { 4, "スフィア", new object[] { new object[] { 1, "スフィア", 1 } } },
+		};
+		/// <summary>2/32: id, odds ids per upgrade level (int[][]).</summary>
+		public List<object[]> ItemUpgrades = new List<object[]> { new object[] { 1, new[] { new[] { 1 } } } };
+		/// <summary>2/33: id, odds, failureType, needMoney, item ids (int[]), stacks (int[]).</summary>
+		public List<object[]> ItemUpgradeOdds = new List<object[]> { new object[] { 1, 100, 0, 100, new[] { 5 }, new[] { 1 } } };
+		/// <summary>
+		/// 2/6: id, name, itemId, speedMultiply, scale, jointId, castingId, castTime, delay, constraintLevel,
+		/// necessary skill id, its level, traceId, mbacId, texture ids (int[]), motionId, motion wait, motion run.
+		/// </summary>
+		public List<object[]> Mounts = new List<object[]> { new object[] { 1, "馬", 0, 1.5f, 1f, 0, 1, 10, 1f, 1, 0, 0, 301, 302, new[] { 303 }, 304, 0, 1 } };
+		/// <summary>2/13: id, count, range, degree, magnification, isSplit.</summary>
+		public List<object[]> MultiHits = new List<object[]> { new object[] { 1, 2, 3f, 360f, 1f, false } };
+		/// <summary>2/44: arenaId, start positions (object[] of {fieldId, team, x, y, z, direction}).</summary>
+		public List<object[]> FortBattles = new List<object[]>
+		{
+			new object[] { 1, new object[] { new object[] { 1, 1, 0f, 0f, -10f, 0f }, new object[] { 1, 2, 0f, 0f, 10f, 180f } } },
+		};
+		/// <summary>2/34: id, name, level, needSkillId, needSkillLevel, production ids (int[]), item name ids (int[]).</summary>
+		public List<object[]> ItemRecipes = new List<object[]> { new object[] { 1, "ポーション作成", 1, 1, 1, new[] { 1 }, new[] { 3 } } };
+		/// <summary>2/27: id, categoryId, bonusStatusId, delay, odds, type, group, resistType.</summary>
+		public List<object[]> Buffs = new List<object[]> { new object[] { 1, 1, 1, 60000, 100, 1, 1, 0 } };
+		/// <summary>2/20: id, name.</summary>
+		public List<object[]> BuffCategories = new List<object[]> { new object[] { 1, "強化" } };
+		/// <summary>2/37: id, execute, odds, target, buffId.</summary>
+		public List<object[]> SpecialBuffs = new List<object[]> { new object[] { 1, 1, 10, 1, 1 } };
+		/// <summary>2/9: id, bonus entries (int[] pairs: MasterBonusStatus.TYPE_*, value; STR..LUK types 5-10 are bytes, the rest shorts).</summary>
+		public List<object[]> BonusStatuses = new List<object[]> { new object[] { 1, new int[0] }, new object[] { 2, new[] { 5, 1, 11, 5 } } };
+		/// <summary>The tables 2/4 sends after its items: slot release (item, level), sphere remove (item, type),
+		/// upgrade failure (item, type, multiOdds), compose (item, type), compose failure (item), production
+		/// failure (item), production support (item, capacity, oddsMax), fishing cost (item, needSkillPoint).</summary>
+		public List<int[]> ItemSlotReleases = new List<int[]> { new[] { 1, 1 } };
+		public List<int[]> ItemSphereRemoves = new List<int[]> { new[] { 5, 1 } };
+		public List<int[]> ItemUpgradeFailures = new List<int[]> { new[] { 5, 1, 100 } };
+		public List<int[]> ItemComposes = new List<int[]> { new[] { 4, 1 } };
+		public List<int[]> ItemComposeFailures = new List<int[]> { new[] { 5 } };
+		public List<int[]> ItemProductionFailures = new List<int[]> { new[] { 5 } };
+		public List<int[]> ItemProductionSupports = new List<int[]> { new[] { 5, 10, 10 } };
+		public List<int[]> FishingCostItems = new List<int[]> { new[] { 5, 1 } };
+
+		static List<MstLevel> Levels(int n, int expStep, int statusPoint)
+		{
+			List<MstLevel> list = new List<MstLevel>();
+			for (int lv = 1; lv <= n; lv++)
+			{
+				list.Add(new MstLevel { Level = lv, Experience = (long)(lv - 1) * (lv - 1) * expStep, StatusPoint = statusPoint });
+			}
+			return list;
+		}
+
+		public MstField FieldById(int id)
+		{
+			return Fields.Find(f => f.Id == id);
+		}
+	}
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using com.garnorex.android;
+using com.garnorex.ellicia;
+using com.garnorex.ellicia.config;
+using com.garnorex.ellicia.data.field;
+using com.garnorex.ellicia.job;
+using com.garnorex.ellicia.master;
+using com.garnorex.ellicia.master.world;
+using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.model;
+using com.garnorex.ellicia.network.protocol.request;
+using com.garnorex.ellicia.network.protocol.request.master;
+using com.garnorex.ellicia.network.protocol.set;
+using com.garnorex.ellicia.network.protocol.set.player;
+using com.garnorex.ellicia.master.skill;
+using Xunit;
+
+namespace Ellicia.Tests
+{
+	// A character made on the server stand-in is listed, logs in on a channel and loads its player
+	// data, as CharacterCreateMenu, CharacterSelectScene and CharacterSelectMenu do it.
+	// NetworkConfig and Setting are statics that ResourceDownloadTests and SignInAndBillingTests set too.
+	[Collection("GameSettings")]
+	public class CharacterFlowTests
+	{
+		static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		[Fact]
+		public void NewCharacterIsListedAndLogsIntoItsFieldData()
+		{
+			int http = FreePort();
+			int tcp = FreePort();
+			StringBuilder log = new StringBuilder();
+			ProcessStartInfo start = new ProcessStartInfo("dotnet");
+			start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
+			start.ArgumentList.Add("--http");
+			start.ArgumentList.Add(http.ToString());
+			start.ArgumentList.Add("--tcp");
+			start.ArgumentList.Add(tcp.ToString());
+			start.RedirectStandardOutput = true;
+			start.UseShellExecute = false;
+			using Process server = Process.Start(start);
+			server.OutputDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
+			server.BeginOutputReadLine();
+			try
+			{
+				Stopwatch up = Stopwatch.StartNew();
+				while (!Log(log).Contains("game server stand-in") && up.ElapsedMilliseconds < 20000)
+				{
+					System.Threading.Thread.Sleep(50);
+				}
+
+				var configure = new Configure();
+				configure.create(new java.io.InputStream(Encoding.UTF8.GetBytes("RESOURCE_SERVER=http://127.0.0.1:" + http + "/res/\r\nGAME_SERVER_A=http://127.0.0.1:" + http + "/game\r\n")));
+				NetworkConfig.setParametersFromConfigure(configure);
+				if (Global_each_platform.mActivity == null)
+				{
+					Activity1 game = new Activity1();
+					Global_each_platform.mActivity = game;
+					Global_each_platform.mContext = game;
+				}
+				Setting.garnorexToken = "character-flow-" + Guid.NewGuid().ToString("N");
+				// The masters LoadMasterDataScene would have loaded: the job table up to the intern venturer, no skills.
+				MasterData.MASTER_JOBS = new MasterJob[MasterJob.ID_INTERN_VENTURER];
+				MasterData.MASTER_SKILLS = new MasterSkill[0];
+
+				// The start's version check sets the version that certification and login send.
+				Assert.Equal(VersionCheck.ERROR.NONE, VersionCheck.execute());
+				GameServerHttpConnector conn = new GameServerHttpConnector(NetworkConfig.GAME_SERVER);
+				AccountCertification cert = new AccountCertification();
+				conn.add(cert);
+				conn.request(false);
+				Assert.True(cert.result, Log(log));
+
+				string name = "Tester" + http;
+				PlayerNewCharacter create = new PlayerNewCharacter();
+				create.create(name, 1, 1, 1, 1, MasterJob.ID_INTERN_VENTURER);
+				conn = new GameServerHttpConnector(NetworkConfig.GAME_SERVER);
+				conn.add(create);
+				conn.request(false);
+				Assert.True(create.result);
+
+				PlayerNewCharacter again = new PlayerNewCharacter();
+				again.create(name, 1, 1, 1, 1, MasterJob.ID_INTERN_VENTURER);
+				conn.add(again);
+				conn.request(false);
+				Assert.Equal(PlayerNewCharacter.ERROR_NAME_DUPLICATE, again.error);
+
+				ACCOUNTPlayerRequest list = new ACCOUNTPlayerRequest(1);
+				conn.add(list);
+				conn.request(false);
+				AccountPlayer player = Assert.Single((AccountPlayer[])list.datas);
+				Assert.Equal(name, player.name);
+
+				MasterWorldRequest worlds = new MasterWorldRequest();
+				worlds.requestByIds(new int[] { 1 });
+				conn.add(worlds);
+				conn.request(false);
+				MasterChannel channel = ((MasterWorld)worlds.datas[0]).channels[0];
+				Assert.True(channel.isLogin);
+				Assert.Equal("socket://127.0.0.1:" + tcp, channel.tcpURL);
+
+				conn = new GameServerHttpConnector(channel.httpURL);
+				PlayerSignal login = new PlayerSignal(player.id);
+				login.login();
+				conn.add(login);
+				PlayerSignal keep = new PlayerSignal(player.id);
+				keep.continueTimeOut(900);
+				conn.add(keep);
+				conn.request(false);
+				Assert.True(login.result);
+				Assert.Equal(player.fieldId, login.playerPosition.mstFieldId);
+
+				Assert.True(FieldData.load(channel, player, login.playerPosition));
+				Assert.Equal(MasterJob.ID_INTERN_VENTURER, FieldData.PLAYER_JOBLEVEL.getCurrent().id);
+				Assert.Equal(player.fieldId, FieldData.PLAYER_SAVE_POINT.masterFieldId);
+				Assert.Equal(1, FieldData.PLAYER_BASELEVEL.level);
+
+				string seen = Log(log);
+				Assert.Contains("5/1 PlayerNewCharacter", seen);
+				Assert.Contains("4/6 ACCOUNTPlayerRequest", seen);
+				Assert.Contains("5/3 PlayerSignal login", seen);
+				Assert.Contains("1/1 ETCGameServerTimeRequest", seen);
+			}
+			finally
+			{
+				server.Kill();
+			}
+		}
+
+		static string Log(StringBuilder log)
+		{
+			lock (log)
+			{
+				return log.ToString();
+			}
+		}
+	}
+}
