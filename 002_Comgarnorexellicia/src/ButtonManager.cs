@@ -159,6 +159,7 @@ namespace com.garnorex.ellicia
 			new int[] { 90, 83, VIRTUALKEY_INDEX_BANNER, 10, 480, 300, 120, KIND_NORMAL },
 			new int[] { 91, 88, VIRTUALKEY_INDEX_CLOSE, -130, 10, 120, 64, KIND_NORMAL },
 			new int[] { 92, 91, VIRTUALKEY_INDEX_NEW_AUTH, -220, 500, 200, 80, KIND_NORMAL },
+			new int[] { 93, 1, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定 (with 戻る: dialogs and menus)
 		};
 
 		/// <summary>

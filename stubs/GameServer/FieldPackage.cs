@@ -44,6 +44,7 @@ namespace GameServer
 			}
 			// The player character's body and legs (Assets res/config/character.txt BODY_/LEGS_MODEL and _TEXTURE).
 			foreach (int id in new[] { 101, 102, 201, 202 }) AddId(world, id, MODEL);
+			foreach (int id in new[] { 111, 112, 211, 212 }) AddId(world, id, TEXTURE);
 		}
 
 		static IEnumerable<MonsterMaster> Concat(IEnumerable<MonsterMaster> a, IEnumerable<MonsterMaster> b)

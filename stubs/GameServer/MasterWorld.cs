@@ -241,10 +241,11 @@ namespace GameServer
 		/// <summary>
 		/// Field 1 is where characters play (monsters and NPC of FieldWorld's MonsterMasters/NpcMasters); 17 is CharacterSelectScene.MASTER_FIELD_ID,
 		/// the character screens' backdrop. SystemPath is the field package's name.
+		/// FieldScene.createField loads the first CountSetting2 (+ CountSetting1 unless simple loading) ids, so the counts add up to the ids.
 		/// </summary>
 		public List<MstField> Fields = new List<MstField>
 		{
-			new MstField { Id = 1, Name = "はじまりの草原", SystemPath = "field001", MonsterIds = new[] { 1, 2 }, NpcIds = new[] { 1 } },
+			new MstField { Id = 1, Name = "はじまりの草原", SystemPath = "field001", MonsterCountSetting2 = 1, MonsterCountSetting1 = 1, MonsterIds = new[] { 1, 2 }, NpcCountSetting2 = 1, NpcCountSetting1 = 0, NpcIds = new[] { 1 } },
 			new MstField { Id = 17, Name = "旅立ちの丘", SystemPath = "field017", MonsterCountSetting2 = 0, MonsterCountSetting1 = 0, NpcCountSetting2 = 0, NpcCountSetting1 = 0 },
 		};
 

@@ -28,6 +28,7 @@ namespace GameServer
 			files["bgm2.zip"] = BgmTable;
 			MasterResources.Register(this, world);
 			FieldPackage.Register(this, world);
+			MigrationResources.Register(this, addr);
 		}
 
 		public void Add(string name, Func<byte[]> maker)
