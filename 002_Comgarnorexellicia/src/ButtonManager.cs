@@ -160,6 +160,8 @@ namespace com.garnorex.ellicia
 			new int[] { 91, 88, VIRTUALKEY_INDEX_CLOSE, -130, 10, 120, 64, KIND_NORMAL },
 			new int[] { 92, 91, VIRTUALKEY_INDEX_NEW_AUTH, -220, 500, 200, 80, KIND_NORMAL },
 			new int[] { 93, 1, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定 (with 戻る: dialogs and menus)
+			new int[] { 94, 2, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定 (with 戻る and メニュー: lists with a menu)
+			new int[] { 95, 2, VIRTUALKEY_INDEX_BACK, -130, 10, 120, 64, KIND_NORMAL },			// 戻る
 		};
 
 		/// <summary>
@@ -337,6 +339,12 @@ namespace com.garnorex.ellicia
 				if (mButtonKind[i] == KIND_STICK)
 				{
 					executeStick(button);
+					// A gripped stick also holds the direction key it points to, so menus move
+					// their cursors and the field sees the flicks (double push up) of the pad.
+					mPushingNow[VIRTUALKEY_INDEX_UP] = stickY() > 0;
+					mPushingNow[VIRTUALKEY_INDEX_DOWN] = stickY() < 0;
+					mPushingNow[VIRTUALKEY_INDEX_LEFT] = stickX() < 0;
+					mPushingNow[VIRTUALKEY_INDEX_RIGHT] = stickX() > 0;
 					continue;
 				}
 				button.pushing_f = false;

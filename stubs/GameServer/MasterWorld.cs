@@ -266,6 +266,9 @@ namespace GameServer
 		{
 			new MstWeapon { Id = 1, Name = "素手", MotionFileId = 11, TraceFileId = 21 },
 			new MstWeapon { Id = 2, Name = "剣", MotionFileId = 12, TraceFileId = 22 },
+			new MstWeapon { Id = 3, Name = "弓", IsLongRange = true, MotionFileId = 12, TraceFileId = 22 },
+			// MasterWeapon.KNUCKLE: the weapon of an empty right hand (PCModel.getWeaponId)
+			new MstWeapon { Id = 4, Name = "拳", MotionFileId = 11, TraceFileId = 21 },
 		};
 
 		public List<MstSkill> Skills = new List<MstSkill>
