@@ -795,8 +795,8 @@ namespace GameServer
 				b.WriteInt(o.MountId);
 				b.WriteByte(0);
 				b.WriteByte(0);
-				WriteLooks(b, c.Equipment);
-				WriteLooks(b, c.Avatars);
+				PlayerHandlers.WriteLooks(b, c.Equipment);
+				PlayerHandlers.WriteLooks(b, c.Avatars);
 				List<Step> steps = new List<Step>();
 				lock (o)
 				{
@@ -860,25 +860,6 @@ namespace GameServer
 				b.WriteInt(0);
 			}
 			return b.ToArray();
-		}
-
-		/// <summary>MasterEquipment.createInstanceModel records: u8 n, n x (int item id, u8 n + slot bytes, u8 n + bytes, int weapon id, u8 n + model ids, u8 n + texture ids).</summary>
-		static void WriteLooks(JavaWriter b, List<EquipLook> looks)
-		{
-			b.WriteByte(looks.Count);
-			foreach (EquipLook e in looks)
-			{
-				b.WriteInt(e.MasterItemId);
-				b.WriteByte(e.EquipmentSlot.Length);
-				foreach (sbyte v in e.EquipmentSlot) b.WriteByte(v);
-				b.WriteByte(e.Slot.Length);
-				foreach (sbyte v in e.Slot) b.WriteByte(v);
-				b.WriteInt(e.WeaponId);
-				b.WriteByte(e.MbacIds.Length);
-				foreach (int id in e.MbacIds) b.WriteInt(id);
-				b.WriteByte(e.TexIds.Length);
-				foreach (int id in e.TexIds) b.WriteInt(id);
-			}
 		}
 
 		/// <summary>Action log: int n, n x (byte 1 = footstep: float x, y, z, short degree, byte warp).</summary>

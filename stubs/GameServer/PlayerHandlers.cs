@@ -291,8 +291,8 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>u8 n, then per item: int id, equipmentSlot and slot (u8 n + bytes), int weaponId, mbacIds and texIds (u8 n + ints).</summary>
-		static void WriteLooks(JavaWriter reply, List<EquipLook> looks)
+		/// <summary>MasterEquipment.createInstanceModel records (also in the field's player pushes): u8 n, then per item: int id, equipmentSlot and slot (u8 n + bytes), int weaponId, mbacIds and texIds (u8 n + ints).</summary>
+		internal static void WriteLooks(JavaWriter reply, List<EquipLook> looks)
 		{
 			reply.WriteByte(looks.Count);
 			foreach (EquipLook e in looks)
