@@ -1,8 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using com.garnorex.android;
 using com.garnorex.ellicia;
@@ -28,39 +28,16 @@ namespace Ellicia.Tests
 	[Collection("GameSettings")]
 	public class CharacterFlowTests
 	{
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
-
 		[Fact]
 		public void NewCharacterIsListedAndLogsIntoItsFieldData()
 		{
-			int http = FreePort();
-			int tcp = FreePort();
+			int http = Programs.FreePort();
+			int tcp = Programs.FreePort();
 			StringBuilder log = new StringBuilder();
-			ProcessStartInfo start = new ProcessStartInfo("dotnet");
-			start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
-			start.ArgumentList.Add("--http");
-			start.ArgumentList.Add(http.ToString());
-			start.ArgumentList.Add("--tcp");
-			start.ArgumentList.Add(tcp.ToString());
-			start.RedirectStandardOutput = true;
-			start.UseShellExecute = false;
-			using Process server = Process.Start(start);
-			server.OutputDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
-			server.BeginOutputReadLine();
+			using Process server = Programs.Start("GameServer.dll", log, new Dictionary<string, string>(), "--http", http.ToString(), "--tcp", tcp.ToString());
 			try
 			{
-				Stopwatch up = Stopwatch.StartNew();
-				while (!Log(log).Contains("game server stand-in") && up.ElapsedMilliseconds < 20000)
-				{
-					System.Threading.Thread.Sleep(50);
-				}
+				Programs.WaitFor(log, "game server stand-in", 20000);
 
 				var configure = new Configure();
 				configure.create(new java.io.InputStream(Encoding.UTF8.GetBytes("RESOURCE_SERVER=http://127.0.0.1:" + http + "/res/\r\nGAME_SERVER_A=http://127.0.0.1:" + http + "/game\r\n")));
@@ -82,7 +59,7 @@ namespace Ellicia.Tests
 				AccountCertification cert = new AccountCertification();
 				conn.add(cert);
 				conn.request(false);
-				Assert.True(cert.result, Log(log));
+				Assert.True(cert.result, Programs.Text(log));
 
 				string name = "Tester" + http;
 				PlayerNewCharacter create = new PlayerNewCharacter();
@@ -128,7 +105,7 @@ namespace Ellicia.Tests
 				Assert.Equal(player.fieldId, FieldData.PLAYER_SAVE_POINT.masterFieldId);
 				Assert.Equal(1, FieldData.PLAYER_BASELEVEL.level);
 
-				string seen = Log(log);
+				string seen = Programs.Text(log);
 				Assert.Contains("5/1 PlayerNewCharacter", seen);
 				Assert.Contains("4/6 ACCOUNTPlayerRequest", seen);
 				Assert.Contains("5/3 PlayerSignal login", seen);
@@ -137,14 +114,6 @@ namespace Ellicia.Tests
 			finally
 			{
 				server.Kill();
-			}
-		}
-
-		static string Log(StringBuilder log)
-		{
-			lock (log)
-			{
-				return log.ToString();
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using System.IO;
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using com.garnorex.ellicia;
@@ -27,10 +26,7 @@ namespace Ellicia.Tests
 			}
 			byte[] zipBytes = zipped.ToArray();
 
-			var port = new TcpListener(IPAddress.Loopback, 0);
-			port.Start();
-			string server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-			port.Stop();
+			string server = "http://127.0.0.1:" + Programs.FreePort() + "/";
 			using var listener = new HttpListener();
 			listener.Prefixes.Add(server);
 			listener.Start();

@@ -1,7 +1,6 @@
 using System;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Thread = System.Threading.Thread;
 using Android.App;
@@ -93,10 +92,7 @@ namespace Ellicia.Tests
 		[Fact]
 		public void ShopPurchaseEndsUnpaidAndGameIsTold()
 		{
-			TcpListener port = new TcpListener(IPAddress.Loopback, 0);
-			port.Start();
-			string server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port;
-			port.Stop();
+			string server = "http://127.0.0.1:" + Programs.FreePort();
 			using HttpListener receipts = new HttpListener();
 			receipts.Prefixes.Add(server + "/");
 			receipts.Start();

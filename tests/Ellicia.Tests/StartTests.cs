@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -14,56 +14,11 @@ namespace Ellicia.Tests
 	// runs CommonInitialize from its first state through INIT_GAME against the server stand-in.
 	public class StartTests
 	{
-		static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
-
-		static Process Start(string dll, string data, StringBuilder log, params string[] args)
-		{
-			ProcessStartInfo start = new ProcessStartInfo("dotnet");
-			start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, dll));
-			foreach (string a in args)
-			{
-				start.ArgumentList.Add(a);
-			}
-			start.RedirectStandardOutput = true;
-			start.RedirectStandardInput = true;
-			start.UseShellExecute = false;
-			start.Environment["ELLICIA_DATA_DIR"] = data;
-			start.Environment["ELLICIA_PACKAGE"] = Path.Combine(data, "Ellicia.apk");
-			Process p = Process.Start(start);
-			p.OutputDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
-			p.BeginOutputReadLine();
-			return p;
-		}
-
-		static bool WaitFor(StringBuilder log, string text)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < 60000)
-			{
-				lock (log)
-				{
-					if (log.ToString().Contains(text))
-					{
-						return true;
-					}
-				}
-				System.Threading.Thread.Sleep(100);
-			}
-			return false;
-		}
-
 		[Fact]
 		public void StartRunsCommonInitializeToInitGame()
 		{
-			int http = FreePort();
-			int tcp = FreePort();
+			int http = Programs.FreePort();
+			int tcp = Programs.FreePort();
 			string data = Path.Combine(Path.GetTempPath(), "ellicia-start-" + http);
 			Directory.CreateDirectory(data);
 			// The package as built, with network.txt pointing at this test's server.
@@ -87,15 +42,16 @@ namespace Ellicia.Tests
 
 			StringBuilder serverLog = new StringBuilder();
 			StringBuilder gameLog = new StringBuilder();
-			using Process server = Start("GameServer.dll", data, serverLog, "--http", http.ToString(), "--tcp", tcp.ToString());
+			Dictionary<string, string> device = new Dictionary<string, string> { { "ELLICIA_DATA_DIR", data }, { "ELLICIA_PACKAGE", package } };
+			using Process server = Programs.Start("GameServer.dll", serverLog, device, "--http", http.ToString(), "--tcp", tcp.ToString());
 			Process game = null;
 			try
 			{
-				Assert.True(WaitFor(serverLog, "game server stand-in"));
-				game = Start("Example.dll", data, gameLog);
+				Assert.True(Programs.WaitFor(serverLog, "game server stand-in", 60000));
+				game = Programs.Start("Example.dll", gameLog, device);
 				// INIT_GAME is the last state: it loads the resource id list and the BGM table.
-				Assert.True(WaitFor(serverLog, "/res/idfilelist.txt"), serverLog.ToString());
-				string seen = serverLog.ToString();
+				Assert.True(Programs.WaitFor(serverLog, "/res/idfilelist.txt", 60000), Programs.Text(serverLog));
+				string seen = Programs.Text(serverLog);
 				int order = 0;
 				foreach (string step in new[] { "/res/overwrite_network_a.txt", "/res/immediate_effect_config_file_a.txt", "/res/version_a", "/api/checkGameMaintenance", "/api/checkOpenBrowser", "/api/checkDisplayTitle", "/res/idfilelist.txt" })
 				{
