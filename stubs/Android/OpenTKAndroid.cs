@@ -196,11 +196,18 @@ namespace OpenTK.Platform.Android
 		/// </summary>
 		static void InitToolkit()
 		{
-			if (toolkitReady)
+			lock (typeof(GameWindow))
 			{
-				return;
+				if (!toolkitReady)
+				{
+					InitToolkitOnce();
+					toolkitReady = true;
+				}
 			}
-			toolkitReady = true;
+		}
+
+		static void InitToolkitOnce()
+		{
 			Dictionary<string, string> map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
 			{
 				{ "libEGL.dll", "libEGL.so.1" }, { "libGLES.dll", "libGLESv1_CM.so.1" }, { "opengl32.dll", "libGL.so.1" },
@@ -216,6 +223,8 @@ namespace OpenTK.Platform.Android
 				return map.TryGetValue(name, out target) && NativeLibrary.TryLoad(target, out h) ? h : IntPtr.Zero;
 			});
 			Toolkit.Init(new ToolkitOptions { Backend = PlatformBackend.PreferX11 });
+			// Each view's context stands alone, as on a device (OpenTK would share it with the first one made).
+			OpenTK.Graphics.GraphicsContext.ShareContexts = false;
 			object egl = Activator.CreateInstance(tk.GetType("OpenTK.Platform.Egl.EglX11PlatformFactory", true), true);
 			tk.GetType("OpenTK.Platform.Factory", true)
 				.GetProperty("Embedded", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)

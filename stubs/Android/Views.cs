@@ -280,7 +280,7 @@ namespace Android.Views
 
 	public class KeyEvent : Java.Lang.Object
 	{
-		internal KeyEvent(KeyEventActions action, Keycode code)
+		public KeyEvent(KeyEventActions action, Keycode code)
 		{
 			Action = action;
 			KeyCode = code;

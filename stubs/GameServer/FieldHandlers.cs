@@ -176,12 +176,49 @@ namespace GameServer
 			w.WriteBytes(m.Motions);
 		}
 
-		/// <summary>MasterEventPlaceRequest.getParameter: int n, n MasterEventPlace records; the stand-in's fields have none.</summary>
+		/// <summary>
+		/// MasterEventPlaceRequest (by field ids): int n, n MasterEventPlace records: byte type, float x, y, z, range,
+		/// byte icon, then UTF script (1) | int field, float x, y, z, degree (2) | int field work, int hit delay, byte n baits (int item, int odds, int added odds) (3).
+		/// </summary>
 		static void EventPlaces(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest r = DataRequest.Read(req);
-			Log.Line("  2/39 event places " + r + " -> 0");
-			reply.WriteInt(0);
+			List<EventPlace> places = ctx.World.EventPlaces.FindAll(e => r.Ids == null || Array.IndexOf(r.Ids, e.FieldId) >= 0);
+			Log.Line("  2/39 event places " + r + " -> " + places.Count);
+			reply.WriteInt(places.Count);
+			foreach (EventPlace e in places)
+			{
+				reply.WriteByte(e.Type);
+				reply.WriteFloat(e.X);
+				reply.WriteFloat(e.Y);
+				reply.WriteFloat(e.Z);
+				reply.WriteFloat(e.Range);
+				reply.WriteByte(e.Icon);
+				if (e.Type == 1)
+				{
+					reply.WriteUTF(e.Script);
+				}
+				else if (e.Type == 2)
+				{
+					reply.WriteInt(e.NextFieldId);
+					reply.WriteFloat(e.NextX);
+					reply.WriteFloat(e.NextY);
+					reply.WriteFloat(e.NextZ);
+					reply.WriteFloat(e.NextDegree);
+				}
+				else
+				{
+					reply.WriteInt(e.FieldWorkId);
+					reply.WriteInt(e.HitDelay);
+					reply.WriteByte(e.Baits.Length);
+					foreach (int[] b in e.Baits)
+					{
+						reply.WriteInt(b[0]);
+						reply.WriteInt(b[1]);
+						reply.WriteInt(b[2]);
+					}
+				}
+			}
 			AddFieldPushes(ctx);
 		}
 
@@ -341,7 +378,11 @@ namespace GameServer
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>PlayerChatLogSet: byte n, n x (int type, UTF message, UTF name); kept in the character's log.</summary>
+		/// <summary>
+		/// PlayerChatLogSet: byte n, n x (int type, UTF message, UTF name: the addressee of a whisper); kept in the
+		/// character's log and handed on as 5/19 lines (FieldChatLogRequest: int type, UTF message, UTF sender):
+		/// Chat.TYPE_SAY to the field, TYPE_SHOUT to everyone playing, TYPE_WISPER to the named character.
+		/// </summary>
 		static void ChatLogSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
@@ -358,10 +399,53 @@ namespace GameServer
 					{
 						p.Chat.Add(name + ": " + message);
 					}
+					Relay(ctx.World, p.Character, type, message, name);
 				}
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
+		}
+
+		public const int CHAT_SAY = 1, CHAT_SHOUT = 2, CHAT_WISPER = 3, CHAT_SYSTEM = 7;
+
+		static void Relay(World w, Character from, int type, string message, string name)
+		{
+			List<Character> to = new List<Character>();
+			if (type == CHAT_SAY)
+			{
+				w.OthersInField(w.PresenceOf(from)).ForEach(o => to.Add(o.Character));
+			}
+			else if (type == CHAT_SHOUT)
+			{
+				to = w.PlayingCharacters().FindAll(c => c != from);
+			}
+			else if (type == CHAT_WISPER)
+			{
+				Character c = w.CharacterByName(name);
+				if (w.IsPlaying(c))
+				{
+					to.Add(c);
+				}
+				else
+				{
+					ChatLine(w, from, CHAT_SYSTEM, name + "さんはログインしていません。", "");
+				}
+			}
+			foreach (Character c in to)
+			{
+				ChatLine(w, c, type, message, from.Name);
+			}
+		}
+
+		/// <summary>One 5/19 line for a character.</summary>
+		public static void ChatLine(World w, Character to, int type, string message, string sender)
+		{
+			w.Push(to, 5, 19, b =>
+			{
+				b.WriteInt(type);
+				b.WriteUTF(message);
+				b.WriteUTF(sender);
+			});
 		}
 
 		/// <summary>PlayerEquipSet / PlayerAvatarSet: byte n, n item id UTFs.</summary>

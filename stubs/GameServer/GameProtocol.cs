@@ -156,6 +156,12 @@ namespace GameServer
 				handler(ctx, req, reply);
 				done.Add(category + "/" + command + " " + names[Key(category, command)]);
 			}
+			Character me = world.PlayingCharacter(ctx.Account);
+			if (transport == "TCP" && me != null)
+			{
+				// What was queued for this character (Outbox.cs) rides on its TCP replies.
+				ctx.Pushes.AddRange(world.TakePushes(me));
+			}
 			foreach (Push p in ctx.Pushes)
 			{
 				reply.WriteShort(p.Category);

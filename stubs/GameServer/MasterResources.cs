@@ -18,6 +18,10 @@ namespace GameServer
 			// loadParticleEffect: id, position, trace ids, scale, randomScale, speed, gravity, randomDegree,
 			// baseAngle, randomAngle, billboard X, billboard Y, particle count.
 			resources.Add("mst_effect_particle.csv", () => Csv("mst_effect_particle.csv", world.EffectParticles));
+			// loadHelp: title, text; loadStatusHelp: text (a page per row); loadJobHelp: job id, text. A text's lines are split on LF.
+			resources.Add("mst_help.csv", () => Csv("mst_help.csv", world.Helps));
+			resources.Add("mst_help_status.csv", () => Csv("mst_help_status.csv", world.StatusHelps));
+			resources.Add("mst_help_job.csv", () => Csv("mst_help_job.csv", world.JobHelps));
 			// Tools_common.DownloadResource, not unzipped: readUTF of the version.
 			resources.Add("mst_comment.ver", () =>
 			{
@@ -85,6 +89,25 @@ namespace GameServer
 
 	public partial class World
 	{
+		/// <summary>mst_help.csv rows (システム → ヘルプ).</summary>
+		public List<string> Helps = new List<string>
+		{
+			"移動,\"画面左下のスティックで歩きます。\nスワイプでカメラが回ります。\"",
+			"戦闘,\"モンスターをタッチして狙い、\nもう一度タッチか決定で攻撃します。\"",
+			"チャット,\"チャットボタンで文字を入力します。\n/で始まる文字はコマンドです。\"",
+		};
+		/// <summary>mst_help_status.csv rows (ステータス's help pages).</summary>
+		public List<string> StatusHelps = new List<string>
+		{
+			"\"STR：攻撃力が上がります。\nVIT：HPと防御力が上がります。\nINT：魔法攻撃力とSPが上がります。\"",
+			"\"AGI：攻撃の速さと回避が上がります。\nDEX：命中が上がります。\nLUK：クリティカルが出やすくなります。\"",
+		};
+		/// <summary>mst_help_job.csv rows (ステータス's job list).</summary>
+		public List<string> JobHelps = new List<string>
+		{
+			"1,\"剣で戦う職業。\nHPが高い。\"",
+			"18,\"冒険を始めたばかりの者。\"",
+		};
 		/// <summary>mst_effect_move.csv rows.</summary>
 		public List<string> EffectMoves = new List<string>
 		{

@@ -100,12 +100,17 @@ namespace GameServer
 		public string ScriptFile = "";
 		// sphere
 		public int SphereFlag = 1, Group = 1;
+		/// <summary>Days a rental item lasts once opened; 0 = not a rental (PlayerItem.Rental).</summary>
+		public int RentalDays;
 		public int RowId { get { return Id; } }
 
-		/// <summary>MasterItem.createMaster: byte category, then read of the category's class.</summary>
-		public void WriteMaster(JavaWriter w)
+		/// <summary>MasterItem.createMaster: byte category, then read of the category's class; a sphere set in a slot is written without the category.</summary>
+		public void WriteMaster(JavaWriter w, bool withCategory = true)
 		{
-			w.WriteByte(Category);
+			if (withCategory)
+			{
+				w.WriteByte(Category);
+			}
 			w.WriteByte(SubCategory);
 			w.WriteUTF(Name);
 			w.WriteInt(CommentId);
@@ -260,6 +265,22 @@ namespace GameServer
 			new MstItem { Id = 3, Category = 2, Name = "ポーション", CommentId = 3, BuyPrice = 20, SellPrice = 10, RecoveryHp = 50 },
 			new MstItem { Id = 4, Category = 4, Name = "力のスフィア", CommentId = 4, BuyPrice = 500, SellPrice = 250 },
 			new MstItem { Id = 5, Category = 3, Name = "薬草", CommentId = 5, BuyPrice = 5, SellPrice = 2 },
+			new MstItem { Id = 6, Category = 1, SubCategory = 2, Name = "リボン", CommentId = 6, BuyPrice = 300, SellPrice = 150,
+				EquipmentSlots = new[] { 1 }, UseFlag = 1 | 2 | 4 | 8 | 16 | 32, AvatarRank = 1, SphereSlotDefault = 0,
+				MaleMbacIds = new[] { 2004 }, MaleTexIds = new[] { 2104 }, FemaleMbacIds = new[] { 2004 }, FemaleTexIds = new[] { 2104 } },
+			// MasterWeapon.FISHING: the rod FieldEventPlace.isFishing wants in the right hand.
+			new MstItem { Id = 7, Category = 1, SubCategory = 1, Name = "釣竿", CommentId = 7, BuyPrice = 200, SellPrice = 100,
+				EquipmentSlots = new[] { 4 }, WeaponId = 10, Atk = 1, SphereSlotDefault = 0,
+				MaleMbacIds = new[] { 2005 }, MaleTexIds = new[] { 2105 }, FemaleMbacIds = new[] { 2005 }, FemaleTexIds = new[] { 2105 } },
+			// The mount item MasterMount 1 (馬) asks for in the bag.
+			new MstItem { Id = 8, Category = 6, Name = "馬の手綱", CommentId = 8, BuyPrice = 1000, SellPrice = 1, UseFlag = 1 },
+			new MstItem { Id = 9, Category = 1, SubCategory = 1, Name = "レンタルソード", CommentId = 9, BuyPrice = 0, SellPrice = 0,
+				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 30, UseFlag = 1, RentalDays = 7,
+				MaleMbacIds = new[] { 2001 }, MaleTexIds = new[] { 2101 }, FemaleMbacIds = new[] { 2001 }, FemaleTexIds = new[] { 2101 } },
+			// guild.CREATE_ITEM_MASTER_ID
+			new MstItem { Id = 122, Category = 6, Name = "ギルド章", CommentId = 122, BuyPrice = 10000, SellPrice = 1, UseFlag = 1 | 8 },
+			// The roulette's medal (CasinoMiniGame.SetPara's medal item id in the guide's script).
+			new MstItem { Id = 123, Category = 6, Name = "メダル", CommentId = 123, BuyPrice = 100, SellPrice = 1, UseFlag = 1 | 8 },
 		};
 
 		public List<MstWeapon> Weapons = new List<MstWeapon>
@@ -269,12 +290,15 @@ namespace GameServer
 			new MstWeapon { Id = 3, Name = "弓", IsLongRange = true, MotionFileId = 12, TraceFileId = 22 },
 			// MasterWeapon.KNUCKLE: the weapon of an empty right hand (PCModel.getWeaponId)
 			new MstWeapon { Id = 4, Name = "拳", MotionFileId = 11, TraceFileId = 21 },
+			new MstWeapon { Id = 10, Name = "釣竿", MotionFileId = 12, TraceFileId = 22 },
 		};
 
 		public List<MstSkill> Skills = new List<MstSkill>
 		{
 			new MstSkill { Id = 1, Name = "剣の心得", Passive = true, Type = 3 },
 			new MstSkill { Id = 2, Name = "強打", Type = 1 },
+			// FishingConfig.SKILL_ID
+			new MstSkill { Id = 225, Name = "釣り", Passive = true, Type = 3, CommentId = 225 },
 		};
 
 		/// <summary>Comment master (mst_comment.bin): id -> text; MasterItem.commentId and MasterSkill.commentId point here.</summary>
@@ -285,6 +309,13 @@ namespace GameServer
 			{ 3, "HPを50回復する。" },
 			{ 4, "装備にセットすると力が上がる。" },
 			{ 5, "薬の材料になる草。" },
+			{ 6, "かわいいリボン。アバターにもなる。" },
+			{ 7, "魚を釣るための竿。" },
+			{ 8, "馬に乗るための手綱。" },
+			{ 9, "開封してから7日間使える剣。" },
+			{ 122, "ギルドを作るための章。" },
+			{ 123, "ルーレットで使うメダル。" },
+			{ 225, "魚を釣る技術。" },
 		};
 		/// <summary>mst_comment.ver: the client downloads mst_comment.bin again when this differs from its copy.</summary>
 		public string CommentVersion = "1";
@@ -318,7 +349,7 @@ namespace GameServer
 		/// 2/6: id, name, itemId, speedMultiply, scale, jointId, castingId, castTime, delay, constraintLevel,
 		/// necessary skill id, its level, traceId, mbacId, texture ids (int[]), motionId, motion wait, motion run.
 		/// </summary>
-		public List<object[]> Mounts = new List<object[]> { new object[] { 1, "馬", 0, 1.5f, 1f, 0, 1, 10, 1f, 1, 0, 0, 301, 302, new[] { 303 }, 304, 0, 1 } };
+		public List<object[]> Mounts = new List<object[]> { new object[] { 1, "馬", 8, 1.5f, 1f, 0, 1, 10, 1f, 1, 0, 0, 301, 302, new[] { 303 }, 304, 0, 1 } };
 		/// <summary>2/13: id, count, range, degree, magnification, isSplit.</summary>
 		public List<object[]> MultiHits = new List<object[]> { new object[] { 1, 2, 3f, 360f, 1f, false } };
 		/// <summary>2/44: arenaId, start positions (object[] of {fieldId, team, x, y, z, direction}).</summary>

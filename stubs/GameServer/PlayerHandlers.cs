@@ -46,6 +46,10 @@ namespace GameServer
 		public int RecipeSlotMax = 5;
 		public List<EquipLook> Equipment = new List<EquipLook>();
 		public List<EquipLook> Avatars = new List<EquipLook>();
+		/// <summary>The bag (Items.cs); lock the list to change it.</summary>
+		public List<PlayerItem> Items = new List<PlayerItem>();
+		/// <summary>Learned skills: skill id -> point (proficiency).</summary>
+		public SortedDictionary<int, int> Skills = new SortedDictionary<int, int>();
 
 		/// <summary>Where the character stands (PlayerPosition): field id, x, y, z, degree.</summary>
 		public int FieldId;
@@ -165,6 +169,20 @@ namespace GameServer
 				n.Y = n.SaveY = StartY;
 				n.Z = n.SaveZ = StartZ;
 				n.Degree = StartDegree;
+				n.Money = StartMoney;
+				foreach (int[] i in StartItems)
+				{
+					for (int k = 0; k < (ItemMaster(i[0]).Category == 1 ? i[1] : 1); k++)
+					{
+						n.Items.Add(NewItem(i[0], ItemMaster(i[0]).Category == 1 ? 1 : i[1]));
+					}
+				}
+				MstJob j = Jobs.Find(x => x.Id == job);
+				foreach (int s in j != null ? j.SkillIds : new int[0])
+				{
+					n.Skills[s] = 1;
+				}
+				n.Skills[FishingSkillId] = 1;
 				characters.Add(n);
 				made = n;
 				return 0;
@@ -506,7 +524,7 @@ namespace GameServer
 			reply.WriteInt(c.Money);
 		}
 
-		/// <summary>ItemBagRequest: DataRequest mode. Reply: int, UTF, int slot, int slot bonus, int n, Item x n (none: characters start with an empty bag).</summary>
+		/// <summary>ItemBagRequest: DataRequest mode. Reply: int, UTF, int slot, int slot bonus, int n, Item x n.</summary>
 		static void ItemBag(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest.Read(req);
@@ -514,7 +532,14 @@ namespace GameServer
 			WriteRecordHead(reply, c);
 			reply.WriteInt(c.ItemBagSlot);
 			reply.WriteInt(c.ItemBagSlotBonus);
-			reply.WriteInt(0);
+			lock (c.Items)
+			{
+				reply.WriteInt(c.Items.Count);
+				foreach (PlayerItem it in c.Items)
+				{
+					ctx.World.WriteItem(reply, it);
+				}
+			}
 		}
 
 		/// <summary>ECItemBagRequest: DataRequest (page, length), int category. Reply: int page, int n, int category, ECItem x n, int total (the account's premium bag is empty).</summary>
@@ -528,13 +553,26 @@ namespace GameServer
 			reply.WriteInt(0);
 		}
 
-		/// <summary>SkillInventoryRequest: DataRequest mode. Reply: int, int n, n x (byte state, int id, int point) (a new character knows no skill).</summary>
+		/// <summary>
+		/// SkillInventoryRequest: DataRequest mode. Reply: int, int n, n x (byte state, int id, int point): the learned skills,
+		/// Skill.STATE_CURRENT 2 / PRESERVE 3 / GUILD 4 as the last 5/64, 5/65, 5/88 set them, else STATE_NO_USE 1.
+		/// </summary>
 		static void SkillInventory(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest.Read(req);
-			Playing(ctx);
+			Character c = Playing(ctx);
+			FieldPresence p = c != Nobody ? ctx.World.PresenceOf(c) : new FieldPresence();
 			reply.WriteInt(1);
-			reply.WriteInt(0);
+			lock (c.Skills)
+			{
+				reply.WriteInt(c.Skills.Count);
+				foreach (var kv in c.Skills)
+				{
+					reply.WriteByte(Array.IndexOf(p.CurrentSkills, kv.Key) >= 0 ? 2 : Array.IndexOf(p.PreserveSkills, kv.Key) >= 0 ? 3 : Array.IndexOf(p.GuildSkills, kv.Key) >= 0 ? 4 : 1);
+					reply.WriteInt(kv.Key);
+					reply.WriteInt(kv.Value);
+				}
+			}
 		}
 
 		/// <summary>EquipmentRequest / AvatarRequest: DataRequest mode. Reply: int n, n x UTF player item id worn.</summary>
@@ -607,14 +645,38 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>MacroRequest: DataRequest mode. Reply: int, u8 n names (page, macro, UTF), u8 n commands (page, macro, command, UTF); none made yet.</summary>
+		/// <summary>MacroRequest: DataRequest mode. Reply: int, u8 n names (page, macro, UTF), u8 n commands (page, macro, command, UTF), as 5/69 and 5/41 set them.</summary>
 		static void Macro(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest.Read(req);
-			Playing(ctx);
+			Character c = Playing(ctx);
+			FieldPresence p = c != Nobody ? ctx.World.PresenceOf(c) : new FieldPresence();
+			List<string[]> names = new List<string[]>();
+			List<string[]> commands = new List<string[]>();
+			lock (p.Macros)
+			{
+				foreach (var kv in p.Macros)
+				{
+					string[] key = kv.Key.Split('/');
+					(key[2] == "name" ? names : commands).Add(new[] { key[0], key[1], key[2], kv.Value });
+				}
+			}
 			reply.WriteInt(1);
-			reply.WriteByte(0);
-			reply.WriteByte(0);
+			reply.WriteByte(names.Count);
+			foreach (string[] m in names)
+			{
+				reply.WriteByte(int.Parse(m[0]));
+				reply.WriteByte(int.Parse(m[1]));
+				reply.WriteUTF(m[3]);
+			}
+			reply.WriteByte(commands.Count);
+			foreach (string[] m in commands)
+			{
+				reply.WriteByte(int.Parse(m[0]));
+				reply.WriteByte(int.Parse(m[1]));
+				reply.WriteByte(int.Parse(m[2]));
+				reply.WriteUTF(m[3]);
+			}
 		}
 
 		/// <summary>GuildDataRequest: DataRequest mode. Reply: int n members (GuildMember.read), UTF guild name; no guild = 0 members.</summary>

@@ -29,6 +29,7 @@ namespace GameServer
 			MasterResources.Register(this, world);
 			FieldPackage.Register(this, world);
 			MigrationResources.Register(this, addr);
+			Scripts.Register(this, world);
 		}
 
 		public void Add(string name, Func<byte[]> maker)
@@ -100,6 +101,10 @@ namespace GameServer
 			yield return "suspend_time_to_close_application_absolutely=-1";
 			yield return "decode_garnorexpayment_url=off";
 			yield return "prevent_return_title_at_google_purchase_dialog=on";
+			for (int i = 0; i <= 4; i++)
+			{
+				yield return "enable_messageboard" + i + "=on";
+			}
 		}
 
 		static IEnumerable<string> Concat(IEnumerable<string> a, IEnumerable<string> b)

@@ -42,6 +42,8 @@ namespace GameServer
 		/// <summary>The client type AccountCertification must send (Ellicia.getClientType).</summary>
 		public int ClientType = 5;
 		public bool Maintenance = false;
+		/// <summary>The GM level every account gets (setting GAMESERVER_GM_LEVEL; 0 = a player).</summary>
+		public int AccountGmLevel = int.Parse(Environment.GetEnvironmentVariable("GAMESERVER_GM_LEVEL") ?? "0");
 
 		readonly Dictionary<string, Account> byToken = new Dictionary<string, Account>();
 		readonly Dictionary<string, Account> byId = new Dictionary<string, Account>();
@@ -80,6 +82,7 @@ namespace GameServer
 					a.Id = "A" + (nextAccount++).ToString("D7");
 					a.Token = token;
 					a.Guid = System.Guid.NewGuid().ToString("N");
+					a.GmLevel = AccountGmLevel;
 					byToken[token] = a;
 					byId[a.Id] = a;
 					Log.Line("new account " + a.Id + " for token " + Short(token));

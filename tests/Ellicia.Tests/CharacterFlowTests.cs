@@ -2,7 +2,6 @@ using System;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.job;
 using com.garnorex.ellicia.master;
-using com.garnorex.ellicia.master.skill;
 using com.garnorex.ellicia.master.world;
 using com.garnorex.ellicia.network;
 using com.garnorex.ellicia.network.model;
@@ -28,10 +27,6 @@ namespace Ellicia.Tests
 		public void NewCharacterIsListedAndLogsIntoItsFieldData()
 		{
 			GameServerHttpConnector conn = server.Certify();
-			// The masters LoadMasterDataScene would have loaded: the job table up to the intern venturer, no skills.
-			MasterData.MASTER_JOBS = new MasterJob[MasterJob.ID_INTERN_VENTURER];
-			MasterData.MASTER_SKILLS = new MasterSkill[0];
-
 			string name = "Tester" + server.Http;
 			AccountPlayer player = server.Create(conn, name);
 			Assert.NotNull(player);

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Ellicia.Tests
 {
+	[Collection("GameSettings")]
 	public class MbacTests
 	{
 		class GLView : AndroidGameView

@@ -76,9 +76,15 @@ namespace Ellicia.Tests
 			return Array.Find((AccountPlayer[])list.datas, p => p.name == name);
 		}
 
-		// Channel 1 of world 1 (2/17), the character logged in there (5/3, 5/5) and its player data loaded.
+		// Channel 1 of world 1 (2/17), the character logged in there (5/3, 5/5) and its player data loaded
+		// (FieldData reads it against the masters: the game in the test process loads them).
 		public MasterChannel LogIn(AccountPlayer player)
 		{
+			if (MasterData.MASTER_FIELDS == null)
+			{
+				GameApp.Start().LoadMasters();
+				PointGame();
+			}
 			GameServerHttpConnector conn = new GameServerHttpConnector(NetworkConfig.GAME_SERVER);
 			MasterWorldRequest worlds = new MasterWorldRequest();
 			worlds.requestByIds(new int[] { 1 });

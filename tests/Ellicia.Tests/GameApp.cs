@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Android.App;
+using Android.Views;
+using com.garnorex.android;
+using com.garnorex.ellicia;
+using com.garnorex.ellicia.data.field;
+using com.garnorex.ellicia.framework.scene;
+using com.garnorex.ellicia.master;
+using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.model;
+using Xunit;
+using Thread = System.Threading.Thread;
+using Game = com.garnorex.ellicia.Ellicia;
+
+namespace Ellicia.Tests
+{
+	// The game itself in the test process, as the example runs it (Launcher.Run with Activity1, its window
+	// under Xvfb) on a UI thread of its own, against a server stand-in of its own. Activity1 ends the process
+	// when it finishes, so there is one for the test run, started by the first test class that asks for it
+	// (in the "GameSettings" collection). EnterField brings a new character into the field as the character
+	// screens do.
+	public sealed class GameApp
+	{
+		static GameApp shared;
+
+		// The running game, pointed at its server again (a ServerFixture test class points the game's
+		// network settings at its own).
+		public static GameApp Start()
+		{
+			if (shared == null)
+			{
+				shared = new GameApp(new ServerFixture());
+			}
+			shared.Server.PointGame();
+			return shared;
+		}
+
+		// The app's package and data folder for the whole test run: the host reads their settings once.
+		static readonly string Package = Path.Combine(Path.GetTempPath(), "ellicia-tests-" + Environment.ProcessId, "Ellicia.apk");
+
+		[ModuleInitializer]
+		internal static void Setup()
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(Package));
+			Environment.SetEnvironmentVariable("ELLICIA_PACKAGE", Package);
+			Environment.SetEnvironmentVariable("ELLICIA_DATA_DIR", Path.Combine(Path.GetDirectoryName(Package), "data"));
+		}
+
+		public readonly ServerFixture Server;
+		public readonly Activity1 Activity = new Activity1();
+		readonly Thread ui;
+
+		GameApp(ServerFixture server)
+		{
+			Server = server;
+			// The package as built, with network.txt pointing at this server.
+			File.Copy(Path.Combine(AppContext.BaseDirectory, "Ellicia.apk"), Package, true);
+			using (ZipArchive zip = ZipFile.Open(Package, ZipArchiveMode.Update))
+			{
+				ZipArchiveEntry entry = zip.GetEntry("res/config/network.txt");
+				string text;
+				using (StreamReader r = new StreamReader(entry.Open()))
+				{
+					text = r.ReadToEnd();
+				}
+				entry.Delete();
+				using (StreamWriter w = new StreamWriter(zip.CreateEntry("res/config/network.txt").Open()))
+				{
+					w.Write(text.Replace("127.0.0.1:18081", "127.0.0.1:" + server.Tcp).Replace("127.0.0.1:18080", "127.0.0.1:" + server.Http));
+				}
+			}
+			ui = new Thread(() => Launcher.Run(Activity, null));
+			ui.IsBackground = true;
+			ui.Start();
+			Assert.True(WaitFor(() => Scene is TitleScene && Loaded), Programs.Text(server.Log));
+		}
+
+		public static Scene Scene
+		{
+			get { return Game.gameThread != null ? Game.gameThread.currentScene : null; }
+		}
+
+		// No scene switch reserved or running.
+		static bool Loaded
+		{
+			get
+			{
+				GameThread gt = Game.gameThread;
+				return gt.reserveScene == null && !(bool)typeof(GameThread).GetField("isLoading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gt);
+			}
+		}
+
+		public static bool WaitFor(Func<bool> done, int milliseconds = 30000)
+		{
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			while (!done())
+			{
+				if (watch.ElapsedMilliseconds >= milliseconds)
+				{
+					return false;
+				}
+				Thread.Sleep(20);
+			}
+			return true;
+		}
+
+		// Runs on the UI thread between two frames, as the host runs what the game posts to it.
+		public T Run<T>(Func<T> work)
+		{
+			T result = default(T);
+			Exception failure = null;
+			ManualResetEventSlim done = new ManualResetEventSlim();
+			Activity.RunOnUiThread(() =>
+			{
+				try { result = work(); }
+				catch (Exception e) { failure = e; }
+				finally { done.Set(); }
+			});
+			Assert.True(done.Wait(30000), "the UI thread did not run");
+			if (failure != null)
+			{
+				throw new Exception("on the UI thread", failure);
+			}
+			return result;
+		}
+
+		public void Run(Action work)
+		{
+			Run(() => { work(); return true; });
+		}
+
+		// A finger down at a window point for a few frames, then up.
+		public void Touch(float x, float y)
+		{
+			Run(() => Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
+			Frames(3);
+			Run(() => Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y, 0)));
+			Frames(3);
+		}
+
+		// A key pressed for a few frames (Space = 決定, Escape = 戻る).
+		public void Key(Keycode code)
+		{
+			Run(() => Activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, code)));
+			Frames(3);
+			Run(() => Activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, code)));
+			Frames(3);
+		}
+
+		public void Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				Run(() => { });
+			}
+		}
+
+		// The masters loaded as the title's start loads them (LoadMasterDataScene, then the character list).
+		public GameApp LoadMasters()
+		{
+			if (MasterData.MASTER_FIELDS == null)
+			{
+				Run(() => Game.gameThread.reserveScene = new LoadMasterDataScene());
+				Assert.True(WaitFor(() => Scene is CharacterSelectScene && Loaded), Programs.Text(Server.Log));
+			}
+			return this;
+		}
+
+		// A new character made, chosen and logged in on channel 1 (CharacterSelectMenu.login), and the field
+		// scene up with its TCP pushes.
+		public FieldScene EnterField(string name)
+		{
+			LoadMasters();
+			AccountPlayer player = Server.Create(new GameServerHttpConnector(com.garnorex.ellicia.config.NetworkConfig.GAME_SERVER), name);
+			Server.LogIn(player);
+			Run(() => Game.gameThread.reserveScene = new FieldScene(MasterData.MASTER_FIELDS[FieldData.PLAYER_POSITION.mstFieldId - 1]));
+			Assert.True(WaitFor(() => Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null), Programs.Text(Server.Log));
+			return (FieldScene)Scene;
+		}
+	}
+}
