@@ -48,6 +48,7 @@ namespace com
 					{
 						if (0 == partyMembers.Length)
 						{
+							com.garnorex.ellicia.data.field.FieldData.PLAYER_BASELEVEL.realLevel = com.garnorex.ellicia.data.field.FieldData.PLAYER_BASELEVEL.level;
 							data = null;
 							return;
 						}

@@ -31,6 +31,11 @@ namespace com.garnorex.ellicia.character.status
 					if (level < com.garnorex.ellicia.master.MasterData.MASTER_BASE_TRANSMIGRATIONS[transmigrationCount].maxLevel)
 					{
 						level								+= 1;
+						// A party's synchronised level stays the working level while it applies.
+						if (null == com.garnorex.ellicia.data.field.FieldData.PARTY.data || com.garnorex.ellicia.party.PartyMember.LEVEL_TYPE_SYNCHRONIZE != com.garnorex.ellicia.data.field.FieldData.PARTY.data.myData.levelType)
+						{
+							realLevel						= level;
+						}
 						experience							= 0;
 						lvUp								= true;
 						if (null != fs)

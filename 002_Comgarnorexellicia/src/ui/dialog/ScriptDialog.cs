@@ -911,6 +911,7 @@ namespace com.garnorex.ellicia.ui.dialog
 																													if (this.script.playerBaseTransmigrationSet.result)
 																													{
 																														FieldData.PLAYER_BASELEVEL.level = 1;
+																														FieldData.PLAYER_BASELEVEL.realLevel = 1;
 																														FieldData.PLAYER_BASELEVEL.experience = 0L;
 																														FieldData.PLAYER_BASELEVEL.transmigrationCount++;
 																														FieldData.PLAYER_BASE_STATUS.str = 1;

@@ -41,6 +41,10 @@ namespace com.garnorex.ellicia.network.protocol.request
 				{
 					guildData.members[i] = new GuildMember();
 					guildData.members[i].read(dis);
+					if (GuildMember.TYPE_MASTER == guildData.members[i].type)
+					{
+						GuildMasterName = guildData.members[i].name;
+					}
 				}
 				guildData.name = dis.readUTF();
 			}

@@ -30,6 +30,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         // Level is an unsigned 16-bit value, 0 to 65535; the transmigration count below is an
         // unsigned byte, 0 to 255.
         babLvs[0].level = dis.readUnsignedShort();
+        babLvs[0].realLevel = babLvs[0].level;
         babLvs[0].experience = dis.readLong();
       
         babLvs[0].transmigrationCount = dis.readUnsignedByte();

@@ -1,0 +1,120 @@
+using System;
+using com.garnorex.ellicia.character.status;
+using com.garnorex.ellicia.config;
+using com.garnorex.ellicia.data.field;
+using com.garnorex.ellicia.guild;
+using com.garnorex.ellicia.job;
+using com.garnorex.ellicia.master;
+using com.garnorex.ellicia.master.item;
+using com.garnorex.ellicia.master.skill;
+using com.garnorex.ellicia.media;
+using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.model;
+using com.garnorex.ellicia.network.protocol;
+using com.garnorex.ellicia.network.protocol.request;
+using com.garnorex.ellicia.network.protocol.request.master;
+using com.garnorex.ellicia.party;
+using com.garnorex.ellicia.util;
+using Xunit;
+
+namespace Ellicia.Tests
+{
+	// The character's working level (BaseLevel.realLevel), which equipment checks, status, target panel
+	// and scripts read: from the BaseLevelRequest reply, a level-up and the party's synchronised level.
+	// The guild master's name that FieldGuildMasterShiftAnswerDialog shows.
+	[Collection("GameSettings")]
+	public class LevelTests : IClassFixture<ServerFixture>
+	{
+		readonly ServerFixture server;
+
+		public LevelTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		// A new character certified, made and loaded by FieldData.load, with the masters
+		// LoadMasterDataScene would have loaded for it.
+		void LogIn(string name)
+		{
+			GameServerHttpConnector conn = server.Certify();
+			MasterData.MASTER_JOBS = new MasterJob[MasterJob.ID_INTERN_VENTURER];
+			MasterData.MASTER_SKILLS = new MasterSkill[0];
+			server.LogIn(server.Create(conn, name + server.Http));
+		}
+
+		static void Request(DataRequestProtocol request)
+		{
+			GameServerHttpConnector conn = new GameServerHttpConnector(NetworkConfig.GAME_SERVER);
+			conn.add(request);
+			conn.request(false);
+		}
+
+		[Fact]
+		public void LoadedLevelIsTheLevelEquipmentIsCheckedAgainst()
+		{
+			LogIn("Lv");
+			MasterItemRequest items = new MasterItemRequest();
+			items.requestPage(1, 200);
+			Request(items);
+			MasterEquipment sword = (MasterEquipment)Array.Find((MasterItem[])items.datas, i => i is MasterEquipment && 0 < ((MasterEquipment)i).useLevelMin);
+
+			Assert.Equal(1, sword.useLevelMin);
+			Assert.Equal(1, FieldData.PLAYER_BASELEVEL.realLevel);
+			Assert.True(FieldData.PLAYER_ITEMBAG.isEquip(sword));
+		}
+
+		[Fact]
+		public void LevelUpRaisesTheWorkingLevelUnlessThePartySynchronisesIt()
+		{
+			LogIn("Up");
+			MasterLevelRequest levels = new MasterLevelRequest();
+			levels.requestAll();
+			Request(levels);
+			MasterData.MASTER_BASELEVELS = (MasterBaseLevel[])levels.datas;
+			MasterBaseTransmigrationRequest transmigrations = new MasterBaseTransmigrationRequest();
+			transmigrations.requestAll();
+			Request(transmigrations);
+			MasterData.MASTER_BASE_TRANSMIGRATIONS = (MasterBaseTransmigration[])transmigrations.datas;
+			new FieldParty();
+			BaseLevel lv = FieldData.PLAYER_BASELEVEL;
+			Func<long[]> nextLevel = () => new long[] { StatusUtil.multiExperience(MasterData.MASTER_BASELEVELS[lv.level - 1].experience, MasterData.MASTER_BASE_TRANSMIGRATIONS[lv.transmigrationCount].multiExperience) };
+
+			lv.merge(null, nextLevel());
+			Assert.Equal(2, lv.level);
+			Assert.Equal(2, lv.realLevel);
+
+			PartyMember me = new PartyMember { id = FieldData.ACCOUNT_PLAYER.id, name = FieldData.ACCOUNT_PLAYER.name, level = 1, levelType = PartyMember.LEVEL_TYPE_SYNCHRONIZE, type = PartyMember.TYPE_LEADER, isSynchronize = true };
+			FieldData.PARTY.merge(null, new[] { me });
+			lv.merge(null, nextLevel());
+			Assert.Equal(3, lv.level);
+			Assert.Equal(1, lv.realLevel);
+
+			FieldData.PARTY.merge(null, new PartyMember[0]);
+			Assert.Equal(3, lv.realLevel);
+		}
+
+		[Fact]
+		public void GuildMasterNameIsTheMasterMembersName()
+		{
+			ByteDataOutputStream reply = new ByteDataOutputStream();
+			reply.writeShort(9);
+			reply.writeShort(3);
+			reply.writeInt(2);
+			foreach (var (id, name, type) in new[] { ("P0000002", "Mina", GuildMember.TYPE_NORMAL), ("P0000003", "Ririka", GuildMember.TYPE_MASTER) })
+			{
+				reply.writeUTF(id);
+				reply.writeUTF(name);
+				reply.writeShort(1);
+				reply.writeInt(MasterJob.ID_INTERN_VENTURER);
+				reply.writeShort(1);
+				reply.writeByte(1);
+				reply.writeByte(type);
+			}
+			reply.writeUTF("Garnet");
+
+			GuildDataRequest guild = new GuildDataRequest();
+			Assert.True(guild.getParameter(new java.io.DataInputStream(new java.io.ByteArrayInputStream(reply.toByteArray()))));
+			Assert.Equal("Ririka", GuildDataRequest.M_GuildMasterName);
+		}
+	}
+}
