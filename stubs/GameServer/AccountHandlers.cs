@@ -1,4 +1,4 @@
-// Stands in for the game server's account category (4): certification and the account's settings.
+// Stands in for the game server's account category (4): certification, the account's settings and the device transfer.
 using System;
 
 namespace GameServer
@@ -14,6 +14,22 @@ namespace GameServer
 		{
 			GameProtocol.Register(4, 3, "AccountCertification", Certification);
 			GameProtocol.Register(4, 7, "AccountConfigRequest", ConfigRequest);
+			GameProtocol.Register(4, 12, "ChangeTypesOfMachinePacket", ChangeTypesOfMachine);
+		}
+
+		/// <summary>
+		/// Request: UTF sign-in id, u8 1, UTF store, UTF transfer code. Reply: result, error (1-6, World.CheckMigration);
+		/// on success the code's account's characters are the sender's.
+		/// </summary>
+		static void ChangeTypesOfMachine(GameRequest ctx, JavaReader req, JavaWriter reply)
+		{
+			req.ReadUTF();
+			req.ReadUnsignedByte();
+			string store = req.ReadUTF();
+			string code = req.ReadUTF();
+			int error = ctx.World.Migrate(ctx.Account, code);
+			Log.Line("  4/12 " + store + " code " + code + " -> " + (error == 0 ? "characters moved to " + ctx.Account.Id : "error " + error));
+			GameProtocol.WriteResult(reply, error == 0, error);
 		}
 
 		/// <summary>

@@ -9,14 +9,14 @@ namespace GameServer
 		public static void Register(Resources resources, Addresses addr)
 		{
 			// ChangeTypesOfMachine.LoadConfig: Configure.create(MIGRATION_CONFIG_FILE, true), zipped, CRLF lines "key=value"
-			// ("#" starts a comment, "<br>" becomes a line break). Anything but "on" for enable_migration_android shows the
-			// guide page instead of the code dialogs.
+			// ("#" starts a comment, "<br>" becomes a line break). "on" for enable_migration_android opens the code dialogs
+			// (getMigrationCode, checkMigrationCode, 4/12) for その他移行手続き; anything else shows the guide page.
 			resources.Add("migration_config.txt", () => Resources.Zip("migration_config.txt", Resources.Lines(Config(addr))));
 		}
 
 		static IEnumerable<string> Config(Addresses addr)
 		{
-			yield return "enable_migration_android=off";
+			yield return "enable_migration_android=on";
 			yield return "url_explanation_same_os_android=" + addr.Http + "/migration/same_os";
 			yield return "url_explanation_different_os_preparation_android=" + addr.Http + "/migration/different_os";
 			yield return "text_id_publish_message=移行コードを発行しました。<br>移行先の端末で入力してください。";

@@ -1,6 +1,7 @@
-// Stands in for the game server's databases: what the server holds, in memory for the run (accounts by sign-in token, their settings, the served resource tables).
+// Stands in for the game server's databases: what the server holds, in memory for the run (accounts by sign-in token, their settings, device-transfer codes, registered receipts, the served resource tables).
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 
 namespace GameServer
 {
@@ -33,19 +34,38 @@ namespace GameServer
 		public bool Transition;
 	}
 
+	/// <summary>A device-transfer code getMigrationCode gave an account: whoever enters it (4/12) takes over the account's characters.</summary>
+	public class MigrationCode
+	{
+		public string Code;
+		public Account Issuer;
+		public DateTime Issued;
+		public bool Used;
+	}
+
 	public partial class World
 	{
 		readonly object sync = new object();
 
-		/// <summary>The client version the game checks against (version_a and AccountCertification).</summary>
-		public int Version = 171;
+		/// <summary>The client version the game checks against (version_a and AccountCertification); GAMESERVER_VERSION sets a newer one.</summary>
+		public int Version = int.Parse(Environment.GetEnvironmentVariable("GAMESERVER_VERSION") ?? "171");
 		/// <summary>The client type AccountCertification must send (Ellicia.getClientType).</summary>
 		public int ClientType = 5;
-		public bool Maintenance = false;
+		/// <summary>checkGameMaintenance (and 4/3 for non-GM accounts); GAMESERVER_MAINTENANCE=1.</summary>
+		public bool Maintenance = Environment.GetEnvironmentVariable("GAMESERVER_MAINTENANCE") == "1";
+		/// <summary>checkOpenBrowser for every sign-in (the browser registration); GAMESERVER_OPEN_BROWSER=1.</summary>
+		public bool OpenBrowser = Environment.GetEnvironmentVariable("GAMESERVER_OPEN_BROWSER") == "1";
+		/// <summary>A new account's DisplayTitle; GAMESERVER_DISPLAY_TITLE=0 gives the free-course registration.</summary>
+		public bool DisplayTitle = Environment.GetEnvironmentVariable("GAMESERVER_DISPLAY_TITLE") != "0";
+		/// <summary>How long a device-transfer code can be entered.</summary>
+		public TimeSpan MigrationCodeLife = TimeSpan.FromHours(24);
 
 		readonly Dictionary<string, Account> byToken = new Dictionary<string, Account>();
 		readonly Dictionary<string, Account> byId = new Dictionary<string, Account>();
 		int nextAccount = 1;
+		readonly Dictionary<string, MigrationCode> migrationCodes = new Dictionary<string, MigrationCode>();
+		/// <summary>Purchase token -> the account coinRegisterV3 registered the receipt to.</summary>
+		readonly Dictionary<string, Account> receipts = new Dictionary<string, Account>();
 
 		/// <summary>idfilelist.txt: resource id -> file name under the resource server.</summary>
 		public SortedDictionary<string, string> FileIds = new SortedDictionary<string, string>(StringComparer.Ordinal);
@@ -80,6 +100,7 @@ namespace GameServer
 					a.Id = "A" + (nextAccount++).ToString("D7");
 					a.Token = token;
 					a.Guid = System.Guid.NewGuid().ToString("N");
+					a.DisplayTitle = DisplayTitle;
 					byToken[token] = a;
 					byId[a.Id] = a;
 					Log.Line("new account " + a.Id + " for token " + Short(token));
@@ -100,6 +121,122 @@ namespace GameServer
 				Account a;
 				byId.TryGetValue(id, out a);
 				return a;
+			}
+		}
+
+		/// <summary>The account's transfer code still open, or a new one (8 digits).</summary>
+		public string MigrationCodeOf(Account a)
+		{
+			lock (sync)
+			{
+				foreach (MigrationCode m in migrationCodes.Values)
+				{
+					if (m.Issuer == a && Open(m))
+					{
+						return m.Code;
+					}
+				}
+				MigrationCode n = new MigrationCode { Issuer = a, Issued = DateTime.UtcNow };
+				do
+				{
+					n.Code = RandomNumberGenerator.GetInt32(10000000, 100000000).ToString();
+				}
+				while (migrationCodes.ContainsKey(n.Code));
+				migrationCodes[n.Code] = n;
+				Log.Line("account " + a.Id + " transfer code " + n.Code);
+				return n.Code;
+			}
+		}
+
+		bool Open(MigrationCode m)
+		{
+			return !m.Used && DateTime.UtcNow - m.Issued < MigrationCodeLife;
+		}
+
+		/// <summary>
+		/// 0 when account to may take over the code's characters, else ChangeTypesOfMachinePacket's error:
+		/// 1 used, 2 no such code, 3 expired, 4 the issuer still has a monthly course (a course other than 5),
+		/// 5 not possible (to is the issuer or unknown, or its slots cannot hold both lists),
+		/// 6 to is itself being moved away (it holds an open code).
+		/// </summary>
+		public int CheckMigration(Account to, string code)
+		{
+			lock (sync)
+			{
+				MigrationCode m;
+				return CheckMigration(to, code, out m);
+			}
+		}
+
+		int CheckMigration(Account to, string code, out MigrationCode m)
+		{
+			migrationCodes.TryGetValue(code ?? "", out m);
+			if (m == null)
+			{
+				return 2;
+			}
+			if (m.Used)
+			{
+				return 1;
+			}
+			if (!Open(m))
+			{
+				return 3;
+			}
+			if (m.Issuer.Courses.Exists(c => c != 5))
+			{
+				return 4;
+			}
+			if (to == null || to == m.Issuer || CharactersOf(m.Issuer).Count + CharactersOf(to).Count > to.CharacterMax)
+			{
+				return 5;
+			}
+			foreach (MigrationCode o in migrationCodes.Values)
+			{
+				if (o.Issuer == to && Open(o))
+				{
+					return 6;
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>Moves the code's issuer's characters to account to and uses the code up; the result as CheckMigration.</summary>
+		public int Migrate(Account to, string code)
+		{
+			lock (sync)
+			{
+				MigrationCode m;
+				int error = CheckMigration(to, code, out m);
+				if (error == 0)
+				{
+					m.Used = true;
+					lock (playerSync)
+					{
+						foreach (Character c in characters)
+						{
+							if (c.Owner == m.Issuer)
+							{
+								c.Owner = to;
+							}
+						}
+					}
+				}
+				return error;
+			}
+		}
+
+		/// <summary>Registers a store receipt (its purchase token) to the account; false when it was registered before.</summary>
+		public bool RegisterReceipt(Account a, string purchaseToken)
+		{
+			lock (sync)
+			{
+				if (receipts.ContainsKey(purchaseToken))
+				{
+					return false;
+				}
+				receipts[purchaseToken] = a;
+				return true;
 			}
 		}
 

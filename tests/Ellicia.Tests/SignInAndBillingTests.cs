@@ -41,7 +41,7 @@ namespace Ellicia.Tests
 			}
 		}
 
-		static void RunWithUiThread(Action work)
+		internal static void RunWithUiThread(Action work)
 		{
 			Activity1 game = new Activity1();
 			Global_each_platform.mActivity = game;

@@ -474,7 +474,7 @@ namespace com.garnorex.ellicia.change_types_of_machine
         }
 
         private String Get_URL(String ApiUrl) {
-            return "http://sp.game.example/api/" + ApiUrl;
+            return NetworkConfig.GAME_API_URL + "/api/" + ApiUrl;
         }
         private String GetPost_PublishCode() {
             return "garnorex_id=" + Setting.garnorexID + "&garnorex_token=" + Setting.garnorexToken + 

@@ -127,6 +127,7 @@ namespace com.garnorex.ellicia.framework.scene
 				freeCourceMenu = new TitleFreeCourseMenu();
 				freeCourceMenu.create();
 				freeCourceMenu.load();
+				state = STATE_FREECOURSE;
 			}
 			newsMenu = new TitleNewsMenu();
 			newsMenu.create();

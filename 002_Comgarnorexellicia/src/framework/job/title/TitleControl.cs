@@ -65,6 +65,12 @@ namespace com.garnorex.ellicia.framework.job.title
                 {
                     titleScene.menu.control(titleScene);
                 }
+                else if (TitleScene.STATE_FREECOURSE == titleScene.state)
+                {
+                    // The panel's OK is the left soft key.
+                    SmartphoneUIFlag.show(SmartphoneUIFlag.FLAG_BUTTON_L_SOFT);
+                    titleScene.freeCourceMenu.control(titleScene);
+                }
                 else
                 {
                     // While a connection is in progress, none of the title buttons are shown or

@@ -216,7 +216,8 @@ namespace com.garnorex.ellicia.framework.job.title
             }
 
             // Both menu states force full alpha and draw the logo, then the buttons. Only the
-            // plain menu state also draws the menu on top. In other states this job draws nothing.
+            // plain menu state also draws the menu on top. The free course draws the logo and its
+            // panel. In other states this job draws nothing.
             if (TitleScene.STATE_MENU == titleScene.state)
             {
                 TitleScene.staticImgLogo.setAlpha((int)255);
@@ -231,6 +232,12 @@ namespace com.garnorex.ellicia.framework.job.title
                 TitleScene.staticImgLogo.setAlpha((int)255);
                 drawTitleLogo();
                 drawTitleButtonSprite();
+            }
+            else if (TitleScene.STATE_FREECOURSE == titleScene.state)
+            {
+                TitleScene.staticImgLogo.setAlpha((int)255);
+                drawTitleLogo();
+                titleScene.freeCourceMenu.draw(gt.g);
             }
 
             TouchManager.getTouchScreenFlag();

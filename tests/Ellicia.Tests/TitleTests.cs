@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using Thread = System.Threading.Thread;
+using com.garnorex.android.android.Billing2020_sou;
+using com.garnorex.ellicia;
+using com.garnorex.ellicia.change_types_of_machine;
+using com.garnorex.ellicia.config;
+using com.garnorex.ellicia.job;
+using com.garnorex.ellicia.master;
+using com.garnorex.ellicia.master.skill;
+using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.model;
+using com.garnorex.ellicia.network.protocol.request;
+using com.garnorex.ellicia.network.protocol.set.player;
+using Com.Android.Billingclient.Api;
+using Xunit;
+
+namespace Ellicia.Tests
+{
+	// The title side against the server stand-in: the device transfer's 4/12 step, and a purchase's
+	// receipt registered through coinRegisterV3.
+	[Collection("GameSettings")]
+	public class TitleTests : IClassFixture<ServerFixture>
+	{
+		readonly ServerFixture server;
+
+		public TitleTests(ServerFixture server)
+		{
+			this.server = server;
+		}
+
+		static bool WaitFor(Func<bool> done)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!done() && watch.ElapsedMilliseconds < 10000)
+			{
+				Thread.Sleep(20);
+			}
+			return done();
+		}
+
+		// A issues a code (getMigrationCode, as 移行を準備する asks it); B sends it in
+		// ChangeTypesOfMachinePacket as ChangeTypesOfMachine's code entry does: a wrong code gets the
+		// game's error text, the right one moves A's character to B's list.
+		[Fact]
+		public void TransferCodeMovesIssuersCharactersToEnteringAccount()
+		{
+			MasterData.MASTER_JOBS = new MasterJob[MasterJob.ID_INTERN_VENTURER];
+			MasterData.MASTER_SKILLS = new MasterSkill[0];
+			GameServerHttpConnector a = server.Certify();
+			AccountPlayer moved = server.Create(a, "Mover" + server.Http);
+			string form = "garnorex_id=" + Setting.garnorexID + "&garnorex_token=" + Setting.garnorexToken + "&platform_code=android&distribution_code=googleplay";
+			using HttpClient http = new HttpClient();
+			string json = http.PostAsync("http://127.0.0.1:" + server.Http + "/api/getMigrationCode", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
+			string code = JsonDocument.Parse(json).RootElement.GetProperty("migration_code").GetString();
+
+			GameServerHttpConnector b = server.Certify();
+			ChangeTypesOfMachine.sm_MigrationPacket = false;
+			b.add(new ChangeTypesOfMachinePacket("x" + code));
+			b.request(false);
+			Assert.True(ChangeTypesOfMachine.sm_MigrationPacket, Programs.Text(server.Log));
+			Assert.False(ChangeTypesOfMachine.sm_PacketResult);
+			Assert.Equal("無効なコードです", ChangeTypesOfMachine.sm_ErrorCode);
+
+			b.add(new ChangeTypesOfMachinePacket(code));
+			b.request(false);
+			Assert.True(ChangeTypesOfMachine.sm_PacketResult, Programs.Text(server.Log));
+			ACCOUNTPlayerRequest list = new ACCOUNTPlayerRequest(1);
+			b.add(list);
+			b.request(false);
+			Assert.Contains((AccountPlayer[])list.datas, p => p.name == moved.name);
+		}
+
+		// A purchase the test made paid goes from the store to coinRegisterV3 and on to the game's
+		// listener, whose success branch puts up its dialog.
+		[Fact]
+		public void TestPaidPurchaseIsRegisteredThroughCoinRegisterV3()
+		{
+			server.Certify();
+			string product = "ellicia.coin500";
+			BillingClient.ApproveNextPurchaseForTest(product);
+			bool told = false;
+			SignInAndBillingTests.RunWithUiThread(() =>
+			{
+				Global_each_platform.Alert_Dialog_Close();
+				// The purchase helper as BillingSou2020.initialize sets it up, registering at this server.
+				AndroidGooglePurchase store = new AndroidGooglePurchase();
+				store.setGarnorexID(Setting.garnorexID);
+				store.setGarnorexToken(Setting.garnorexToken);
+				store.setPlatformCode("android");
+				store.setDistributionCode("googleplay");
+				store.Initialize("http://127.0.0.1:" + server.Http + "/api/coinRegisterV3", new[] { product }, new string[0]);
+				store.SetListener(BillingSou2020.getInstance());
+				Assert.True(WaitFor(() => store.GetPruductData(product) != null));
+				Global_each_platform.RunOnUiThread(() => store.Purchase(product, PurchaseBase.PurchaseItemType.Inapp));
+				told = WaitFor(Global_each_platform.isAlertDialogActive);
+			});
+
+			Assert.True(told);
+			Assert.Matches("POST /api/coinRegisterV3 .*\"result_code\":\"0\"", Programs.Text(server.Log));
+		}
+	}
+}
