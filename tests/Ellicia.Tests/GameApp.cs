@@ -170,12 +170,12 @@ namespace Ellicia.Tests
 			return this;
 		}
 
-		// A new character made, chosen and logged in on channel 1 (CharacterSelectMenu.login), and the field
-		// scene up with its TCP pushes.
+		// A new account certified (tests share the game's statics), a character made, chosen and logged in on
+		// channel 1 (CharacterSelectMenu.login), and the field scene up with its TCP pushes.
 		public FieldScene EnterField(string name)
 		{
 			LoadMasters();
-			AccountPlayer player = Server.Create(new GameServerHttpConnector(com.garnorex.ellicia.config.NetworkConfig.GAME_SERVER), name);
+			AccountPlayer player = Server.Create(Server.Certify(), name);
 			Server.LogIn(player);
 			Run(() => Game.gameThread.reserveScene = new FieldScene(MasterData.MASTER_FIELDS[FieldData.PLAYER_POSITION.mstFieldId - 1]));
 			Assert.True(WaitFor(() => Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null), Programs.Text(Server.Log));

@@ -32,13 +32,10 @@ namespace Ellicia.Tests
 			this.server = server;
 		}
 
-		// A new character certified, made and loaded by FieldData.load, with the masters
-		// LoadMasterDataScene would have loaded for it.
+		// A new character certified, made and loaded by FieldData.load.
 		void LogIn(string name)
 		{
 			GameServerHttpConnector conn = server.Certify();
-			MasterData.MASTER_JOBS = new MasterJob[MasterJob.ID_INTERN_VENTURER];
-			MasterData.MASTER_SKILLS = new MasterSkill[0];
 			server.LogIn(server.Create(conn, name + server.Http));
 		}
 

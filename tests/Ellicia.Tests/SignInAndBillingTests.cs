@@ -20,38 +20,11 @@ namespace Ellicia.Tests
 	[Collection("GameSettings")]
 	public class SignInAndBillingTests
 	{
-		sealed class Host : Activity
+		// The game's UI thread (the game run in the test process) runs what the work queues for it.
+		internal static void RunWithUiThread(Action work)
 		{
-			readonly Action work;
-			public Exception failure;
-
-			public Host(Action work)
-			{
-				this.work = work;
-			}
-
-			protected override void OnCreate(Bundle savedInstanceState)
-			{
-				new Thread(() =>
-				{
-					try { work(); }
-					catch (Exception e) { failure = e; }
-					finally { Finish(); }
-				}).Start();
-			}
-		}
-
-		static void RunWithUiThread(Action work)
-		{
-			Activity1 game = new Activity1();
-			Global_each_platform.mActivity = game;
-			Global_each_platform.mContext = game;
-			Host host = new Host(work);
-			Launcher.Run(host, null);
-			if (host.failure != null)
-			{
-				throw new Exception("game thread failed", host.failure);
-			}
+			GameApp.Start();
+			work();
 		}
 
 		static bool WaitFor(Func<bool> done)
