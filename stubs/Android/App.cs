@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.App: Activity and its life cycle, the UI thread, Application, dialogs (shown on standard output, answered on standard input), KeyguardManager.
+// Stands in for Mono.Android's Android.App: Activity and its life cycle, the UI thread, Application, Instrumentation, dialogs (shown on standard output, answered on standard input), KeyguardManager.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -76,6 +76,7 @@ namespace Android.App
 		readonly Window window = new Window();
 		readonly List<View> contentViews = new List<View>();
 		internal volatile bool finishing;
+		bool resumed;
 
 		static Activity()
 		{
@@ -127,10 +128,56 @@ namespace Android.App
 
 		internal void PerformCreate(Bundle b) { OnCreate(b); }
 		internal void PerformStart() { OnStart(); }
-		internal void PerformResume() { OnResume(); }
-		internal void PerformPause() { OnPause(); }
+
+		/// <summary>OnResume, unless the activity is already in front.</summary>
+		internal void PerformResume()
+		{
+			if (!resumed)
+			{
+				resumed = true;
+				Console.WriteLine("[activity] OnResume");
+				OnResume();
+			}
+		}
+
+		/// <summary>OnPause, unless the activity is already paused.</summary>
+		internal void PerformPause()
+		{
+			if (resumed)
+			{
+				resumed = false;
+				Console.WriteLine("[activity] OnPause");
+				OnPause();
+			}
+		}
+
 		internal void PerformStop() { OnStop(); }
 		internal void PerformDestroy() { OnDestroy(); }
+
+		/// <summary>
+		/// Another app (or the home screen) comes in front: OnPause now. When the person presses Enter
+		/// ("back" to the app), comingBack runs, then OnResume.
+		/// </summary>
+		internal void LeaveAndComeBack(string prompt, Action comingBack)
+		{
+			PerformPause();
+			ConsoleUi.Ask(() =>
+			{
+				Console.Write(prompt);
+				Console.Out.Flush();
+			}, line =>
+			{
+				UiThread.Post(() =>
+				{
+					if (comingBack != null)
+					{
+						comingBack();
+					}
+					PerformResume();
+				});
+				return true;
+			}, () => !finishing);
+		}
 
 		public virtual void OnConfigurationChanged(Configuration newConfig)
 		{
@@ -204,21 +251,38 @@ namespace Android.App
 		}
 
 		/// <summary>
-		/// The other app is printed; the person presses Enter when "back" from it, and the result
-		/// (cancelled, no data) comes back to OnActivityResult.
+		/// The other app is printed and comes in front once the caller's turn on the UI thread is over
+		/// (OnPause); the person presses Enter when "back" from it, and the result (cancelled, no data)
+		/// comes back to OnActivityResult before OnResume.
 		/// </summary>
 		public void StartActivityForResult(Intent intent, int requestCode)
 		{
 			StartActivity(intent);
-			ConsoleUi.Ask(() => Console.WriteLine("[activity] press Enter to come back from it"), line =>
-			{
-				UiThread.Post(() => OnActivityResult(requestCode, Result.Canceled, null));
-				return true;
-			}, () => true);
+			UiThread.Post(() => LeaveAndComeBack("[activity] press Enter to come back from it: ",
+				() => OnActivityResult(requestCode, Result.Canceled, null)));
 		}
 
 		public void UnregisterForContextMenu(View view)
 		{
+		}
+	}
+
+	/// <summary>Drives an activity's life cycle from a test, as the system would.</summary>
+	public class Instrumentation : Java.Lang.Object
+	{
+		public virtual void CallActivityOnCreate(Activity activity, Bundle icicle)
+		{
+			activity.PerformCreate(icicle);
+		}
+
+		public virtual void CallActivityOnResume(Activity activity)
+		{
+			activity.PerformResume();
+		}
+
+		public virtual void CallActivityOnPause(Activity activity)
+		{
+			activity.PerformPause();
 		}
 	}
 
@@ -233,7 +297,9 @@ namespace Android.App
 
 	/// <summary>
 	/// The terminal is the device's screen for dialogs: one prompt is printed at a time and answered
-	/// by a line of standard input; prompts that close before their turn are skipped.
+	/// by a line of standard input; prompts that close before their turn are skipped. A standing
+	/// prompt (a page waiting for a tap or a link) gives way to the others, as a dialog covers a page:
+	/// while it waits for its line, a new prompt is printed at once and takes the line.
 	/// </summary>
 	internal static class ConsoleUi
 	{
@@ -242,17 +308,21 @@ namespace Android.App
 			public Action print;
 			public Func<string, bool> answer;
 			public Func<bool> open;
+			public bool standing;
 		}
 
-		static readonly BlockingCollection<Prompt> prompts = new BlockingCollection<Prompt>();
+		static readonly List<Prompt> prompts = new List<Prompt>();
 		static Thread reader;
+		/// <summary>The prompt printed last, which the next line answers.</summary>
+		static Prompt shown;
 
 		/// <summary>
 		/// Queues a prompt: print shows it, answer takes the line (false = ask again), open says
 		/// whether it is still showing.
 		/// </summary>
-		public static void Ask(Action print, Func<string, bool> answer, Func<bool> open)
+		public static void Ask(Action print, Func<string, bool> answer, Func<bool> open, bool standing = false)
 		{
+			Prompt p = new Prompt { print = print, answer = answer, open = open, standing = standing };
 			lock (prompts)
 			{
 				if (reader == null)
@@ -260,18 +330,46 @@ namespace Android.App
 					reader = new Thread(Read) { IsBackground = true, Name = "stdin" };
 					reader.Start();
 				}
+				prompts.Add(p);
+				if (shown != null && (!shown.open() || (shown.standing && !standing)))
+				{
+					Show(p);
+				}
+				Monitor.PulseAll(prompts);
 			}
-			prompts.Add(new Prompt { print = print, answer = answer, open = open });
+		}
+
+		static void Show(Prompt p)
+		{
+			shown = p;
+			p.print();
 		}
 
 		static void Read()
 		{
-			foreach (Prompt p in prompts.GetConsumingEnumerable())
+			while (true)
 			{
-				while (p.open())
+				lock (prompts)
 				{
-					p.print();
-					string line = Console.ReadLine();
+					while (shown == null)
+					{
+						prompts.RemoveAll(p => !p.open());
+						Prompt next = prompts.Find(p => !p.standing) ?? prompts.FindLast(p => p.standing);
+						if (next != null)
+						{
+							Show(next);
+						}
+						else
+						{
+							Monitor.Wait(prompts);
+						}
+					}
+				}
+				string line = Console.ReadLine();
+				lock (prompts)
+				{
+					Prompt p = shown;
+					shown = null;
 					if (line == null)
 					{
 						Console.WriteLine("[dialog] standard input is closed: no answer");
@@ -280,11 +378,10 @@ namespace Android.App
 					if (!p.open())
 					{
 						Console.WriteLine("[dialog] already closed");
-						break;
 					}
-					if (p.answer(line.Trim()))
+					else if (p.answer(line.Trim()))
 					{
-						break;
+						prompts.Remove(p);
 					}
 				}
 			}

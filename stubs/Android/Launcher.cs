@@ -14,8 +14,10 @@ namespace Android.App
 		/// "ellicia://open?l=index") would: Intent, OnCreate, OnStart, OnResume; the GL view's surface
 		/// is then made (CreateFrameBuffer, OnLoad). The calling thread becomes the UI thread: it
 		/// handles the window's input, runs what was queued for the UI thread, and draws a frame
-		/// while the view runs. When the window is closed or Finish is called, the activity is
-		/// paused, stopped and destroyed, and this returns. Settings: see HostSettings (Settings.cs).
+		/// while the view runs; the window losing the focus or being minimized pauses the activity
+		/// until it is back (AndroidGameView). When the window is closed or Finish is called, the
+		/// activity is paused, stopped and destroyed, and this returns. Settings: see HostSettings
+		/// (Settings.cs).
 		/// </summary>
 		public static void Run(Activity activity, string launchLink)
 		{

@@ -24,7 +24,8 @@ namespace OpenTK.Platform.Android
 	/// The GL view: its surface is a window of the display's size holding an ES 1.1 context, current
 	/// on the main thread. The launcher creates it (CreateFrameBuffer, then OnLoad); after Run, each
 	/// turn of the main loop renders one frame. Mouse buttons and moves in the window are touches
-	/// for the activity, keys are its key events.
+	/// for the activity, keys are its key events; the window's focus and minimizing pause and
+	/// resume it.
 	/// </summary>
 	public class AndroidGameView : View
 	{
@@ -68,6 +69,9 @@ namespace OpenTK.Platform.Android
 			window.MouseUp += (s, e) => { if (e.Button == MouseButton.Left && touching) { touching = false; Touch(MotionEventActions.Up, e.X, e.Y); } };
 			window.KeyDown += (s, e) => Key(KeyEventActions.Down, e.Key);
 			window.KeyUp += (s, e) => Key(KeyEventActions.Up, e.Key);
+			window.FocusedChanged += (s, e) => InFront(window.Focused);
+			window.WindowStateChanged += (s, e) => InFront(window.WindowState != WindowState.Minimized);
+			window.VisibleChanged += (s, e) => InFront(window.Visible);
 		}
 
 		protected virtual void OnLoad(EventArgs e)
@@ -152,6 +156,27 @@ namespace OpenTK.Platform.Android
 		Activity Owner
 		{
 			get { return Context as Activity; }
+		}
+
+		/// <summary>
+		/// The window losing the focus, or minimized (hidden), is the app leaving the screen: the
+		/// activity is paused; getting it back resumes it.
+		/// </summary>
+		void InFront(bool front)
+		{
+			Activity a = Owner;
+			if (a == null)
+			{
+				return;
+			}
+			if (front)
+			{
+				a.PerformResume();
+			}
+			else
+			{
+				a.PerformPause();
+			}
 		}
 
 		void Touch(MotionEventActions action, int x, int y)

@@ -85,13 +85,37 @@ namespace Android.Views
 			return false;
 		}
 
-		internal void PerformClick()
+		/// <summary>A tap on the view: its click handlers run; false if it has none.</summary>
+		public bool PerformClick()
 		{
 			EventHandler h = Click;
-			if (h != null)
+			if (h == null)
 			{
-				h(this, EventArgs.Empty);
+				return false;
 			}
+			h(this, EventArgs.Empty);
+			return true;
+		}
+
+		/// <summary>This view, or the first one under it, with the id.</summary>
+		public virtual View FindViewById(int id)
+		{
+			return Id == id ? this : null;
+		}
+
+		/// <summary>The shown views in this tree that take a tap (have a click handler), in drawing order.</summary>
+		internal virtual void FindClickable(List<View> found)
+		{
+			if (Visibility == ViewStates.Visible && Click != null)
+			{
+				found.Add(this);
+			}
+		}
+
+		/// <summary>How the terminal names the view: its kind and its text, or its id.</summary>
+		internal virtual string Describe()
+		{
+			return GetType().Name + " id " + Id;
 		}
 
 		/// <summary>A key reaching this view: the KeyPress handlers see it first.</summary>
@@ -165,6 +189,29 @@ namespace Android.Views
 		public void AddView(View child, int width, int height)
 		{
 			AddView(child, new LayoutParams(width, height));
+		}
+
+		public override View FindViewById(int id)
+		{
+			View found = base.FindViewById(id);
+			foreach (View child in Children)
+			{
+				found = found ?? child.FindViewById(id);
+			}
+			return found;
+		}
+
+		internal override void FindClickable(List<View> found)
+		{
+			if (Visibility != ViewStates.Visible)
+			{
+				return;
+			}
+			base.FindClickable(found);
+			foreach (View child in Children)
+			{
+				child.FindClickable(found);
+			}
 		}
 
 		public void RemoveView(View view)

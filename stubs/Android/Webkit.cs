@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.Webkit: a browser that records and prints each URL it loads and calls the client back as a page would; the person may follow a link by typing it.
+// Stands in for Mono.Android's Android.Webkit: a browser that records and prints each URL it loads and calls the client back as a page would; the person may tap the views on the screen by number or follow a link by typing it.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -141,32 +141,64 @@ namespace Android.Webkit
 			});
 		}
 
-		/// <summary>The page is shown: the person may type a link to follow, or just Enter to stay.</summary>
+		/// <summary>
+		/// The page is shown: the terminal lists the views on the screen that take a tap, and the
+		/// person chooses one by its number (its click handlers run, as a tap would), types a link to
+		/// follow, "p" to leave the app for a while (OnPause, then OnResume on Enter), or just Enter to
+		/// stay. It asks again after each, until the page or the view is gone.
+		/// </summary>
 		void AskForLink(int thisPage)
 		{
+			List<View> taps = new List<View>();
 			ConsoleUi.Ask(() =>
 			{
-				Console.Write("[webview] type a link to follow, or Enter to stay: ");
+				taps.Clear();
+				RootView.FindClickable(taps);
+				for (int i = 0; i < taps.Count; i++)
+				{
+					Console.WriteLine("  " + (i + 1) + ") tap " + taps[i].Describe());
+				}
+				Console.WriteLine("  p) leave the app and come back (pause, resume)");
+				Console.Write("[webview] choose, type a link to follow, or Enter to stay: ");
 				Console.Out.Flush();
 			}, line =>
 			{
-				if (line.Length > 0)
+				int n;
+				bool number = int.TryParse(line, out n);
+				if (line.Length == 0 || (number && (n < 1 || n > taps.Count)))
 				{
-					UiThread.Post(() =>
+					return false;
+				}
+				View tap = number ? taps[n - 1] : null;
+				UiThread.Post(() =>
+				{
+					if (destroyed || thisPage != page)
 					{
-						if (destroyed || thisPage != page)
-						{
-							return;
-						}
+						return;
+					}
+					if (tap != null)
+					{
+						tap.PerformClick();
+					}
+					else if (line == "p")
+					{
+						((Activity)Context).LeaveAndComeBack("[activity] the app is in the background: press Enter to come back: ", null);
+					}
+					else
+					{
 						lastHit = Android.Webkit.HitTestResult.SrcAnchorType;
 						if (client == null || !client.ShouldOverrideUrlLoading(this, line))
 						{
 							Open(line, true);
 						}
-					});
-				}
+					}
+					if (!destroyed && thisPage == page)
+					{
+						AskForLink(thisPage);
+					}
+				});
 				return true;
-			}, () => !destroyed && thisPage == page);
+			}, () => !destroyed && thisPage == page, true);
 		}
 
 		public void StopLoading()
@@ -186,6 +218,7 @@ namespace Android.Webkit
 		{
 			destroyed = true;
 			page++;
+			Console.WriteLine("[webview] closed");
 		}
 
 		public void GoBack()

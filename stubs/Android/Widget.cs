@@ -89,6 +89,11 @@ namespace Android.Widget
 			this.text = text.Length > maxLength ? text.Substring(0, maxLength) : text;
 		}
 
+		internal override string Describe()
+		{
+			return text.Length > 0 ? GetType().Name + " \"" + text + "\"" : base.Describe();
+		}
+
 		public void SetTextColor(Color color)
 		{
 			textColor = color;
