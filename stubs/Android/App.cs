@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.App: Activity and its life cycle, the UI thread, Application, Instrumentation, dialogs (shown on standard output, answered on standard input), KeyguardManager.
+// Stands in for Mono.Android's Android.App: Activity and its life cycle, the UI thread, Application, dialogs (shown on standard output, answered on standard input), KeyguardManager.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -264,25 +264,6 @@ namespace Android.App
 
 		public void UnregisterForContextMenu(View view)
 		{
-		}
-	}
-
-	/// <summary>Drives an activity's life cycle from a test, as the system would.</summary>
-	public class Instrumentation : Java.Lang.Object
-	{
-		public virtual void CallActivityOnCreate(Activity activity, Bundle icicle)
-		{
-			activity.PerformCreate(icicle);
-		}
-
-		public virtual void CallActivityOnResume(Activity activity)
-		{
-			activity.PerformResume();
-		}
-
-		public virtual void CallActivityOnPause(Activity activity)
-		{
-			activity.PerformPause();
 		}
 	}
 

@@ -841,20 +841,21 @@ namespace GameServer
 			int fieldId = me.Character.FieldId;
 			// Each handler of the batch calls this; the monster and NPC lists are made again so they show the
 			// whole batch (damage, a field change), the characters' once, as it takes their new footsteps.
-			ctx.Pushes.RemoveAll(pu => pu.Category == 6 && pu.Command != 8);
-			if (!ctx.Pushes.Exists(pu => pu.Category == 6 && pu.Command == 8))
+			ctx.Pushes.RemoveAll(pu => pu.Category == 6 && pu.Command != 12);
+			if (!ctx.Pushes.Exists(pu => pu.Category == 6 && pu.Command == 12))
 			{
-				ctx.Pushes.Add(new Push { Category = 6, Command = 8, Body = PlayersPush(w, me) });
+				ctx.Pushes.Add(new Push { Category = 6, Command = 12, Body = PlayersPush(w, me) });
 			}
 			ctx.Pushes.Add(new Push { Category = 6, Command = 9, Body = MobsPush(w.MonstersOf(fieldId, FieldMonsterIds(w, fieldId)), true) });
 			ctx.Pushes.Add(new Push { Category = 6, Command = 3, Body = MobsPush(w.NpcsOf(fieldId, FieldNpcIds(w, fieldId)), false) });
 		}
 
 		/// <summary>
-		/// FieldPlayerProtocol.parse(dis, false) / FieldPlayer.read: int n, n x (UTF id, UTF name, u16 level,
+		/// 6/12, FieldPlayerProtocol.parse(dis, true) / FieldPlayer.read: int n, n x (UTF id, UTF name, u16 level,
 		/// int hp, int max hp, float speed scale, u16 buff group, byte condition, byte sex, int hair, hair
-		/// colour, face, mount, byte party, byte guild, u8 equip + u8 avatar MasterEquipment records (none),
-		/// action log, byte minions).
+		/// colour, face, mount, byte party, byte guild, UTF guild name, byte position in the guild, byte guild
+		/// icon, u8 equip + u8 avatar MasterEquipment records, action log, byte minions). The guild block is
+		/// always sent, as the other characters' guild names are compared on each merge.
 		/// </summary>
 		static byte[] PlayersPush(World w, FieldPresence me)
 		{
@@ -877,6 +878,9 @@ namespace GameServer
 				b.WriteInt(c.HairColorId);
 				b.WriteInt(c.FaceId);
 				b.WriteInt(o.MountId);
+				b.WriteByte(0);
+				b.WriteByte(0);
+				b.WriteUTF("");
 				b.WriteByte(0);
 				b.WriteByte(0);
 				PlayerHandlers.WriteLooks(b, c.Equipment);

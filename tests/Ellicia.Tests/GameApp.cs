@@ -34,6 +34,7 @@ namespace Ellicia.Tests
 			if (shared == null)
 			{
 				shared = new GameApp(new ServerFixture());
+				AppDomain.CurrentDomain.ProcessExit += (s, e) => shared.Server.Dispose();
 			}
 			shared.Server.PointGame();
 			return shared;
@@ -177,8 +178,14 @@ namespace Ellicia.Tests
 			LoadMasters();
 			AccountPlayer player = Server.Create(Server.Certify(), name);
 			Server.LogIn(player);
-			Run(() => Game.gameThread.reserveScene = new FieldScene(MasterData.MASTER_FIELDS[FieldData.PLAYER_POSITION.mstFieldId - 1]));
-			Assert.True(WaitFor(() => Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null), Programs.Text(Server.Log));
+			// A scene switch the game was still making (a relogin after the shop) may come after this one.
+			for (int i = 0; i < 3 && !(Scene is FieldScene); i++)
+			{
+				Assert.True(WaitFor(() => Loaded));
+				Run(() => Game.gameThread.reserveScene = new FieldScene(MasterData.MASTER_FIELDS[FieldData.PLAYER_POSITION.mstFieldId - 1]));
+				WaitFor(() => Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null, 10000);
+			}
+			Assert.True(Scene is FieldScene, Programs.Text(Server.Log));
 			return (FieldScene)Scene;
 		}
 	}
