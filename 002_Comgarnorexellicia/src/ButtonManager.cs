@@ -12,7 +12,7 @@ namespace com.garnorex.ellicia
 	/// </summary>
 	public class ButtonManager
 	{
-		public const int TOUCH_BUTTON_MAX = 96;
+		public const int TOUCH_BUTTON_MAX = 100;
 
 		public const int TOUCH_BUTTON_ID_STICK = 0;
 		public const int TOUCH_BUTTON_ID_CHAT_WINDOW = 38;
@@ -32,7 +32,8 @@ namespace com.garnorex.ellicia
 		public const int VIRTUALKEY_INDEX_SKILL = 21;
 		public const int VIRTUALKEY_INDEX_PC = 22;
 		public const int VIRTUALKEY_INDEX_PARTY = 23;
-		public const int VIRTUALKEY_INDEX_CHAT_MODE = 28;
+		// The chat-mode buttons push the phone key ChatControl cycles the mode on (Configuration.KEY_CHAT_MODE).
+		public const int VIRTUALKEY_INDEX_CHAT_MODE = VIRTUALKEY_INDEX_NUM0 + 2;
 		public const int VIRTUALKEY_INDEX_CROSS_PROMOTION = 29;
 		public const int VIRTUALKEY_INDEX_MINIMAP = 33;
 		public const int VIRTUALKEY_INDEX_MACRO = 34;
@@ -65,9 +66,9 @@ namespace com.garnorex.ellicia
 			new int[] { 2, 2, VIRTUALKEY_INDEX_SOFT1, 10, 10, 120, 64, KIND_NORMAL },			// メニュー
 			new int[] { 3, 3, VIRTUALKEY_INDEX_SOFT1, 10, 10, 120, 64, KIND_NORMAL },			// メニューを閉じる
 			new int[] { 4, 4, 9, 140, 10, 120, 64, KIND_NORMAL },								// ターゲット解除(KEY_1)
-			new int[] { 5, 5, VIRTUALKEY_INDEX_MACRO, -300, 540, 90, 90, KIND_NORMAL },		// マクロ1
-			new int[] { 6, 6, VIRTUALKEY_INDEX_MACRO + 1, -200, 540, 90, 90, KIND_NORMAL },	// マクロ2
-			new int[] { 7, 7, VIRTUALKEY_INDEX_MACRO + 2, -100, 540, 90, 90, KIND_NORMAL },	// マクロ3
+			new int[] { 5, 5, VIRTUALKEY_INDEX_MACRO, -430, 540, 90, 90, KIND_NORMAL },		// マクロ1
+			new int[] { 6, 6, VIRTUALKEY_INDEX_MACRO + 1, -330, 540, 90, 90, KIND_NORMAL },	// マクロ2
+			new int[] { 7, 7, VIRTUALKEY_INDEX_MACRO + 2, -230, 540, 90, 90, KIND_NORMAL },	// マクロ3
 			new int[] { 8, 8, VIRTUALKEY_INDEX_SOFT2, -130, 84, 120, 64, KIND_NORMAL },		// チャット
 			new int[] { 9, 9, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定
 			new int[] { 10, SmartphoneUIFlag.MASK_KEY_AXIS, VIRTUALKEY_INDEX_UP, 100, 380, 80, 80, KIND_DIRECTION },
@@ -81,10 +82,10 @@ namespace com.garnorex.ellicia
 			new int[] { 18, SmartphoneUIFlag.CONTEXT_SCROLL, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },
 			new int[] { 19, SmartphoneUIFlag.CONTEXT_SCROLL_CANCEL, VIRTUALKEY_INDEX_UP, -100, 200, 80, 80, KIND_DIRECTION },
 			new int[] { 20, SmartphoneUIFlag.CONTEXT_SCROLL_CANCEL, VIRTUALKEY_INDEX_DOWN, -100, 360, 80, 80, KIND_DIRECTION },
-			new int[] { 21, SmartphoneUIFlag.CONTEXT_SCROLL_CANCEL, VIRTUALKEY_INDEX_BACK, -130, 10, 120, 64, KIND_NORMAL },
-			new int[] { 22, SmartphoneUIFlag.CONTEXT_SCROLL_CHAT, VIRTUALKEY_INDEX_SOFT2, -130, 84, 120, 64, KIND_NORMAL },
+			new int[] { 21, SmartphoneUIFlag.CONTEXT_SCROLL_CANCEL, VIRTUALKEY_INDEX_SOFT1, -130, 10, 120, 64, KIND_NORMAL },	// × (closes a list's menu)
+			new int[] { 22, SmartphoneUIFlag.CONTEXT_SCROLL_CHAT, VIRTUALKEY_INDEX_BACK, -130, 84, 120, 64, KIND_NORMAL },		// △ (chat in the room)
 			new int[] { 23, SmartphoneUIFlag.SOFT_KEY_LABEL, VIRTUALKEY_INDEX_SOFT1, 10, 10, 120, 64, KIND_NORMAL },
-			new int[] { 24, SmartphoneUIFlag.KEY_DIGIT_0_UP, VIRTUALKEY_INDEX_NUM0, -130, 560, 120, 72, KIND_NORMAL },
+			new int[] { 24, SmartphoneUIFlag.KEY_DIGIT_0_UP, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },	// 決定 (the warehouse search form reads no digit)
 			// ターゲットモード 0-5 (KEY_3 で切り替え)
 			new int[] { 25, 20, 11, -130, 160, 120, 64, KIND_NORMAL },
 			new int[] { 26, 21, 11, -130, 160, 120, 64, KIND_NORMAL },
@@ -101,7 +102,7 @@ namespace com.garnorex.ellicia
 			new int[] { 36, 31, VIRTUALKEY_INDEX_CHAT_MODE, -260, 84, 120, 64, KIND_NORMAL },
 			new int[] { 37, 89, VIRTUALKEY_INDEX_CHAT_MODE, -260, 84, 120, 64, KIND_NORMAL },
 			new int[] { TOUCH_BUTTON_ID_CHAT_WINDOW, -1, -1, 0, 0, 0, 0, KIND_AREA },
-			new int[] { 39, 32, VIRTUALKEY_INDEX_ASTERISK, -260, 10, 120, 64, KIND_NORMAL },		// 情報
+			new int[] { 39, 32, VIRTUALKEY_INDEX_ASTERISK, -390, 84, 120, 64, KIND_NORMAL },		// 情報
 			new int[] { 40, 33, VIRTUALKEY_INDEX_POUND, -390, 10, 120, 64, KIND_NORMAL },
 			// アクション（釣り・攻撃・会話・拾う）とスキル
 			new int[] { 41, 34, VIRTUALKEY_INDEX_SELECT, -160, 400, 140, 140, KIND_NORMAL },
@@ -115,8 +116,8 @@ namespace com.garnorex.ellicia
 			new int[] { 49, 43, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },
 			new int[] { 50, 44, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },
 			new int[] { 51, 45, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },
-			new int[] { 52, 46, VIRTUALKEY_INDEX_LEFT, 10, 280, 80, 80, KIND_NORMAL },
-			new int[] { 53, 47, VIRTUALKEY_INDEX_RIGHT, -90, 280, 80, 80, KIND_NORMAL },
+			new int[] { 52, 46, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },		// アバター
+			new int[] { 53, 47, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },		// 装備
 			new int[] { 54, 48, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },
 			new int[] { 55, 49, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },
 			new int[] { 56, 50, VIRTUALKEY_INDEX_SOFT2, -260, 10, 120, 64, KIND_NORMAL },
@@ -128,17 +129,17 @@ namespace com.garnorex.ellicia
 			new int[] { 61, 55, VIRTUALKEY_INDEX_PARTY + 3, 10, 330, 240, 56, KIND_NORMAL },
 			new int[] { 62, 56, VIRTUALKEY_INDEX_PARTY + 4, 10, 390, 240, 56, KIND_NORMAL },
 			// 数字パッド
-			new int[] { 63, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0, -230, 560, 70, 70, KIND_NORMAL },
-			new int[] { 64, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 1, -230, 320, 70, 70, KIND_NORMAL },
-			new int[] { 65, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 2, -155, 320, 70, 70, KIND_NORMAL },
-			new int[] { 66, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 3, -80, 320, 70, 70, KIND_NORMAL },
-			new int[] { 67, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 4, -230, 400, 70, 70, KIND_NORMAL },
-			new int[] { 68, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 5, -155, 400, 70, 70, KIND_NORMAL },
-			new int[] { 69, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 6, -80, 400, 70, 70, KIND_NORMAL },
-			new int[] { 70, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 7, -230, 480, 70, 70, KIND_NORMAL },
-			new int[] { 71, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 8, -155, 480, 70, 70, KIND_NORMAL },
-			new int[] { 72, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 9, -80, 480, 70, 70, KIND_NORMAL },
-			new int[] { 73, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_BACK, -155, 560, 145, 70, KIND_NORMAL },
+			new int[] { 63, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0, -230, 320, 70, 70, KIND_NORMAL },
+			new int[] { 64, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 1, -230, 80, 70, 70, KIND_NORMAL },
+			new int[] { 65, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 2, -155, 80, 70, 70, KIND_NORMAL },
+			new int[] { 66, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 3, -80, 80, 70, 70, KIND_NORMAL },
+			new int[] { 67, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 4, -230, 160, 70, 70, KIND_NORMAL },
+			new int[] { 68, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 5, -155, 160, 70, 70, KIND_NORMAL },
+			new int[] { 69, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 6, -80, 160, 70, 70, KIND_NORMAL },
+			new int[] { 70, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 7, -230, 240, 70, 70, KIND_NORMAL },
+			new int[] { 71, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 8, -155, 240, 70, 70, KIND_NORMAL },
+			new int[] { 72, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_NUM0 + 9, -80, 240, 70, 70, KIND_NORMAL },
+			new int[] { 73, SmartphoneUIFlag.FLAG_NUM_PAD, VIRTUALKEY_INDEX_BACK, -155, 320, 145, 70, KIND_NORMAL },
 			new int[] { 74, 58, -1, 270, 10, 120, 64, KIND_NORMAL },
 			new int[] { 75, 59, VIRTUALKEY_INDEX_CROSS_PROMOTION, 10, 500, 200, 120, KIND_NORMAL },
 			new int[] { 76, SmartphoneUIFlag.FLAG_BUTTON_L_SOFT, VIRTUALKEY_INDEX_SOFT1, 10, 10, 120, 64, KIND_NORMAL },
@@ -162,6 +163,10 @@ namespace com.garnorex.ellicia
 			new int[] { 93, 1, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定 (with 戻る: dialogs and menus)
 			new int[] { 94, 2, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定 (with 戻る and メニュー: lists with a menu)
 			new int[] { 95, 2, VIRTUALKEY_INDEX_BACK, -130, 10, 120, 64, KIND_NORMAL },			// 戻る
+			new int[] { 96, 3, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },		// 決定 (with メニューを閉じる: the top field menu)
+			new int[] { 97, 9, VIRTUALKEY_INDEX_BACK, -130, 10, 120, 64, KIND_NORMAL },			// 戻る (with 決定)
+			new int[] { 98, SmartphoneUIFlag.CONTEXT_SCROLL, VIRTUALKEY_INDEX_SOFT1, 10, 10, 120, 64, KIND_NORMAL },	// × (opens a list's menu)
+			new int[] { 99, SmartphoneUIFlag.CONTEXT_SCROLL_CANCEL, VIRTUALKEY_INDEX_SELECT, -130, 560, 120, 72, KIND_NORMAL },	// 決定 (picks from a list's menu)
 		};
 
 		/// <summary>
@@ -367,7 +372,9 @@ namespace com.garnorex.ellicia
 					}
 					int x = TouchManager.convert_to_buffer_point_x(pointer.mX);
 					int y = TouchManager.convert_to_buffer_point_y(pointer.mY);
-					if (button.check_point(x, y))
+					// An area (the minimap) lies under the buttons: it takes only a press that starts on
+					// it and on no shown button, not one on a button or left there by a closed screen.
+					if (button.check_point(x, y) && (mButtonKind[i] != KIND_AREA || (pointer.mPushed && !isOnButton(x, y))))
 					{
 						button.pushing_f = true;
 						if (button.is_directionkey())
@@ -380,6 +387,21 @@ namespace com.garnorex.ellicia
 				}
 			}
 			mVirtualKey.update(mPushingNow);
+		}
+
+		/// <summary>
+		/// True when the UI point (x, y) is on a shown button other than an area.
+		/// </summary>
+		private static bool isOnButton(int x, int y)
+		{
+			for (int i = 0; i < TOUCH_BUTTON_MAX; i++)
+			{
+				if (mUsed[i] && mButtonKind[i] != KIND_AREA && touchButton[i].check_point(x, y))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

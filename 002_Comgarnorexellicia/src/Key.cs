@@ -73,7 +73,9 @@ namespace com.garnorex.ellicia
         public const int KEY_ENTER = com.tordetra.ui.Display.KEY_SELECT;
         public const int KEY_CONFIRM = com.tordetra.ui.Display.KEY_SELECT;
         public const int CODE_SELECT = com.tordetra.ui.Display.KEY_SELECT;
-        public const int BUTTON_FIRE = com.tordetra.ui.Display.KEY_SELECT;
+        // The warehouse, their only reader, confirms its amount and lists on BUTTON_UR and sorts
+        // on BUTTON_FIRE, the soft key it labels 鞄ｿｰﾄ.
+        public const int BUTTON_UR = com.tordetra.ui.Display.KEY_SELECT;
         public const int KEY_CIRCLE = com.tordetra.ui.Display.KEY_SELECT;
         public const int BUTTON1 = com.tordetra.ui.Display.KEY_SELECT;
         public const int CODE_BUTTON1 = com.tordetra.ui.Display.KEY_SELECT;
@@ -101,7 +103,7 @@ namespace com.garnorex.ellicia
         public const int ID_X = com.tordetra.ui.Display.KEY_SOFT1;
         public const int SOFT2 = com.tordetra.ui.Display.KEY_SOFT2;
         public const int RIGHT_SOFT = com.tordetra.ui.Display.KEY_SOFT2;
-        public const int BUTTON_UR = com.tordetra.ui.Display.KEY_SOFT2;
+        public const int BUTTON_FIRE = com.tordetra.ui.Display.KEY_SOFT2;
         public const int RSIDE = com.tordetra.ui.Display.KEY_SOFT2;
         // Frames before a held key repeats (the second argument of isKeyLongDown).
         public const int LONG_KEY_INTERVAL = 5;

@@ -404,6 +404,7 @@ namespace com.garnorex.ellicia.MiniGame
 					break;
 				case STATUS.ABORT:
 					DrawMessage(Roulette.AbortReasonMessage, gt.g);
+					SmartphoneUIFlag.show(49);
 					// Only virtual key index 4 closes the mini-game from ABORT; other keys are
 					// ignored.
 					for (int i = 0; i < 54; i++)

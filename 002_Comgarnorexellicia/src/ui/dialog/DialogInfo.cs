@@ -82,6 +82,7 @@ namespace com.garnorex.ellicia.ui.dialog
 		
 		public override void  control()
 		{
+			SmartphoneUIFlag.show(1);
 			// The first call after opening only arms key input, so a press that opened the box is
 			// not also read as confirm.
 			if (!isKeyFlg)

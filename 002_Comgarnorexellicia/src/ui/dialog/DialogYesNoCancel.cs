@@ -88,6 +88,7 @@ namespace com.garnorex.ellicia.ui.dialog
 		
 		public override void  control()
 		{
+			SmartphoneUIFlag.show(1);
 			// The first call after opening only arms input, so the opening press is not taken as
 			// an answer.
 			if (!isKeyFlg)

@@ -246,6 +246,7 @@ namespace com.garnorex.ellicia.ui.dialog
 			}
 			if (this.script.state == 1)
 			{
+				SmartphoneUIFlag.show(49);
 				if (Key.isKeyPush(20))
 				{
 					this.execute();
@@ -256,6 +257,7 @@ namespace com.garnorex.ellicia.ui.dialog
 			{
 				if (this.script.state == 2)
 				{
+					SmartphoneUIFlag.show(49);
 					// Confirm is ignored until the choices have been drawn at full size, so the
 					// player cannot pick an option they have not seen.
 					if (Key.isKeyPush(20) && this.selectTextsDrawedFlag)
@@ -390,6 +392,7 @@ namespace com.garnorex.ellicia.ui.dialog
 							{
 								if (this.script.state == 5)
 								{
+									SmartphoneUIFlag.show(49);
 									// Pressing confirm on row 0 opens the IME. Canvas events go to
 									// this dialog, and IMEEvent stores the result.
 									if (this.cursor.point == 0)

@@ -171,6 +171,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		public override void control()
 		{
+			SmartphoneUIFlag.show(1);
 			// Set when the player is revived from outside; the dialog closes without any action
 			// and draw shows nothing.
 			if (fieldScene.pc.closeDeadDialogAbsolutely)

@@ -72,6 +72,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		public override void control()
 		{
+			SmartphoneUIFlag.show(49);
 			if (!isKeyFlg)
 			{
 				isKeyFlg = true;

@@ -75,6 +75,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		public override void control()
 		{
+			SmartphoneUIFlag.show(1);
 			if (!isKeyFlg)
 			{
 				isKeyFlg = true;

@@ -35,6 +35,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 
 		public override void control()
 		{
+			SmartphoneUIFlag.show(49);
 			// Only key code 20 closes the dialog; other keys leave it open.
 			if (Key.isKeyPush(20))
 			{
