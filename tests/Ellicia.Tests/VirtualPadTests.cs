@@ -5,6 +5,8 @@ using Xunit;
 
 namespace Ellicia.Tests
 {
+	// The pad and the screen sizes are statics that TouchTests sets too.
+	[Collection("GameSettings")]
 	public class VirtualPadTests
 	{
 		// A finger on the shown back button reaches the menus as the back key (Display.KEY_CLEAR),
