@@ -160,6 +160,17 @@ namespace Ellicia.Tests
 			}
 		}
 
+		// Out of the field, as ﾛｸﾞｱｳﾄ goes (LogOutScene, then the character list): the field reads the
+		// player data statics that a test without the game loads for its own characters.
+		public static void Park()
+		{
+			if (shared != null && Scene is FieldScene)
+			{
+				shared.Run(() => Game.gameThread.reserveScene = new LogOutScene());
+				Assert.True(WaitFor(() => Scene is CharacterSelectScene && Loaded), Programs.Text(shared.Server.Log));
+			}
+		}
+
 		// The masters loaded as the title's start loads them (LoadMasterDataScene, then the character list).
 		public GameApp LoadMasters()
 		{
@@ -176,16 +187,18 @@ namespace Ellicia.Tests
 		public FieldScene EnterField(string name)
 		{
 			LoadMasters();
+			Park();
 			AccountPlayer player = Server.Create(Server.Certify(), name);
 			Server.LogIn(player);
 			// A scene switch the game was still making (a relogin after the shop) may come after this one.
-			for (int i = 0; i < 3 && !(Scene is FieldScene); i++)
+			Scene before = Scene;
+			for (int i = 0; i < 3 && (Scene == before || !(Scene is FieldScene)); i++)
 			{
 				Assert.True(WaitFor(() => Loaded));
 				Run(() => Game.gameThread.reserveScene = new FieldScene(MasterData.MASTER_FIELDS[FieldData.PLAYER_POSITION.mstFieldId - 1]));
-				WaitFor(() => Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null, 10000);
+				WaitFor(() => Scene != before && Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null, 10000);
 			}
-			Assert.True(Scene is FieldScene, Programs.Text(Server.Log));
+			Assert.True(Scene != before && Scene is FieldScene, Programs.Text(Server.Log));
 			return (FieldScene)Scene;
 		}
 	}

@@ -51,6 +51,7 @@ namespace Ellicia.Tests
 		// A new account (its own sign-in token) certifies, as the title's start does.
 		public GameServerHttpConnector Certify()
 		{
+			GameApp.Park();
 			PointGame();
 			Setting.garnorexToken = "test-" + Guid.NewGuid().ToString("N");
 			Assert.Equal(VersionCheck.ERROR.NONE, VersionCheck.execute());
