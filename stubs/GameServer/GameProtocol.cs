@@ -97,6 +97,11 @@ namespace GameServer
 			MasterHandlers.Register();
 			PlayerHandlers.Register();
 			FieldHandlers.Register();
+			BattleHandlers.Register();
+			CharacterHandlers.Register();
+			ItemHandlers.Register();
+			SocialHandlers.Register();
+			ActivityHandlers.Register();
 		}
 
 		static int Key(int category, int command) { return category << 16 | (command & 0xFFFF); }
