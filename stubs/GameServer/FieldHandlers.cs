@@ -258,6 +258,11 @@ namespace GameServer
 				return;
 			}
 			Character c = p.Character;
+			// Area 0 comes on entering a field: the server puts the character in one.
+			if (area == 0)
+			{
+				area = BattleHandlers.EnterArea(ctx.World, p, fieldId);
+			}
 			lock (p)
 			{
 				if (c.FieldId != fieldId)
@@ -323,25 +328,36 @@ namespace GameServer
 			int n = req.ReadUnsignedByte();
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadByte();
-				req.ReadInt();
-				req.ReadByte();
-				req.ReadInt();
+				int summon = req.ReadByte();
+				int skill = req.ReadInt();
+				int level = req.ReadByte();
+				int delay = req.ReadInt();
 				int m = req.ReadUnsignedByte();
+				// The action as ActionLog.create reads it, for the others' pushes.
+				JavaWriter action = new JavaWriter();
+				action.WriteInt(skill);
+				action.WriteByte(level);
+				action.WriteInt(delay);
+				action.WriteByte(m);
 				for (int j = 0; j < m; j++)
 				{
-					req.ReadByte();
+					int type = req.ReadByte();
 					string target = req.ReadUTF();
 					int damage = req.ReadInt();
-					req.ReadByte();
+					int flags = req.ReadByte();
+					action.WriteByte(type);
+					action.WriteUTF(target);
+					action.WriteInt(damage);
+					action.WriteByte(flags);
 					Damage(ctx, target, damage);
 				}
+				BattleHandlers.Acted(ctx.World, Me(ctx), summon, skill, action.ToArray());
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>A monster brought to 0 HP stands up again with full HP (the stand-in has no drops or experience).</summary>
+		/// <summary>Damage (negative, as the client adds it to HP) to a monster of the sender's field; BattleHandlers.Damage applies it and gives what a kill gives.</summary>
 		static void Damage(GameRequest ctx, string target, int damage)
 		{
 			FieldPresence p = Me(ctx);
@@ -350,29 +366,25 @@ namespace GameServer
 				return;
 			}
 			int fieldId = p.Character.FieldId;
-			foreach (FieldMob mob in ctx.World.MonstersOf(fieldId, FieldMonsterIds(ctx.World, fieldId)))
+			List<FieldMob> mobs = ctx.World.MonstersOf(fieldId, FieldMonsterIds(ctx.World, fieldId));
+			FieldMob mob;
+			lock (mobs)
 			{
-				if (mob.Id == target)
-				{
-					lock (mob)
-					{
-						mob.Hp -= damage;
-						if (mob.Hp <= 0)
-						{
-							mob.Hp = mob.MaxHp;
-						}
-					}
-				}
+				mob = mobs.Find(x => x.Id == target);
+			}
+			if (mob != null)
+			{
+				BattleHandlers.Damage(ctx, p, mobs, mob, damage);
 			}
 		}
 
-		/// <summary>PlayerEmotionLogSet: byte n, n emotion type bytes.</summary>
+		/// <summary>PlayerEmotionLogSet: byte n, n emotion type bytes; the others see them (6/12 type 3).</summary>
 		static void EmotionLogSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadByte();
+				BattleHandlers.Emoted(Me(ctx), req.ReadByte());
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
@@ -381,7 +393,7 @@ namespace GameServer
 		/// <summary>
 		/// PlayerChatLogSet: byte n, n x (int type, UTF message, UTF name: the addressee of a whisper); kept in the
 		/// character's log and handed on as 5/19 lines (FieldChatLogRequest: int type, UTF message, UTF sender):
-		/// Chat.TYPE_SAY to the field, TYPE_SHOUT to everyone playing, TYPE_WISPER to the named character.
+		/// Chat.TYPE_SAY to the field, TYPE_SHOUT to everyone playing, TYPE_WISPER and TYPE_GM_MESSAGE to the named character.
 		/// </summary>
 		static void ChatLogSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
@@ -406,7 +418,7 @@ namespace GameServer
 			AddFieldPushes(ctx);
 		}
 
-		public const int CHAT_SAY = 1, CHAT_SHOUT = 2, CHAT_WISPER = 3, CHAT_SYSTEM = 7;
+		public const int CHAT_SAY = 1, CHAT_SHOUT = 2, CHAT_WISPER = 3, CHAT_SYSTEM = 7, CHAT_GM_MESSAGE = 10;
 
 		static void Relay(World w, Character from, int type, string message, string name)
 		{
@@ -419,16 +431,20 @@ namespace GameServer
 			{
 				to = w.PlayingCharacters().FindAll(c => c != from);
 			}
-			else if (type == CHAT_WISPER)
+			else if (type == CHAT_WISPER || type == CHAT_GM_MESSAGE)
 			{
 				Character c = w.CharacterByName(name);
-				if (w.IsPlaying(c))
+				if (!w.IsPlaying(c))
 				{
-					to.Add(c);
+					ChatLine(w, from, CHAT_SYSTEM, name + "さんはログインしていません。", "");
+				}
+				else if (type == CHAT_WISPER && BattleHandlers.RefusesWhisper(c))
+				{
+					ChatLine(w, from, CHAT_SYSTEM, name + "さんはﾌﾚﾝﾄﾞ以外のWHISPERを拒否しています。", "");
 				}
 				else
 				{
-					ChatLine(w, from, CHAT_SYSTEM, name + "さんはログインしていません。", "");
+					to.Add(c);
 				}
 			}
 			foreach (Character c in to)
@@ -492,6 +508,7 @@ namespace GameServer
 			{
 				p.Character.Hp = hp;
 				p.Character.Sp = sp;
+				p.Battle.MaxHp = Math.Max(p.Battle.MaxHp, hp);
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
@@ -514,15 +531,16 @@ namespace GameServer
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>PlayerBuffSet: byte n, n x (int buff id, float scale, byte deleted).</summary>
+		/// <summary>PlayerBuffSet: byte n, n x (int buff id, float scale, byte deleted); kept, and the buffs in force sent back (5/67).</summary>
 		static void BuffSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
+			FieldPresence p = Me(ctx);
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadInt();
-				req.ReadFloat();
-				req.ReadByte();
+				int id = req.ReadInt();
+				float scale = req.ReadFloat();
+				BattleHandlers.SetBuff(ctx.World, p, id, scale, req.ReadByte() == 1);
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
@@ -839,6 +857,7 @@ namespace GameServer
 			}
 			World w = ctx.World;
 			int fieldId = me.Character.FieldId;
+			BattleHandlers.FieldPushes(ctx, me);
 			// Each handler of the batch calls this; the monster and NPC lists are made again so they show the
 			// whole batch (damage, a field change), the characters' once, as it takes their new footsteps.
 			ctx.Pushes.RemoveAll(pu => pu.Category == 6 && pu.Command != 12);
@@ -846,15 +865,16 @@ namespace GameServer
 			{
 				ctx.Pushes.Add(new Push { Category = 6, Command = 12, Body = PlayersPush(w, me) });
 			}
-			ctx.Pushes.Add(new Push { Category = 6, Command = 9, Body = MobsPush(w.MonstersOf(fieldId, FieldMonsterIds(w, fieldId)), true) });
-			ctx.Pushes.Add(new Push { Category = 6, Command = 3, Body = MobsPush(w.NpcsOf(fieldId, FieldNpcIds(w, fieldId)), false) });
+			ctx.Pushes.Add(new Push { Category = 6, Command = 9, Body = MobsPush(ctx, me, w.MonstersOf(fieldId, FieldMonsterIds(w, fieldId)), true) });
+			ctx.Pushes.Add(new Push { Category = 6, Command = 3, Body = MobsPush(ctx, me, w.NpcsOf(fieldId, FieldNpcIds(w, fieldId)), false) });
 		}
 
 		/// <summary>
 		/// 6/12, FieldPlayerProtocol.parse(dis, true) / FieldPlayer.read: int n, n x (UTF id, UTF name, u16 level,
 		/// int hp, int max hp, float speed scale, u16 buff group, byte condition, byte sex, int hair, hair
 		/// colour, face, mount, byte party, byte guild, UTF guild name, byte position in the guild, byte guild
-		/// icon, u8 equip + u8 avatar MasterEquipment records, action log, byte minions). The guild block is
+		/// icon, u8 equip + u8 avatar MasterEquipment records, action log: footsteps, then actions, emotions and HP
+		/// changes since this character last saw it, byte minions). The guild block is
 		/// always sent, as the other characters' guild names are compared on each merge.
 		/// </summary>
 		static byte[] PlayersPush(World w, FieldPresence me)
@@ -869,7 +889,7 @@ namespace GameServer
 				b.WriteUTF(c.Name);
 				b.WriteShort(c.Level);
 				b.WriteInt(c.Hp);
-				b.WriteInt(c.Hp);
+				b.WriteInt(Math.Max(c.Hp, o.Battle.MaxHp));
 				b.WriteFloat(1f);
 				b.WriteShort(0);
 				b.WriteByte(o.Condition);
@@ -906,7 +926,7 @@ namespace GameServer
 						me.SeenSeq[c.Id] = steps[steps.Count - 1].Seq;
 					}
 				}
-				WriteSteps(b, steps);
+				WriteSteps(b, steps, BattleHandlers.SeenEntries(me, o));
 				b.WriteByte(0);		// minions
 			}
 			return b.ToArray();
@@ -914,10 +934,11 @@ namespace GameServer
 
 		/// <summary>
 		/// FieldMonsterProtocol.parse (monsters: then int n gone, none) / FieldNPCProtocol.parse; FieldCharacter.create:
-		/// UTF id, int master id, hp, max hp, atk, def, mdef, hit, avoid, float speed scale, u16 buff group, UTF target,
-		/// monsters a crystal gauge byte (0), then the action log with the footstep where it stands.
+		/// UTF id, int master id, hp, max hp, atk, def, mdef, hit, avoid (the master's), float speed scale, u16 buff group, UTF target,
+		/// monsters a crystal gauge byte (0), then the action log with the footstep where it stands and, for a monster,
+		/// its HP change since this character was last told of it.
 		/// </summary>
-		static byte[] MobsPush(List<FieldMob> mobs, bool monster)
+		static byte[] MobsPush(GameRequest ctx, FieldPresence me, List<FieldMob> mobs, bool monster)
 		{
 			JavaWriter b = new JavaWriter();
 			lock (mobs)
@@ -929,9 +950,11 @@ namespace GameServer
 					b.WriteInt(m.MasterId);
 					b.WriteInt(m.Hp);
 					b.WriteInt(m.MaxHp);
-					for (int i = 0; i < 5; i++)
+					MonsterMaster master;
+					(monster ? ctx.World.MonsterMasters : ctx.World.NpcMasters).TryGetValue(m.MasterId, out master);
+					foreach (int i in new[] { 0, 2, 3, 6, 7 })
 					{
-						b.WriteInt(0);
+						b.WriteInt(master != null ? master.BattleStatus[i] : 0);
 					}
 					b.WriteFloat(1f);
 					b.WriteShort(0);
@@ -940,7 +963,7 @@ namespace GameServer
 					{
 						b.WriteByte(0);
 					}
-					WriteSteps(b, new List<Step> { new Step { X = m.X, Y = m.Y, Z = m.Z, Degree = m.Degree } });
+					WriteSteps(b, new List<Step> { new Step { X = m.X, Y = m.Y, Z = m.Z, Degree = m.Degree } }, monster ? BattleHandlers.HpChange(ctx, me, m) : null);
 				}
 			}
 			if (monster)
@@ -950,10 +973,10 @@ namespace GameServer
 			return b.ToArray();
 		}
 
-		/// <summary>Action log: int n, n x (byte 1 = footstep: float x, y, z, short degree, byte warp).</summary>
-		static void WriteSteps(JavaWriter b, List<Step> steps)
+		/// <summary>Action log: int n, n x (byte 1 = footstep: float x, y, z, short degree, byte warp), then the other entries (tag and body) as they are.</summary>
+		static void WriteSteps(JavaWriter b, List<Step> steps, List<byte[]> more = null)
 		{
-			b.WriteInt(steps.Count);
+			b.WriteInt(steps.Count + (more != null ? more.Count : 0));
 			foreach (Step s in steps)
 			{
 				b.WriteByte(1);
@@ -962,6 +985,10 @@ namespace GameServer
 				b.WriteFloat(s.Z);
 				b.WriteShort((short)Math.Round(s.Degree));
 				b.WriteByte(s.Warp ? 1 : 0);
+			}
+			foreach (byte[] e in more ?? new List<byte[]>())
+			{
+				b.WriteBytes(e);
 			}
 		}
 	}

@@ -14,6 +14,7 @@ namespace GameServer
 	public class MstLevel : IMasterRow
 	{
 		public int Level;
+		/// <summary>What the level needs to reach the next one (BaseLevel.merge, JobLevel.mergeExperience).</summary>
 		public long Experience;
 		public int StatusPoint;
 		public int RowId { get { return Level; } }
@@ -25,8 +26,9 @@ namespace GameServer
 		public int Id;
 		public string Name;
 		public int Category;
-		public int MultiHp = 100;
-		public int MultiSp = 100;
+		/// <summary>Per mille (MasterBonusStatus.MULTI_BASE 1000 = as they are).</summary>
+		public int MultiHp = 1000;
+		public int MultiSp = 1000;
 		public int BonusStatusId = 1;
 		public int[] SkillIds = new int[0];
 		public int RowId { get { return Id; } }
@@ -187,7 +189,8 @@ namespace GameServer
 		public int Id;
 		public string Name;
 		public float Range = 1.5f;
-		public int Delay = 1000;
+		/// <summary>An attack's delay is 1000 x Delay / aspd ms (PCWeaponAttackAction; a monster's with 拳's): 100 is a second at aspd 100.</summary>
+		public int Delay = 100;
 		public bool IsLongRange, IsMagicAttack;
 		public int MotionFileId, TraceFileId;
 		public int RowId { get { return Id; } }
@@ -214,7 +217,7 @@ namespace GameServer
 
 	public partial class World
 	{
-		public List<MstLevel> BaseLevels = Levels(10, 100, 3);
+		public List<MstLevel> BaseLevels = Levels(10, 1000, 3);
 		public List<MstLevel> JobLevels = Levels(10, 50, 0);
 
 		public List<MstJob> Jobs = new List<MstJob>
@@ -384,7 +387,7 @@ namespace GameServer
 			List<MstLevel> list = new List<MstLevel>();
 			for (int lv = 1; lv <= n; lv++)
 			{
-				list.Add(new MstLevel { Level = lv, Experience = (long)(lv - 1) * (lv - 1) * expStep, StatusPoint = statusPoint });
+				list.Add(new MstLevel { Level = lv, Experience = (long)lv * lv * expStep, StatusPoint = statusPoint });
 			}
 			return list;
 		}

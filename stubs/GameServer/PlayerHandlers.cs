@@ -410,6 +410,11 @@ namespace GameServer
 			}
 			if (error == ERROR_NONE)
 			{
+				if (ctx.World.PlayingCharacter(ctx.Account) != null)
+				{
+					ctx.Account.Takeovers++;
+					ctx.Account.EndedSessions++;
+				}
 				ctx.World.SetPlaying(ctx.Account, c);
 			}
 			Log.Line("  5/3 " + id + " client type " + clientType + ", version " + version + " -> "
@@ -431,11 +436,17 @@ namespace GameServer
 			string id = req.ReadUTF();
 			Character c = ctx.World.PlayingCharacter(ctx.Account);
 			bool ok = c != null && c.Id == id;
-			if (ok)
+			// The logout of a session a later login ended (5/37) leaves the later one in.
+			bool ended = ctx.Account != null && ctx.Account.EndedSessions > 0;
+			if (ended)
+			{
+				ctx.Account.EndedSessions--;
+			}
+			else if (ok)
 			{
 				ctx.World.SetPlaying(ctx.Account, null);
 			}
-			Log.Line("  5/4 " + id + " -> " + (ok ? "logged out" : "was not logged in"));
+			Log.Line("  5/4 " + id + " -> " + (ended ? "a session a later login ended" : ok ? "logged out" : "was not logged in"));
 			GameProtocol.WriteResult(reply, ok, ok ? ERROR_NONE : ERROR_FAILED);
 		}
 

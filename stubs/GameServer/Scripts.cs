@@ -230,12 +230,30 @@ namespace GameServer
 					ScriptWriter.Row("100イデア寄付する", () => s.Com(21, s.Int(100))),
 					ScriptWriter.Row("ソサエティに入る", () => s.Com(150, s.Int(1))),
 					ScriptWriter.Row("ソサエティを抜ける", () => s.Com(151)),
-					ScriptWriter.Row("旅立ちの丘を調べる", () => s.Com(118, s.Int(17))),
+					ScriptWriter.Row("旅立ちの丘を調べる", () =>
+					{
+						s.Com(118, s.Int(17));
+						s.If(s.GetReturn(), () => s.Text("旅立ちの丘へ行けます。"), () => s.Text("旅立ちの丘へは行けません。"));
+						s.Com(28, s.Int(17));
+						Say(s, "旅立ちの丘には ", s.GetReturn(), " 人います。");
+					}),
 					ScriptWriter.Row("モンスターを呼ぶ", () => s.Com(114, s.Int(1), s.Float(FieldPackage.START_X + 4), s.Float(FieldPackage.START_Z + 4), s.Int(1))),
-					ScriptWriter.Row("モンスターを数える", () => s.Com(115, s.Int(1))))),
+					ScriptWriter.Row("モンスターを数える", () =>
+					{
+						s.Com(115, s.Int(1));
+						Say(s, "ﾌﾟﾙﾌﾟﾙが ", s.GetReturn(), " 匹います。");
+					}))),
 				ScriptWriter.Row("やめる", () => { s.Com(2); s.End(); }));
 			s.Goto(top);
 			return s.ToArray();
+		}
+
+		/// <summary>Command 1 with one line: the text round an int parameter (a command's return value).</summary>
+		static void Say(ScriptWriter s, string before, int number, string after)
+		{
+			int line = s.Str("");
+			s.SetString(line, s.Str(before), number, s.Str(after));
+			s.Com(1, s.Ints(line));
 		}
 
 		/// <summary>Field 1's script place: a sign.</summary>

@@ -22,6 +22,10 @@ namespace GameServer
 		public bool DisplayTitle = true;
 		/// <summary>The hashed device id registerMac last sent.</summary>
 		public string Mac;
+		/// <summary>How often a character of the account logged in (5/3) while one was still in: a field connection from before that is ended (5/37).</summary>
+		public int Takeovers;
+		/// <summary>The sessions so ended whose logout (5/4) has not come yet.</summary>
+		public int EndedSessions;
 	}
 
 	/// <summary>A title banner of getTopicList: a picture served under /res/ and the page a tap opens.</summary>

@@ -1,0 +1,206 @@
+using System;
+using System.Linq;
+using Android.Views;
+using com.garnorex.ellicia;
+using com.garnorex.ellicia.character;
+using com.garnorex.ellicia.character.log;
+using com.garnorex.ellicia.chat;
+using com.garnorex.ellicia.data.field;
+using com.garnorex.ellicia.framework.scene;
+using com.garnorex.ellicia.item;
+using com.garnorex.ellicia.master;
+using com.garnorex.ellicia.master.world;
+using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.model;
+using com.garnorex.ellicia.network.protocol.push.field;
+using com.garnorex.ellicia.network.protocol.request;
+using com.garnorex.ellicia.network.protocol.set;
+using com.garnorex.ellicia.network.protocol.set.player;
+using com.garnorex.ellicia.script;
+using com.garnorex.ellicia.ui.dialog;
+using Xunit;
+
+namespace Ellicia.Tests
+{
+	// The field's jobs against the server stand-in: areas, the save point, a kill and what it gives, chat
+	// between two characters. The game run in the test process, or the game's own protocol classes and
+	// TCP connector for a character of the test's own.
+	[Collection("GameSettings")]
+	public class FieldTests
+	{
+		readonly GameApp app = GameApp.Start();
+
+		// A new character logged in, with a TCP connector of its own.
+		GameServerTCPConnector LogIn(string name)
+		{
+			ServerFixture server = app.Server;
+			MasterChannel channel = server.LogIn(server.Create(server.Certify(), name + server.Http));
+			return new GameServerTCPConnector(channel.tcpURL);
+		}
+
+		static void Send(GameServerTCPConnector tcp, PeriodicDataSetProtocol set)
+		{
+			set.setSendData();
+			tcp.add(set);
+			tcp.request();
+		}
+
+		// A batch with nothing to set, for the pushes waiting on its reply.
+		static void Poll(GameServerTCPConnector tcp)
+		{
+			tcp.add(new PeriodicDummyProtocol());
+			tcp.request();
+		}
+
+		// Entering the field (area 0) puts the character in area 1 of the three FieldAreaRequest lists;
+		// the area it then asks for (SitdownJob's setArea) is kept.
+		[Fact]
+		public void AreaListIsReadAndTheChosenAreaKept()
+		{
+			GameServerTCPConnector tcp = LogIn("Area");
+			PlayerSavePosition position = new PlayerSavePosition();
+			position.set();
+			Send(tcp, position);
+			Assert.Equal(1, FieldData.PLAYER_POSITION.area);
+
+			FieldAreaRequest areas = new FieldAreaRequest();
+			tcp.add(areas);
+			tcp.request();
+			MasterArea[] list = (MasterArea[])areas.datas;
+			Assert.Equal(new sbyte[] { 1, 2, 3 }, list.Select(a => a.num));
+			Assert.All(list, a => Assert.Equal(MasterArea.STATE_GOOD, a.state));
+
+			position.setArea(2);
+			position.set();
+			Send(tcp, position);
+			Assert.Equal(2, FieldData.PLAYER_POSITION.area);
+			Assert.Contains(FieldData.ACCOUNT_PLAYER.name + " field 1 area 2", Programs.Text(app.Server.Log));
+		}
+
+		static Monster Monster(FieldScene fs, int masterId)
+		{
+			for (CharacterBase c = fs.allCharacterList.character; c != null; c = c.next)
+			{
+				if (c is Monster && ((Monster)c).master.id == masterId && c.position != null)
+				{
+					return (Monster)c;
+				}
+			}
+			return null;
+		}
+
+		static int Stack(int masterId)
+		{
+			for (Item i = FieldData.PLAYER_ITEMBAG.playerItem; i != null; i = i.next)
+			{
+				if (i.masterId == masterId)
+				{
+					return i.stack;
+				}
+			}
+			return 0;
+		}
+
+		// A blow that kills ｳﾘﾎﾞｰ (the player's 5/43): it is gone from the field, and the pushes of the kill,
+		// merged by PeriodicConnect, raise the base and job level and bring its money and potions.
+		[Fact]
+		public void KillsPushesAreMergedIntoLevelMoneyAndBag()
+		{
+			FieldScene fs = app.EnterField("Hunter" + app.Server.Http);
+			Monster boar = null;
+			Assert.True(GameApp.WaitFor(() => (boar = app.Run(() => Monster(fs, 2))) != null), Programs.Text(app.Server.Log));
+			int money = FieldData.PLAYER_MONEY.money, potions = app.Run(() => Stack(3));
+
+			app.Run(() =>
+			{
+				ActionLog blow = new ActionLog { delay = 1000, damageLog = new DamageLog { targetType = 2, targetId = boar.id, damage = -1000, isHit = true } };
+				fs.periodicConnect.playerAttackLogSet.set(blow);
+			});
+			Assert.True(GameApp.WaitFor(() => FieldData.PLAYER_BASELEVEL.level == 2), Programs.Text(app.Server.Log));
+			Assert.True(GameApp.WaitFor(() => app.Run(() => Monster(fs, 2)) != boar));
+			Assert.Equal(2, FieldData.PLAYER_JOBLEVEL.getCurrent().level);
+			Assert.Equal(money + 60, FieldData.PLAYER_MONEY.money);
+			Assert.Equal(potions + 2, app.Run(() => Stack(3)));
+		}
+
+		// A flick of the stick, down or up, as a finger moves the menus' cursor.
+		void Flick(int dy)
+		{
+			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
+			float x = stick.getCenterX() * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH, y = stick.getCenterY() * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
+			app.Frames(2);
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x, y + dy, 0)));
+			app.Frames(2);
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y + dy, 0)));
+			app.Frames(2);
+		}
+
+		// 案内人's セーブポイント rows: ここを記録する sets save point 1 (5/50, then 5/51 as the script waits), and
+		// セーブポイントへ戻る, after the player has walked off, brings it back there.
+		[Fact]
+		public void SavePointIsSetAndReturnedTo()
+		{
+			FieldScene fs = app.EnterField("Saver" + app.Server.Http);
+			NonPlayerCharacter guide = null;
+			Assert.True(GameApp.WaitFor(() => (guide = app.Run(() => (NonPlayerCharacter)fs.allCharacterList.findName(CharacterType.NPC, "案内人"))) != null && guide.distance <= 12f));
+			app.Run(() =>
+			{
+				fs.target.character = guide;
+				fs.pcControl.actionStart(0);
+			});
+			System.Reflection.FieldInfo scriptField = typeof(ScriptDialog).GetField("script", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Script script = null;
+			Assert.True(GameApp.WaitFor(() => (script = app.Run(() => fs.dialog.getScriptDialogInstance() != null ? (Script)scriptField.GetValue(fs.dialog.getScriptDialogInstance()) : null)) != null && script.state == 1));
+			app.Key(Keycode.Space);
+			Func<string, bool> menu = first => GameApp.WaitFor(() => app.Run(() => script.state == 2 && script.selectMessages[0] == first));
+			Action<int> choose = row =>
+			{
+				for (int i = 0; i < row; i++)
+				{
+					Flick(30);
+				}
+				app.Frames(20);
+				app.Key(Keycode.Space);
+			};
+			Assert.True(menu("ショップ"));
+			choose(6);
+			Assert.True(menu("ここを記録する"));
+			choose(0);
+			Assert.True(menu("ショップ"), Programs.Text(app.Server.Log));
+			Assert.Contains("5/50 save point 1 -> set, field 1", Programs.Text(app.Server.Log));
+			Assert.Equal(1, FieldData.PLAYER_SAVE_POINT.fieldSavePointId);
+
+			app.Run(() => fs.pc.setPosition(FieldData.PLAYER_SAVE_POINT.position.getX() + 5, FieldData.PLAYER_SAVE_POINT.position.getY(), FieldData.PLAYER_SAVE_POINT.position.getZ()));
+			choose(6);
+			Assert.True(menu("ここを記録する"));
+			choose(1);
+			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.pc.position != null && Math.Abs(fs.pc.position.getX() - FieldData.PLAYER_SAVE_POINT.position.getX()) < 0.1f && !fs.dialog.isActive())), Programs.Text(app.Server.Log));
+		}
+
+		// Two characters in the same field and area: what one says reaches the other as the 5/19 line its
+		// connector parses, under the speaker's name.
+		[Fact]
+		public void ChatLineOfOneIsParsedByTheOthersConnector()
+		{
+			GameServerTCPConnector a = LogIn("Speaker");
+			string accountA = MasterData.ACCOUNT_ID, nameA = FieldData.ACCOUNT_PLAYER.name;
+			GameServerTCPConnector b = LogIn("Hearer");
+			string accountB = MasterData.ACCOUNT_ID;
+			MasterData.ACCOUNT_ID = accountB;
+			Poll(b);
+
+			MasterData.ACCOUNT_ID = accountA;
+			PlayerChatLogSet chat = new PlayerChatLogSet();
+			chat.set(new ChatLog(ChatLog.TYPE_SAY, "こんにちは", ""));
+			Send(a, chat);
+
+			FieldChatLogRequest.messageLogs = null;
+			MasterData.ACCOUNT_ID = accountB;
+			Poll(b);
+			MessageLog line = Assert.Single(FieldChatLogRequest.messageLogs);
+			Assert.Equal(nameA + "：こんにちは", line.message);
+			Assert.Equal(nameA, line.name);
+		}
+	}
+}
