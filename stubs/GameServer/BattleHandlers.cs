@@ -551,36 +551,27 @@ namespace GameServer
 			List<byte[]> list = new List<byte[]>();
 			string id = other.Character.Id;
 			int hp = other.Character.Hp;
-			int last = 0;
+			List<KeyValuePair<int, byte[]>> log;
 			lock (other.Battle)
 			{
-				if (other.Battle.Log.Count > 0)
+				log = new List<KeyValuePair<int, byte[]>>(other.Battle.Log);
+			}
+			lock (me.Battle)
+			{
+				int seen, seenHp;
+				if (me.Battle.SeenLog.TryGetValue(id, out seen))
 				{
-					last = other.Battle.Log[other.Battle.Log.Count - 1].Key;
+					list.AddRange(log.FindAll(e => e.Key > seen).ConvertAll(e => e.Value));
 				}
-				lock (me.Battle)
+				me.Battle.SeenLog[id] = log.Count > 0 ? log[log.Count - 1].Key : 0;
+				if (me.Battle.SeenHp.TryGetValue(id, out seenHp) && seenHp != hp)
 				{
-					int seen, seenHp;
-					if (me.Battle.SeenLog.TryGetValue(id, out seen))
-					{
-						foreach (var e in other.Battle.Log)
-						{
-							if (e.Key > seen)
-							{
-								list.Add(e.Value);
-							}
-						}
-					}
-					me.Battle.SeenLog[id] = last;
-					if (me.Battle.SeenHp.TryGetValue(id, out seenHp) && seenHp != hp)
-					{
-						JavaWriter b = new JavaWriter();
-						b.WriteByte(4);
-						b.WriteInt(hp - seenHp);
-						list.Add(b.ToArray());
-					}
-					me.Battle.SeenHp[id] = hp;
+					JavaWriter b = new JavaWriter();
+					b.WriteByte(4);
+					b.WriteInt(hp - seenHp);
+					list.Add(b.ToArray());
 				}
+				me.Battle.SeenHp[id] = hp;
 			}
 			return list;
 		}

@@ -12,6 +12,7 @@ using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.master.world;
 using com.garnorex.ellicia.network;
 using com.garnorex.ellicia.network.model;
+using com.garnorex.ellicia.network.model.field;
 using com.garnorex.ellicia.network.protocol.push.field;
 using com.garnorex.ellicia.network.protocol.request;
 using com.garnorex.ellicia.network.protocol.set;
@@ -101,8 +102,9 @@ namespace Ellicia.Tests
 			return 0;
 		}
 
-		// A blow that kills ｳﾘﾎﾞｰ (the player's 5/43): it is gone from the field, and the pushes of the kill,
-		// merged by PeriodicConnect, raise the base and job level and bring its money and potions.
+		// A blow of 強打 that kills ｳﾘﾎﾞｰ (the player's 5/43): it is gone from the field, and the pushes of the
+		// kill, merged by PeriodicConnect, raise the base and job level, bring its money and potions and a
+		// point of the skill's proficiency.
 		[Fact]
 		public void KillsPushesAreMergedIntoLevelMoneyAndBag()
 		{
@@ -113,14 +115,19 @@ namespace Ellicia.Tests
 
 			app.Run(() =>
 			{
-				ActionLog blow = new ActionLog { delay = 1000, damageLog = new DamageLog { targetType = 2, targetId = boar.id, damage = -1000, isHit = true } };
+				ActionLog blow = new ActionLog { skillId = 2, skillLevel = 1, delay = 1000, damageLog = new DamageLog { targetType = 2, targetId = boar.id, damage = -1000, isHit = true } };
 				fs.periodicConnect.playerAttackLogSet.set(blow);
 			});
-			Assert.True(GameApp.WaitFor(() => FieldData.PLAYER_BASELEVEL.level == 2), Programs.Text(app.Server.Log));
+			// Read between frames, as PeriodicConnect merges a reply's pushes in one frame.
+			Assert.True(GameApp.WaitFor(() => app.Run(() => FieldData.PLAYER_BASELEVEL.level == 2)), Programs.Text(app.Server.Log));
 			Assert.True(GameApp.WaitFor(() => app.Run(() => Monster(fs, 2)) != boar));
-			Assert.Equal(2, FieldData.PLAYER_JOBLEVEL.getCurrent().level);
-			Assert.Equal(money + 60, FieldData.PLAYER_MONEY.money);
-			Assert.Equal(potions + 2, app.Run(() => Stack(3)));
+			app.Run(() =>
+			{
+				Assert.Equal(2, FieldData.PLAYER_JOBLEVEL.getCurrent().level);
+				Assert.Equal(money + 60, FieldData.PLAYER_MONEY.money);
+				Assert.Equal(potions + 2, Stack(3));
+				Assert.Equal(2, FieldData.PLAYER_SKILL_INVENTORY.skills[2 - 1].point);
+			});
 		}
 
 		// A flick of the stick, down or up, as a finger moves the menus' cursor.
@@ -176,6 +183,43 @@ namespace Ellicia.Tests
 			Assert.True(menu("ここを記録する"));
 			choose(1);
 			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.pc.position != null && Math.Abs(fs.pc.position.getX() - FieldData.PLAYER_SAVE_POINT.position.getX()) < 0.1f && !fs.dialog.isActive())), Programs.Text(app.Server.Log));
+		}
+
+		// Another character's emotion and blow, sent after it was first seen, come in its 6/12 record's
+		// action log, as mergeOPC plays them.
+		[Fact]
+		public void OthersEmotionAndBlowReachTheViewer()
+		{
+			GameServerTCPConnector a = LogIn("Waver");
+			string accountA = MasterData.ACCOUNT_ID, idA = FieldData.ACCOUNT_PLAYER.id;
+			GameServerTCPConnector b = LogIn("Watcher");
+			string accountB = MasterData.ACCOUNT_ID;
+			Poll(b);
+			MasterData.ACCOUNT_ID = accountA;
+			Poll(a);
+			MasterData.ACCOUNT_ID = accountB;
+			Poll(b);
+
+			MasterData.ACCOUNT_ID = accountA;
+			PlayerEmotionLogSet emotion = new PlayerEmotionLogSet();
+			emotion.set(new EmotionLog { type = EmotionLog.TYPE_BYEBYE });
+			Send(a, emotion);
+			PlayerActionLogSet blow = new PlayerActionLogSet();
+			blow.set(new ActionLog { delay = 1000, damageLog = new DamageLog { targetType = 2, targetId = "M1-1", damage = -5, isHit = true } });
+			Send(a, blow);
+
+			FieldPlayerProtocol.fieldPlayerList = null;
+			MasterData.ACCOUNT_ID = accountB;
+			Poll(b);
+			FieldPlayer seen = FieldPlayerProtocol.fieldPlayerList;
+			while (seen != null && seen.playerId != idA)
+			{
+				seen = seen.next;
+			}
+			Assert.NotNull(seen);
+			Assert.Equal(EmotionLog.TYPE_BYEBYE, seen.emotionLog.type);
+			Assert.Equal(-5, seen.actionLog.damageLog.damage);
+			Assert.Equal("M1-1", seen.actionLog.damageLog.targetId);
 		}
 
 		// Two characters in the same field and area: what one says reaches the other as the 5/19 line its
