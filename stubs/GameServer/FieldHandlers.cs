@@ -18,8 +18,8 @@ namespace GameServer
 			GameProtocol.Register(5, 43, "PlayerActionLogSet", ActionLogSet);
 			GameProtocol.Register(5, 26, "PlayerEmotionLogSet", EmotionLogSet);
 			GameProtocol.Register(5, 18, "PlayerChatLogSet", ChatLogSet);
-			GameProtocol.Register(5, 46, "PlayerEquipSet", (c, q, r) => IdsSet(c, q, r, (p, ids) => p.EquipIds = ids));
-			GameProtocol.Register(5, 10, "PlayerAvatarSet", (c, q, r) => IdsSet(c, q, r, (p, ids) => p.AvatarIds = ids));
+			GameProtocol.Register(5, 46, "PlayerEquipSet", (c, q, r) => IdsSet(c, q, r, (p, ids) => p.Character.Equipment = c.World.Looks(p.Character, ids, "equipment")));
+			GameProtocol.Register(5, 10, "PlayerAvatarSet", (c, q, r) => IdsSet(c, q, r, (p, ids) => p.Character.Avatars = c.World.Looks(p.Character, ids, "avatar")));
 			GameProtocol.Register(5, 64, "PlayerSkillCurrentSet", (c, q, r) => SkillSet(c, q, r, (p, ids) => p.CurrentSkills = ids));
 			GameProtocol.Register(5, 65, "PlayerSkillPreserveSet", (c, q, r) => SkillSet(c, q, r, (p, ids) => p.PreserveSkills = ids));
 			GameProtocol.Register(5, 88, "PlayerSkillGuildSet", (c, q, r) => SkillSet(c, q, r, (p, ids) => p.GuildSkills = ids));
@@ -306,8 +306,9 @@ namespace GameServer
 		{
 			int mount = req.ReadInt();
 			FieldPresence p = Me(ctx);
-			if (p != null)
+			if (p != null && p.MountId != mount)
 			{
+				Log.Line("  5/61 " + p.Character.Name + " mount " + p.MountId + " -> " + mount);
 				p.MountId = mount;
 			}
 			GameProtocol.WriteResult(reply, true, 0);
@@ -448,7 +449,7 @@ namespace GameServer
 			});
 		}
 
-		/// <summary>PlayerEquipSet / PlayerAvatarSet: byte n, n item id UTFs.</summary>
+		/// <summary>PlayerEquipSet / PlayerAvatarSet: byte n, n item id UTFs; the looks of those bag items are worn.</summary>
 		static void IdsSet(GameRequest ctx, JavaReader req, JavaWriter reply, Action<FieldPresence, string[]> keep)
 		{
 			string[] ids = new string[req.ReadUnsignedByte()];
@@ -658,28 +659,32 @@ namespace GameServer
 
 		/// <summary>
 		/// PlayerQuestClear: int quest id, byte count, byte n, n x (byte flag number, byte value). Reply (when ok):
-		/// byte n items taken (UTF id, int stack); none here.
+		/// byte n items taken (UTF id, int stack): the quest's goal items (World.ClearQuest).
 		/// </summary>
 		static void QuestClear(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int quest = req.ReadInt();
 			req.ReadByte();
 			int n = req.ReadUnsignedByte();
+			List<int[]> flags = new List<int[]>();
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadByte();
-				req.ReadByte();
+				flags.Add(new int[] { req.ReadByte(), req.ReadByte() });
 			}
 			FieldPresence p = Me(ctx);
-			if (p != null)
+			List<object[]> taken = new List<object[]>();
+			bool ok = p != null && ctx.World.ClearQuest(p, quest, flags, taken);
+			Log.Line("  5/58 quest " + quest + (ok ? " cleared, " + taken.Count + " items taken" : " refused"));
+			GameProtocol.WriteResult(reply, ok, ok ? 0 : 1);
+			if (ok)
 			{
-				lock (p.ClearedQuests)
+				reply.WriteByte(taken.Count);
+				foreach (object[] t in taken)
 				{
-					p.ClearedQuests.Add(quest);
+					reply.WriteUTF((string)t[0]);
+					reply.WriteInt((int)t[1]);
 				}
 			}
-			GameProtocol.WriteResult(reply, true, 0);
-			reply.WriteByte(0);
 			AddFieldPushes(ctx);
 		}
 
@@ -697,19 +702,20 @@ namespace GameServer
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>PlayerSummonPositionSet: byte n, n x (byte summon id, byte condition, float x, y, z, degree, byte warp).</summary>
+		/// <summary>PlayerSummonPositionSet: byte n, n x (byte summon id, byte condition, float x, y, z, degree, byte warp); kept for the minions in 6/12.</summary>
 		static void SummonPositionSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
+			FieldPresence p = Me(ctx);
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadByte();
-				req.ReadByte();
-				req.ReadFloat();
-				req.ReadFloat();
-				req.ReadFloat();
-				req.ReadFloat();
-				req.ReadByte();
+				int index = req.ReadByte();
+				int condition = req.ReadByte();
+				Step s = new Step { X = req.ReadFloat(), Y = req.ReadFloat(), Z = req.ReadFloat(), Degree = req.ReadFloat(), Warp = req.ReadByte() == 1 };
+				if (p != null)
+				{
+					ctx.World.MoveMinion(p, index, condition, s);
+				}
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
@@ -854,7 +860,7 @@ namespace GameServer
 		/// 6/12, FieldPlayerProtocol.parse(dis, true) / FieldPlayer.read: int n, n x (UTF id, UTF name, u16 level,
 		/// int hp, int max hp, float speed scale, u16 buff group, byte condition, byte sex, int hair, hair
 		/// colour, face, mount, byte party, byte guild, UTF guild name, byte position in the guild, byte guild
-		/// icon, u8 equip + u8 avatar MasterEquipment records, action log, byte minions). The guild block is
+		/// icon, u8 equip + u8 avatar MasterEquipment records, action log, minions (CharacterHandlers.WriteMinions)). The guild block is
 		/// always sent, as the other characters' guild names are compared on each merge.
 		/// </summary>
 		static byte[] PlayersPush(World w, FieldPresence me)
@@ -907,7 +913,7 @@ namespace GameServer
 					}
 				}
 				WriteSteps(b, steps);
-				b.WriteByte(0);		// minions
+				CharacterHandlers.WriteMinions(b, o);
 			}
 			return b.ToArray();
 		}
@@ -951,7 +957,7 @@ namespace GameServer
 		}
 
 		/// <summary>Action log: int n, n x (byte 1 = footstep: float x, y, z, short degree, byte warp).</summary>
-		static void WriteSteps(JavaWriter b, List<Step> steps)
+		internal static void WriteSteps(JavaWriter b, List<Step> steps)
 		{
 			b.WriteInt(steps.Count);
 			foreach (Step s in steps)

@@ -119,6 +119,8 @@ namespace GameServer
 		{
 			"#id,scale,traceIds,billboardX,billboardY",
 			"1,1.0,0,1,1",
+			// PCMountAction's casting effect.
+			"2,1.0,0,1,1",
 		};
 		/// <summary>mst_effect_particle.csv rows.</summary>
 		public List<string> EffectParticles = new List<string>

@@ -219,7 +219,7 @@ namespace GameServer
 
 		public List<MstJob> Jobs = new List<MstJob>
 		{
-			new MstJob { Id = 1, Name = "ソードマン", Category = 2, SkillIds = new[] { 1, 2 } },
+			new MstJob { Id = 1, Name = "ソードマン", Category = 2, SkillIds = new[] { 1, 2, 3 } },
 			new MstJob { Id = 18, Name = "見習い冒険者", Category = 1, SkillIds = new[] { 1, 2 } },
 		};
 
@@ -297,6 +297,8 @@ namespace GameServer
 		{
 			new MstSkill { Id = 1, Name = "剣の心得", Passive = true, Type = 3 },
 			new MstSkill { Id = 2, Name = "強打", Type = 1 },
+			// ソードマン's own skill, learned on the job change (5/63).
+			new MstSkill { Id = 3, Name = "連撃", Type = 1 },
 			// FishingConfig.SKILL_ID
 			new MstSkill { Id = 225, Name = "釣り", Passive = true, Type = 3, CommentId = 225 },
 		};
@@ -316,13 +318,15 @@ namespace GameServer
 			{ 122, "ギルドを作るための章。" },
 			{ 123, "ルーレットで使うメダル。" },
 			{ 225, "魚を釣る技術。" },
+			// Item names of the quests' goals (QuestInfo).
+			{ 2001, "薬草" },
 		};
 		/// <summary>mst_comment.ver: the client downloads mst_comment.bin again when this differs from its copy.</summary>
 		public string CommentVersion = "1";
 
 		// The smaller tables, one object[] per row in the reader's column order (see MasterHandlers).
-		/// <summary>2/40: count, statusPoint, multiExperience, maxStatus, maxLevel, needLevel.</summary>
-		public List<object[]> BaseTransmigrations = new List<object[]> { new object[] { 1, 10, 150, 120, 10, 10 } };
+		/// <summary>2/40: count, statusPoint, multiExperience, maxStatus, maxLevel, needLevel; row n is for n transmigrations done.</summary>
+		public List<object[]> BaseTransmigrations = new List<object[]> { new object[] { 1, 10, 150, 120, 10, 10 }, new object[] { 2, 20, 200, 150, 10, 10 } };
 		/// <summary>2/43: id, name, lvId, skill ids (int[]), skill levels (int[]).</summary>
 		public List<object[]> Societies = new List<object[]> { new object[] { 1, "冒険者の会", 1, new int[0], new int[0] } };
 		/// <summary>2/42: lvId, lv, neededExp.</summary>

@@ -36,6 +36,8 @@ namespace GameServer
 		public long JobExperience;
 		public int SkillSlotCurrent = 3;
 		public int SkillSlotPreserve;
+		/// <summary>The jobs held before (job id -> its row), kept by PlayerJobChange for JobLevelRequest.</summary>
+		public SortedDictionary<int, JobRow> PastJobs = new SortedDictionary<int, JobRow>();
 		public int Money;
 		public int Hp = 100;
 		public int Sp = 50;
@@ -164,6 +166,7 @@ namespace GameServer
 				n.HairColorId = hairColor;
 				n.FaceId = face;
 				n.JobId = job;
+				n.Level = StartLevel;
 				n.FieldId = n.SaveFieldId = StartFieldId;
 				n.X = n.SaveX = StartX;
 				n.Y = n.SaveY = StartY;
@@ -411,6 +414,7 @@ namespace GameServer
 			if (error == ERROR_NONE)
 			{
 				ctx.World.SetPlaying(ctx.Account, c);
+				ctx.World.ClearMinions(c);
 			}
 			Log.Line("  5/3 " + id + " client type " + clientType + ", version " + version + " -> "
 				+ (error == ERROR_NONE ? "logged in " + c.Name + " at field " + c.FieldId + " (" + c.X + ", " + c.Y + ", " + c.Z + ") " + c.Degree : "error " + error));
@@ -609,7 +613,7 @@ namespace GameServer
 			DataRequest.Read(req);
 			Character c = Playing(ctx);
 			bool any = c != Nobody;
-			reply.WriteInt(any ? 1 : 0);
+			reply.WriteInt(any ? 1 + c.PastJobs.Count : 0);
 			if (any)
 			{
 				reply.WriteInt(c.JobId);
@@ -617,6 +621,14 @@ namespace GameServer
 				reply.WriteLong(c.JobExperience);
 				reply.WriteInt(c.SkillSlotCurrent);
 				reply.WriteInt(c.SkillSlotPreserve);
+				foreach (var kv in c.PastJobs)
+				{
+					reply.WriteInt(kv.Key);
+					reply.WriteShort(kv.Value.Level);
+					reply.WriteLong(kv.Value.Experience);
+					reply.WriteInt(kv.Value.SkillSlotCurrent);
+					reply.WriteInt(kv.Value.SkillSlotPreserve);
+				}
 			}
 			reply.WriteInt(c.JobId);
 		}
@@ -707,12 +719,12 @@ namespace GameServer
 			reply.WriteFloat(c.SaveZ);
 		}
 
-		/// <summary>QuestRequest: DataRequest mode. Reply: int n, n x (int id, byte ordered, byte cleared, byte n flags (number, value)); none taken yet.</summary>
+		/// <summary>QuestRequest: DataRequest mode. Reply: int n, n x (int id, byte ordered, byte cleared, byte n flags (number, value)), as World.WriteQuests writes them.</summary>
 		static void Quest(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest.Read(req);
-			Playing(ctx);
-			reply.WriteInt(0);
+			Character c = Playing(ctx);
+			ctx.World.WriteQuests(reply, c != Nobody ? ctx.World.PresenceOf(c) : new FieldPresence());
 		}
 
 		/// <summary>

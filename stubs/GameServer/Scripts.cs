@@ -199,8 +199,8 @@ namespace GameServer
 					ScriptWriter.Row("スロット解放", () => s.Com(107)),
 					ScriptWriter.Row("合成", () => s.Com(120)))),
 				ScriptWriter.Row("キャラクター", () => s.Menu(
-					ScriptWriter.Row("ソードマンに転職", () => s.Com(47, s.Int(1))),
-					ScriptWriter.Row("見習い冒険者に転職", () => s.Com(47, s.Int(18))),
+					ScriptWriter.Row("ソードマンに転職", () => { s.Com(47, s.Int(1)); s.Text("ソードマンに転職しました。"); }),
+					ScriptWriter.Row("見習い冒険者に転職", () => { s.Com(47, s.Int(18)); s.Text("見習い冒険者に転職しました。"); }),
 					ScriptWriter.Row("髪の色を変える", () =>
 					{
 						int colour = s.Select("黒", "茶");
@@ -208,15 +208,51 @@ namespace GameServer
 						s.Set(id, colour, s.Int(1), s.Op(0));
 						s.Com(44, id);
 						s.Com(45);
+						s.Text("髪の色を変えました。");
 					}),
 					ScriptWriter.Row("転生", () =>
 					{
 						s.Com(122);
-						s.If(s.GetReturn(), () => s.Com(123), () => s.Text("まだ転生できません。"));
+						s.If(s.GetReturn(), () =>
+						{
+							s.Com(123);
+							s.If(s.GetReturn(), () =>
+							{
+								s.Com(124);
+								int count = s.GetReturn();
+								int line = s.Str("");
+								s.SetString(line, s.Str("転生しました！ 転生回数 "), count);
+								s.Com(1, s.Ints(line));
+							}, () => s.Text("転生できませんでした。"));
+						}, () => s.Text("まだ転生できません。"));
+					}),
+					ScriptWriter.Row("ﾌﾟﾙﾌﾟﾙを連れる", () =>
+					{
+						s.Com(173, s.Int(1), s.Int(1), s.Int(300));
+						s.If(s.GetReturn(), () => s.Text("ﾌﾟﾙﾌﾟﾙがついてきた。"), () => s.Text("これ以上連れて行けません。"));
 					}))),
+				// Quest 1 (World.Quests): flag 1 = ordered, 2 = reported.
 				ScriptWriter.Row("クエスト", () => s.Menu(
-					ScriptWriter.Row("クエストを受ける", () => { s.Com(9, s.Int(1)); s.Text("クエストを受けました。"); }),
-					ScriptWriter.Row("クエストを報告する", () => { s.Com(12, s.Int(1), s.Int(1), s.Int(1)); s.Com(10, s.Int(1), s.Int(1)); }))),
+					ScriptWriter.Row("クエストを受ける", () =>
+					{
+						s.Com(9, s.Int(1));
+						s.Com(12, s.Int(1), s.Int(1), s.Int(1));
+						s.Text("「はじめてのおつかい」を受けました。", "薬草を3つ届けてください。");
+					}),
+					ScriptWriter.Row("クエストを報告する", () =>
+					{
+						s.Com(13, s.Int(1), s.Int(2));
+						s.If(s.GetReturn(), () => s.Text("もう報告は済んでいます。"), () =>
+						{
+							s.Com(13, s.Int(1), s.Int(1));
+							s.If(s.GetReturn(), () =>
+							{
+								s.Com(11, s.Int(2), s.Int(1));
+								s.Com(10, s.Int(1), s.Int(1));
+								s.If(s.GetReturn(), () => s.Text("ありがとう！", "クエストクリアです。"), () => s.Text("薬草が足りないようです。"));
+							}, () => s.Text("まだクエストを受けていません。"));
+						});
+					}))),
 				ScriptWriter.Row("セーブポイント", () => s.Menu(
 					ScriptWriter.Row("ここを記録する", () => s.Com(38, s.Int(1))),
 					ScriptWriter.Row("セーブポイントへ戻る", () => s.Com(112)),

@@ -15,7 +15,7 @@ namespace Ellicia.Tests
 	{
 		readonly GameApp app = GameApp.Start();
 
-		static NonPlayerCharacter Npc(FieldScene fs)
+		internal static NonPlayerCharacter Npc(FieldScene fs)
 		{
 			for (CharacterBase c = fs.allCharacterList.character; c != null; c = c.next)
 			{

@@ -21,16 +21,21 @@ namespace Ellicia.Tests
 {
 	// The server stand-in, started once for a test class (IClassFixture), and the steps the title,
 	// CharacterCreateMenu and CharacterSelectMenu take to bring a new character into its field data.
-	public sealed class ServerFixture : IDisposable
+	public class ServerFixture : IDisposable
 	{
 		public readonly int Http = Programs.FreePort();
 		public readonly int Tcp = Programs.FreePort();
 		public readonly StringBuilder Log = new StringBuilder();
 		readonly Process server;
 
-		public ServerFixture()
+		public ServerFixture() : this(new Dictionary<string, string>())
 		{
-			server = Programs.Start("GameServer.dll", Log, new Dictionary<string, string>(), "--http", Http.ToString(), "--tcp", Tcp.ToString());
+		}
+
+		// A server with its own settings (the stand-in's environment variables).
+		protected ServerFixture(Dictionary<string, string> settings)
+		{
+			server = Programs.Start("GameServer.dll", Log, settings, "--http", Http.ToString(), "--tcp", Tcp.ToString());
 			Assert.True(Programs.WaitFor(Log, "game server stand-in", 60000), Programs.Text(Log));
 		}
 
