@@ -34,12 +34,6 @@ namespace GameServer
 			GameProtocol.Register(5, 69, "PlayerMacroNameSet", MacroNameSet);
 			GameProtocol.Register(5, 60, "PlayerQuestFlag", QuestFlag);
 			GameProtocol.Register(5, 58, "PlayerQuestClear", QuestClear);
-			GameProtocol.Register(8, 4, "PartyInviteSet", (c, q, r) => InviteSet(c, q, r, "party"));
-			GameProtocol.Register(9, 4, "GuildInviteSet", (c, q, r) => InviteSet(c, q, r, "guild"));
-			GameProtocol.Register(12, 1, "FriendInviteSet", (c, q, r) => InviteSet(c, q, r, "friend"));
-			GameProtocol.Register(14, 2, "BlackListAddSet", (c, q, r) => InviteSet(c, q, r, "blacklist add"));
-			GameProtocol.Register(14, 3, "BlackListDeleteSet", (c, q, r) => InviteSet(c, q, r, "blacklist delete"));
-			GameProtocol.Register(11, 1, "TradeInviteSet", (c, q, r) => InviteSet(c, q, r, "trade"));
 			GameProtocol.Register(19, 2, "PlayerSummonPositionSet", SummonPositionSet);
 			GameProtocol.Register(5, 84, "GuideArrowSaveDataSet", GuideArrowSet);
 			GameProtocol.Register(5, 85, "GuideArrowSaveDataRequest", GuideArrowRequest);
@@ -381,7 +375,8 @@ namespace GameServer
 		/// <summary>
 		/// PlayerChatLogSet: byte n, n x (int type, UTF message, UTF name: the addressee of a whisper); kept in the
 		/// character's log and handed on as 5/19 lines (FieldChatLogRequest: int type, UTF message, UTF sender):
-		/// Chat.TYPE_SAY to the field, TYPE_SHOUT to everyone playing, TYPE_WISPER to the named character.
+		/// Chat.TYPE_SAY to the field, TYPE_SHOUT to everyone playing, TYPE_WISPER to the named character, TYPE_PARTY and
+		/// TYPE_GUILD to the other members playing.
 		/// </summary>
 		static void ChatLogSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
@@ -406,7 +401,7 @@ namespace GameServer
 			AddFieldPushes(ctx);
 		}
 
-		public const int CHAT_SAY = 1, CHAT_SHOUT = 2, CHAT_WISPER = 3, CHAT_SYSTEM = 7;
+		public const int CHAT_SAY = 1, CHAT_SHOUT = 2, CHAT_WISPER = 3, CHAT_PARTY = 4, CHAT_GUILD = 5, CHAT_SYSTEM = 7;
 
 		static void Relay(World w, Character from, int type, string message, string name)
 		{
@@ -430,6 +425,10 @@ namespace GameServer
 				{
 					ChatLine(w, from, CHAT_SYSTEM, name + "さんはログインしていません。", "");
 				}
+			}
+			else if (type == CHAT_PARTY || type == CHAT_GUILD)
+			{
+				to = SocialHandlers.ChatMembers(w, from, type == CHAT_PARTY);
 			}
 			foreach (Character c in to)
 			{
@@ -492,6 +491,7 @@ namespace GameServer
 			{
 				p.Character.Hp = hp;
 				p.Character.Sp = sp;
+				SocialHandlers.PartyChanged(ctx.World, p.Character);
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
@@ -683,20 +683,6 @@ namespace GameServer
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>Party/guild/friend/trade invites and black list add/delete: byte n, n player id UTFs. Reply result only.</summary>
-		static void InviteSet(GameRequest ctx, JavaReader req, JavaWriter reply, string what)
-		{
-			int n = req.ReadUnsignedByte();
-			List<string> ids = new List<string>();
-			for (int i = 0; i < n; i++)
-			{
-				ids.Add(req.ReadUTF());
-			}
-			Log.Line("  " + what + ": " + string.Join(",", ids));
-			GameProtocol.WriteResult(reply, true, 0);
-			AddFieldPushes(ctx);
-		}
-
 		/// <summary>PlayerSummonPositionSet: byte n, n x (byte summon id, byte condition, float x, y, z, degree, byte warp).</summary>
 		static void SummonPositionSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
@@ -878,11 +864,7 @@ namespace GameServer
 				b.WriteInt(c.HairColorId);
 				b.WriteInt(c.FaceId);
 				b.WriteInt(o.MountId);
-				b.WriteByte(0);
-				b.WriteByte(0);
-				b.WriteUTF("");
-				b.WriteByte(0);
-				b.WriteByte(0);
+				SocialHandlers.WriteFieldBlock(w, b, me.Character, c);
 				PlayerHandlers.WriteLooks(b, c.Equipment);
 				PlayerHandlers.WriteLooks(b, c.Avatars);
 				List<Step> steps = new List<Step>();

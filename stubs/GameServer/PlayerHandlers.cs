@@ -256,13 +256,8 @@ namespace GameServer
 			GameProtocol.Register(5, 13, "StatusRequest", Status);
 			GameProtocol.Register(5, 14, "BaseStatusRequest", BaseStatus);
 			GameProtocol.Register(5, 40, "MacroRequest", Macro);
-			GameProtocol.Register(9, 3, "GuildDataRequest", GuildData);
-			GameProtocol.Register(9, 12, "GuildSocietyInfoRequest", GuildSociety);
-			GameProtocol.Register(9, 17, "GuildSubSocietyInfoRequest", GuildSociety);
 			GameProtocol.Register(5, 51, "SavePointRequest", SavePoint);
 			GameProtocol.Register(5, 59, "QuestRequest", Quest);
-			GameProtocol.Register(12, 3, "FriendListRequest", CountOnly);
-			GameProtocol.Register(14, 1, "BlackListRequest", CountOnly);
 			GameProtocol.Register(5, 74, "RecipeRequest", Recipe);
 			GameProtocol.Register(5, 78, "FieldWorkConfigRequest", CountOnly);
 		}
@@ -679,21 +674,6 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>GuildDataRequest: DataRequest mode. Reply: int n members (GuildMember.read), UTF guild name; no guild = 0 members.</summary>
-		static void GuildData(GameRequest ctx, JavaReader req, JavaWriter reply)
-		{
-			DataRequest.Read(req);
-			reply.WriteInt(0);
-			reply.WriteUTF("");
-		}
-
-		/// <summary>GuildSocietyInfoRequest / GuildSubSocietyInfoRequest: DataRequest mode. Reply: int n societies; none without a guild.</summary>
-		static void GuildSociety(GameRequest ctx, JavaReader req, JavaWriter reply)
-		{
-			DataRequest.Read(req);
-			reply.WriteInt(0);
-		}
-
 		/// <summary>SavePointRequest: DataRequest mode. Reply: int n, n x (int save point id, int field id, float x, y, z).</summary>
 		static void SavePoint(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
@@ -715,11 +695,7 @@ namespace GameServer
 			reply.WriteInt(0);
 		}
 
-		/// <summary>
-		/// FriendListRequest (int n, Friend.read each), BlackListRequest (int n, UTF id + UTF name each),
-		/// FieldWorkConfigRequest (int n, FieldWorkConfig.read each; 0 keeps the client's defaults):
-		/// DataRequest mode; nothing registered yet, so n = 0.
-		/// </summary>
+		/// <summary>FieldWorkConfigRequest: DataRequest mode. Reply: int n, FieldWorkConfig.read each; 0 keeps the client's defaults.</summary>
 		static void CountOnly(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest.Read(req);

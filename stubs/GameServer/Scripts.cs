@@ -230,6 +230,7 @@ namespace GameServer
 					ScriptWriter.Row("100イデア寄付する", () => s.Com(21, s.Int(100))),
 					ScriptWriter.Row("ソサエティに入る", () => s.Com(150, s.Int(1))),
 					ScriptWriter.Row("ソサエティを抜ける", () => s.Com(151)),
+					ScriptWriter.Row("サブソサエティに入る", () => s.Com(164, s.Int(2), s.Int(1))),
 					ScriptWriter.Row("旅立ちの丘を調べる", () => s.Com(118, s.Int(17))),
 					ScriptWriter.Row("モンスターを呼ぶ", () => s.Com(114, s.Int(1), s.Float(FieldPackage.START_X + 4), s.Float(FieldPackage.START_Z + 4), s.Int(1))),
 					ScriptWriter.Row("モンスターを数える", () => s.Com(115, s.Int(1))))),

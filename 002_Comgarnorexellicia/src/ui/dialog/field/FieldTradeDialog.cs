@@ -89,10 +89,16 @@ namespace com.garnorex.ellicia.ui.dialog.field {
             this.otherBox = new TradeBoxData();
             this.otherBox.items = new Item[0];
             setBox(data);
+            // PeriodicConnect.merge hands over the first box of the push that opens the window; the others come with it.
+            TradeBoxData[] datas = FieldTradeBox.tradeBoxData;
+            for (int i = 0; datas != null && i < datas.Length; i++) {
+                setBox(datas[i]);
+            }
         }
 
         /// <summary>
-        /// A box named after the player is his own; any other is the partner's.
+        /// A box named after the player is his own; any other is the partner's. A box that ends a trade both confirmed
+        /// twice has moved goods the bag and money cannot take off by themselves, so both are read again.
         /// </summary>
         private void setBox(TradeBoxData data) {
             if (data.name != null && data.name.Equals(fieldScene.pc.name)) {
@@ -101,6 +107,9 @@ namespace com.garnorex.ellicia.ui.dialog.field {
                 this.otherBox = data;
             }
             if (data.isEnd) {
+                if (this.isActive && this.isFixSecondSent) {
+                    FieldData.requestAllItemDataAndMoney();
+                }
                 this.isActive = false;
             }
         }
