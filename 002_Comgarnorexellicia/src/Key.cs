@@ -76,6 +76,8 @@ namespace com.garnorex.ellicia
         // The warehouse, their only reader, confirms its amount and lists on BUTTON_UR and sorts
         // on BUTTON_FIRE, the soft key it labels 鞄ｿｰﾄ.
         public const int BUTTON_UR = com.tordetra.ui.Display.KEY_SELECT;
+        // The message board's post screen, its only reader, confirms on RSIDE below the 決定 it shows.
+        public const int RSIDE = com.tordetra.ui.Display.KEY_SELECT;
         public const int KEY_CIRCLE = com.tordetra.ui.Display.KEY_SELECT;
         public const int BUTTON1 = com.tordetra.ui.Display.KEY_SELECT;
         public const int CODE_BUTTON1 = com.tordetra.ui.Display.KEY_SELECT;
@@ -104,7 +106,6 @@ namespace com.garnorex.ellicia
         public const int SOFT2 = com.tordetra.ui.Display.KEY_SOFT2;
         public const int RIGHT_SOFT = com.tordetra.ui.Display.KEY_SOFT2;
         public const int BUTTON_FIRE = com.tordetra.ui.Display.KEY_SOFT2;
-        public const int RSIDE = com.tordetra.ui.Display.KEY_SOFT2;
         // Frames before a held key repeats (the second argument of isKeyLongDown).
         public const int LONG_KEY_INTERVAL = 5;
         public const int OPERATION_CYCLE = 5;

@@ -324,7 +324,7 @@ namespace GameServer
 		/// <summary>2/40: count, statusPoint, multiExperience, maxStatus, maxLevel, needLevel.</summary>
 		public List<object[]> BaseTransmigrations = new List<object[]> { new object[] { 1, 10, 150, 120, 10, 10 } };
 		/// <summary>2/43: id, name, lvId, skill ids (int[]), skill levels (int[]).</summary>
-		public List<object[]> Societies = new List<object[]> { new object[] { 1, "冒険者の会", 1, new[] { 1 }, new[] { 1 } }, new object[] { 2, "釣り人の会", 1, new[] { 225 }, new[] { 1 } } };
+		public List<object[]> Societies = new List<object[]> { new object[] { 1, "冒険者の会", 1, new[] { 225 }, new[] { 1 } }, new object[] { 2, "釣り人の会", 1, new int[0], new int[0] } };
 		/// <summary>2/42: lvId, lv, neededExp.</summary>
 		public List<object[]> SocietyLevels = new List<object[]> { new object[] { 1, 1, 0L }, new object[] { 2, 2, 1000L } };
 		/// <summary>2/18: id, mbac id, mtra id, texture ids (int[]); effect_master.txt overwrites these rows in the client.</summary>

@@ -20,6 +20,7 @@ using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.network.protocol.set.messageboard;
 using com.garnorex.ellicia.network.protocol.set.player;
 using com.garnorex.ellicia.network.protocol.set.trade;
+using com.garnorex.ellicia.ui.dialog.field;
 using com.garnorex.ellicia.ui.menu.field;
 using Xunit;
 
@@ -172,6 +173,10 @@ namespace Ellicia.Tests
 			FieldGuildMasterShiftProtocol.playerName = null;
 			Send(b);
 			Assert.Equal(nameA, FieldGuildMasterShiftProtocol.playerName);
+			// The invitee's answer dialog, as PeriodicConnect.merge makes it: its text has half-width sound marks.
+			FieldGuildMasterShiftAnswerDialog answer = new FieldGuildMasterShiftAnswerDialog(fs);
+			answer.create(FieldGuildMasterShiftProtocol.playerName, FieldGuildMasterShiftProtocol.guildName);
+			Assert.Equal(nameA + "さんからｷﾞﾙﾄﾞﾏｽﾀｰ権限の移行依頼が来ています。受けますか？", string.Concat(answer.messages));
 			Send(b, new GuildMasterShiftAnswerSet { isAnswer = true });
 			FieldData.CHAT = new FieldChat(FieldChat.LOG_NUM_FIELDSCENE);
 			GuildMasterShiftCheck check = new GuildMasterShiftCheck(null);

@@ -86,25 +86,22 @@ namespace com.garnorex.ellicia.util {
 
                 // 分割必要の場合
                 if (bboxWidth > width) {
-                    StringInfo si = new StringInfo(str);
-                    // The break index is in text elements, so cutting with SubstringByTextElements
-                    // never splits a surrogate pair.
-                    int index = Font.getDefaultFont().getLineBreak(str, 0, si.LengthInTextElements, width);
+                    // The break index counts chars and lies between text elements, so cutting
+                    // there never splits a surrogate pair.
+                    int index = Font.getDefaultFont().getLineBreak(str, 0, str.Length, width);
 
-                    // 取得したインデックスまでをStringInfoの
-                    // SubstringByTextElements(0, index);メソッドで切り取る。
-                    // Substring系のメソッドになっているので、切り取る範囲の終点を指定すればよい。
+                    // 取得したインデックスまでを切り取る。
 
-                    ret[i] = si.SubstringByTextElements(0, index);
+                    ret[i] = str.Substring(0, index);
 
                     // 文字列分割位置が最後尾に達したら無限ループ判定する。
-                    if (index >= si.LengthInTextElements) {
+                    if (index >= str.Length) {
                         Tools.trace("string splitted at just end of the string");
-                        Tools.trace("index=" + index + " si.LengthInTextElements=" + si.LengthInTextElements);
+                        Tools.trace("index=" + index + " str.Length=" + str.Length);
                         // Once the text is used up, the remaining slots receive "".
                         str = "";
                     } else {
-                        str = si.SubstringByTextElements(index);
+                        str = str.Substring(index);
                     }
                 } else {
                     ret[i] = str;

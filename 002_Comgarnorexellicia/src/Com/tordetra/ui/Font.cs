@@ -105,24 +105,24 @@ namespace com.tordetra.ui {
 
         /// <summary>
         /// Returns the index where the line that starts at offset ends so that it fits in width.
-        /// Offset, length and the result count text elements, so a surrogate pair is never split.
+        /// Offset, length and the result count chars, as the callers cut the text with them; a text
+        /// element (a surrogate pair, a half-width kana with its sound mark) is never split.
         /// A line feed ends the line after itself. When not even the first element fits, offset
         /// itself is returned.
         /// </summary>
         public int getLineBreak(string text, int offset, int length, int width) {
-            StringInfo si = new StringInfo(text);
-            int end = Math.Min(offset + length, si.LengthInTextElements);
+            int end = Math.Min(offset + length, text.Length);
             Paint p = getPaint();
             int index = offset;
             while (index < end) {
-                string element = si.SubstringByTextElements(index, 1);
+                string element = StringInfo.GetNextTextElement(text, index);
                 if (element[element.Length - 1] == '\n') {
-                    return index + 1;
+                    return index + element.Length;
                 }
-                if (p.MeasureText(si.SubstringByTextElements(offset, index + 1 - offset)) > width) {
+                if (p.MeasureText(text.Substring(offset, index + element.Length - offset)) > width) {
                     break;
                 }
-                index++;
+                index += element.Length;
             }
             return index;
         }

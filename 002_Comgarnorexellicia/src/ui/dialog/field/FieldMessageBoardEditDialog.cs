@@ -201,6 +201,8 @@ namespace com.garnorex.ellicia.ui.dialog.field
 				this.isKeyFlg = true;
 				return;
 			}
+			// The cursors move on the phone keys 2, 8, 4 and 6, which the number pad gives.
+			SmartphoneUIFlag.show(SmartphoneUIFlag.FLAG_NUM_PAD);
 			// While an add, delete or footprint request is pending, no key input is handled, but
 			// update() still runs so the pending result can be picked up.
 			if(!this.isConnect())
