@@ -648,13 +648,20 @@ namespace GameServer
 			w.PushWhole(p.Character, 5, 67, b.ToArray());
 		}
 
-		/// <summary>Whether the character's account refuses whispers from all but friends (ﾌﾚﾝﾄﾞ以外WHISPER: 拒否); the stand-in keeps no friends.</summary>
-		public static bool RefusesWhisper(Character c)
+		/// <summary>Whether the character's account refuses whispers from all but friends (ﾌﾚﾝﾄﾞ以外WHISPER: 拒否) and the sender is not one.</summary>
+		public static bool RefusesWhisper(World w, Character from, Character c)
 		{
 			sbyte v;
 			lock (c.Owner.Config)
 			{
-				return c.Owner.Config.TryGetValue(CONFIG_REJECT_WISPER, out v) && v == 1;
+				if (!c.Owner.Config.TryGetValue(CONFIG_REJECT_WISPER, out v) || v != 1)
+				{
+					return false;
+				}
+			}
+			lock (w.social)
+			{
+				return !w.friends.ContainsKey(c) || !w.friends[c].Contains(from);
 			}
 		}
 
