@@ -548,40 +548,49 @@ namespace GameServer
 			if (p != null)
 			{
 				p.Character.Money = Math.Max(0, p.Character.Money - money);
+				Log.Line("  5/70 " + p.Character.Name + " spends " + money + " (" + p.Character.Money + " left)");
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
 		}
 
 		/// <summary>
-		/// PlayerItemUse: byte n, n item id UTFs. Reply (getOriginalParameter, when ok): byte n result codes
-		/// (0 = used), then Tools_common.reiceiveItemData: int n items (none given).
+		/// PlayerItemUse: byte n, n item id UTFs (World.UseItem). Reply (getOriginalParameter, when ok): byte n result codes
+		/// (0 = used, 1 = an error), then Tools_common.reiceiveItemData: int n items (none given).
 		/// </summary>
 		static void ItemUse(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
+			FieldPresence p = Me(ctx);
+			int[] codes = new int[n];
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadUTF();
+				string id = req.ReadUTF();
+				codes[i] = p != null ? ctx.World.UseItem(p.Character, id) : 1;
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			reply.WriteByte(n);
 			for (int i = 0; i < n; i++)
 			{
-				reply.WriteByte(0);
+				reply.WriteByte(codes[i]);
 			}
 			reply.WriteInt(0);
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>PlayerItemDiscard: byte n, n x (UTF item id, int -stack).</summary>
+		/// <summary>PlayerItemDiscard: byte n, n x (UTF item id, int -stack); taken out of the bag (World.DiscardItem).</summary>
 		static void ItemDiscard(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
+			FieldPresence p = Me(ctx);
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadUTF();
-				req.ReadInt();
+				string id = req.ReadUTF();
+				int stack = -req.ReadInt();
+				if (p != null)
+				{
+					ctx.World.DiscardItem(p.Character, id, stack);
+				}
 			}
 			GameProtocol.WriteResult(reply, true, 0);
 			AddFieldPushes(ctx);
@@ -783,42 +792,51 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// PlayerLoginBonus: header only. Reply: result, error, then u8 points given now (0: no bonus script),
-		/// int points, u8 n items got + u8 n items next (LoginBonusItem); the stand-in gives no items.
+		/// PlayerLoginBonus: header only. Reply: result, error, then u8 points given now (World.LoginBonus; 0: no bonus
+		/// script), int points, u8 n items got + u8 n items next (LoginBonusItem); the stand-in gives no items.
 		/// </summary>
 		static void LoginBonus(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			FieldPresence p = Me(ctx);
 			GameProtocol.WriteResult(reply, true, 0);
-			reply.WriteByte(0);
+			reply.WriteByte(p != null ? ctx.World.LoginBonus(p) : 0);
 			reply.WriteInt(p != null ? p.LoginBonusPoint : 0);
 			reply.WriteByte(0);
 			reply.WriteByte(0);
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>PlayerItemRentalDiscard: byte 1, UTF item id. Reply: u8 n discarded ids (UTF); the stand-in's items never expire.</summary>
+		/// <summary>PlayerItemRentalDiscard: byte 1, UTF item id. Reply: u8 n discarded ids (UTF): the open rentals whose time is over (World.RentalEnded).</summary>
 		static void RentalDiscard(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int n = req.ReadUnsignedByte();
+			FieldPresence p = Me(ctx);
+			List<string> ended = new List<string>();
 			for (int i = 0; i < n; i++)
 			{
-				req.ReadUTF();
+				string id = req.ReadUTF();
+				if (p != null && ctx.World.RentalEnded(p.Character, id))
+				{
+					ended.Add(id);
+				}
 			}
 			GameProtocol.WriteResult(reply, true, 0);
-			reply.WriteByte(0);
+			reply.WriteByte(ended.Count);
+			ended.ForEach(reply.WriteUTF);
 			AddFieldPushes(ctx);
 		}
 
-		/// <summary>ECItemToPlayerBag: byte n, n EC item ids. Refused (result 0): the client keeps them in the EC bag.</summary>
+		/// <summary>ECItemToPlayerBag: byte n, n EC item ids, moved into the bag (World.EcItemsToBag). Result, error (2 bag full, 3 stack limit); refused, the client keeps them in the EC bag.</summary>
 		static void EcItemToBag(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
-			int n = req.ReadUnsignedByte();
-			for (int i = 0; i < n; i++)
+			int[] ids = new int[req.ReadUnsignedByte()];
+			for (int i = 0; i < ids.Length; i++)
 			{
-				req.ReadInt();
+				ids[i] = req.ReadInt();
 			}
-			GameProtocol.WriteResult(reply, false, 0);
+			FieldPresence p = Me(ctx);
+			int error = p != null ? ctx.World.EcItemsToBag(ctx.Account, p.Character, ids) : 1;
+			GameProtocol.WriteResult(reply, error == 0, error);
 			AddFieldPushes(ctx);
 		}
 

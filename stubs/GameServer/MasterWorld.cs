@@ -93,6 +93,8 @@ namespace GameServer
 		public int SphereSlotDefault = 1, SphereSlotRelease;
 		public int BonusStatusId = 1, SpecialBuffId, AttributeId = 7;
 		public int ComposeNeedMoney, ComposeNextGrade, ComposeOdds;
+		/// <summary>The item four of this one compose into (the next grade's master; the server's own, not sent).</summary>
+		public int ComposeItemId;
 		public int UpgradeId = 1;
 		public int[] MaleMbacIds = new int[0], MaleTexIds = new int[0], FemaleMbacIds = new int[0], FemaleTexIds = new int[0];
 		// consumption
@@ -100,8 +102,8 @@ namespace GameServer
 		public string ScriptFile = "";
 		// sphere
 		public int SphereFlag = 1, Group = 1;
-		/// <summary>Days a rental item lasts once opened; 0 = not a rental (PlayerItem.Rental).</summary>
-		public int RentalDays;
+		/// <summary>Seconds a rental item lasts once opened; 0 = not a rental (PlayerItem.Rental).</summary>
+		public long RentalSeconds;
 		public int RowId { get { return Id; } }
 
 		/// <summary>MasterItem.createMaster: byte category, then read of the category's class; a sphere set in a slot is written without the category.</summary>
@@ -257,7 +259,7 @@ namespace GameServer
 		public List<MstItem> Items = new List<MstItem>
 		{
 			new MstItem { Id = 1, Category = 1, SubCategory = 1, Name = "ショートソード", CommentId = 1, BuyPrice = 100, SellPrice = 50,
-				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 10,
+				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 10, SphereSlotRelease = 1, ComposeNextGrade = 2, ComposeOdds = 70, ComposeNeedMoney = 200, ComposeItemId = 27,
 				MaleMbacIds = new[] { 2001 }, MaleTexIds = new[] { 2101 }, FemaleMbacIds = new[] { 2001 }, FemaleTexIds = new[] { 2101 } },
 			new MstItem { Id = 2, Category = 1, SubCategory = 2, Name = "布の服", CommentId = 2, BuyPrice = 80, SellPrice = 40,
 				EquipmentSlots = new[] { 2 }, HiddenParts = new[] { 3 }, Def = 5, UseFlag = 1 | 2 | 4 | 8 | 16 | 32,
@@ -266,7 +268,7 @@ namespace GameServer
 			new MstItem { Id = 4, Category = 4, Name = "力のスフィア", CommentId = 4, BuyPrice = 500, SellPrice = 250 },
 			new MstItem { Id = 5, Category = 3, Name = "薬草", CommentId = 5, BuyPrice = 5, SellPrice = 2 },
 			new MstItem { Id = 6, Category = 1, SubCategory = 2, Name = "リボン", CommentId = 6, BuyPrice = 300, SellPrice = 150,
-				EquipmentSlots = new[] { 1 }, UseFlag = 1 | 2 | 4 | 8 | 16 | 32, AvatarRank = 1, SphereSlotDefault = 0,
+				EquipmentSlots = new[] { 1 }, UseFlag = 1 | 2 | 4 | 8 | 16 | 32, AvatarRank = 1, SphereSlotDefault = 0, BonusStatusId = 2,
 				MaleMbacIds = new[] { 2004 }, MaleTexIds = new[] { 2104 }, FemaleMbacIds = new[] { 2004 }, FemaleTexIds = new[] { 2104 } },
 			// MasterWeapon.FISHING: the rod FieldEventPlace.isFishing wants in the right hand.
 			new MstItem { Id = 7, Category = 1, SubCategory = 1, Name = "釣竿", CommentId = 7, BuyPrice = 200, SellPrice = 100,
@@ -275,7 +277,22 @@ namespace GameServer
 			// The mount item MasterMount 1 (馬) asks for in the bag.
 			new MstItem { Id = 8, Category = 6, Name = "馬の手綱", CommentId = 8, BuyPrice = 1000, SellPrice = 1, UseFlag = 1 },
 			new MstItem { Id = 9, Category = 1, SubCategory = 1, Name = "レンタルソード", CommentId = 9, BuyPrice = 0, SellPrice = 0,
-				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 30, UseFlag = 1, RentalDays = 7,
+				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 30, UseFlag = 1, RentalSeconds = 7 * 24 * 3600,
+				MaleMbacIds = new[] { 2001 }, MaleTexIds = new[] { 2101 }, FemaleMbacIds = new[] { 2001 }, FemaleTexIds = new[] { 2101 } },
+			// The crafts' consumables and materials (the side tables below name them).
+			new MstItem { Id = 20, Category = 2, Name = "スフィア破壊の粉", CommentId = 20, BuyPrice = 50, SellPrice = 25 },
+			new MstItem { Id = 21, Category = 2, Name = "スフィア抽出の粉", CommentId = 21, BuyPrice = 200, SellPrice = 100 },
+			new MstItem { Id = 22, Category = 3, Name = "解放の石", CommentId = 22, BuyPrice = 300, SellPrice = 150 },
+			new MstItem { Id = 23, Category = 2, Name = "合成の粉", CommentId = 23, BuyPrice = 300, SellPrice = 150 },
+			new MstItem { Id = 24, Category = 2, Name = "移行の粉", CommentId = 24, BuyPrice = 300, SellPrice = 150 },
+			new MstItem { Id = 25, Category = 3, Name = "守りの札", CommentId = 25, BuyPrice = 100, SellPrice = 50 },
+			new MstItem { Id = 26, Category = 2, Name = "ポーションのレシピ", CommentId = 26, BuyPrice = 100, SellPrice = 50, RecipeId = 1 },
+			// ショートソード's next grade (ComposeItemId).
+			new MstItem { Id = 27, Category = 1, SubCategory = 1, Name = "ショートソード・ユニーク", CommentId = 27, BuyPrice = 800, SellPrice = 400,
+				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 20, SphereSlotDefault = 2,
+				MaleMbacIds = new[] { 2001 }, MaleTexIds = new[] { 2101 }, FemaleMbacIds = new[] { 2001 }, FemaleTexIds = new[] { 2101 } },
+			new MstItem { Id = 28, Category = 1, SubCategory = 1, Name = "お試しソード", CommentId = 28, BuyPrice = 0, SellPrice = 0,
+				EquipmentSlots = new[] { 4 }, WeaponId = 2, Atk = 30, UseFlag = 1, RentalSeconds = 3,
 				MaleMbacIds = new[] { 2001 }, MaleTexIds = new[] { 2101 }, FemaleMbacIds = new[] { 2001 }, FemaleTexIds = new[] { 2101 } },
 			// guild.CREATE_ITEM_MASTER_ID
 			new MstItem { Id = 122, Category = 6, Name = "ギルド章", CommentId = 122, BuyPrice = 10000, SellPrice = 1, UseFlag = 1 | 8 },
@@ -313,6 +330,15 @@ namespace GameServer
 			{ 7, "魚を釣るための竿。" },
 			{ 8, "馬に乗るための手綱。" },
 			{ 9, "開封してから7日間使える剣。" },
+			{ 20, "装備のスフィアを壊して外す。" },
+			{ 21, "装備のスフィアを壊さずに外す。" },
+			{ 22, "装備のスフィア枠を1つ解放する。" },
+			{ 23, "アバターを合成する。" },
+			{ 24, "アバターのボーナスを別のアバターへ移す。" },
+			{ 25, "強化に失敗しても装備を守る。" },
+			{ 26, "ポーションの作り方を覚える。" },
+			{ 27, "ショートソードを4本合成した剣。" },
+			{ 28, "開封してから3秒だけ使える剣。" },
 			{ 122, "ギルドを作るための章。" },
 			{ 123, "ルーレットで使うメダル。" },
 			{ 225, "魚を釣る技術。" },
@@ -342,9 +368,16 @@ namespace GameServer
 			new object[] { 4, "スフィア", new object[] { new object[] { 1, "スフィア", 1 } } },
 		};
 		/// <summary>2/32: id, odds ids per upgrade level (int[][]).</summary>
-		public List<object[]> ItemUpgrades = new List<object[]> { new object[] { 1, new[] { new[] { 1 } } } };
-		/// <summary>2/33: id, odds, failureType, needMoney, item ids (int[]), stacks (int[]).</summary>
-		public List<object[]> ItemUpgradeOdds = new List<object[]> { new object[] { 1, 100, 0, 100, new[] { 5 }, new[] { 1 } } };
+		public List<object[]> ItemUpgrades = new List<object[]> { new object[] { 1, new[] { new[] { 1, 2 }, new[] { 3 }, new[] { 4 }, new[] { 5 } } } };
+		/// <summary>2/33: id, odds, failureType (MasterItemUpgradeFailure.TYPE_*: 1 delete, 2 reset, 3 down, 4 keep), needMoney, item ids (int[]), stacks (int[]).</summary>
+		public List<object[]> ItemUpgradeOdds = new List<object[]>
+		{
+			new object[] { 1, 100, 0, 100, new[] { 5 }, new[] { 1 } },
+			new object[] { 2, 50, 4, 50, new[] { 5 }, new[] { 1 } },
+			new object[] { 3, 60, 3, 200, new[] { 5 }, new[] { 2 } },
+			new object[] { 4, 40, 2, 300, new[] { 5 }, new[] { 3 } },
+			new object[] { 5, 30, 1, 500, new[] { 5 }, new[] { 4 } },
+		};
 		/// <summary>
 		/// 2/6: id, name, itemId, speedMultiply, scale, jointId, castingId, castTime, delay, constraintLevel,
 		/// necessary skill id, its level, traceId, mbacId, texture ids (int[]), motionId, motion wait, motion run.
@@ -359,6 +392,8 @@ namespace GameServer
 		};
 		/// <summary>2/34: id, name, level, needSkillId, needSkillLevel, production ids (int[]), item name ids (int[]).</summary>
 		public List<object[]> ItemRecipes = new List<object[]> { new object[] { 1, "ポーション作成", 1, 1, 1, new[] { 1 }, new[] { 3 } } };
+		/// <summary>2/35: id, product item id, odds, oddsMax, material item ids (int[]), stacks (int[]).</summary>
+		public List<object[]> ItemProductions = new List<object[]> { new object[] { 1, 3, 80, 100, new[] { 5 }, new[] { 2 } } };
 		/// <summary>2/27: id, categoryId, bonusStatusId, delay, odds, type, group, resistType.</summary>
 		public List<object[]> Buffs = new List<object[]> { new object[] { 1, 1, 1, 60000, 100, 1, 1, 0 } };
 		/// <summary>2/20: id, name.</summary>
@@ -370,10 +405,10 @@ namespace GameServer
 		/// <summary>The tables 2/4 sends after its items: slot release (item, level), sphere remove (item, type),
 		/// upgrade failure (item, type, multiOdds), compose (item, type), compose failure (item), production
 		/// failure (item), production support (item, capacity, oddsMax), fishing cost (item, needSkillPoint).</summary>
-		public List<int[]> ItemSlotReleases = new List<int[]> { new[] { 1, 1 } };
-		public List<int[]> ItemSphereRemoves = new List<int[]> { new[] { 5, 1 } };
-		public List<int[]> ItemUpgradeFailures = new List<int[]> { new[] { 5, 1, 100 } };
-		public List<int[]> ItemComposes = new List<int[]> { new[] { 4, 1 } };
+		public List<int[]> ItemSlotReleases = new List<int[]> { new[] { 22, 9 } };
+		public List<int[]> ItemSphereRemoves = new List<int[]> { new[] { 20, 1 }, new[] { 21, 2 } };
+		public List<int[]> ItemUpgradeFailures = new List<int[]> { new[] { 25, 4, 100 } };
+		public List<int[]> ItemComposes = new List<int[]> { new[] { 23, 1 }, new[] { 24, 2 } };
 		public List<int[]> ItemComposeFailures = new List<int[]> { new[] { 5 } };
 		public List<int[]> ItemProductionFailures = new List<int[]> { new[] { 5 } };
 		public List<int[]> ItemProductionSupports = new List<int[]> { new[] { 5, 10, 10 } };

@@ -44,6 +44,8 @@ namespace GameServer
 		public int ItemBagSlot = 40;
 		public int ItemBagSlotBonus;
 		public int RecipeSlotMax = 5;
+		/// <summary>The recipes learned (5/74; lock the list to change it).</summary>
+		public List<int> Recipes = new List<int>();
 		public List<EquipLook> Equipment = new List<EquipLook>();
 		public List<EquipLook> Avatars = new List<EquipLook>();
 		/// <summary>The bag (Items.cs); lock the list to change it.</summary>
@@ -175,6 +177,7 @@ namespace GameServer
 					for (int k = 0; k < (ItemMaster(i[0]).Category == 1 ? i[1] : 1); k++)
 					{
 						n.Items.Add(NewItem(i[0], ItemMaster(i[0]).Category == 1 ? 1 : i[1]));
+						n.Items[n.Items.Count - 1].Bonus = BonusRow(i.Length > 2 ? i[2] : 0);
 					}
 				}
 				MstJob j = Jobs.Find(x => x.Id == job);
@@ -542,15 +545,30 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>ECItemBagRequest: DataRequest (page, length), int category. Reply: int page, int n, int category, ECItem x n, int total (the account's premium bag is empty).</summary>
+		/// <summary>ECItemBagRequest: DataRequest (page, length), int category. Reply: int page, int n, int category, ECItem x n (int id, Item) of the account's premium bag of that item category, int total.</summary>
 		static void ECItemBag(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			DataRequest r = DataRequest.Read(req);
 			int category = req.ReadInt();
+			List<EcItem> ec = ctx.Account != null ? ctx.World.EcItemsOf(ctx.Account) : new List<EcItem>();
+			List<EcItem> page;
+			lock (ec)
+			{
+				page = ec.FindAll(e => ctx.World.ItemMaster(e.Item.MasterId).Category == category);
+			}
+			int total = page.Count;
+			int from = Math.Min(total, (Math.Max(r.Page, 1) - 1) * r.Length);
+			page = page.GetRange(from, Math.Min(r.Length, total - from));
+			Log.Line("  13/1 premium bag, category " + category + ": " + total + (total > 0 ? " (" + string.Join(", ", page.ConvertAll(e => e.Id + " " + ctx.World.ItemMaster(e.Item.MasterId).Name + " x" + e.Item.Stack)) + ")" : ""));
 			reply.WriteInt(r.Page);
-			reply.WriteInt(0);
+			reply.WriteInt(page.Count);
 			reply.WriteInt(category);
-			reply.WriteInt(0);
+			foreach (EcItem e in page)
+			{
+				reply.WriteInt(e.Id);
+				ctx.World.WriteItem(reply, e.Item);
+			}
+			reply.WriteInt(total);
 		}
 
 		/// <summary>
@@ -733,7 +751,11 @@ namespace GameServer
 			Character c = Playing(ctx);
 			reply.WriteInt(1);
 			reply.WriteInt(c.RecipeSlotMax);
-			reply.WriteInt(0);
+			lock (c.Recipes)
+			{
+				reply.WriteInt(c.Recipes.Count);
+				c.Recipes.ForEach(reply.WriteInt);
+			}
 		}
 	}
 }

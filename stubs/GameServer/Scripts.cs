@@ -187,7 +187,8 @@ namespace GameServer
 			int top = s.Label();
 			s.Menu(
 				ScriptWriter.Row("ショップ", () => s.Menu(
-					ScriptWriter.Row("買う", () => s.Com(4, s.Ints(s.Int(3), s.Int(5), s.Int(1), s.Int(2), s.Int(6), s.Int(7), s.Int(122), s.Int(123)))),
+					ScriptWriter.Row("買う", () => s.Com(4, s.Ints(s.Int(3), s.Int(5), s.Int(1), s.Int(2), s.Int(6), s.Int(7), s.Int(122), s.Int(123),
+						s.Int(20), s.Int(21), s.Int(22), s.Int(23), s.Int(24), s.Int(25), s.Int(26)))),
 					ScriptWriter.Row("売る", () => s.Com(5)))),
 				ScriptWriter.Row("倉庫", () => s.Com(22)),
 				ScriptWriter.Row("オークション", () => s.Menu(
@@ -225,8 +226,8 @@ namespace GameServer
 					ScriptWriter.Row("ルーレット", () => s.Com(172, s.Int(2), s.Int(123))),
 					ScriptWriter.Row("クリスタルバトル", () => s.Com(155)))),
 				ScriptWriter.Row("その他", () => s.Menu(
-					ScriptWriter.Row("バッグを広げる", () => s.Com(37, s.Int(10))),
-					ScriptWriter.Row("レシピ枠を広げる", () => s.Com(109, s.Int(5))),
+					ScriptWriter.Row("バッグを広げる", () => { s.Com(37, s.Int(10)); s.Com(36); Tell(s, "バッグが", s.GetReturn(), "枠になりました。"); }),
+					ScriptWriter.Row("レシピ枠を広げる", () => { s.Com(109, s.Int(5)); s.Com(108); Tell(s, "レシピ枠が", s.GetReturn(), "になりました。"); }),
 					ScriptWriter.Row("100イデア寄付する", () => s.Com(21, s.Int(100))),
 					ScriptWriter.Row("ソサエティに入る", () => s.Com(150, s.Int(1))),
 					ScriptWriter.Row("ソサエティを抜ける", () => s.Com(151)),
@@ -236,6 +237,14 @@ namespace GameServer
 				ScriptWriter.Row("やめる", () => { s.Com(2); s.End(); }));
 			s.Goto(top);
 			return s.ToArray();
+		}
+
+		/// <summary>Command 1 with one line: text, a number parameter, text.</summary>
+		static void Tell(ScriptWriter s, string before, int number, string after)
+		{
+			int line = s.Str("");
+			s.SetString(line, s.Str(before), number, s.Str(after));
+			s.Com(1, s.Ints(line));
 		}
 
 		/// <summary>Field 1's script place: a sign.</summary>

@@ -188,7 +188,13 @@ namespace Ellicia.Tests
 		{
 			LoadMasters();
 			Park();
-			AccountPlayer player = Server.Create(Server.Certify(), name);
+			return Enter(Server.Create(Server.Certify(), name));
+		}
+
+		// A character of the account the game certified last, logged in from the character list.
+		public FieldScene Enter(AccountPlayer player)
+		{
+			Park();
 			Server.LogIn(player);
 			// A scene switch the game was still making (a relogin after the shop) may come after this one.
 			Scene before = Scene;
@@ -199,7 +205,24 @@ namespace Ellicia.Tests
 				WaitFor(() => Scene != before && Scene is FieldScene && Loaded && ((FieldScene)Scene).allCharacterList != null, 10000);
 			}
 			Assert.True(Scene != before && Scene is FieldScene, Programs.Text(Server.Log));
-			return (FieldScene)Scene;
+			FieldScene fs = (FieldScene)Scene;
+			CloseLoginBonus(fs);
+			return fs;
+		}
+
+		// The day's first login gives a login bonus point, whose script (sc_loginbonus.bin) opens once the field is
+		// idle: 決定 closes it, as a player does.
+		void CloseLoginBonus(FieldScene fs)
+		{
+			Assert.True(WaitFor(() => Run(() => fs.playerLoginBonusJob.playerLoginBonus != null && fs.playerLoginBonusJob.playerLoginBonus.currentPoint > 0)), Programs.Text(Server.Log));
+			if (fs.playerLoginBonusJob.playerLoginBonus.lastGivenPoint == 0)
+			{
+				return;
+			}
+			System.Reflection.FieldInfo script = typeof(com.garnorex.ellicia.ui.dialog.ScriptDialog).GetField("script", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.True(WaitFor(() => Run(() => fs.dialog.getScriptDialogInstance() != null && script.GetValue(fs.dialog.getScriptDialogInstance()) != null && ((com.garnorex.ellicia.script.Script)script.GetValue(fs.dialog.getScriptDialogInstance())).state == 1)));
+			Key(Keycode.Space);
+			Assert.True(WaitFor(() => Run(() => !fs.dialog.isActive())));
 		}
 	}
 }
