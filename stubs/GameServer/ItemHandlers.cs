@@ -1,6 +1,7 @@
 // Stands in for the game server's item services: the bag, premium bag, spheres, compose, rental, login bonus, NPC shop, warehouse, upgrade, production and the auction.
 using System;
 using System.Collections.Generic;
+using System.Text;
 
 namespace GameServer
 {
@@ -67,6 +68,14 @@ namespace GameServer
 				}
 				return list;
 			}
+		}
+
+		/// <summary>Whether a text holds (or is) another, compared in NFKC, as the search dialogs write names in half-width kana.</summary>
+		public static bool SameText(string text, string part, bool within)
+		{
+			text = text.Normalize(NormalizationForm.FormKC);
+			part = part.Normalize(NormalizationForm.FormKC);
+			return within ? text.IndexOf(part, StringComparison.Ordinal) >= 0 : text == part;
 		}
 
 		/// <summary>PlayerItemUse of one item: a consumable's stack goes down by one, a recipe item teaches its recipe when the list has room. 0 used, 1 refused.</summary>
@@ -170,11 +179,14 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Whether an item is what a search asks for (warehouse 4/5, auction 15/1): part of its name, category and sub-category, use level range, job (0 = any).</summary>
+		/// <summary>
+		/// Whether an item is what a search asks for (warehouse 4/5, auction 15/1): part of its name (the search dialogs send it
+		/// in half-width kana: compared by NFKC), category and sub-category, use level range, job (0 = any).
+		/// </summary>
 		public bool Matches(PlayerItem it, string name, int category, int sub, int maxLv, int minLv, int job)
 		{
 			MstItem m = ItemMaster(it.MasterId);
-			if (name != "" && m.Name.IndexOf(name, StringComparison.Ordinal) < 0)
+			if (name != "" && !SameText(m.Name, name, true))
 			{
 				return false;
 			}
@@ -699,7 +711,7 @@ namespace GameServer
 							w.Take(c.Items, insurance.Id, 1);
 						}
 						c.Money -= I(odds[3]);
-						int type = success ? 0 : failure == 0 ? MasterUpgradeKeep : failure;
+						int type = success ? 0 : failure == 0 ? FAILURE_KEEP : failure;
 						int before = it.Upgrade;
 						if (success)
 						{
@@ -737,7 +749,7 @@ namespace GameServer
 		}
 
 		/// <summary>MasterItemUpgradeFailure.TYPE_KEEP: what a failed upgrade of a row without a failure type does.</summary>
-		const int MasterUpgradeKeep = 4;
+		const int FAILURE_KEEP = 4;
 
 		/// <summary>
 		/// PlayerItemBuy (the NPC shop; /getitem): u8 n, n x (int master id, int stack). Reply: result, error (1 failed, 2 money,
@@ -1150,7 +1162,7 @@ namespace GameServer
 			List<AuctionListing> found;
 			lock (w.Auctions)
 			{
-				found = w.Auctions.FindAll(l => !l.Sold && Left(l) > 0 && (exhibitor == "" || l.Seller.Name == exhibitor)
+				found = w.Auctions.FindAll(l => !l.Sold && Left(l) > 0 && (exhibitor == "" || World.SameText(l.Seller.Name, exhibitor, false))
 					&& (maxPrice == 0 || l.Price <= maxPrice) && l.Price >= minPrice && w.Matches(l.Item, name, category, sub, maxLv, minLv, job));
 			}
 			if (sort == 1)
