@@ -273,6 +273,7 @@ namespace com.garnorex.ellicia{
 			
 			cursorIcon.nextImage ();
 			
+			SmartphoneUIFlag.show(1);
 			////決定
 			if(Key.isKeyPush(Key.CENTER)){
 				//SE

@@ -219,8 +219,9 @@ namespace GameServer
 
 		public List<MstJob> Jobs = new List<MstJob>
 		{
-			new MstJob { Id = 1, Name = "ソードマン", Category = 2, SkillIds = new[] { 1, 2 } },
-			new MstJob { Id = 18, Name = "見習い冒険者", Category = 1, SkillIds = new[] { 1, 2 } },
+			// Fishing (FieldEventPlace.isFishing wants it set) is a skill of every job, so it takes a current skill slot.
+			new MstJob { Id = 1, Name = "ソードマン", Category = 2, SkillIds = new[] { 1, 2, FishingSkillId } },
+			new MstJob { Id = 18, Name = "見習い冒険者", Category = 1, SkillIds = new[] { 1, 2, FishingSkillId } },
 		};
 
 		/// <summary>Hair models (mbac ids) per sex, offered at character creation.</summary>
@@ -272,6 +273,9 @@ namespace GameServer
 			new MstItem { Id = 7, Category = 1, SubCategory = 1, Name = "釣竿", CommentId = 7, BuyPrice = 200, SellPrice = 100,
 				EquipmentSlots = new[] { 4 }, WeaponId = 10, Atk = 1, SphereSlotDefault = 0,
 				MaleMbacIds = new[] { 2005 }, MaleTexIds = new[] { 2105 }, FemaleMbacIds = new[] { 2005 }, FemaleTexIds = new[] { 2105 } },
+			// What the fishing place's field work gives (World.FishingCatches).
+			new MstItem { Id = 130, Category = 3, Name = "アユ", CommentId = 130, BuyPrice = 30, SellPrice = 15 },
+			new MstItem { Id = 131, Category = 3, Name = "コイ", CommentId = 131, BuyPrice = 80, SellPrice = 40 },
 			// The mount item MasterMount 1 (馬) asks for in the bag.
 			new MstItem { Id = 8, Category = 6, Name = "馬の手綱", CommentId = 8, BuyPrice = 1000, SellPrice = 1, UseFlag = 1 },
 			new MstItem { Id = 9, Category = 1, SubCategory = 1, Name = "レンタルソード", CommentId = 9, BuyPrice = 0, SellPrice = 0,
@@ -290,6 +294,12 @@ namespace GameServer
 			new MstWeapon { Id = 3, Name = "弓", IsLongRange = true, MotionFileId = 12, TraceFileId = 22 },
 			// MasterWeapon.KNUCKLE: the weapon of an empty right hand (PCModel.getWeaponId)
 			new MstWeapon { Id = 4, Name = "拳", MotionFileId = 11, TraceFileId = 21 },
+			// LoadMasterDataScene keeps the reply as it comes and reads it by id - 1, so the ids run on to the rod's without a gap.
+			new MstWeapon { Id = 5, Name = "槍", MotionFileId = 12, TraceFileId = 22 },
+			new MstWeapon { Id = 6, Name = "斧", MotionFileId = 12, TraceFileId = 22 },
+			new MstWeapon { Id = 7, Name = "杖", IsMagicAttack = true, MotionFileId = 12, TraceFileId = 22 },
+			new MstWeapon { Id = 8, Name = "短剣", MotionFileId = 12, TraceFileId = 22 },
+			new MstWeapon { Id = 9, Name = "銃", IsLongRange = true, MotionFileId = 12, TraceFileId = 22 },
 			new MstWeapon { Id = 10, Name = "釣竿", MotionFileId = 12, TraceFileId = 22 },
 		};
 
@@ -311,6 +321,8 @@ namespace GameServer
 			{ 5, "薬の材料になる草。" },
 			{ 6, "かわいいリボン。アバターにもなる。" },
 			{ 7, "魚を釣るための竿。" },
+			{ 130, "川で釣れる小さな魚。" },
+			{ 131, "池で釣れる大きな魚。" },
 			{ 8, "馬に乗るための手綱。" },
 			{ 9, "開封してから7日間使える剣。" },
 			{ 122, "ギルドを作るための章。" },
@@ -355,7 +367,9 @@ namespace GameServer
 		/// <summary>2/44: arenaId, start positions (object[] of {fieldId, team, x, y, z, direction}).</summary>
 		public List<object[]> FortBattles = new List<object[]>
 		{
-			new object[] { 1, new object[] { new object[] { 1, 1, 0f, 0f, -10f, 0f }, new object[] { 1, 2, 0f, 0f, 10f, 180f } } },
+			// The arena is field 1's ground south of the start, clear of its event places.
+			new object[] { 1, new object[] { new object[] { 1, 1, FieldPackage.START_X - 10, FieldPackage.GroundHeight, FieldPackage.START_Z - 16, 90f },
+				new object[] { 1, 2, FieldPackage.START_X + 10, FieldPackage.GroundHeight, FieldPackage.START_Z - 16, 270f } } },
 		};
 		/// <summary>2/34: id, name, level, needSkillId, needSkillLevel, production ids (int[]), item name ids (int[]).</summary>
 		public List<object[]> ItemRecipes = new List<object[]> { new object[] { 1, "ポーション作成", 1, 1, 1, new[] { 1 }, new[] { 3 } } };

@@ -264,7 +264,7 @@ namespace GameServer
 			GameProtocol.Register(12, 3, "FriendListRequest", CountOnly);
 			GameProtocol.Register(14, 1, "BlackListRequest", CountOnly);
 			GameProtocol.Register(5, 74, "RecipeRequest", Recipe);
-			GameProtocol.Register(5, 78, "FieldWorkConfigRequest", CountOnly);
+			GameProtocol.Register(5, 78, "FieldWorkConfigRequest", ActivityHandlers.FieldWorkConfig);
 		}
 
 		static Character Playing(GameRequest ctx)
@@ -716,8 +716,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// FriendListRequest (int n, Friend.read each), BlackListRequest (int n, UTF id + UTF name each),
-		/// FieldWorkConfigRequest (int n, FieldWorkConfig.read each; 0 keeps the client's defaults):
+		/// FriendListRequest (int n, Friend.read each), BlackListRequest (int n, UTF id + UTF name each):
 		/// DataRequest mode; nothing registered yet, so n = 0.
 		/// </summary>
 		static void CountOnly(GameRequest ctx, JavaReader req, JavaWriter reply)

@@ -223,7 +223,12 @@ namespace GameServer
 					ScriptWriter.Row("旅立ちの丘へ", () => s.Com(113, s.Int(2))))),
 				ScriptWriter.Row("遊ぶ", () => s.Menu(
 					ScriptWriter.Row("ルーレット", () => s.Com(172, s.Int(2), s.Int(123))),
-					ScriptWriter.Row("クリスタルバトル", () => s.Com(155)))),
+					ScriptWriter.Row("クリスタルバトル", () =>
+					{
+						// 1: a battle started from the room list; the talk ends there.
+						s.Com(155);
+						s.If(s.GetReturn(), () => { s.Com(2); s.End(); });
+					}))),
 				ScriptWriter.Row("その他", () => s.Menu(
 					ScriptWriter.Row("バッグを広げる", () => s.Com(37, s.Int(10))),
 					ScriptWriter.Row("レシピ枠を広げる", () => s.Com(109, s.Int(5))),

@@ -43,12 +43,13 @@ namespace Ellicia.Tests
             var req = new MasterItemRequest();
             Assert.True(req.getParameter(new DataInputStream(new ByteArrayInputStream(bytes.toByteArray()))));
 
-            // As LoadMasterDataScene stores them: each row at its id minus 1.
+            // As LoadMasterDataScene stores them: each row at its id minus 1 (in a table of the test's own, as the game
+            // run in the test process keeps MasterData's).
             MasterItem[] rows = (MasterItem[]) req.datas;
-            MasterData.MASTER_ITEMS = new MasterItem[3];
-            foreach (MasterItem row in rows) MasterData.MASTER_ITEMS[row.id - 1] = row;
+            MasterItem[] items = new MasterItem[3];
+            foreach (MasterItem row in rows) items[row.id - 1] = row;
 
-            var sword = Assert.IsType<MasterEquipment>(MasterData.MASTER_ITEMS[0]);
+            var sword = Assert.IsType<MasterEquipment>(items[0]);
             Assert.Equal("Sword", sword.getName());
             Assert.Equal(100, sword.buyPrice);
             Assert.Equal(new sbyte[] { 4 }, sword.equipmentSlot);
@@ -58,12 +59,12 @@ namespace Ellicia.Tests
             Assert.True(sword.isUseFlag(MasterItem.USE_SELL));
             Assert.False(sword.isUseFlag(MasterItem.USE_AVATAR));
 
-            var potion = Assert.IsType<MasterConsumption>(MasterData.MASTER_ITEMS[1]);
+            var potion = Assert.IsType<MasterConsumption>(items[1]);
             Assert.Equal(2, potion.categoryId);
             Assert.Equal(50, potion.recoveryHP);
             Assert.Null(potion.scriptFile);
 
-            var sphere = Assert.IsType<MasterSphere>(MasterData.MASTER_ITEMS[2]);
+            var sphere = Assert.IsType<MasterSphere>(items[2]);
             Assert.Equal("Fire Sphere", sphere.getName());
             Assert.True(sphere.isSphereFlag(MasterSphere.SPHERE_WEAPON));
             Assert.False(sphere.isSphereFlag(MasterSphere.SPHERE_HEAD));

@@ -1,0 +1,197 @@
+using System;
+using System.Reflection;
+using Android.Views;
+using com.garnorex.ellicia;
+using com.garnorex.ellicia.character;
+using com.garnorex.ellicia.config;
+using com.garnorex.ellicia.data.field;
+using com.garnorex.ellicia.fieldwork;
+using com.garnorex.ellicia.framework.scene;
+using com.garnorex.ellicia.item;
+using com.garnorex.ellicia.master.events;
+using com.garnorex.ellicia.MiniGame;
+using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.protocol.request.player;
+using com.garnorex.ellicia.network.protocol.set;
+using com.garnorex.ellicia.network.protocol.set.player;
+using com.garnorex.ellicia.script;
+using com.garnorex.ellicia.ui;
+using com.garnorex.ellicia.ui.dialog;
+using com.garnorex.ellicia.ui.dialog.field;
+using Xunit;
+using MiniGameJob = com.garnorex.ellicia.framework.job.field.MiniGame;
+
+namespace Ellicia.Tests
+{
+	// The world activities in the game run in the test process, against its server stand-in: the sign's
+	// script place, fishing, the roulette and the fort battle that 案内人's 遊ぶ opens.
+	[Collection("GameSettings")]
+	public class ActivityTests
+	{
+		readonly GameApp app = GameApp.Start();
+
+		static readonly FieldInfo ScriptField = typeof(ScriptDialog).GetField("script", BindingFlags.NonPublic | BindingFlags.Instance);
+		static readonly FieldInfo CursorField = typeof(ScriptDialog).GetField("cursor", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		static float Window(int ui)
+		{
+			return ui * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
+		}
+
+		Script ScriptShown(FieldScene fs, int state)
+		{
+			Script script = null;
+			Assert.True(GameApp.WaitFor(() => (script = app.Run(() => fs.dialog.getScriptDialogInstance() != null ? (Script)ScriptField.GetValue(fs.dialog.getScriptDialogInstance()) : null)) != null && app.Run(() => script.state) == state), Programs.Text(app.Server.Log));
+			return script;
+		}
+
+		// 案内人 talked to as PCControl does, then the rows of its menu chosen with 決定.
+		void GuideRows(FieldScene fs, params int[] rows)
+		{
+			CharacterBase npc = null;
+			Assert.True(GameApp.WaitFor(() => (npc = app.Run(() => FindNpc(fs))) != null && npc.distance <= 12f));
+			app.Run(() =>
+			{
+				fs.target.character = npc;
+				fs.pcControl.actionStart(0);
+			});
+			ScriptShown(fs, 1);
+			app.Key(Keycode.Space);
+			foreach (int row in rows)
+			{
+				Script script = ScriptShown(fs, 2);
+				app.Run(() => ((MenuCursor)CursorField.GetValue(fs.dialog.getScriptDialogInstance())).point = row);
+				app.Key(Keycode.Space);
+			}
+		}
+
+		static CharacterBase FindNpc(FieldScene fs)
+		{
+			for (CharacterBase c = fs.allCharacterList.character; c != null; c = c.next)
+			{
+				if (c.type == 3)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		// Walking into the sign's place (FieldEventPlace) runs its script from the resource server to its end.
+		[Fact]
+		public void SignPlaceRunsItsScriptToTheEnd()
+		{
+			FieldScene fs = app.EnterField("Reader" + app.Server.Http);
+			MasterScriptPlace sign = null;
+			Assert.True(GameApp.WaitFor(() => (sign = app.Run(() => fs.fieldEvent.eventPlaces == null ? null : (MasterScriptPlace)Array.Find(fs.fieldEvent.eventPlaces, p => p.type == 1))) != null));
+			app.Run(() =>
+			{
+				fs.pc.setPosition(sign.x, sign.y, sign.z);
+				fs.pc.isMove = true;
+				fs.fieldEvent.onExecute(com.garnorex.ellicia.Ellicia.gameThread);
+			});
+			Script script = ScriptShown(fs, 1);
+			Assert.Equal("古い立て札がある。", script.dialogMessages[0]);
+			app.Key(Keycode.Space);
+			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isScript())));
+			Assert.Contains("GET /res/sc_place_001.bin -> 200", Programs.Text(app.Server.Log));
+		}
+
+		// 釣り設定 shows the fishing skill's bait and saves the bait (5/79, read back by 5/78); a cast's
+		// catch (5/76) comes back as the fish in the bag (5/39) and a fishing point more (5/63).
+		[Fact]
+		public void FishingSettingIsKeptAndACatchArrivesInTheBag()
+		{
+			FieldScene fs = app.EnterField("Angler" + app.Server.Http);
+			app.Run(() =>
+			{
+				fs.fieldMenu.fieldMenuFishing.open(null);
+				fs.fieldMenu.setReserveMenu(fs.fieldMenu.fieldMenuFishing);
+			});
+			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.fieldMenu.currentMenu == fs.fieldMenu.fieldMenuFishing)));
+			// 決定 on the bait row lists the baits the fishing skill can use: 解除, then the herbs.
+			app.Key(Keycode.Space);
+			FieldInfo itemsField = typeof(com.garnorex.ellicia.ui.menu.field.FieldMenuFishing).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance);
+			Item[] baits = null;
+			Assert.True(GameApp.WaitFor(() => (baits = app.Run(() => (Item[])itemsField.GetValue(fs.fieldMenu.fieldMenuFishing))) != null));
+			Assert.Equal(5, baits[1].masterId);
+			app.Key(Keycode.Back);
+			app.Run(() => FieldData.FIELD_WORK.fishing.itemId = 5);
+			app.Key(Keycode.Back);
+			Assert.True(GameApp.WaitFor(() => Programs.Text(app.Server.Log).Contains("5/79 Angler" + app.Server.Http + " fishing bait 5")), Programs.Text(app.Server.Log));
+			GameServerHttpConnector conn = new GameServerHttpConnector(com.garnorex.ellicia.config.NetworkConfig.GAME_SERVER);
+			FieldWorkConfigRequest config = new FieldWorkConfigRequest();
+			conn.add(config);
+			conn.request(false);
+			Assert.Equal(5, ((FieldWorkConfig)config.datas[0]).fishing.itemId);
+
+			Item bait = app.Run(() => FieldData.PLAYER_ITEMBAG.findMasterId(5));
+			app.Run(() => NetworkThread.gameServerTCPConnector.add(new PlayerFieldWorkSet(1, bait.id, false, true)));
+			Item fish = null;
+			Assert.True(GameApp.WaitFor(() => (fish = app.Run(() => FieldData.PLAYER_ITEMBAG.findMasterId(130) ?? FieldData.PLAYER_ITEMBAG.findMasterId(131))) != null), Programs.Text(app.Server.Log));
+			Assert.Equal(1, fish.stack);
+			Assert.True(GameApp.WaitFor(() => app.Run(() => FieldData.PLAYER_SKILL_INVENTORY.skills[FishingConfig.SKILL_ID - 1].point) == 2));
+		}
+
+		// 遊ぶ → ルーレット (script command 172) opens the board with the medals held; a medal on red and
+		// one on black always win 2, which the spin orders (5/57) and clears (5/58) as quest 2.
+		[Fact]
+		public void RouletteSpinIsPaidAsItsQuest()
+		{
+			FieldScene fs = app.EnterField("Gambler" + app.Server.Http);
+			GuideRows(fs, 7, 0);
+			Assert.True(GameApp.WaitFor(() => app.Run(() => MiniGameJob.roulette != null && Roulette.M_CoinNum == 10)));
+			Assert.Equal(2, CasinoMiniGame.questId);
+			foreach (string square in new[] { "RouletteBoardRed", "RouletteBoardBlack" })
+			{
+				RouletteSquare s = app.Run(() => (RouletteSquare)typeof(Roulette).GetField(square, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
+				app.Touch(Window(s.getCenterXPos()), Window(s.getCenterYPos()));
+			}
+			Assert.True(GameApp.WaitFor(() => Roulette.M_CoinUseNum == 2));
+			ImageButton start = app.Run(() => (ImageButton)typeof(Roulette).GetField("StartButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
+			app.Touch(Window(start.m_Xpos + start.M_Width / 2), Window(start.m_Ypos + start.M_Height / 2));
+			Assert.True(GameApp.WaitFor(() => Roulette.status == Roulette.STATUS.RESULT_STAY || Roulette.status == Roulette.STATUS.ABORT), Programs.Text(app.Server.Log));
+			Assert.Equal(2, Roulette.GetCoinNum);
+			Assert.Contains("5/57", Programs.Text(app.Server.Log));
+			Assert.Equal(2, app.Run(() => ((Script)ScriptField.GetValue(fs.dialog.getScriptDialogInstance())).questClear.getNum));
+			// The board is left by touch: 決定 under a closing message, else its close button once betting again.
+			Assert.True(GameApp.WaitFor(() => Roulette.status == Roulette.STATUS.BET || Roulette.status == Roulette.STATUS.ABORT));
+			ImageButton close = app.Run(() => (ImageButton)typeof(Roulette).GetField("CloseButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
+			TouchButton ok = ButtonManager.touchButton[55];
+			if (Roulette.status == Roulette.STATUS.ABORT)
+			{
+				app.Touch(Window(ok.getCenterX()), Window(ok.getCenterY()));
+			}
+			else
+			{
+				app.Touch(Window(close.m_Xpos + close.M_Width / 2), Window(close.m_Ypos + close.M_Height / 2));
+			}
+			Assert.True(GameApp.WaitFor(() => app.Run(() => MiniGameJob.roulette == null)));
+		}
+
+		// 遊ぶ → クリスタルバトル (script command 155): the room list (17/4, 17/10), a room made there (17/3)
+		// with the stand-in's fighters, and its start (17/6) whose 17/7 push starts the battle in the field.
+		[Fact]
+		public void FortBattleRoomIsCreatedAndStarted()
+		{
+			FieldScene fs = app.EnterField("Fighter" + app.Server.Http);
+			GuideRows(fs, 7, 1);
+			FieldInfo modeField = typeof(FieldFortBattleRoomListDialog).GetField("mode", BindingFlags.NonPublic | BindingFlags.Instance);
+			FieldFortBattleRoomListDialog rooms = (FieldFortBattleRoomListDialog)typeof(FortBattleWaitingReady).GetField("roomListDialog", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Func<int> mode = () => app.Run(() => (int)modeField.GetValue(rooms));
+			Assert.True(GameApp.WaitFor(() => mode() == 1), Programs.Text(app.Server.Log));
+			// 決定 on the empty first row, then はい to ﾙｰﾑを作成しますか？
+			app.Key(Keycode.Space);
+			app.Key(Keycode.Space);
+			Assert.True(GameApp.WaitFor(() => mode() == 4), Programs.Text(app.Server.Log));
+			TouchButton menu = ButtonManager.touchButton[98];
+			app.Touch(Window(menu.getCenterX()), Window(menu.getCenterY()));
+			Assert.True(GameApp.WaitFor(() => mode() == 5));
+			app.Key(Keycode.Space);
+			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.fieldFortBattle.isActive)), Programs.Text(app.Server.Log));
+			string log = Programs.Text(app.Server.Log);
+			Assert.Contains("17/3 create in field 664 -> room", log);
+			Assert.Matches("17/6 start R\\d+ -> started", log);
+		}
+	}
+}
