@@ -9,8 +9,10 @@ using com.garnorex.ellicia.fieldwork;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.item;
 using com.garnorex.ellicia.master.events;
+using com.garnorex.ellicia.master.world;
 using com.garnorex.ellicia.MiniGame;
 using com.garnorex.ellicia.network;
+using com.garnorex.ellicia.network.protocol.request;
 using com.garnorex.ellicia.network.protocol.request.player;
 using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.network.protocol.set.player;
@@ -192,6 +194,38 @@ namespace Ellicia.Tests
 			string log = Programs.Text(app.Server.Log);
 			Assert.Contains("17/3 create in field 664 -> room", log);
 			Assert.Matches("17/6 start R\\d+ -> started", log);
+		}
+
+		// A member of a started room who is not in its battle (it left the field) finds the room again (17/10)
+		// and re-enters it (17/11), until it quits the room (17/9).
+		[Fact]
+		public void StartedRoomIsFoundAgainUntilItsMemberQuits()
+		{
+			MasterChannel channel = app.Server.LogIn(app.Server.Create(app.Server.Certify(), "Returner" + app.Server.Http));
+			GameServerTCPConnector tcp = new GameServerTCPConnector(channel.tcpURL);
+			ArenaTestSet create = new ArenaTestSet(null, ArenaTestSet.TYPE_CREATE, 664, null);
+			tcp.add(create);
+			tcp.request();
+			Assert.True(create.result, Programs.Text(app.Server.Log));
+			tcp.add(new FortBattleStartSet(create.mCreatedIdStr));
+			ArenaSearchPreviousRoomRequest previous = new ArenaSearchPreviousRoomRequest();
+			tcp.add(previous);
+			ArenaReenterSet reenter = new ArenaReenterSet(create.mCreatedIdStr);
+			tcp.add(reenter);
+			tcp.request();
+			Assert.Equal(create.mCreatedIdStr, Assert.IsType<FortBattleReenterRoom>(Assert.Single(previous.datas)).roomIdStr);
+			Assert.True(reenter.result);
+
+			FortBattleQuitSet quit = new FortBattleQuitSet(create.mCreatedIdStr);
+			tcp.add(quit);
+			previous = new ArenaSearchPreviousRoomRequest();
+			tcp.add(previous);
+			reenter = new ArenaReenterSet(create.mCreatedIdStr);
+			tcp.add(reenter);
+			tcp.request();
+			Assert.True(quit.result && previous.connectionFinishFlag);
+			Assert.Null(previous.datas);
+			Assert.False(reenter.result);
 		}
 	}
 }
