@@ -437,8 +437,7 @@ namespace GameServer
 				{
 					continue;
 				}
-				PlayerItem got1 = Give(w, c, d[0], d[1]);
-				w.Push(c, 5, 39, b => w.WriteItem(b, got1));
+				w.GiveItem(c, d[0], d[1]);
 				got.Add(w.ItemMaster(d[0]).Name + " x" + d[1]);
 			}
 			Log.Line("  -> " + c.Name + ": " + r.Exp + " exp, " + r.JobExp + " job exp, " + r.Money + " money" + (got.Count > 0 ? ", " + string.Join(", ", got) : ""));
@@ -466,26 +465,6 @@ namespace GameServer
 			}
 			exp = need - 1;
 			return false;
-		}
-
-		/// <summary>
-		/// Puts stack items of a master in the character's bag: onto the stack it holds of a non-equipment master,
-		/// else as a new item. Returns the record for 5/39, which carries the stack added.
-		/// </summary>
-		static PlayerItem Give(World w, Character c, int masterId, int stack)
-		{
-			lock (c.Items)
-			{
-				PlayerItem held = w.ItemMaster(masterId).Category == 1 ? null : c.Items.Find(i => i.MasterId == masterId);
-				if (held == null)
-				{
-					held = w.NewItem(masterId, stack);
-					c.Items.Add(held);
-					return held;
-				}
-				held.Stack += stack;
-				return new PlayerItem { Id = held.Id, MasterId = masterId, Upgrade = held.Upgrade, HighQuality = held.HighQuality, Lock = held.Lock, Stack = stack, Maker = held.Maker, Rental = held.Rental, RentalSeconds = held.RentalSeconds, Bonus = held.Bonus, Spheres = held.Spheres };
-			}
 		}
 
 		/// <summary>

@@ -35,6 +35,8 @@ namespace GameServer
 		public int Flags;
 		/// <summary>Item goals: comment id of the item's name, item master id, stack the clear takes.</summary>
 		public int[][] Goals = new int[0][];
+		/// <summary>The item a clear gives, as many as the clear's count says (the roulette's medals won); 0 = none.</summary>
+		public int RewardItemId;
 	}
 
 	public partial class World
@@ -48,7 +50,7 @@ namespace GameServer
 			new MstQuest { Id = 1, MainId = 1, Name = "はじめてのおつかい", Comment = "案内人に薬草を届けよう。", Detail = "案内人に頼まれた薬草を3つ集めて届けよう。",
 				Flags = 2, Goals = new[] { new[] { 2001, 5, 3 } } },
 			new MstQuest { Id = 2, MainId = 2, Name = "ルーレットに挑戦", Comment = "メダルを賭けてルーレットを回そう。", Detail = "案内人のところでメダルを賭けてルーレットを回そう。",
-				Flags = 1 },
+				Flags = 1, RewardItemId = 123 },
 		};
 
 		/// <summary>The looks of the bag's equipment items the ids name, with the models of the wearer's sex.</summary>

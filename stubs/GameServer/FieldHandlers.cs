@@ -691,7 +691,7 @@ namespace GameServer
 		static void QuestClear(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int quest = req.ReadInt();
-			req.ReadByte();
+			int count = req.ReadByte();
 			int n = req.ReadUnsignedByte();
 			List<int[]> flags = new List<int[]>();
 			for (int i = 0; i < n; i++)
@@ -701,7 +701,12 @@ namespace GameServer
 			FieldPresence p = Me(ctx);
 			List<object[]> taken = new List<object[]>();
 			bool ok = p != null && ctx.World.ClearQuest(p, quest, flags, taken);
-			Log.Line("  5/58 quest " + quest + (ok ? " cleared, " + taken.Count + " items taken" : " refused"));
+			MstQuest q = ctx.World.Quests.Find(x => x.Id == quest);
+			if (ok && q.RewardItemId != 0 && count > 0)
+			{
+				ctx.World.GiveItem(p.Character, q.RewardItemId, count);
+			}
+			Log.Line("  5/58 quest " + quest + (ok ? " cleared, " + taken.Count + " items taken" + (q.RewardItemId != 0 ? ", " + count + " given" : "") : " refused"));
 			GameProtocol.WriteResult(reply, ok, ok ? 0 : 1);
 			if (ok)
 			{

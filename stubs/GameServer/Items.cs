@@ -126,6 +126,17 @@ namespace GameServer
 			return list.Count + slots > max ? -2 : slots;
 		}
 
+		/// <summary>n items of a master into the character's bag (onto its stack), pushed as 5/39 (FieldPickupItemProtocol: "…をN個得た").</summary>
+		public void GiveItem(Character c, int masterId, int stack)
+		{
+			PlayerItem got;
+			lock (c.Items)
+			{
+				got = Put(c.Items, NewItem(masterId, stack));
+			}
+			Push(c, 5, 39, b => WriteItem(b, got));
+		}
+
 		/// <summary>Puts an item into a list, onto its stack if it has one; returns the record the client merges (the stack's id with the count added).</summary>
 		public PlayerItem Put(List<PlayerItem> list, PlayerItem it)
 		{

@@ -265,7 +265,7 @@ namespace GameServer
 			GameProtocol.Register(5, 51, "SavePointRequest", SavePoint);
 			GameProtocol.Register(5, 59, "QuestRequest", Quest);
 			GameProtocol.Register(5, 74, "RecipeRequest", Recipe);
-			GameProtocol.Register(5, 78, "FieldWorkConfigRequest", CountOnly);
+			GameProtocol.Register(5, 78, "FieldWorkConfigRequest", ActivityHandlers.FieldWorkConfig);
 		}
 
 		static Character Playing(GameRequest ctx)
@@ -734,13 +734,6 @@ namespace GameServer
 			DataRequest.Read(req);
 			Character c = Playing(ctx);
 			ctx.World.WriteQuests(reply, c != Nobody ? ctx.World.PresenceOf(c) : new FieldPresence());
-		}
-
-		/// <summary>FieldWorkConfigRequest: DataRequest mode. Reply: int n, FieldWorkConfig.read each; 0 keeps the client's defaults.</summary>
-		static void CountOnly(GameRequest ctx, JavaReader req, JavaWriter reply)
-		{
-			DataRequest.Read(req);
-			reply.WriteInt(0);
 		}
 
 		/// <summary>RecipeRequest: DataRequest mode. Reply: int n lists, RecipeList.read each: int slot max, int n, n x int recipe id.</summary>
