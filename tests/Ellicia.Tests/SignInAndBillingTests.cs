@@ -27,16 +27,6 @@ namespace Ellicia.Tests
 			work();
 		}
 
-		static bool WaitFor(Func<bool> done)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (!done() && watch.ElapsedMilliseconds < 10000)
-			{
-				Thread.Sleep(20);
-			}
-			return done();
-		}
-
 		// From its start state the scene signs in through the SDK and keeps what the SDK issued.
 		[Fact]
 		public void AuthenticateSceneSavesIdAndTokenIssuedBySignIn()
@@ -48,7 +38,7 @@ namespace Ellicia.Tests
 				AuthenticateScene.isReject = false;
 				AuthenticateScene scene = new AuthenticateScene(false);
 				scene.onCreate();
-				Assert.True(WaitFor(() => !scene.onExecute()));
+				Assert.True(GameApp.WaitFor(() => !scene.onExecute()));
 			});
 
 			Assert.NotEqual("", Setting.garnorexID);
@@ -65,25 +55,13 @@ namespace Ellicia.Tests
 		[Fact]
 		public void ShopPurchaseEndsUnpaidAndGameIsTold()
 		{
-			string server = "http://127.0.0.1:" + Programs.FreePort();
-			using HttpListener receipts = new HttpListener();
-			receipts.Prefixes.Add(server + "/");
-			receipts.Start();
-			int posted = 0;
-			receipts.BeginGetContext(r => Interlocked.Increment(ref posted), null);
-			NetworkConfig.DOMAIN_URL = server;
+			GameApp app = GameApp.Start();
+			int before = Programs.Text(app.Server.Log).Length;
+			Global_each_platform.Alert_Dialog_Close();
+			app.Run(() => BillingSou2020.getInstance().purchase("garnorexpayment:ellicia.coin100"));
 
-			bool told = false;
-			RunWithUiThread(() =>
-			{
-				Global_each_platform.Alert_Dialog_Close();
-				BillingSou2020.getInstance().initialize("1000000001", "0123456789abcdef", "android", "googleplay");
-				Global_each_platform.RunOnUiThread(() => BillingSou2020.getInstance().purchase("garnorexpayment:ellicia.coin100"));
-				told = WaitFor(Global_each_platform.isAlertDialogActive);
-			});
-
-			Assert.True(told);
-			Assert.Equal(0, posted);
+			Assert.True(GameApp.WaitFor(Global_each_platform.isAlertDialogActive));
+			Assert.DoesNotContain("coinRegisterV3", Programs.Text(app.Server.Log).Substring(before));
 		}
 	}
 }

@@ -32,16 +32,6 @@ namespace Ellicia.Tests
 			this.server = server;
 		}
 
-		static bool WaitFor(Func<bool> done)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (!done() && watch.ElapsedMilliseconds < 10000)
-			{
-				Thread.Sleep(20);
-			}
-			return done();
-		}
-
 		// A issues a code (getMigrationCode, as 移行を準備する asks it); B sends it in
 		// ChangeTypesOfMachinePacket as ChangeTypesOfMachine's code entry does: a wrong code gets the
 		// game's error text, the right one moves A's character to B's list.
@@ -77,28 +67,13 @@ namespace Ellicia.Tests
 		[Fact]
 		public void TestPaidPurchaseIsRegisteredThroughCoinRegisterV3()
 		{
-			server.Certify();
-			string product = "ellicia.coin500";
-			BillingClient.ApproveNextPurchaseForTest(product);
-			bool told = false;
-			SignInAndBillingTests.RunWithUiThread(() =>
-			{
-				Global_each_platform.Alert_Dialog_Close();
-				// The purchase helper as BillingSou2020.initialize sets it up, registering at this server.
-				AndroidGooglePurchase store = new AndroidGooglePurchase();
-				store.setGarnorexID(Setting.garnorexID);
-				store.setGarnorexToken(Setting.garnorexToken);
-				store.setPlatformCode("android");
-				store.setDistributionCode("googleplay");
-				store.Initialize("http://127.0.0.1:" + server.Http + "/api/coinRegisterV3", new[] { product }, new string[0]);
-				store.SetListener(BillingSou2020.getInstance());
-				Assert.True(WaitFor(() => store.GetPruductData(product) != null));
-				Global_each_platform.RunOnUiThread(() => store.Purchase(product, PurchaseBase.PurchaseItemType.Inapp));
-				told = WaitFor(Global_each_platform.isAlertDialogActive);
-			});
+			GameApp app = GameApp.Start();
+			BillingClient.ApproveNextPurchaseForTest("ellicia.coin500");
+			Global_each_platform.Alert_Dialog_Close();
+			app.Run(() => BillingSou2020.getInstance().purchase("garnorexpayment:ellicia.coin500"));
 
-			Assert.True(told);
-			Assert.Matches("POST /api/coinRegisterV3 .*\"result_code\":\"0\"", Programs.Text(server.Log));
+			Assert.True(GameApp.WaitFor(Global_each_platform.isAlertDialogActive));
+			Assert.Matches("POST /api/coinRegisterV3 .*\"result_code\":\"0\"", Programs.Text(app.Server.Log));
 		}
 	}
 }
