@@ -534,7 +534,7 @@ namespace GameServer
 		/// <summary>
 		/// MasterSkillRequest (6 pages of 200): int n, per skill byte passive (1) then MasterSkill.read (int id, UTF name,
 		/// int comment, int attribute, byte type, int bonus, byte category, byte levels x (int point, float scale, float buffScale),
-		/// int k weapons) and, for an active skill, MasterActiveSkill's own fields.
+		/// int k weapons: every weapon of the master) and, for an active skill, MasterActiveSkill's own fields.
 		/// </summary>
 		static void Skill(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
@@ -554,7 +554,9 @@ namespace GameServer
 				reply.WriteInt(1);      // skill point (proficiency) id
 				reply.WriteFloat(1f);
 				reply.WriteFloat(1f);
-				reply.WriteInt(0);      // every weapon
+				// The weapons it is used with (MasterSkill.isWeapon): every weapon of the master.
+				reply.WriteInt(ctx.World.Weapons.Count);
+				foreach (MstWeapon wp in ctx.World.Weapons) reply.WriteInt(wp.Id);
 				if (s.Passive)
 				{
 					continue;
@@ -578,8 +580,8 @@ namespace GameServer
 					reply.WriteShort(0);
 				}
 				reply.WriteByte(0);     // effects
-				reply.WriteInt(1);      // target types
-				reply.WriteByte(1);
+				reply.WriteInt(s.Targets.Length);
+				foreach (int t in s.Targets) reply.WriteByte(t);
 				reply.WriteInt(0);      // cost items
 			}
 		}

@@ -214,6 +214,8 @@ namespace GameServer
 		public float Range = 2f;
 		public int CastingId = 1;
 		public int MultiHitId;
+		/// <summary>MasterActiveSkill.TARGET_TYPE_*: 1 player, 2 monster, 3 NPC, 4 oneself, 5 another player, 6 a minion.</summary>
+		public int[] Targets = { 2 };
 		public int RowId { get { return Id; } }
 	}
 
@@ -226,7 +228,7 @@ namespace GameServer
 		{
 			// Fishing (FieldEventPlace.isFishing wants it set) is a skill of every job, so it takes a current skill slot.
 			new MstJob { Id = 1, Name = "ソードマン", Category = 2, SkillIds = new[] { 1, 2, 3, FishingSkillId } },
-			new MstJob { Id = 18, Name = "見習い冒険者", Category = 1, SkillIds = new[] { 1, 2, FishingSkillId } },
+			new MstJob { Id = 18, Name = "見習い冒険者", Category = 1, SkillIds = new[] { 1, 2, 4, FishingSkillId } },
 		};
 
 		/// <summary>Hair models (mbac ids) per sex, offered at character creation.</summary>
@@ -329,6 +331,8 @@ namespace GameServer
 			new MstSkill { Id = 2, Name = "強打", Type = 1 },
 			// ソードマン's own skill, learned on the job change (5/63).
 			new MstSkill { Id = 3, Name = "連撃", Type = 1 },
+			// The one that brings a dead player back (FieldDeadDialog's 復活).
+			new MstSkill { Id = 4, Name = "リザレクション", Type = 4, CostSp = 10, Range = 4f, Targets = new[] { 5 } },
 			// FishingConfig.SKILL_ID
 			new MstSkill { Id = 225, Name = "釣り", Passive = true, Type = 3, CommentId = 225 },
 		};
