@@ -21,8 +21,7 @@ public class GameCanvas : Canvas {
 			if(text != null && text.Length > 0) {
 				text = text.Trim();
 				if(text != null && text != "") {
-					System.Globalization.StringInfo stringInfo = new System.Globalization.StringInfo(text);
-					text = stringInfo.SubstringByTextElements(0,Font.getDefaultFont().getLineBreak(text, 0, stringInfo.LengthInTextElements, 360));
+					text = text.Substring(0,Font.getDefaultFont().getLineBreak(text, 0, text.Length, 360));
 				}
 			}
 			job.IMEEvent(type, text);

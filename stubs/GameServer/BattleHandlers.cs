@@ -430,7 +430,7 @@ namespace GameServer
 				b.WriteInt(c.JobId);
 				b.WriteInt(r.JobExp);
 			});
-			w.Push(c, 5, 55, b => b.WriteInt(r.Money));
+			ItemHandlers.PushMoney(w, c, r.Money);
 			foreach (int[] d in r.Drops)
 			{
 				if (w.NextRandom() * 100 >= d[2])

@@ -24,8 +24,9 @@ namespace GameServer
 
 	public partial class World
 	{
-		/// <summary>What each account's premium bag holds when it is first looked at: master id, stack.</summary>
-		public List<int[]> StartEcItems = new List<int[]> { new[] { 3, 5 }, new[] { 2, 1 }, new[] { 24, 1 } };
+		/// <summary>What each account's premium bag holds when it is first looked at: master id, stack. Only a purchase puts
+		/// anything there and every purchase ends unpaid, so it is empty; only a test's own call fills it.</summary>
+		public List<int[]> StartEcItems = new List<int[]>();
 		/// <summary>The slots of an account's warehouse (AccountWarehouseRequest's slotMax).</summary>
 		public int WarehouseSlot = 100;
 		/// <summary>How many listings a character may have and for how many days at most (AuctionExhibitRequest).</summary>
@@ -275,12 +276,6 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Items into the character's bag pushed as 5/39 (FieldPickupItemProtocol: merged, "…をN個得た").</summary>
-		public static void PushItem(World w, Character c, PlayerItem record)
-		{
-			w.Push(c, 5, 39, b => w.WriteItem(b, record));
-		}
-
 		/// <summary>Money pushed as 5/55 (FieldPickupMoneyProtocol: added, "Nｲﾃﾞｱを得た" for a gain).</summary>
 		public static void PushMoney(World w, Character c, int amount)
 		{
@@ -438,7 +433,7 @@ namespace GameServer
 						}
 						if (row[1] == 2)
 						{
-							PushItem(w, c, w.Put(c.Items, w.NewItem(sphereMst, 1)));
+							w.GiveItem(c, sphereMst, 1);
 						}
 						ok = true;
 					}

@@ -157,7 +157,7 @@ namespace Ellicia.Tests
 			Assert.True(Roulette.isSuccess);
 			Assert.Contains("5/58 quest 2 cleared, 0 items taken, 2 given", Programs.Text(app.Server.Log));
 			// The medals won are in the bag again (10 - 2 bet + 2); the board is left by its close button.
-			Assert.True(GameApp.WaitFor(() => Roulette.status == Roulette.STATUS.BET && Roulette.M_CoinNum == 10));
+			Assert.True(GameApp.WaitFor(() => app.Run(() => Roulette.status == Roulette.STATUS.BET && Roulette.M_CoinNum == 10)));
 			ImageButton close = app.Run(() => (ImageButton)typeof(Roulette).GetField("CloseButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
 			app.Touch(Window(close.m_Xpos + close.M_Width / 2), Window(close.m_Ypos + close.M_Height / 2));
 			Assert.True(GameApp.WaitFor(() => app.Run(() => MiniGameJob.roulette == null)));

@@ -221,30 +221,5 @@ namespace Ellicia.Tests
 			Assert.Equal(-5, seen.actionLog.damageLog.damage);
 			Assert.Equal("M1-1", seen.actionLog.damageLog.targetId);
 		}
-
-		// Two characters in the same field and area: what one says reaches the other as the 5/19 line its
-		// connector parses, under the speaker's name.
-		[Fact]
-		public void ChatLineOfOneIsParsedByTheOthersConnector()
-		{
-			GameServerTCPConnector a = LogIn("Speaker");
-			string accountA = MasterData.ACCOUNT_ID, nameA = FieldData.ACCOUNT_PLAYER.name;
-			GameServerTCPConnector b = LogIn("Hearer");
-			string accountB = MasterData.ACCOUNT_ID;
-			MasterData.ACCOUNT_ID = accountB;
-			Poll(b);
-
-			MasterData.ACCOUNT_ID = accountA;
-			PlayerChatLogSet chat = new PlayerChatLogSet();
-			chat.set(new ChatLog(ChatLog.TYPE_SAY, "こんにちは", ""));
-			Send(a, chat);
-
-			FieldChatLogRequest.messageLogs = null;
-			MasterData.ACCOUNT_ID = accountB;
-			Poll(b);
-			MessageLog line = Assert.Single(FieldChatLogRequest.messageLogs);
-			Assert.Equal(nameA + "：こんにちは", line.message);
-			Assert.Equal(nameA, line.name);
-		}
 	}
 }

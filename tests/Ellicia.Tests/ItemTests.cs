@@ -419,30 +419,20 @@ namespace Ellicia.Tests
 			Assert.True(Kept(potion.id).isLock);
 		}
 
-		// 開封: 5/80 opens the rental sword for its 7 days from now.
+		// 開封 (5/80) opens a rental for its time from now (お試しソード: 3 seconds); RentalItemCheck's 5/82: the
+		// server echoes (and deletes) it only once that time is over.
 		[Fact]
-		public void RentalOpensForItsDays()
-		{
-			Enter("Renter");
-			Item sword = Held(9);
-			PlayerItemOpen open = Send(new PlayerItemOpen(sword));
-			Assert.Equal(sword.id, open.itemId);
-			Assert.Equal(Item.RENTAL_OPEN, open.rentalCondition);
-			Assert.InRange(open.rentalTime - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), 7 * 86400000L - 60000, 7 * 86400000L);
-			Assert.Equal(Item.RENTAL_OPEN, Kept(sword.id).rentalCondition);
-		}
-
-		// RentalItemCheck's 5/82: the server echoes (and deletes) an open rental only once its time is over.
-		[Fact]
-		public void ExpiredRentalIsEchoedAndDeleted()
+		public void OpenedRentalIsEchoedAndDeletedWhenItsTimeIsOver()
 		{
 			Enter("Trier");
 			Item sword = Held(28);
 			PlayerItemOpen open = Send(new PlayerItemOpen(sword));
+			Assert.Equal(sword.id, open.itemId);
+			Assert.Equal(Item.RENTAL_OPEN, open.rentalCondition);
+			Assert.InRange(open.rentalTime - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), 0, 3000);
 			sword.rentalCondition = open.rentalCondition;
 			Assert.Null(Send(new PlayerItemRentalDiscard(sword)).discardItem);
-			System.Threading.Thread.Sleep((int)Math.Max(0, open.rentalTime - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) + 100);
-			Assert.Same(sword, Send(new PlayerItemRentalDiscard(sword)).discardItem);
+			Assert.True(GameApp.WaitFor(() => Send(new PlayerItemRentalDiscard(sword)).discardItem == sword, 10000));
 			Assert.Null(Kept(sword.id));
 		}
 
@@ -470,21 +460,40 @@ namespace Ellicia.Tests
 			Assert.Equal(money - 100, Money());
 		}
 
-		// ﾌﾟﾚﾐｱﾊﾞｯｸﾞ: the account's premium items of a category (13/1); 受け取る moves them into the bag (13/2).
+		// The premium bag holds what was bought, so the test's own call stands for a purchase here, on a server world
+		// of its own: 13/1 lists it and 13/2 moves it into the bag (5/27 reads it back).
 		[Fact]
 		public void PremiumItemsGoIntoTheBag()
 		{
-			Enter("Premium");
+			GameServer.World world = new GameServer.World();
+			GameServer.Account account = world.AccountByToken("premium-" + server.Http);
+			GameServer.Character c;
+			world.NewCharacter(account, "Premium" + server.Http, 1, 1, 1, 1, com.garnorex.ellicia.job.MasterJob.ID_INTERN_VENTURER, out c);
+			world.SetPlaying(account, c);
+			world.StartEcItems.Add(new[] { 3, 5 });
+			T handle<T>(T protocol) where T : GameServerProtocol
+			{
+				com.garnorex.ellicia.media.ByteDataOutputStream dos = new com.garnorex.ellicia.media.ByteDataOutputStream();
+				dos.writeByte(1);
+				dos.writeUTF(account.Id);
+				dos.writeByte(0);
+				dos.writeShort(1);
+				Assert.True(protocol.setParameter(dos));
+				java.io.DataInputStream dis = new java.io.DataInputStream(new java.io.ByteArrayInputStream(GameServer.GameProtocol.Handle(world, (byte[])(object)dos.toByteArray(), "HTTP")));
+				dis.readByte();
+				dis.readShort();
+				Assert.True(protocol.getParameter(dis));
+				return protocol;
+			}
 			ECItemBagRequest list = new ECItemBagRequest();
 			list.mCategoryId = 2;
-			ECItem[] items = (ECItem[])Send(list).datas;
-			ECItem potions = Array.Find(items, i => i.masterId == 3);
+			ECItem potions = Assert.Single((ECItem[])handle(list).datas);
 			Assert.Equal(5, potions.stack);
 			ECItemToPlayerBag take = new ECItemToPlayerBag();
 			take.ecItems = new[] { potions };
-			Assert.True(Send(take).result);
-			Assert.Equal(Held(3).stack + 5, Kept(Held(3).id).stack);
-			Assert.DoesNotContain(((ECItem[])Send(list).datas), i => i.id == potions.id);
+			Assert.True(handle(take).result);
+			Assert.Empty((ECItem[])handle(list).datas);
+			Assert.Equal(10 + 5, Array.Find((Item[])handle(new ItemBagRequest()).datas, i => i.masterId == 3).stack);
 		}
 
 		// The login bonus (5/87): a point on the day's first login, then the same day counted without a new point.

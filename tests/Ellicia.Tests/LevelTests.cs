@@ -21,7 +21,6 @@ namespace Ellicia.Tests
 {
 	// The character's working level (BaseLevel.realLevel), which equipment checks, status, target panel
 	// and scripts read: from the BaseLevelRequest reply, a level-up and the party's synchronised level.
-	// The guild master's name that FieldGuildMasterShiftAnswerDialog shows.
 	[Collection("GameSettings")]
 	public class LevelTests : IClassFixture<ServerFixture>
 	{
@@ -64,14 +63,6 @@ namespace Ellicia.Tests
 		public void LevelUpRaisesTheWorkingLevelUnlessThePartySynchronisesIt()
 		{
 			LogIn("Up");
-			MasterLevelRequest levels = new MasterLevelRequest();
-			levels.requestAll();
-			Request(levels);
-			MasterData.MASTER_BASELEVELS = (MasterBaseLevel[])levels.datas;
-			MasterBaseTransmigrationRequest transmigrations = new MasterBaseTransmigrationRequest();
-			transmigrations.requestAll();
-			Request(transmigrations);
-			MasterData.MASTER_BASE_TRANSMIGRATIONS = (MasterBaseTransmigration[])transmigrations.datas;
 			new FieldParty();
 			BaseLevel lv = FieldData.PLAYER_BASELEVEL;
 			Func<long[]> nextLevel = () => new long[] { StatusUtil.multiExperience(MasterData.MASTER_BASELEVELS[lv.level - 1].experience, MasterData.MASTER_BASE_TRANSMIGRATIONS[lv.transmigrationCount].multiExperience) };
@@ -88,30 +79,6 @@ namespace Ellicia.Tests
 
 			FieldData.PARTY.merge(null, new PartyMember[0]);
 			Assert.Equal(3, lv.realLevel);
-		}
-
-		[Fact]
-		public void GuildMasterNameIsTheMasterMembersName()
-		{
-			ByteDataOutputStream reply = new ByteDataOutputStream();
-			reply.writeShort(9);
-			reply.writeShort(3);
-			reply.writeInt(2);
-			foreach (var (id, name, type) in new[] { ("P0000002", "Mina", GuildMember.TYPE_NORMAL), ("P0000003", "Ririka", GuildMember.TYPE_MASTER) })
-			{
-				reply.writeUTF(id);
-				reply.writeUTF(name);
-				reply.writeShort(1);
-				reply.writeInt(MasterJob.ID_INTERN_VENTURER);
-				reply.writeShort(1);
-				reply.writeByte(1);
-				reply.writeByte(type);
-			}
-			reply.writeUTF("Garnet");
-
-			GuildDataRequest guild = new GuildDataRequest();
-			Assert.True(guild.getParameter(new java.io.DataInputStream(new java.io.ByteArrayInputStream(reply.toByteArray()))));
-			Assert.Equal("Ririka", GuildDataRequest.M_GuildMasterName);
 		}
 	}
 }

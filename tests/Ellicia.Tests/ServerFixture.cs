@@ -39,11 +39,11 @@ namespace Ellicia.Tests
 			Assert.True(Programs.WaitFor(Log, "game server stand-in", 60000), Programs.Text(Log));
 		}
 
-		// NetworkConfig at this server, and Activity1 as the game's activity.
+		// NetworkConfig (game server, resources, web APIs) at this server, and Activity1 as the game's activity.
 		public void PointGame()
 		{
 			var configure = new Configure();
-			configure.create(new java.io.InputStream(Encoding.UTF8.GetBytes("RESOURCE_SERVER=http://127.0.0.1:" + Http + "/res/\r\nGAME_SERVER_A=http://127.0.0.1:" + Http + "/game\r\n")));
+			configure.create(new java.io.InputStream(Encoding.UTF8.GetBytes("RESOURCE_SERVER=http://127.0.0.1:" + Http + "/res/\r\nGAME_SERVER_A=http://127.0.0.1:" + Http + "/game\r\nGAME_API_URL=http://127.0.0.1:" + Http + "\r\n")));
 			NetworkConfig.setParametersFromConfigure(configure);
 			if (Global_each_platform.mActivity == null)
 			{

@@ -168,6 +168,7 @@ namespace Ellicia.Tests
 			GuildData guild = ((GuildData[])data.datas)[0];
 			Assert.Equal(new[] { nameA, nameB }, Array.ConvertAll(guild.members, m => m.name));
 			Assert.Equal(GuildMember.TYPE_MASTER, guild.members[0].type);
+			Assert.Equal(nameA, GuildDataRequest.M_GuildMasterName);
 
 			Send(a, new GuildMasterShiftPacket(guild.members[1]));
 			FieldGuildMasterShiftProtocol.playerName = null;
@@ -178,6 +179,7 @@ namespace Ellicia.Tests
 			answer.create(FieldGuildMasterShiftProtocol.playerName, FieldGuildMasterShiftProtocol.guildName);
 			Assert.Equal(nameA + "さんからｷﾞﾙﾄﾞﾏｽﾀｰ権限の移行依頼が来ています。受けますか？", string.Concat(answer.messages));
 			Send(b, new GuildMasterShiftAnswerSet { isAnswer = true });
+			// The check's answer goes to the field's chat, as FieldScene makes it (the game is out of the field).
 			FieldData.CHAT = new FieldChat(FieldChat.LOG_NUM_FIELDSCENE);
 			GuildMasterShiftCheck check = new GuildMasterShiftCheck(null);
 			Send(a, check, data = new GuildDataRequest());

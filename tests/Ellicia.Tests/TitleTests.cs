@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Diagnostics;
 using System.Net.Http;
 using System.Text;
@@ -38,12 +39,12 @@ namespace Ellicia.Tests
 		[Fact]
 		public void TransferCodeMovesIssuersCharactersToEnteringAccount()
 		{
+			GameApp app = GameApp.Start();
 			GameServerHttpConnector a = server.Certify();
 			AccountPlayer moved = server.Create(a, "Mover" + server.Http);
-			string form = "garnorex_id=" + Setting.garnorexID + "&garnorex_token=" + Setting.garnorexToken + "&platform_code=android&distribution_code=googleplay";
-			using HttpClient http = new HttpClient();
-			string json = http.PostAsync("http://127.0.0.1:" + server.Http + "/api/getMigrationCode", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
-			string code = JsonDocument.Parse(json).RootElement.GetProperty("migration_code").GetString();
+			ChangeTypesOfMachine issuer = app.Run(() => new ChangeTypesOfMachine(null));
+			typeof(ChangeTypesOfMachine).GetMethod("ShowCodeToUser", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(issuer, null);
+			string code = (string)typeof(ChangeTypesOfMachine).GetField("m_MigrationCode", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(issuer);
 
 			GameServerHttpConnector b = server.Certify();
 			ChangeTypesOfMachine.sm_MigrationPacket = false;

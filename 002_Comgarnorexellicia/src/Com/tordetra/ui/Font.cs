@@ -105,11 +105,10 @@ namespace com.tordetra.ui {
 
         /// <summary>
         /// Returns the index where the line that starts at offset ends so that it fits in width.
-        /// Offset, length and the result count chars, as most callers cut the text with them; a text
+        /// Offset, length and the result count chars, as the callers cut the text with them; a text
         /// element (a surrogate pair, a kana with its half-width sound mark) is never split, and the
-        /// result never passes offset + length, so callers that count text elements and pass their
-        /// count as length stay inside it. A line feed ends the line after itself. When not even
-        /// the first element fits, offset itself is returned.
+        /// result never passes offset + length. A line feed ends the line after itself. When not
+        /// even the first element fits, offset itself is returned.
         /// </summary>
         public int getLineBreak(string text, int offset, int length, int width) {
             int end = Math.Min(offset + length, text.Length);

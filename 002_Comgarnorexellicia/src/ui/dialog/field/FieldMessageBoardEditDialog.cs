@@ -778,17 +778,14 @@ namespace com.garnorex.ellicia.ui.dialog.field
 				int index2 = 0;
 				for(int i = 0; i < 3; i++)
 				{
-					// Indices are counted in text elements, so a substring never splits a combined
-					// character.
-					StringInfo si = new StringInfo(this.newMessage);
-					index2 = Font.getDefaultFont().getLineBreak(this.newMessage, index1, si.LengthInTextElements - index1, 126);
+					index2 = Font.getDefaultFont().getLineBreak(this.newMessage, index1, this.newMessage.Length - index1, 126);
 					if(index1 == index2)
 					{
 						break;
 					}
 					try
 					{
-						string text = si.SubstringByTextElements(index1, index2 - index1);
+						string text = this.newMessage.Substring(index1, index2 - index1);
 						g.drawString(text, 57, 131 + 12 * i + Font.getDefaultFont().getAscent());
 					}
 					catch(System.Exception)
@@ -839,8 +836,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			// The post body shows at most two 216 px lines in the bottom panel.
 			for(int i = 0; i < 2; i++)
 			{
-				StringInfo si = new StringInfo(mes.text);
-				index2 = Font.getDefaultFont().getLineBreak(mes.text, index1, si.LengthInTextElements - index1, 216);
+				index2 = Font.getDefaultFont().getLineBreak(mes.text, index1, mes.text.Length - index1, 216);
 				if(index1 == index2)
 				{
 					break;
