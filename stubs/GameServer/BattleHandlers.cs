@@ -119,14 +119,9 @@ namespace GameServer
 			GameProtocol.Register(2, 28, "MasterSaveFileRequest", SaveFiles);
 		}
 
-		static FieldPresence Me(GameRequest ctx)
-		{
-			return ctx.World.PresenceOf(ctx.Account);
-		}
-
 		static MstField FieldOf(GameRequest ctx)
 		{
-			FieldPresence p = Me(ctx);
+			FieldPresence p = FieldHandlers.Me(ctx);
 			return p != null ? ctx.World.FieldById(p.Character.FieldId) : null;
 		}
 
@@ -229,7 +224,7 @@ namespace GameServer
 		static void SavePointSet(GameRequest ctx, JavaReader req, JavaWriter reply)
 		{
 			int id = req.ReadInt();
-			FieldPresence p = Me(ctx);
+			FieldPresence p = FieldHandlers.Me(ctx);
 			object[] row = SavePointRow(ctx.World, id);
 			if (p != null && row != null)
 			{
@@ -269,7 +264,7 @@ namespace GameServer
 			req.ReadByte();
 			req.ReadByte();
 			string id = req.ReadUTF();
-			FieldPresence p = Me(ctx);
+			FieldPresence p = FieldHandlers.Me(ctx);
 			Log.Line("  5/17 monster " + id + " targets " + (p != null ? p.Character.Name : "nobody"));
 			GameProtocol.WriteResult(reply, p != null, p != null ? 0 : 1);
 			FieldHandlers.AddFieldPushes(ctx);
@@ -283,7 +278,7 @@ namespace GameServer
 		static void MonsterCreate(GameRequest ctx, JavaWriter reply, int masterId, float[] at, int n)
 		{
 			World w = ctx.World;
-			FieldPresence p = Me(ctx);
+			FieldPresence p = FieldHandlers.Me(ctx);
 			bool ok = p != null && w.MonsterMasters.ContainsKey(masterId);
 			if (ok)
 			{

@@ -58,7 +58,7 @@ namespace GameServer
 		}
 
 		/// <summary>The character this batch comes from: the one its account logged in with (5/3), if any.</summary>
-		static FieldPresence Me(GameRequest ctx)
+		internal static FieldPresence Me(GameRequest ctx)
 		{
 			return ctx.World.PresenceOf(ctx.Account);
 		}
