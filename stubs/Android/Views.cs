@@ -112,6 +112,11 @@ namespace Android.Views
 			}
 		}
 
+		/// <summary>The view leaves the window, taken from its parent: a web view in it is closed.</summary>
+		internal virtual void Detach()
+		{
+		}
+
 		/// <summary>How the terminal names the view: its kind and its text, or its id.</summary>
 		internal virtual string Describe()
 		{
@@ -221,7 +226,16 @@ namespace Android.Views
 				if (children.Remove(view))
 				{
 					view.parent = null;
+					view.Detach();
 				}
+			}
+		}
+
+		internal override void Detach()
+		{
+			foreach (View child in Children)
+			{
+				child.Detach();
 			}
 		}
 

@@ -216,9 +216,17 @@ namespace Android.Webkit
 
 		public void Destroy()
 		{
+			if (!destroyed)
+			{
+				Console.WriteLine("[webview] closed");
+			}
 			destroyed = true;
 			page++;
-			Console.WriteLine("[webview] closed");
+		}
+
+		internal override void Detach()
+		{
+			Destroy();
 		}
 
 		public void GoBack()
