@@ -136,6 +136,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
         override public void  control()
         {
             ErrorCode.setErrorPoint(700);
+            SmartphoneUIFlag.show(1);
             // An open message box takes all input until select closes it. No other update,
             // including network polling, runs during this time.
             if (this.mesInfo != null)

@@ -436,6 +436,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 		/// </summary>
 		public override void control()
 		{
+			SmartphoneUIFlag.show(1);
 			if (this.mesInfo != null)
 			{
 				if (Key.isKeyPush(20))

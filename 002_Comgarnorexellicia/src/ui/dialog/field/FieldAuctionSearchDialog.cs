@@ -170,6 +170,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
         }
         
         public override void control() {
+            SmartphoneUIFlag.show(1);
             if (mesInfo != null) {
                 if (Key.isKeyPush(20)) {
                     // Key 20 only dismisses the pending message; returning here keeps the same key

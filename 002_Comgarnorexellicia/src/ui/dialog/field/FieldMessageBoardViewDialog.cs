@@ -248,6 +248,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 	
 		public override void control()
 		{
+			SmartphoneUIFlag.show(1);
 			// The first frame after opening, or after IME input returns, skips input handling.
 			// This keeps the same key press from being handled twice.
 			if (!this.isKeyFlg)

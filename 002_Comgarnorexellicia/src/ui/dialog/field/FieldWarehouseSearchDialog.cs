@@ -138,6 +138,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			// While a message box is open all input goes to it; only the centre key closes it.
 			if (mesInfo != null)
 			{
+				SmartphoneUIFlag.show(1);
 				if (Key.isKeyPush(Key.CENTER))
 					mesInfo = null;
 				return ;
