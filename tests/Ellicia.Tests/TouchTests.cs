@@ -4,6 +4,7 @@ using com.garnorex.ellicia;
 using com.garnorex.ellicia.configuration;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.ui.dialog;
+using com.garnorex.ellicia.ui.dialog.field;
 using com.garnorex.ellicia.ui.field;
 using Xunit;
 
@@ -83,6 +84,48 @@ namespace Ellicia.Tests
 			Assert.True(GameApp.WaitFor(() => app.Run(() => ButtonManager.touchButton[31].checkEnable())));
 			Touch(31);
 			Assert.True(GameApp.WaitFor(() => ChatWindow.chatMode == 1));
+		}
+
+		// 強化 (FieldItemUpgradeDialog) by touch alone: 決定 on the item row and the first sword, the stick down to
+		// 決定, 決定; on "本当に強化しますか？" the stick to はい and 決定 send the upgrade (+1 at 100%), and 決定 on
+		// the result closes the box.
+		[Fact]
+		public void UpgradeQuestionIsAnsweredByTouch()
+		{
+			FieldScene fs = app.EnterField("Forger" + app.Server.Http);
+			FieldItemUpgradeDialog upgrade = app.Run(() =>
+			{
+				FieldItemUpgradeDialog d = new FieldItemUpgradeDialog(fs);
+				d.create();
+				fs.dialog.addFront(d);
+				return d;
+			});
+			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.dialog.isActive() && ButtonManager.touchButton[93].checkEnable())));
+			Touch(93);
+			Touch(93);
+			for (int i = 0; i < 3; i++)
+			{
+				Stick(0, 40);
+			}
+			Touch(93);
+			Stick(-40, 0);
+			Touch(93);
+			Assert.True(GameApp.WaitFor(() => app.Run(() => upgrade.playerItemUpgrade != null && upgrade.playerItemUpgrade.isReflect)));
+			Assert.Equal(1, upgrade.playerItemUpgrade.upgradeNum);
+			Touch(93);
+			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
+		}
+
+		// The stick pushed one way and let go: one press of that direction key.
+		void Stick(float dx, float dy)
+		{
+			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
+			float x = Window(stick.getCenterX()), y = Window(stick.getCenterY());
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx, y + dy, 0)));
+			app.Frames(2);
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0)));
+			app.Frames(2);
 		}
 
 		// Opens the question, as FieldMenuConfiguration does on a preset.

@@ -453,6 +453,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field {
         }
 
         private void controlMesInfo() {
+            SmartphoneUIFlag.show(1);
             if (Key.isKeyPush(20)) {
                 // Messages are matched by reference to the static arrays, so mesInfo must always
                 // be assigned one of those fields, never a copy.
@@ -490,6 +491,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field {
                 this.composeCount++;
             }
             else if (this.playerItemCompose.isEnd) {
+                SmartphoneUIFlag.show(1);
                 // isReflect makes sure the result is applied to the bag once. Without it, the
                 // items would be discarded and the new item merged on every frame.
                 if (!this.playerItemCompose.isReflect) {

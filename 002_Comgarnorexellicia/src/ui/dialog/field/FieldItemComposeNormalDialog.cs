@@ -612,6 +612,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		private void controlMesInfo()
 		{
+			SmartphoneUIFlag.show(1);
 			// Confirm always closes the message. Only the two yes/no prompts act on it, and only
 			// when "yes" is highlighted.
 			if (Key.isKeyPush(20))
@@ -661,6 +662,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			{
 				return;
 			}
+			SmartphoneUIFlag.show(1);
 			// isReflect guards against applying the result to the local bag and money more than
 			// once across ticks. If result is false, nothing is applied and the dialog keeps
 			// waiting, because isReflect stays false.

@@ -466,6 +466,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 
 		private void controlMesInfo()
 		{
+			SmartphoneUIFlag.show(1);
 			if (Key.isKeyPush(20))
 			{
 				// Messages are matched by reference against the static arrays, so mesInfo must
@@ -514,6 +515,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			{
 				return;
 			}
+			SmartphoneUIFlag.show(1);
 			// isReflect ensures the result is applied to local data only once, even though this
 			// method keeps running every frame until key 20 closes the dialog.
 			if (!playerSphereSlotRelease.isReflect)

@@ -567,6 +567,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
         /// </summary>
         private void controlMesInfo()
         {
+            SmartphoneUIFlag.show(1);
             if (Key.isKeyPush(20))
             {
                 if (MES_CHECK_ENCHANT == mesInfo)

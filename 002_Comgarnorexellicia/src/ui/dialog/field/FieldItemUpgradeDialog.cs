@@ -561,6 +561,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		private void controlMesInfo()
 		{
+			SmartphoneUIFlag.show(1);
 			if (Key.isKeyPush(20))
 			{
 				// Reference comparison on the shared static arrays identifies which message is
@@ -610,6 +611,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			{
 				return;
 			}
+			SmartphoneUIFlag.show(1);
 			if (!playerItemUpgrade.isReflect)
 			{
 				// If result is false, isReflect stays unset, so the dialog stays on the progress
