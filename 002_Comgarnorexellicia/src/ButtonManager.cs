@@ -352,6 +352,7 @@ namespace com.garnorex.ellicia
 					mPushingNow[VIRTUALKEY_INDEX_RIGHT] = stickX() > 0;
 					continue;
 				}
+				bool held = button.pushing_f;
 				button.pushing_f = false;
 				int key = button.getKeyNum();
 				if (!button.checkEnable() || key < 0)
@@ -367,6 +368,12 @@ namespace com.garnorex.ellicia
 					}
 					// A press and release inside one frame still counts as held for that frame.
 					if (pointer.mReleased && !pointer.mPushed)
+					{
+						continue;
+					}
+					// A button takes a finger that pressed on it or held it last frame, not one left down
+					// when the button under it went away (a tap on a box's OK would push the next screen's).
+					if (!pointer.mPushed && !held && !button.is_directionkey())
 					{
 						continue;
 					}
