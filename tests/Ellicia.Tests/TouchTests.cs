@@ -62,14 +62,7 @@ namespace Ellicia.Tests
 			Assert.Equal(view.value + 1, Configuration.getValue(view.id));
 
 			Ask(fs, preset);
-			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
-			float x = Window(stick.getCenterX()), y = Window(stick.getCenterY());
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
-			app.Frames(3);
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x - 30, y, 0)));
-			app.Frames(3);
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x - 30, y, 0)));
-			app.Frames(3);
+			Stick(-30, 0);
 			Touch(93);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 			Assert.Equal(view.value, Configuration.getValue(view.id));
