@@ -35,11 +35,6 @@ namespace Ellicia.Tests
 		static readonly FieldInfo ScriptField = typeof(ScriptDialog).GetField("script", BindingFlags.NonPublic | BindingFlags.Instance);
 		static readonly FieldInfo CursorField = typeof(ScriptDialog).GetField("cursor", BindingFlags.NonPublic | BindingFlags.Instance);
 
-		static float Window(int ui)
-		{
-			return ui * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
-		}
-
 		Script ScriptShown(FieldScene fs, int state)
 		{
 			Script script = null;
@@ -147,11 +142,11 @@ namespace Ellicia.Tests
 			foreach (string square in new[] { "RouletteBoardRed", "RouletteBoardBlack" })
 			{
 				RouletteSquare s = app.Run(() => (RouletteSquare)typeof(Roulette).GetField(square, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
-				app.Touch(Window(s.getCenterXPos()), Window(s.getCenterYPos()));
+				app.Touch(GameApp.Window(s.getCenterXPos()), GameApp.Window(s.getCenterYPos()));
 			}
 			Assert.True(GameApp.WaitFor(() => Roulette.M_CoinUseNum == 2));
 			ImageButton start = app.Run(() => (ImageButton)typeof(Roulette).GetField("StartButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
-			app.Touch(Window(start.m_Xpos + start.M_Width / 2), Window(start.m_Ypos + start.M_Height / 2));
+			app.Touch(GameApp.Window(start.m_Xpos + start.M_Width / 2), GameApp.Window(start.m_Ypos + start.M_Height / 2));
 			Assert.True(GameApp.WaitFor(() => Roulette.status == Roulette.STATUS.RESULT_STAY), Programs.Text(app.Server.Log));
 			Assert.Equal(2, Roulette.GetCoinNum);
 			Assert.True(Roulette.isSuccess);
@@ -159,7 +154,7 @@ namespace Ellicia.Tests
 			// The medals won are in the bag again (10 - 2 bet + 2); the board is left by its close button.
 			Assert.True(GameApp.WaitFor(() => app.Run(() => Roulette.status == Roulette.STATUS.BET && Roulette.M_CoinNum == 10)));
 			ImageButton close = app.Run(() => (ImageButton)typeof(Roulette).GetField("CloseButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MiniGameJob.roulette));
-			app.Touch(Window(close.m_Xpos + close.M_Width / 2), Window(close.m_Ypos + close.M_Height / 2));
+			app.Touch(GameApp.Window(close.m_Xpos + close.M_Width / 2), GameApp.Window(close.m_Ypos + close.M_Height / 2));
 			Assert.True(GameApp.WaitFor(() => app.Run(() => MiniGameJob.roulette == null)));
 		}
 
@@ -179,7 +174,7 @@ namespace Ellicia.Tests
 			app.Key(Keycode.Space);
 			Assert.True(GameApp.WaitFor(() => mode() == 4), Programs.Text(app.Server.Log));
 			TouchButton menu = ButtonManager.touchButton[98];
-			app.Touch(Window(menu.getCenterX()), Window(menu.getCenterY()));
+			app.Touch(GameApp.Window(menu.getCenterX()), GameApp.Window(menu.getCenterY()));
 			Assert.True(GameApp.WaitFor(() => mode() == 5));
 			app.Key(Keycode.Space);
 			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.fieldFortBattle.isActive)), Programs.Text(app.Server.Log));

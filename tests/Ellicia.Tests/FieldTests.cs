@@ -130,19 +130,6 @@ namespace Ellicia.Tests
 			});
 		}
 
-		// A flick of the stick, down or up, as a finger moves the menus' cursor.
-		void Flick(int dy)
-		{
-			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
-			float x = stick.getCenterX() * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH, y = stick.getCenterY() * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
-			app.Frames(2);
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x, y + dy, 0)));
-			app.Frames(2);
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, y + dy, 0)));
-			app.Frames(2);
-		}
-
 		// 案内人's セーブポイント rows: ここを記録する sets save point 1 (5/50, then 5/51 as the script waits), and
 		// セーブポイントへ戻る, after the player has walked off, brings it back there.
 		[Fact]
@@ -165,7 +152,7 @@ namespace Ellicia.Tests
 			{
 				for (int i = 0; i < row; i++)
 				{
-					Flick(30);
+					app.Stick(0, 30);
 				}
 				app.Frames(20);
 				app.Key(Keycode.Space);

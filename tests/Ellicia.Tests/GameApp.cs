@@ -143,6 +143,24 @@ namespace Ellicia.Tests
 			Frames(3);
 		}
 
+		// A window point of a UI layer point, which the buttons are placed on.
+		public static float Window(int ui)
+		{
+			return ui * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
+		}
+
+		// The stick pushed one way and let go: one press of that direction key.
+		public void Stick(float dx, float dy)
+		{
+			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
+			float x = Window(stick.getCenterX()), y = Window(stick.getCenterY());
+			Run(() => Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
+			Run(() => Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx, y + dy, 0)));
+			Frames(2);
+			Run(() => Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0)));
+			Frames(2);
+		}
+
 		// A key pressed for a few frames (Space = 決定, Escape = 戻る).
 		public void Key(Keycode code)
 		{

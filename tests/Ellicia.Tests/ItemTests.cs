@@ -59,23 +59,6 @@ namespace Ellicia.Tests
 			get { return Programs.Text(app.Server.Log); }
 		}
 
-		static float Window(int ui)
-		{
-			return ui * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
-		}
-
-		// The stick pushed one way and let go: one press of that direction key.
-		void Stick(float dx, float dy)
-		{
-			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
-			float x = Window(stick.getCenterX()), y = Window(stick.getCenterY());
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx, y + dy, 0)));
-			app.Frames(2);
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0)));
-			app.Frames(2);
-		}
-
 		// The field's dialog, opened as its script command (in front) or bag menu row does.
 		T Open<T>(FieldScene fs, Func<T> make, bool front = true) where T : DialogBoxJob
 		{
@@ -139,7 +122,7 @@ namespace Ellicia.Tests
 		// はい on a yes/no question (the stick to the left), then 決定.
 		void Yes()
 		{
-			Stick(-40, 0);
+			app.Stick(-40, 0);
 			app.Key(Keycode.Space);
 		}
 
@@ -147,7 +130,7 @@ namespace Ellicia.Tests
 		{
 			for (int i = 0; i < n; i++)
 			{
-				Stick(0, 40);
+				app.Stick(0, 40);
 			}
 		}
 
@@ -179,7 +162,7 @@ namespace Ellicia.Tests
 			});
 			for (int i = 0; i < 3; i++)
 			{
-				Stick(40, 0);
+				app.Stick(40, 0);
 			}
 			app.Key(Keycode.Space);
 			Yes();

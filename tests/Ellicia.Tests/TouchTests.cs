@@ -17,17 +17,11 @@ namespace Ellicia.Tests
 	{
 		readonly GameApp app = GameApp.Start();
 
-		// A window point of the UI layer, which the buttons are placed on.
-		static float Window(int ui)
-		{
-			return ui * (float)Global.ACTUAL_SCREEN_WIDTH / Global.UI_LAYER_WIDTH;
-		}
-
 		// A press at the centre of a button of the table, as a finger on the window.
 		void Touch(int id)
 		{
 			TouchButton button = ButtonManager.touchButton[id];
-			app.Touch(Window(button.getCenterX()), Window(button.getCenterY()));
+			app.Touch(GameApp.Window(button.getCenterX()), GameApp.Window(button.getCenterY()));
 		}
 
 		// A touch on メニュー opens the top menu, and a touch on the 決定 it shows opens キャラクター's
@@ -62,7 +56,7 @@ namespace Ellicia.Tests
 			Assert.Equal(view.value + 1, Configuration.getValue(view.id));
 
 			Ask(fs, preset);
-			Stick(-30, 0);
+			app.Stick(-30, 0);
 			Touch(93);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 			Assert.Equal(view.value, Configuration.getValue(view.id));
@@ -98,27 +92,15 @@ namespace Ellicia.Tests
 			Touch(93);
 			for (int i = 0; i < 3; i++)
 			{
-				Stick(0, 40);
+				app.Stick(0, 40);
 			}
 			Touch(93);
-			Stick(-40, 0);
+			app.Stick(-40, 0);
 			Touch(93);
 			Assert.True(GameApp.WaitFor(() => app.Run(() => upgrade.playerItemUpgrade != null && upgrade.playerItemUpgrade.isReflect)));
 			Assert.Equal(1, upgrade.playerItemUpgrade.upgradeNum);
 			Touch(93);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
-		}
-
-		// The stick pushed one way and let go: one press of that direction key.
-		void Stick(float dx, float dy)
-		{
-			TouchButton stick = ButtonManager.touchButton[ButtonManager.TOUCH_BUTTON_ID_STICK];
-			float x = Window(stick.getCenterX()), y = Window(stick.getCenterY());
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + dx, y + dy, 0)));
-			app.Frames(2);
-			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + dx, y + dy, 0)));
-			app.Frames(2);
 		}
 
 		// Opens the question, as FieldMenuConfiguration does on a preset.
