@@ -166,13 +166,8 @@ namespace GameServer
 				lock (c.Skills)
 				{
 					c.Skills.TryGetValue(World.FishingSkillId, out point);
-					c.Skills[World.FishingSkillId] = ++point;
 				}
-				w.Push(c, 5, 63, b =>
-				{
-					b.WriteInt(World.FishingSkillId);
-					b.WriteInt(point);
-				});
+				w.LearnSkill(c, World.FishingSkillId, ++point);
 				Log.Line("  5/76 " + c.Name + " caught " + w.ItemMaster(caught[1]).Name + " at field work " + fieldWorkId + ", fishing point " + point);
 			}
 			else

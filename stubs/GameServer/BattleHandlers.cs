@@ -477,18 +477,14 @@ namespace GameServer
 			int point = 0;
 			lock (c.Skills)
 			{
-				if (skillId != 0 && c.Skills.TryGetValue(skillId, out point))
+				if (skillId != 0)
 				{
-					c.Skills[skillId] = ++point;
+					c.Skills.TryGetValue(skillId, out point);
 				}
 			}
 			if (point > 0)
 			{
-				w.Push(c, 5, 63, b =>
-				{
-					b.WriteInt(skillId);
-					b.WriteInt(point);
-				});
+				w.LearnSkill(c, skillId, point + 1);
 			}
 		}
 
