@@ -32,46 +32,19 @@ namespace Ellicia.Tests
 	{
 		readonly GameApp app = GameApp.Start();
 
-		static readonly FieldInfo ScriptField = typeof(ScriptDialog).GetField("script", BindingFlags.NonPublic | BindingFlags.Instance);
 		static readonly FieldInfo CursorField = typeof(ScriptDialog).GetField("cursor", BindingFlags.NonPublic | BindingFlags.Instance);
 
-		Script ScriptShown(FieldScene fs, int state)
-		{
-			Script script = null;
-			Assert.True(GameApp.WaitFor(() => (script = app.Run(() => fs.dialog.getScriptDialogInstance() != null ? (Script)ScriptField.GetValue(fs.dialog.getScriptDialogInstance()) : null)) != null && app.Run(() => script.state) == state), Programs.Text(app.Server.Log));
-			return script;
-		}
-
-		// 案内人 talked to as PCControl does, then the rows of its menu chosen with 決定.
+		// 案内人 talked to, then the rows of its menu chosen with 決定.
 		void GuideRows(FieldScene fs, params int[] rows)
 		{
-			CharacterBase npc = null;
-			Assert.True(GameApp.WaitFor(() => (npc = app.Run(() => FindNpc(fs))) != null && npc.distance <= 12f));
-			app.Run(() =>
-			{
-				fs.target.character = npc;
-				fs.pcControl.actionStart(0);
-			});
-			ScriptShown(fs, 1);
+			app.TalkToGuide(fs);
 			app.Key(Keycode.Space);
 			foreach (int row in rows)
 			{
-				Script script = ScriptShown(fs, 2);
+				app.ScriptShown(fs, 2);
 				app.Run(() => ((MenuCursor)CursorField.GetValue(fs.dialog.getScriptDialogInstance())).point = row);
 				app.Key(Keycode.Space);
 			}
-		}
-
-		static CharacterBase FindNpc(FieldScene fs)
-		{
-			for (CharacterBase c = fs.allCharacterList.character; c != null; c = c.next)
-			{
-				if (c.type == 3)
-				{
-					return c;
-				}
-			}
-			return null;
 		}
 
 		// Walking into the sign's place (FieldEventPlace) runs its script from the resource server to its end.
@@ -87,7 +60,7 @@ namespace Ellicia.Tests
 				fs.pc.isMove = true;
 				fs.fieldEvent.onExecute(com.garnorex.ellicia.Ellicia.gameThread);
 			});
-			Script script = ScriptShown(fs, 1);
+			Script script = app.ScriptShown(fs, 1);
 			Assert.Equal("古い立て札がある。", script.dialogMessages[0]);
 			app.Key(Keycode.Space);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isScript())));
@@ -173,8 +146,7 @@ namespace Ellicia.Tests
 			app.Key(Keycode.Space);
 			app.Key(Keycode.Space);
 			Assert.True(GameApp.WaitFor(() => mode() == 4), Programs.Text(app.Server.Log));
-			TouchButton menu = ButtonManager.touchButton[98];
-			app.Touch(GameApp.Window(menu.getCenterX()), GameApp.Window(menu.getCenterY()));
+			app.Touch(98);
 			Assert.True(GameApp.WaitFor(() => mode() == 5));
 			app.Key(Keycode.Space);
 			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.fieldFortBattle.isActive)), Programs.Text(app.Server.Log));

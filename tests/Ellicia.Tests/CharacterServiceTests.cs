@@ -43,15 +43,7 @@ namespace Ellicia.Tests
 		// 案内人 talked to as PCControl does, up to its menu.
 		Script Talk(FieldScene fs)
 		{
-			NonPlayerCharacter npc = null;
-			Assert.True(GameApp.WaitFor(() => (npc = app.Run(() => GuideTests.Npc(fs))) != null && npc.distance <= 12f));
-			app.Run(() =>
-			{
-				fs.target.character = npc;
-				fs.pcControl.actionStart(0);
-			});
-			Script script = null;
-			Assert.True(GameApp.WaitFor(() => (script = app.Run(() => fs.dialog.getScriptDialogInstance() != null ? fs.dialog.getScriptDialogInstance().getCurrentScript() : null)) != null && script.state == 1), Programs.Text(app.Server.Log));
+			Script script = app.TalkToGuide(fs);
 			app.Key(Keycode.Space);
 			return script;
 		}

@@ -136,16 +136,7 @@ namespace Ellicia.Tests
 		public void SavePointIsSetAndReturnedTo()
 		{
 			FieldScene fs = app.EnterField("Saver" + app.Server.Http);
-			NonPlayerCharacter guide = null;
-			Assert.True(GameApp.WaitFor(() => (guide = app.Run(() => (NonPlayerCharacter)fs.allCharacterList.findName(CharacterType.NPC, "案内人"))) != null && guide.distance <= 12f));
-			app.Run(() =>
-			{
-				fs.target.character = guide;
-				fs.pcControl.actionStart(0);
-			});
-			System.Reflection.FieldInfo scriptField = typeof(ScriptDialog).GetField("script", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			Script script = null;
-			Assert.True(GameApp.WaitFor(() => (script = app.Run(() => fs.dialog.getScriptDialogInstance() != null ? (Script)scriptField.GetValue(fs.dialog.getScriptDialogInstance()) : null)) != null && script.state == 1));
+			Script script = app.TalkToGuide(fs);
 			app.Key(Keycode.Space);
 			Func<string, bool> menu = first => GameApp.WaitFor(() => app.Run(() => script.state == 2 && script.selectMessages[0] == first));
 			Action<int> choose = row =>

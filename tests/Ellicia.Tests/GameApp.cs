@@ -7,11 +7,13 @@ using Android.App;
 using Android.Views;
 using com.garnorex.android;
 using com.garnorex.ellicia;
+using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.network;
 using com.garnorex.ellicia.network.model;
+using com.garnorex.ellicia.script;
 using Xunit;
 using Thread = System.Threading.Thread;
 using Game = com.garnorex.ellicia.Ellicia;
@@ -143,6 +145,13 @@ namespace Ellicia.Tests
 			Frames(3);
 		}
 
+		// A press at the centre of a button of the table, as a finger on the window.
+		public void Touch(int id)
+		{
+			TouchButton button = ButtonManager.touchButton[id];
+			Touch(Window(button.getCenterX()), Window(button.getCenterY()));
+		}
+
 		// A window point of a UI layer point, which the buttons are placed on.
 		public static float Window(int ui)
 		{
@@ -200,6 +209,27 @@ namespace Ellicia.Tests
 			return this;
 		}
 
+		// The script of the field's script dialog once it is in a state (1 a line shown, 2 a menu).
+		public Script ScriptShown(FieldScene fs, int state)
+		{
+			Script script = null;
+			Assert.True(WaitFor(() => (script = Run(() => fs.dialog.getScriptDialogInstance() != null ? fs.dialog.getScriptDialogInstance().getCurrentScript() : null)) != null && Run(() => script.state) == state), Programs.Text(Server.Log));
+			return script;
+		}
+
+		// 案内人 talked to as PCControl does, once the field has measured that it stands by it: its first line.
+		public Script TalkToGuide(FieldScene fs)
+		{
+			NonPlayerCharacter guide = null;
+			Assert.True(WaitFor(() => (guide = Run(() => (NonPlayerCharacter)fs.allCharacterList.findName(CharacterType.NPC, "案内人"))) != null && guide.distance <= 12f));
+			Run(() =>
+			{
+				fs.target.character = guide;
+				fs.pcControl.actionStart(0);
+			});
+			return ScriptShown(fs, 1);
+		}
+
 		// A new account certified (tests share the game's statics), a character made, chosen and logged in on
 		// channel 1 (CharacterSelectMenu.login), and the field scene up with its TCP pushes.
 		public FieldScene EnterField(string name)
@@ -237,8 +267,7 @@ namespace Ellicia.Tests
 			{
 				return;
 			}
-			System.Reflection.FieldInfo script = typeof(com.garnorex.ellicia.ui.dialog.ScriptDialog).GetField("script", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			Assert.True(WaitFor(() => Run(() => fs.dialog.getScriptDialogInstance() != null && script.GetValue(fs.dialog.getScriptDialogInstance()) != null && ((com.garnorex.ellicia.script.Script)script.GetValue(fs.dialog.getScriptDialogInstance())).state == 1)));
+			ScriptShown(fs, 1);
 			Key(Keycode.Space);
 			Assert.True(WaitFor(() => Run(() => !fs.dialog.isActive())));
 		}

@@ -17,24 +17,17 @@ namespace Ellicia.Tests
 	{
 		readonly GameApp app = GameApp.Start();
 
-		// A press at the centre of a button of the table, as a finger on the window.
-		void Touch(int id)
-		{
-			TouchButton button = ButtonManager.touchButton[id];
-			app.Touch(GameApp.Window(button.getCenterX()), GameApp.Window(button.getCenterY()));
-		}
-
 		// A touch on メニュー opens the top menu, and a touch on the 決定 it shows opens キャラクター's
 		// sub-menu (not the macro button beside it).
 		[Fact]
 		public void TopFieldMenuOpensCharacterMenuByTouch()
 		{
 			FieldScene fs = app.EnterField("Toucher" + app.Server.Http);
-			Touch(2);
+			app.Touch(2);
 			Assert.True(GameApp.WaitFor(() => fs.fieldMenu.currentMenu == fs.fieldMenu.fieldMenuMain));
 			Assert.True(app.Run(() => ButtonManager.touchButton[96].checkEnable()));
 
-			Touch(96);
+			app.Touch(96);
 			Assert.True(GameApp.WaitFor(() => fs.fieldMenu.currentMenu == fs.fieldMenu.fieldMenuCharacter));
 			Assert.False(fs.fieldMacroBox.isActive);
 		}
@@ -51,13 +44,13 @@ namespace Ellicia.Tests
 			app.Run(() => Configuration.set(view.id, view.value + 1, false));
 
 			Ask(fs, preset);
-			Touch(1);
+			app.Touch(1);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 			Assert.Equal(view.value + 1, Configuration.getValue(view.id));
 
 			Ask(fs, preset);
 			app.Stick(-30, 0);
-			Touch(93);
+			app.Touch(93);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 			Assert.Equal(view.value, Configuration.getValue(view.id));
 		}
@@ -69,7 +62,7 @@ namespace Ellicia.Tests
 			app.EnterField("Chatter" + app.Server.Http);
 			app.Run(() => ChatWindow.chatMode = 0);
 			Assert.True(GameApp.WaitFor(() => app.Run(() => ButtonManager.touchButton[31].checkEnable())));
-			Touch(31);
+			app.Touch(31);
 			Assert.True(GameApp.WaitFor(() => ChatWindow.chatMode == 1));
 		}
 
@@ -88,18 +81,18 @@ namespace Ellicia.Tests
 				return d;
 			});
 			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.dialog.isActive() && ButtonManager.touchButton[93].checkEnable())));
-			Touch(93);
-			Touch(93);
+			app.Touch(93);
+			app.Touch(93);
 			for (int i = 0; i < 3; i++)
 			{
 				app.Stick(0, 40);
 			}
-			Touch(93);
+			app.Touch(93);
 			app.Stick(-40, 0);
-			Touch(93);
+			app.Touch(93);
 			Assert.True(GameApp.WaitFor(() => app.Run(() => upgrade.playerItemUpgrade != null && upgrade.playerItemUpgrade.isReflect)));
 			Assert.Equal(1, upgrade.playerItemUpgrade.upgradeNum);
-			Touch(93);
+			app.Touch(93);
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 		}
 
