@@ -454,29 +454,15 @@ namespace Ellicia.Tests
 			world.NewCharacter(account, "Premium" + server.Http, 1, 1, 1, 1, com.garnorex.ellicia.job.MasterJob.ID_INTERN_VENTURER, out c);
 			world.SetPlaying(account, c);
 			world.StartEcItems.Add(new[] { 3, 5 });
-			T handle<T>(T protocol) where T : GameServerProtocol
-			{
-				com.garnorex.ellicia.media.ByteDataOutputStream dos = new com.garnorex.ellicia.media.ByteDataOutputStream();
-				dos.writeByte(1);
-				dos.writeUTF(account.Id);
-				dos.writeByte(0);
-				dos.writeShort(1);
-				Assert.True(protocol.setParameter(dos));
-				java.io.DataInputStream dis = new java.io.DataInputStream(new java.io.ByteArrayInputStream(GameServer.GameProtocol.Handle(world, (byte[])(object)dos.toByteArray(), "HTTP")));
-				dis.readByte();
-				dis.readShort();
-				Assert.True(protocol.getParameter(dis));
-				return protocol;
-			}
 			ECItemBagRequest list = new ECItemBagRequest();
 			list.mCategoryId = 2;
-			ECItem potions = Assert.Single((ECItem[])handle(list).datas);
+			ECItem potions = Assert.Single((ECItem[])Programs.Handle(world, account.Id, list).datas);
 			Assert.Equal(5, potions.stack);
 			ECItemToPlayerBag take = new ECItemToPlayerBag();
 			take.ecItems = new[] { potions };
-			Assert.True(handle(take).result);
-			Assert.Empty((ECItem[])handle(list).datas);
-			Assert.Equal(10 + 5, Array.Find((Item[])handle(new ItemBagRequest()).datas, i => i.masterId == 3).stack);
+			Assert.True(Programs.Handle(world, account.Id, take).result);
+			Assert.Empty((ECItem[])Programs.Handle(world, account.Id, list).datas);
+			Assert.Equal(10 + 5, Array.Find((Item[])Programs.Handle(world, account.Id, new ItemBagRequest()).datas, i => i.masterId == 3).stack);
 		}
 
 		// The login bonus (5/87): a point on the day's first login, then the same day counted without a new point.

@@ -1,5 +1,4 @@
 using com.garnorex.ellicia.master.item;
-using com.garnorex.ellicia.media;
 using com.garnorex.ellicia.network.protocol.request.master;
 using Xunit;
 
@@ -13,18 +12,7 @@ namespace Ellicia.Tests
 		{
 			MasterItemRequest request = new MasterItemRequest();
 			request.requestPage(1, 200);
-			ByteDataOutputStream dos = new ByteDataOutputStream();
-			dos.writeByte(1);
-			dos.writeUTF("A0000001");
-			dos.writeByte(0);
-			dos.writeShort(1);
-			Assert.True(request.setParameter(dos));
-
-			byte[] reply = GameServer.GameProtocol.Handle(new GameServer.World(), (byte[])(object)dos.toByteArray(), "HTTP");
-			java.io.DataInputStream dis = new java.io.DataInputStream(new java.io.ByteArrayInputStream(reply));
-			dis.readByte();
-			dis.readShort();
-			Assert.True(request.getParameter(dis));
+			Programs.Handle(new GameServer.World(), "A0000001", request);
 
 			MasterItem[] items = (MasterItem[])request.datas;
 			Assert.Contains(items, i => i is MasterEquipment);

@@ -63,5 +63,22 @@ namespace Ellicia.Tests
 			}
 			return true;
 		}
+
+		// A request answered by a server stand-in's world in this process, framed as the HTTP connector frames it
+		// (byte 1, the account id, byte 0, short count 1).
+		public static T Handle<T>(GameServer.World world, string accountId, T protocol) where T : com.garnorex.ellicia.network.GameServerProtocol
+		{
+			com.garnorex.ellicia.media.ByteDataOutputStream dos = new com.garnorex.ellicia.media.ByteDataOutputStream();
+			dos.writeByte(1);
+			dos.writeUTF(accountId);
+			dos.writeByte(0);
+			dos.writeShort(1);
+			Xunit.Assert.True(protocol.setParameter(dos));
+			java.io.DataInputStream dis = new java.io.DataInputStream(new java.io.ByteArrayInputStream(GameServer.GameProtocol.Handle(world, (byte[])(object)dos.toByteArray(), "HTTP")));
+			dis.readByte();
+			dis.readShort();
+			Xunit.Assert.True(protocol.getParameter(dis));
+			return protocol;
+		}
 	}
 }
