@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Android.Views;
 using com.garnorex.ellicia;
-using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.fieldwork;

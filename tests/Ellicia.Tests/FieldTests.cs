@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Android.Views;
-using com.garnorex.ellicia;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.character.log;
-using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.framework.scene;
 using com.garnorex.ellicia.item;
@@ -18,7 +16,6 @@ using com.garnorex.ellicia.network.protocol.request;
 using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.network.protocol.set.player;
 using com.garnorex.ellicia.script;
-using com.garnorex.ellicia.ui.dialog;
 using Xunit;
 
 namespace Ellicia.Tests

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Android.Views;
-using com.garnorex.ellicia;
 using com.garnorex.ellicia.auction;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.character.status;

@@ -1,9 +1,6 @@
 using System;
 using System.Reflection;
 using System.Diagnostics;
-using System.Net.Http;
-using System.Text;
-using System.Text.Json;
 using Thread = System.Threading.Thread;
 using com.garnorex.android.android.Billing2020_sou;
 using com.garnorex.ellicia;

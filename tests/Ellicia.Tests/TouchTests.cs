@@ -1,5 +1,4 @@
 using System;
-using Android.Views;
 using com.garnorex.ellicia;
 using com.garnorex.ellicia.configuration;
 using com.garnorex.ellicia.framework.scene;
