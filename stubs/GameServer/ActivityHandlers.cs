@@ -166,8 +166,8 @@ namespace GameServer
 				lock (c.Skills)
 				{
 					c.Skills.TryGetValue(World.FishingSkillId, out point);
+					w.LearnSkill(c, World.FishingSkillId, ++point);
 				}
-				w.LearnSkill(c, World.FishingSkillId, ++point);
 				Log.Line("  5/76 " + c.Name + " caught " + w.ItemMaster(caught[1]).Name + " at field work " + fieldWorkId + ", fishing point " + point);
 			}
 			else

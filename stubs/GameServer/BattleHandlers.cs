@@ -474,17 +474,13 @@ namespace GameServer
 			}
 			AddEntry(p, 2, action);
 			Character c = p.Character;
-			int point = 0;
+			int point;
 			lock (c.Skills)
 			{
-				if (skillId != 0)
+				if (skillId != 0 && c.Skills.TryGetValue(skillId, out point))
 				{
-					c.Skills.TryGetValue(skillId, out point);
+					w.LearnSkill(c, skillId, point + 1);
 				}
-			}
-			if (point > 0)
-			{
-				w.LearnSkill(c, skillId, point + 1);
 			}
 		}
 
