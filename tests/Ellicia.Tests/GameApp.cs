@@ -14,6 +14,7 @@ using com.garnorex.ellicia.master;
 using com.garnorex.ellicia.network;
 using com.garnorex.ellicia.network.model;
 using com.garnorex.ellicia.script;
+using com.garnorex.ellicia.ui.dialog;
 using Xunit;
 using Thread = System.Threading.Thread;
 using Game = com.garnorex.ellicia.Ellicia;
@@ -207,6 +208,20 @@ namespace Ellicia.Tests
 				Assert.True(WaitFor(() => Scene is CharacterSelectScene && Loaded), Programs.Text(Server.Log));
 			}
 			return this;
+		}
+
+		// The field's dialog, opened in front as its script command does.
+		public T Open<T>(FieldScene fs, Func<T> make) where T : DialogBoxJob
+		{
+			T dialog = Run(() =>
+			{
+				T d = make();
+				fs.dialog.addFront(d);
+				return d;
+			});
+			Assert.True(WaitFor(() => Run(() => fs.dialog.isActive())));
+			Frames(2);
+			return dialog;
 		}
 
 		// The script of the field's script dialog once it is in a state (1 a line shown, 2 a menu).

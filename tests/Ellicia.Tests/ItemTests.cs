@@ -58,27 +58,6 @@ namespace Ellicia.Tests
 			get { return Programs.Text(app.Server.Log); }
 		}
 
-		// The field's dialog, opened as its script command (in front) or bag menu row does.
-		T Open<T>(FieldScene fs, Func<T> make, bool front = true) where T : DialogBoxJob
-		{
-			T dialog = app.Run(() =>
-			{
-				T d = make();
-				if (front)
-				{
-					fs.dialog.addFront(d);
-				}
-				else
-				{
-					fs.dialog.add(d);
-				}
-				return d;
-			});
-			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.dialog.isActive())));
-			app.Frames(2);
-			return dialog;
-		}
-
 		int Stack(int masterId)
 		{
 			return app.Run(() =>
@@ -153,7 +132,7 @@ namespace Ellicia.Tests
 		{
 			FieldScene fs = app.EnterField("Buyer" + app.Server.Http);
 			int potions = Stack(3), money = Money();
-			Open(fs, () =>
+			app.Open(fs, () =>
 			{
 				FieldShopBuyDialog d = new FieldShopBuyDialog(fs);
 				d.create(new[] { 3, 1 });
@@ -208,7 +187,7 @@ namespace Ellicia.Tests
 		{
 			FieldScene fs = app.EnterField("Smith" + app.Server.Http);
 			int herbs = Stack(5), money = Money();
-			FieldItemUpgradeDialog upgrade = Open(fs, () =>
+			FieldItemUpgradeDialog upgrade = app.Open(fs, () =>
 			{
 				FieldItemUpgradeDialog d = new FieldItemUpgradeDialog(fs);
 				d.create();
@@ -255,7 +234,7 @@ namespace Ellicia.Tests
 			AuctionSearchCondition asc = new AuctionSearchCondition();
 			asc.exhibitorName = seller;
 			asc.sortType = 4;
-			FieldAuctionSearchDialog search = Open(fs, () =>
+			FieldAuctionSearchDialog search = app.Open(fs, () =>
 			{
 				FieldAuctionSearchDialog d = new FieldAuctionSearchDialog(fs);
 				d.create(asc);

@@ -72,14 +72,13 @@ namespace Ellicia.Tests
 		public void UpgradeQuestionIsAnsweredByTouch()
 		{
 			FieldScene fs = app.EnterField("Forger" + app.Server.Http);
-			FieldItemUpgradeDialog upgrade = app.Run(() =>
+			FieldItemUpgradeDialog upgrade = app.Open(fs, () =>
 			{
 				FieldItemUpgradeDialog d = new FieldItemUpgradeDialog(fs);
 				d.create();
-				fs.dialog.addFront(d);
 				return d;
 			});
-			Assert.True(GameApp.WaitFor(() => app.Run(() => fs.dialog.isActive() && ButtonManager.touchButton[93].checkEnable())));
+			Assert.True(GameApp.WaitFor(() => app.Run(() => ButtonManager.touchButton[93].checkEnable())));
 			app.Touch(93);
 			app.Touch(93);
 			for (int i = 0; i < 3; i++)
