@@ -84,7 +84,7 @@ namespace com.garnorex.ellicia
 		}
 		
 		/// <summary>
-		/// Order matters: a pending reject goes straight to STATE_ERROR, then the SDK path, then a
+		/// Order matters: a pending reject with a stored account goes straight to STATE_ERROR, then the SDK path, then a
 		/// stored token, then a stored account, and only then the account picker.
 		/// </summary>
 		public void onCreate()
@@ -94,8 +94,14 @@ namespace com.garnorex.ellicia
 			Tools.trace("AuthenticateScene.onCreate()");
 			if (isReject == true)
 			{
-				state = STATE_ERROR;
-				return ;
+				accountManager = AccountManager.Get(Global_each_platform.mActivity);
+				googleAccount = new GoogleAccount(accountManager);
+				if (Setting.googleAccount != "" && googleAccount.isCheck(Setting.googleAccount) == true)
+				{
+					state = STATE_ERROR;
+					return ;
+				}
+				isReject = false;
 			}
 			if (ImmediateEffectConfig.EnableGarnorexAuthSDK == true)
 			{
@@ -472,8 +478,8 @@ namespace com.garnorex.ellicia
 				string strURL = "http://auth.publisher.example/getAsoid?at=";
 				strURL = Tools_common.replaceURLtoHTTPS(strURL);
 				string garnorexId = GetHttpResponse(strURL + Setting.garnorexToken);
-				// A null first line (empty body) also passes this check and would be stored.
-				if (garnorexId != "")
+				// A null first line (empty body) fails this check as well.
+				if (!string.IsNullOrEmpty(garnorexId))
 				{
 					Setting.garnorexID = garnorexId;
 					Setting.save();
