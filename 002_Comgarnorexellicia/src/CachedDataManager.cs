@@ -17,11 +17,10 @@ namespace com.garnorex.ellicia
 		private static VersionListFile versionListServer;
 
 		/// <summary>
-		/// Runs once per process: the flag is set first, so a failed download is not retried on the
-		/// next call.
+		/// Runs once per process: the flag is set only after both lists are read, so a failed
+		/// download is retried on the next call.
 		/// </summary>
 		private static void readVersionListFile() {
-			serverNewestFileReadFlag = true;
 			
 			String path_to_outputLocation = Global_each_platform.GetCachePath() + "/" + VERSION_LIST_FILE_NAME;
 			
@@ -49,6 +48,7 @@ namespace com.garnorex.ellicia
 					versionListServer = new VersionListFile (str);
 				}
 			}
+			serverNewestFileReadFlag = true;
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace com.garnorex.ellicia
 
 			int localIndex = versionListLocal == null ? -1 : versionListLocal.searchFile (filename); // ヴァージョンリストから該当する並びの番号を調べる
 			// versionListServer is assumed non-null here. A file missing from the server list
-			// gives -1, and getFileListDate(-1) after a download then throws.
+			// gives -1, and its date is then not recorded in the local list.
 			int serverIndex = versionListServer.searchFile (filename);
 			if (localIndex != -1 && serverIndex != -1) {
 				String localDate = versionListLocal.getFileListDate (localIndex);
@@ -116,20 +116,22 @@ namespace com.garnorex.ellicia
 				buf = Tools_common.ReadZipArray (downloaded_archive);
 				// The file's server date is recorded in the local list only after the download has
 				// been written, so an interrupted write leaves the entry stale.
-				String date = versionListServer.getFileListDate (serverIndex);
-				if (versionListLocal == null) {
-					versionListLocal = new VersionListFile (filename, date);
-				} else {
-					versionListLocal.setDate (filename, date);
-				}
+				if (serverIndex != -1) {
+					String date = versionListServer.getFileListDate (serverIndex);
+					if (versionListLocal == null) {
+						versionListLocal = new VersionListFile (filename, date);
+					} else {
+						versionListLocal.setDate (filename, date);
+					}
 
-				String newVersionDataStr = versionListLocal.convertToString ();
-				Tools.trace ("versionListFile updates"); // 新しいバージョンの日付を更新
-				Tools.trace ("-------------");
-				Tools.trace (newVersionDataStr);
-				Tools.trace ("-------------");
-				byte[] outBytes = System.Text.Encoding.UTF8.GetBytes (newVersionDataStr);
-				System.IO.File.WriteAllBytes(versionListFile_pathToLocation,outBytes);
+					String newVersionDataStr = versionListLocal.convertToString ();
+					Tools.trace ("versionListFile updates"); // 新しいバージョンの日付を更新
+					Tools.trace ("-------------");
+					Tools.trace (newVersionDataStr);
+					Tools.trace ("-------------");
+					byte[] outBytes = System.Text.Encoding.UTF8.GetBytes (newVersionDataStr);
+					System.IO.File.WriteAllBytes(versionListFile_pathToLocation,outBytes);
+				}
 			}
 			return buf;
 		}
