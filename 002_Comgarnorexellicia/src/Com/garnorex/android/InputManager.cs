@@ -45,6 +45,7 @@ namespace com.garnorex.android
 			int height1	= Global.ACTUAL_SCREEN_HEIGHT/8;
 
 			// 最初のみ。AndroidEditTextで作って、ContentViewに登録
+			bool isNew = ( editText == null );
 			if ( editText == null ) 
 			{
 				editText = new AndroidEditText( Global_each_platform.mContext );
@@ -53,6 +54,9 @@ namespace com.garnorex.android
 
 				// editTextをContentViewに登録
 				Global_each_platform.mActivity.AddContentView( editText, layout );
+
+				editText.SetText( defaultMessage, TextView.BufferType.Normal );
+				editText.SetSelection( editText.Length() );
 			}
 			else
 			{
@@ -81,7 +85,7 @@ namespace com.garnorex.android
 			inputMethodManager.ShowSoftInput(editText, ShowFlags.Implicit);
 
 			// Editが完了したときの操作
-			editText.KeyPress += (sender, e) => 
+			if ( isNew ) editText.KeyPress += (sender, e) => 
 			{
 				// 決定ボタン
 				if( e.Event.Action == KeyEventActions.Down && e.KeyCode == Keycode.Enter )
