@@ -43,7 +43,7 @@ namespace com.tordetra.ui {
         
         public int getKeypadState(int i) {
             // Only the low 32 bits of the shifted state fit in the int result.
-            return (int)((mKeyState << i * 32) & 0x0000FFFFFFFFFFFF);
+            return (int)((mKeyState >> i * 32) & 0x0000FFFFFFFFFFFF);
         }
 
         public int getWidth() {
