@@ -135,6 +135,12 @@ namespace Android.Graphics
 			m = m.PostConcat(SKMatrix.CreateTranslation(dx, dy));
 			return true;
 		}
+
+		public bool PreTranslate(float dx, float dy)
+		{
+			m = m.PreConcat(SKMatrix.CreateTranslation(dx, dy));
+			return true;
+		}
 	}
 
 	public class Typeface : Java.Lang.Object

@@ -119,8 +119,8 @@ namespace com.tordetra.ui {
                     Matrix matrix = new Matrix();
                     int matrixOffsetX = 0;
                     int matrixOffsetY = 0;
-                    int tmpWidth  = drawWidth;
-                    int tmpHeight = drawHeight;
+                    int tmpWidth  = getWidth;
+                    int tmpHeight = getHeight;
                     bool sizeSwap  = false;
                     switch (mFlipMode) {
                         case FLIP_HORIZONTAL:
@@ -167,13 +167,13 @@ namespace com.tordetra.ui {
                             break;
                     }
                     if (!sizeSwap) {
-                        // The scratch bitmap is sized from the source area but the whole of
-                        // image.mBitmap is drawn into it, and the copy is then drawn at its own
-                        // size.
+                        // The scratch bitmap is sized from the source area and only that area is
+                        // drawn into it; the copy is then drawn at the requested size.
                         flipedImage.mBitmap = Android.Graphics.Bitmap.CreateBitmap(getWidth, getHeight, Bitmap.Config.Argb8888);
                     } else {
                         flipedImage.mBitmap = Android.Graphics.Bitmap.CreateBitmap(getHeight, getWidth, Bitmap.Config.Argb8888);
                     }
+                    matrix.PreTranslate(-r0, -r1);
                     matrix.PostTranslate(matrixOffsetX, matrixOffsetY);
                     Android.Graphics.Canvas c = new Android.Graphics.Canvas(flipedImage.mBitmap);
                     Paint p = null;
@@ -182,7 +182,7 @@ namespace com.tordetra.ui {
                     // instead of looping forever.
                     int tmpflipMode = mFlipMode;
                     mFlipMode = FLIP_NONE;
-                    drawImage(flipedImage, x, y);
+                    drawImage(flipedImage, x, y, sizeSwap ? drawHeight : drawWidth, sizeSwap ? drawWidth : drawHeight, 0, 0, flipedImage.mBitmap.Width, flipedImage.mBitmap.Height);
                     mFlipMode = tmpflipMode;
                     matrix.Dispose();
                     c.Dispose();
@@ -557,6 +557,23 @@ namespace com.tordetra.ui {
 		        return;
 		    }
             // それ以外の直線
+            if (mDrawToScreenF) {
+                int dx = Math.Abs(x1 - x0);
+                int dy = -Math.Abs(y1 - y0);
+                int sx = x0 < x1 ? 1 : -1;
+                int sy = y0 < y1 ? 1 : -1;
+                int err = dx + dy;
+                while (true) {
+                    setPixel(x0, y0);
+                    if (x0 == x1 && y0 == y1) {
+                        break;
+                    }
+                    int e2 = 2 * err;
+                    if (e2 >= dy) { err += dy; x0 += sx; }
+                    if (e2 <= dx) { err += dx; y0 += sy; }
+                }
+                return;
+            }
             Paint p = new Paint();
             p.SetARGB(255, mCurrentColor[0], mCurrentColor[1], mCurrentColor[2]);
             int px, py, cx, cy;
