@@ -151,9 +151,9 @@ namespace com.tordetra.ui {
             for (int y = 0; y < height; y++) {
                 for (int x = 0; x < width; x++) {
                     color = mBitmap.GetPixel(x, y);
-                    // Only RGB is compared, so pixels of any alpha matching the key colour are
-                    // replaced.
-                    if ((color & 0x00FFFFFF) == (((int)transparentOn) & 0x00FFFFFF)) {
+                    // When enabling, only RGB is compared, so pixels of any alpha matching the key
+                    // colour are replaced; when disabling, only fully transparent black is replaced.
+                    if (flag ? ((color & 0x00FFFFFF) == (((int)transparentOn) & 0x00FFFFFF)) : (color == (int)transparentOn)) {
                         mBitmap.SetPixel(x, y, transparentOff);
                     }
                 }
