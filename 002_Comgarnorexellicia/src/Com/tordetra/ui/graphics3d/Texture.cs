@@ -156,7 +156,10 @@ namespace com.tordetra.ui.graphics3d
 		void TexImage2D(BitmapFactory.Options options, bool transpearent = false)
 		{
 			Bitmap bmp1 = BitmapFactory.DecodeByteArray(data, 0, data.Length, options);
-			Bitmap bmp = bmp1.Copy(bmp1.GetConfig(), true);
+			// Drawn at Width x Height, the power-of-two size that TextureImp uploads and reports; with
+			// no paint nothing is filtered, so keyed pixels keep their exact colour.
+			Bitmap bmp = Bitmap.CreateBitmap(Width, Height, BitmapConfig.Argb8888);
+			new Android.Graphics.Canvas(bmp).DrawBitmap(bmp1, new Android.Graphics.Rect(0, 0, bmp1.Width, bmp1.Height), new Android.Graphics.Rect(0, 0, Width, Height), null);
 			int width = bmp.Width;
 			int height = bmp.Height;
 			int[] buffer = new int[width * height];
@@ -227,9 +230,9 @@ namespace com.tordetra.ui.graphics3d
 					}
 				}
 
-				// Non-square results are stretched, and with MatchFlag they are made square using
-				// the width. Square sizes go to the else branch unscaled.
-				if (i[0] != i[1] && ResizeFlag)
+				// Non-square or non-power-of-two sizes are stretched, and with MatchFlag they are made
+				// square using the width. Square power-of-two sizes go to the else branch unscaled.
+				if ((i[0] != i[1] || i[0] != width || i[1] != height) && ResizeFlag)
 				{
 					if (MatchFlag)
 					{
@@ -246,9 +249,8 @@ namespace com.tordetra.ui.graphics3d
 
 					GL.BindTexture(All.Texture2D, TexNum);
 
-					// Decodes again from data, so the scaled bitmap drawn above is not what gets
-					// uploaded.
-					TexImage2D(options);
+					// Uploads the scaled bitmap drawn above.
+					Opengl.GLUtils.TexImage2D((int)All.Texture2D, 0, bitmap, 0);
 
 					GL.   TexParameterx(All.Texture2D, All.TextureMinFilter, (int)All.Linear);//補間法の設定
 
