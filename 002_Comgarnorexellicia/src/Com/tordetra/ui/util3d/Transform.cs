@@ -171,9 +171,8 @@ namespace com.tordetra.ui.util3d
 		{
 			Vector3 _in2 = new Vector3(_in.getX(), _in.getY(), _in.getZ());
 			Vector3 _out2 = new Vector3(_out.getX(), _out.getY(), _out.getZ());
-			// TransformPosition includes translation, so this behaves like transPosition rather
-			// than transforming a direction.
-			Vector3.TransformPosition(ref _in2, ref this.mat, out _out2);
+			// TransformVector ignores translation, so the input is treated as a direction.
+			Vector3.TransformVector(ref _in2, ref this.mat, out _out2);
 			_out.vector3 = _out2;
 		}
 
