@@ -94,8 +94,10 @@ namespace com.tordetra.ui.util3d
 			}
 			else
 			{
-				// Past B, PA is zero while Ar keeps the caller's value.
-				PA = 0f;
+				// Past B, PA is the distance to the base disc while Ar keeps the caller's value.
+				float over = num - B;
+				float edge = System.Math.Max(Vector3D.cross(vector3D, vector3D2).vector3.Length - R, 0f);
+				PA = (float)System.Math.Sqrt(over * over + edge * edge);
 			}
 		}
 	}
