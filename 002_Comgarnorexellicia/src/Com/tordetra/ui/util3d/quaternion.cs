@@ -223,7 +223,11 @@ public class quaternion
 	}
 	public static quaternion operator *(quaternion a, quaternion b)
 	{
-		return new quaternion(new Vector3D(a.xyz * b.xyz), a.w * b.w);
+		return new quaternion(
+			a.w * b.GetX() + a.GetX() * b.w + a.GetY() * b.GetZ() - a.GetZ() * b.GetY(),
+			a.w * b.GetY() - a.GetX() * b.GetZ() + a.GetY() * b.w + a.GetZ() * b.GetX(),
+			a.w * b.GetZ() + a.GetX() * b.GetY() - a.GetY() * b.GetX() + a.GetZ() * b.w,
+			a.w * b.w - a.GetX() * b.GetX() - a.GetY() * b.GetY() - a.GetZ() * b.GetZ());
 	}
 
 	public static quaternion operator *(quaternion a, float b)
