@@ -46,12 +46,18 @@ namespace com.tordetra.util
 				while ((entry = zip.GetNextEntry()) != null)
 				{
 					string name = entry.Name;
-					//StreamSizeが0以上ならば
-					if (entry.Size > 0)
+					//StreamSizeが0以外ならば（不明な場合も含む）
+					if (entry.Size != 0)
 					{
-						byte[] buffer = new byte[entry.Size];
-						// A single Read call is assumed to fill the whole entry.
-						zip.Read(buffer, 0, (int)entry.Size);
+						// Read until the end of the entry, since the size may be unknown.
+						MemoryStream ms = new MemoryStream();
+						byte[] chunk = new byte[4096];
+						int n;
+						while ((n = zip.Read(chunk, 0, chunk.Length)) > 0)
+						{
+							ms.Write(chunk, 0, n);
+						}
+						byte[] buffer = ms.ToArray();
 						// A duplicate entry name makes Add throw; the catch then stops reading,
 						// keeping only the entries collected so far.
 						this.m_data.Add(name, buffer);
