@@ -60,6 +60,7 @@ namespace com.garnorex.ellicia
             Tools.trace("GameThread:GameThread()");
             this.canvas = new GameCanvas();
             this.timeCounter = 0;
+            this.lastTime = SystemTool.currentTimeMillis();
 
             this.isSync = true;
             this.currentScene = null;
