@@ -9,6 +9,7 @@
 using System;
 using System.IO;
 using System.Collections;
+using System.Globalization;
 
 namespace com.garnorex.ellicia
 {
@@ -32,7 +33,13 @@ namespace com.garnorex.ellicia
 			json_string = json_string.Remove (0, index);
 			StringReader reader = new StringReader(json_string);
 			object value;
-			if (_Parse(out value, reader))
+			bool parsed;
+			try {
+				parsed = _Parse(out value, reader);
+			} catch (OverflowException) {
+				return null;
+			}
+			if (parsed)
 			{
 				return value as Hashtable;
 			} else {
@@ -45,7 +52,7 @@ namespace com.garnorex.ellicia
 			SkipWhiteSpace(reader);
 			// At end of input Peek returns -1, and Convert.ToChar(-1) throws OverflowException.
 			// Truncated text therefore ends in an exception instead of a false return, and the
-			// same holds in the helpers below.
+			// same holds in the helpers below; Parse turns it into null.
 			int c = reader.Peek ();
 			switch(Convert.ToChar(c))
 			{
@@ -138,6 +145,18 @@ namespace com.garnorex.ellicia
 					case 'n' :  s += "\n"; break;
 					case 'r' :  s += "\r"; break;
 					case 't' :  s += "\t"; break;
+					case 'u' :
+						reader.Read ();
+						char[] hex = new char[4];
+						if (reader.Read (hex, 0, 4) != 4) {
+							return false;
+						}
+						int code;
+						if (!int.TryParse (new string (hex), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code)) {
+							return false;
+						}
+						s += ((char)code).ToString ();
+						continue;
 					default : return false;
 					}
 					reader.Read ();
@@ -169,7 +188,7 @@ namespace com.garnorex.ellicia
 			}
 			double d;
 			try {
-				d = double.Parse (digits);
+				d = double.Parse (digits, CultureInfo.InvariantCulture);
 				value = d;
 				return true;
 			} catch (Exception e) {
