@@ -195,6 +195,8 @@ namespace com.garnorex.ellicia
             // Height is 1.4 times the font size, leaving room for descenders. For example, size 20
             // gives 28.
             mHeight = mHeight * 14 / 10;
+            this.mTextureWidth = -1;
+            this.mTextureHeight = -1;
 
             TextureData textureData = TextureManager.searchText(text, this.mFixedWidthText);
 
@@ -387,6 +389,8 @@ namespace com.garnorex.ellicia
             this.mTextureData = textureData;
             this.mWidth = textureData.mWidth;
             this.mHeight = textureData.mHeight;
+            this.mTextureWidth = -1;
+            this.mTextureHeight = -1;
         }
 
         /// <summary>
