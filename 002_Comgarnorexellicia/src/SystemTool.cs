@@ -14,9 +14,8 @@ namespace com.garnorex.ellicia
 		//1970年からのミリ秒
 		public static long currentTimeMillisFrom1970()
 		{
-			java.util.Date date = new java.util.Date(0);
-			long offset = date.getTime();//てきとー
-			return currentTimeMillis() - offset;
+			long offset = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).Ticks / 10000;
+			return DateTime.UtcNow.Ticks / 10000 - offset;
 		}
 
 		public static String getProperty(String str)
