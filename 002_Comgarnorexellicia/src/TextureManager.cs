@@ -58,6 +58,10 @@ namespace com.garnorex.ellicia
                 // The padded copy is uploaded and then recycled. The original bitmap stays in
                 // mBitmapRef for rebinding.
                 Android.Graphics.Bitmap resizedBitmap = com.garnorex.ellicia.TextureManager.checkTextureBitmapSize(bitmap);
+                if ((resizedBitmap == null))
+                {
+                    return;
+                }
                 com.garnorex.ellicia.TextureManager.mTextureData[num].mBufferWidth = resizedBitmap.Width;
                 com.garnorex.ellicia.TextureManager.mTextureData[num].mBufferHeight = resizedBitmap.Height;
                 Global_each_platform.RunOnUiThread(() => {
@@ -114,7 +118,8 @@ namespace com.garnorex.ellicia
         /// Returns a new ARGB bitmap whose width and height are each the smallest power of two, at
         /// least 4, that fits the source plus 2 pixels. The source is drawn at the top-left and the
         /// rest is transparent. For example, a 30x62 source becomes 32x64, and a 31x10 source
-        /// becomes 64x16. The caller owns the result and must recycle it.
+        /// becomes 64x16. The caller owns the result and must recycle it. Returns null if the
+        /// bitmap cannot be allocated.
         /// </summary>
         public static Android.Graphics.Bitmap checkTextureBitmapSize(Android.Graphics.Bitmap bitmap)
         {
@@ -167,6 +172,7 @@ namespace com.garnorex.ellicia
             if ((newBitmap == null))
             {
                 Tools.trace("can\'t create the bitmap. tried 10 times");
+                return null;
             }
             newBitmap.EraseColor(((int)(Android.Graphics.Color.Argb(((int)(0)), ((int)(0)), ((int)(0)), ((int)(0))))));
             Android.Graphics.Canvas canvas = new Android.Graphics.Canvas(newBitmap);
@@ -229,11 +235,15 @@ namespace com.garnorex.ellicia
         /// </summary>
         public static void release(int num)
         {
+            com.garnorex.ellicia.TextureData data = com.garnorex.ellicia.TextureManager.mTextureData[num];
             Global_each_platform.RunOnUiThread(() => {
                 lock (com.garnorex.ellicia.TextureManager.lockObject)
                 {
-                    OpenTK.Graphics.ES11.GL.DeleteTextures(1, ref com.garnorex.ellicia.TextureManager.mTextureData[num].mNum);
-                    com.garnorex.ellicia.TextureManager.mTextureData[num] = null;
+                    if ((com.garnorex.ellicia.TextureManager.mTextureData[num] == data))
+                    {
+                        OpenTK.Graphics.ES11.GL.DeleteTextures(1, ref com.garnorex.ellicia.TextureManager.mTextureData[num].mNum);
+                        com.garnorex.ellicia.TextureManager.mTextureData[num] = null;
+                    }
                 }
                 return;
             });
