@@ -760,7 +760,16 @@ namespace com.garnorex.ellicia
             {
                 HttpWebRequest request = (HttpWebRequest)ar.AsyncState;
 
-                HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(ar);
+                HttpWebResponse response;
+                try
+                {
+                    response = (HttpWebResponse)request.EndGetResponse(ar);
+                }
+                catch (Exception)
+                {
+                    updateState = UPDATE_STATE.ERROR;
+                    return;
+                }
 
                 String SDcardPath = Global_each_platform.SD_PATH;
                 if (!Directory.Exists(SDcardPath))
