@@ -75,28 +75,29 @@ public class TouchManager
 	/// </summary>
 	public static void execute() {
 		for(int i=0; i<TOUCHPOINTER_MAX; i++) {
-			if(mUnsyncTouchPointer[i] != null) {
+			TouchPointer src = mUnsyncTouchPointer[i];
+			if(src != null) {
 				mTouchPointer[i]=new TouchPointer();
-				mTouchPointer[i].mId=mUnsyncTouchPointer[i].mId;
-				mTouchPointer[i].mX=mUnsyncTouchPointer[i].mX;
-				mTouchPointer[i].mY=mUnsyncTouchPointer[i].mY;
-				mTouchPointer[i].mStartX=mUnsyncTouchPointer[i].mStartX;
-				mTouchPointer[i].mStartY=mUnsyncTouchPointer[i].mStartY;
-				mTouchPointer[i].mEndX=mUnsyncTouchPointer[i].mEndX;
-				mTouchPointer[i].mEndY=mUnsyncTouchPointer[i].mEndY;
-				mTouchPointer[i].mReleased=mUnsyncTouchPointer[i].mReleased;
-				mTouchPointer[i].mPushed=mUnsyncTouchPointer[i].mPushed;
-				mTouchPointer[i].mTotalMovedX=mUnsyncTouchPointer[i].mTotalMovedX;
-				mTouchPointer[i].mTotalMovedY=mUnsyncTouchPointer[i].mTotalMovedY;
-				mTouchPointer[i].mTouchStartTime=mUnsyncTouchPointer[i].mTouchStartTime;
-				mTouchPointer[i].mTouchEndTime=mUnsyncTouchPointer[i].mTouchEndTime;
+				mTouchPointer[i].mId=src.mId;
+				mTouchPointer[i].mX=src.mX;
+				mTouchPointer[i].mY=src.mY;
+				mTouchPointer[i].mStartX=src.mStartX;
+				mTouchPointer[i].mStartY=src.mStartY;
+				mTouchPointer[i].mEndX=src.mEndX;
+				mTouchPointer[i].mEndY=src.mEndY;
+				mTouchPointer[i].mReleased=src.mReleased;
+				mTouchPointer[i].mPushed=src.mPushed;
+				mTouchPointer[i].mTotalMovedX=src.mTotalMovedX;
+				mTouchPointer[i].mTotalMovedY=src.mTotalMovedY;
+				mTouchPointer[i].mTouchStartTime=src.mTouchStartTime;
+				mTouchPointer[i].mTouchEndTime=src.mTouchEndTime;
 				
 				// mPushed is cleared after the copy, so a press shows as pushed in exactly one
 				// frame.
-				mUnsyncTouchPointer[i].mPushed=false;
+				src.mPushed=false;
 				// A released pointer is kept until it has been copied once, so that frame can
 				// still see mReleased and the end point. After that its slot is freed.
-				if(mUnsyncTouchPointer[i].mReleased) {
+				if(src.mReleased) {
 					mUnsyncTouchPointer[i] = null;
 				}
 			} else {
@@ -218,8 +219,8 @@ public class TouchManager
 			}
 			break;
 		case Android.Views.MotionEventActions.Move:
-			// j counts matched tracked pointers, not event indices. Coordinates are read at index
-			// j, which assumes tracked pointers appear in the same order as the event's pointers.
+			// j counts matched tracked pointers, not event indices. Coordinates are read at the
+			// event index i of the matched pointer.
 			// If that index is invalid, the coordinates of pointer 0 are used.
 			int j=0;
 			for(int i=0; i<touchevent.PointerCount; i++) {
@@ -229,8 +230,8 @@ public class TouchManager
 						int previousX=mUnsyncTouchPointer[k].mX;
 						int previousY=mUnsyncTouchPointer[k].mY;
 						try {
-							mUnsyncTouchPointer[k].mX=(int)touchevent.GetX(j);
-							mUnsyncTouchPointer[k].mY=(int)touchevent.GetY(j);
+							mUnsyncTouchPointer[k].mX=(int)touchevent.GetX(i);
+							mUnsyncTouchPointer[k].mY=(int)touchevent.GetY(i);
 							j++;
 						} catch (Exception) {
 							Tools.trace("exception i="+k);
