@@ -180,6 +180,7 @@ namespace com.garnorex.ellicia
         public void setVisibleLines(int visibleLineNum)
         {
             mVisibleLineNum = visibleLineNum;
+            calculateTableWidth();
             calculateTableHeight();
         }
 
