@@ -456,7 +456,7 @@ namespace com.garnorex.ellicia
             SpriteManager.setHideSprites();
             if (ButtonManager.mVirtualKey.getPushState(7))
             {
-                Global_each_platform.mActivity.RunOnUiThread(() => mWebView.GoBack());
+                Global_each_platform.mActivity.RunOnUiThread(() => { if (mWebView != null) mWebView.GoBack(); });
             }
         }
 
