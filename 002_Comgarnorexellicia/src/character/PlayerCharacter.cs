@@ -47,11 +47,11 @@ namespace com.garnorex.ellicia.character {
 						this.model = cm;
 				}
 				/// <summary>
-				/// Returns at once while a mount is held, so the disposal below is never reached in
-				/// that case.
+				/// Returns at once when no mount is held; otherwise the mount is disposed outside
+				/// battle and field conditions.
 				/// </summary>
 				public void checkUnmount() {
-						if(isMounting()) {
+						if(!isMounting()) {
 								return;
 						}
 						bool pat = false;
