@@ -178,7 +178,7 @@ namespace com.garnorex.ellicia.character
 					{
 						if (skip)
 						{
-							for (int i = 0; i < 3 && _ptDebug != null; i++)
+							for (int i = 0; i < 3 && _ptDebug != null && _ptDebug.prev != _ptHip; i++)
 								_ptDebug = _ptDebug.prev;
 						}
 						else
