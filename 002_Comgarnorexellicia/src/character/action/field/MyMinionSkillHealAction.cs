@@ -72,11 +72,16 @@ namespace com.garnorex.ellicia.character.action.@field
 					}
 				}
 
-				// subType 1 receives the player heal; the player's HP is not capped here, unlike
+				// subType 1 receives the player heal; the player's HP is capped at its maximum, like
 				// the minion branch below.
 				if (1 == cds[i].character.subType)
 				{
 					fieldScene.pc.statusNow.hp += damageLog.damage;
+
+					if (fieldScene.pc.statusNow.hp > fieldScene.pc.statusMax.hp)
+					{
+						fieldScene.pc.statusNow.hp = fieldScene.pc.statusMax.hp;
+					}
 
 					if (this.skill.buffId != 0)
 					{
