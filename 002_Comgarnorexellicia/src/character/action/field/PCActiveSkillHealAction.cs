@@ -122,9 +122,13 @@ namespace com.garnorex.ellicia.character.action.field
 				// プレイヤーならステータスも変更しておく。ダメージが演算なのでスキルタイミングでも同じ値が出ない
 				if (1 == hitTargets[j].character.subType)
 				{
-					// Type 1 is treated as the local player; HP is raised here without clamping to
+					// Type 1 is treated as the local player; HP is raised here and capped at
 					// the maximum.
 					mpc.statusNow.hp += dl.damage;
+					if (mpc.statusNow.hp > mpc.statusMax.hp)
+					{
+						mpc.statusNow.hp = mpc.statusMax.hp;
+					}
 
 					//回復は成功すればバフ
 					if (this.skill.buffId != 0)
