@@ -286,6 +286,14 @@ namespace com.garnorex.ellicia.character.model
             this.models = null;
             // アイテム
             takeOffEquipment();
+            for (int i = 0; i < this.itemModels.Length; i++)
+            {
+                if (null != this.itemModels[i])
+                {
+                    DeleteParts(this.itemModels[i]);
+                    this.itemModels[i] = null;
+                }
+            }
             // 解放リスト
             disposeDeleteParts();
         }
