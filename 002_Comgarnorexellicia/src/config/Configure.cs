@@ -21,6 +21,9 @@ namespace com.garnorex.ellicia.config {
 			try {
 				result = new Configure();
 				result.create(path, isOnline);
+				if (!result.checkLoadedSuccessful()) {
+					result = null;
+				}
 			} catch (System.Exception e) {
 				ExMethod.printStackTrace(e);
 				if (result != null) {
