@@ -868,6 +868,15 @@ namespace com.garnorex.ellicia.configuration
 			new ConfigurationParameter("ｵｰﾄﾅﾋﾞｹﾞｰｼｮﾝ", ID_NAVIGATION_RUN, ON),
 		};
 
+		// 初期値の定数は後方で宣言されるため、全フィールド初期化後に初期値を設定する
+		static Configuration()
+		{
+			PARAMETERS[ID_VIEW_LIMIT - 1].value = VIEW_LIMIT_NORMAL;
+			PARAMETERS[ID_PERSONS_LIMIT - 1].value = PERSONS_LIMIT_NORMAL;
+			PARAMETERS[ID_MONSTER_LIMIT - 1].value = MONSTER_LIMIT_NORMAL;
+			PARAMETERS[ID_MINIMAP_RANGE - 1].value = MAPSIZE_FAR;
+		}
+
 		/// <summary>
 		/// The step applied by set(param, key).
 		/// </summary>
