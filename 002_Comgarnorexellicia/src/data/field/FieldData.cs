@@ -394,9 +394,10 @@ namespace com.garnorex.ellicia.data.field
 						Tools.trace("before set guild");
 						// GUILD is set before the society lists are read, because those lists are
 						// taken only while GUILD is not null.
-						GUILD = new Guild();
+						Guild tmpGuild = new Guild();
 						GuildData[] tmpGuildDatas = (GuildData[])guildReq.datas;
-						GUILD.merge(tmpGuildDatas[0]);
+						tmpGuild.merge(tmpGuildDatas[0]);
+						GUILD = tmpGuild;
 						guildReq.dispose();
 						guildReq = null;
 
