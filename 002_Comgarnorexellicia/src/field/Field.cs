@@ -180,8 +180,11 @@ namespace com.garnorex.ellicia.field
 				// Reached only after every part loaded without an exception.
 				break;
 			}
-			jarResManager.dispose();
-			jarResManager = null;
+			if (jarResManager != null)
+			{
+				jarResManager.dispose();
+				jarResManager = null;
+			}
 
 			gc();
 			Tools.trace("gcCount=" + mGcCount);
