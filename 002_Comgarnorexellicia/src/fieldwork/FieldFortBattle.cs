@@ -335,10 +335,10 @@ namespace com.garnorex.ellicia.fieldwork
 									}
 									else
 									{
-										// Between countdown steps, if no animation is playing the
-										// battle starts at once; this can cut the 1600 ms gaps
-										// short.
-										bool flag22 = !GameThread.mScriptObjManager.checkAnyAnimatingObj();
+										// Between countdown steps, the battle starts only once the
+										// full countdown time has passed and no animation is
+										// playing.
+										bool flag22 = num3 >= num4 * 3 && !GameThread.mScriptObjManager.checkAnyAnimatingObj();
 										if (flag22)
 										{
 											this.changeMode(5);
