@@ -102,7 +102,7 @@ namespace com.garnorex.ellicia.framework.job.field {
 							movedX = (int)Tools_common.calculateCameraControlZoomRatio(movedX);
 							// Uses the change since the last frame, divided by 4. For example, a
 							// swipe moving from 40 to 60 gives -5 before the speed factor.
-							float changedX = -(movedX - mLastCameraSwipePositionX) / 4;
+							float changedX = -(movedX - mLastCameraSwipePositionX) / 4f;
 							changedX *= cameraSwipeSpeedModify();
 							fCamera.AddHeading(changedX);
 							mLastCameraSwipePositionX = movedX;
@@ -137,7 +137,7 @@ namespace com.garnorex.ellicia.framework.job.field {
 					{
 						int movedY = TouchManager.getSingleSwipeMovedY();
 						movedY = (int)Tools_common.calculateCameraControlZoomRatio(movedY);
-						float changedY = -(movedY - mLastCameraSwipePositionY) / 4;
+						float changedY = -(movedY - mLastCameraSwipePositionY) / 4f;
 						changedY *= cameraSwipeSpeedModify();
 						fCamera.addPitch = changedY;
 						mLastCameraSwipePositionY = movedY;
