@@ -657,6 +657,7 @@ namespace com.garnorex.ellicia.framework.scene
 			fieldParty = null;
 			Tools_common.SystemGCCollect();
 			dialog = null;
+			MiniGame.roulette = null;
 			sitdownJob = null;
 			FieldData.PLAYER_SAVE_POINT = null;
 

@@ -28,17 +28,6 @@ namespace com.garnorex.ellicia.framework.job.field
 			// finishFlg true means no mini game is running.
 			finishFlg = true;
 		}
-		
-		//--------------------------------------------------
-		//!@brief デストラクタ
-		//--------------------------------------------------
-		~MiniGame()
-		{
-			// The finalizer also resets the static state and frees every script object and image,
-			// which affects any roulette started through another instance.
-			dispose();
-			field_scene = null;
-		}
 
 		//--------------------------------------------------
 		//!@brief ルーレット起動
