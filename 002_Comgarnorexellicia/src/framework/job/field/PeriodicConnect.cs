@@ -418,12 +418,13 @@ namespace com.garnorex.ellicia.framework.job.field
 				FieldData.GUILD.merge(guildDatas[0]);
 				guildDataRequest.datas = null;
 			}
-			if (guildSocietyDataRequest.datas != null && guildSubSocietyDataRequest != null)
+			if (guildSocietyDataRequest.datas != null && guildSubSocietyDataRequest.datas != null)
 			{
-				// Only the society datas is cleared here; the sub-society datas stays as it is and
-				// is passed again on the next merge.
+				// Both the society and the sub-society datas are cleared here, so each pair of
+				// responses is merged once.
 				FieldData.GUILD.mergeSociety(fieldScene, (GuildSociety[])(object)guildSocietyDataRequest.datas, (GuildSociety[])(object)guildSubSocietyDataRequest.datas);
 				guildSocietyDataRequest.datas = null;
+				guildSubSocietyDataRequest.datas = null;
 			}
 			if (FieldGuildInvitedProtocol.playerName != null)
 			{
