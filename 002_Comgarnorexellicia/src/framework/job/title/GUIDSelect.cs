@@ -94,11 +94,12 @@ namespace com.garnorex.ellicia.framework.job.title
 
 
 
-            // Keys 16 and 18 step the ID down or up, clamped to 20–29. int.Parse needs the ID to
-            // be numeric. For example, 25 becomes 24 on key 16, and 20 stays 20.
+            // Keys 16 and 18 step the ID down or up, clamped to 20–29. An ID that is not numeric
+            // counts as 0. For example, 25 becomes 24 on key 16, and 20 stays 20.
             if (Key.isKeyPush(16))
             {
-                int wID = int.Parse(MasterData.GUID);
+                int wID;
+                int.TryParse(MasterData.GUID, out wID);
                 wID--;
                 if (wID < 20)
                 {
@@ -112,7 +113,8 @@ namespace com.garnorex.ellicia.framework.job.title
             }
             if (Key.isKeyPush(18))
             {
-                int wID = int.Parse(MasterData.GUID);
+                int wID;
+                int.TryParse(MasterData.GUID, out wID);
                 wID++;
                 if (wID < 20)
                 {
