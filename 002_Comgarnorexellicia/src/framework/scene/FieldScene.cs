@@ -418,7 +418,7 @@ namespace com.garnorex.ellicia.framework.scene
 			pipeline.add(new TargetView(this));
 			if (!Global.ENABLE_LIGHT_GRAPHICS)
 			{
-				pipeline.add(new ShadowView(this));
+				pipeline.add(new SummonedMonsterView(this));
 				pipeline.add(new revivalPointView(this));
 				if (Global.ENABLE_2_SHADOW_GRAPHICS)
 				{
