@@ -104,11 +104,10 @@ namespace com.garnorex.ellicia.framework.scene
                 return;
             }
             // Each InitMain call either throws, which bumps count, or sets m_isInit. So this loop
-            // ends after at most MAX_LOOP_COUNT failures unless a pass returns early on abort. An
-            // early abort return leaves m_isInit false, so the loop calls InitMain again, and each
-            // later pass returns at its first abort check.
+            // ends after at most MAX_LOOP_COUNT failures, or once a pause has set the abort flag;
+            // the scene that the resume creates (resume point 2) then loads again.
             this.m_isInit = false;
-            while (!this.m_isInit)
+            while (!this.m_isInit && !this.mAbortLoadingFlag)
             {
                 this.InitMain();
             }
@@ -1127,6 +1126,7 @@ namespace com.garnorex.ellicia.framework.scene
                             // direction, replaces the cached version and forces a download.
                             if (!version.Equals(cachedVersion))
                             {
+                                System.IO.File.Delete(Global_each_platform.GetCachePath() + "/mst_comment.bin");
                                 System.IO.File.Delete(verPath);
                                 System.IO.File.WriteAllBytes(verPath, verBytes);
                                 needsDownload = true;
@@ -1140,6 +1140,7 @@ namespace com.garnorex.ellicia.framework.scene
                     }
                     else
                     {
+                        System.IO.File.Delete(Global_each_platform.GetCachePath() + "/mst_comment.bin");
                         System.IO.File.WriteAllBytes(verPath, verBytes);
                         needsDownload = true;
                     }
