@@ -13,7 +13,7 @@ namespace com.garnorex.ellicia.framework.scene
 	public class LoadNetworkDataScene : Scene
 	{
 		private GameServerHttpConnector gameServerConnector;
-		private int initState;
+		private volatile int initState;
 
 		public LoadNetworkDataScene()
 		{
@@ -36,11 +36,11 @@ namespace com.garnorex.ellicia.framework.scene
 			{
 				case 0:
 					Tools_common.timeMeasurerStart("LoadNetWorkDataScene:onExecute()");
-					System.Threading.Thread initThread = new System.Threading.Thread(new System.Threading.ThreadStart(Init));
-					initThread.Start();
 					// Moving past 0 at once keeps later frames from starting a second thread while
 					// the first is still running.
-					initState++;
+					initState = 1;
+					System.Threading.Thread initThread = new System.Threading.Thread(new System.Threading.ThreadStart(Init));
+					initThread.Start();
 					break;
 				case 1:
 					break;
