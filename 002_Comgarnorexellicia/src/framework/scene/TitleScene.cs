@@ -237,7 +237,7 @@ namespace com.garnorex.ellicia.framework.scene
 					m_WebViewWindow = null;
 				});
 
-				do {} while(m_WebViewWindow != null);
+				do { Thread.yield(); } while(System.Threading.Volatile.Read(ref m_WebViewWindow) != null);
 				Thread.yield();
 			}
 
