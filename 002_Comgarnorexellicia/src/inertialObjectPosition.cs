@@ -34,8 +34,12 @@ namespace com.garnorex.ellicia
 				num = 1f;
 				// While touched, the stored glide speed is plusY divided by the frame ratio, so
 				// after release it is scaled back; at 50 ms, ratio 0.5 and plusY 10 store 20.
-				float num2 = this.plusY / this.moveRatio();
-				this.afterReleasePlusY = num2;
+				float ratio = this.moveRatio();
+				if (ratio > 0f)
+				{
+					float num2 = this.plusY / ratio;
+					this.afterReleasePlusY = num2;
+				}
 			}
 			else
 			{
