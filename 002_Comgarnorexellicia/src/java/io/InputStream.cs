@@ -4,8 +4,8 @@ using com.garnorex.ellicia;
 namespace java.io
 {
 	/// <summary>
-	/// Reads move m_index with no bounds check, so reading past the buffer throws
-	/// IndexOutOfRangeException.
+	/// Reads other than read() move m_index with no bounds check, so reading past the buffer
+	/// throws IndexOutOfRangeException.
 	/// </summary>
 	public class InputStream
 	{
@@ -57,9 +57,11 @@ namespace java.io
 		public virtual void close() { }
 		public virtual int read()
 		{
-			// The result is -128 to 127, and there is no -1 end marker.
+			// The result is 0 to 255, or -1 at the end of the data.
+			if (m_index >= m_length)
+				return -1;
 			sbyte wk = readByte();
-			return wk;
+			return wk & 0xFF;
 		}
 
 		public virtual int read(ref sbyte[] data)
