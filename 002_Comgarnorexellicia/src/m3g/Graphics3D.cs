@@ -73,7 +73,7 @@ namespace com.garnorex.ellicia.m3g
 				else
 				{
 					GL.Translate( mPosition.getX(), mPosition.getY(), mPosition.getZ() );
-					GL.Rotate( (float)Math.PI*mRotation.getY()/180f, 0, 1, 0);
+					GL.Rotate( mRotation.getY(), 0, 1, 0);
 				}
 				renderWorld((World)obj);
 			}
@@ -146,7 +146,6 @@ namespace com.garnorex.ellicia.m3g
 			GL.Disable(AII.Blend);
 			GL.BlendFunc(AII.One, AII.Zero);
 			GL.AlphaFunc(AII.Gequal, 0);
-			GL.Disable(AII.Normalize);
 			
 			mState.mRenderMode = RenderState.RenderMode.LIGHT;
 			
@@ -606,6 +605,7 @@ namespace com.garnorex.ellicia.m3g
 			for ( int texcount =0; texcount < activeCount; texcount++ )
 			{
 				GL.ActiveTexture(AII.Texture0+texcount);
+				GL.ClientActiveTexture(AII.Texture0+texcount);
 				GL.Disable(AII.Texture2D);
 				GL.DisableClientState(AII.TextureCoordArray);
 			}
@@ -812,7 +812,7 @@ namespace com.garnorex.ellicia.m3g
 				}
 				else
 				{
-					texcnt = tex;
+					texcnt = tex + 1;
 				}
 				
 				GL.ActiveTexture(AII.Texture0+tex);
