@@ -110,14 +110,14 @@ namespace com.garnorex.ellicia.m3g
 		}
 		
 		/// <summary>
-		/// An out-of-range index returns time 0 and leaves _value untouched; the spline code relies
+		/// An out-of-range index returns time -1 and leaves _value untouched; the spline code relies
 		/// on this for neighbours past either end.
 		/// </summary>
 		public int GetKeyFrame(int index, ref float[] _value) 
 		{
 			if (index < 0 || index >= mKeyframeCount) 
 			{
-				return 0;
+				return -1;
 			}
 			System.Array.Copy(mKeyframes[index].values,0,_value, 0, mComponentCount);
 			
@@ -217,7 +217,7 @@ namespace com.garnorex.ellicia.m3g
 				float[] value2 = new float[MaxComponentCount];
 				float[] value3 = new float[MaxComponentCount];
 				float[] value4 = new float[MaxComponentCount];
-				// Neighbour keys outside the array return time 0 and keep zero values.
+				// Neighbour keys outside the array return time -1 and keep zero values.
 				float t1_2=GetKeyFrame(k1-1, ref value1);
 				float t2_2=GetKeyFrame(k1, ref value2);
 				float t3_2=GetKeyFrame(k2, ref value3);
