@@ -82,7 +82,7 @@ namespace com.garnorex.ellicia.m3g
 					bool flag = false;
 					// The type codes that are not parsed (background, camera, fog, sprite) set
 					// flag so their payload is skipped. Unknown codes leave an empty D4DObject in
-					// the list, and their payload is not skipped.
+					// the list, and their payload is skipped as well.
 					switch ((D4D_OBJTYPE)b)
 					{
 						case D4D_OBJTYPE.TYPE_ANIMATIONCONTROLLER:
@@ -152,13 +152,15 @@ namespace com.garnorex.ellicia.m3g
 							d4DObject = perseWorld(resource);
 							world = (World)d4DObject;
 							break;
+						default:
+							flag = true;
+							break;
 					}
 
 					if (flag)
 					{
-						// Skips an unsupported object's payload by reading num8 bits. This only
-						// consumes the full payload when Resource advances by bits.
-						resource.readSignedInt((int)num8);
+						// Skips an unsupported object's payload by advancing num8 bytes.
+						resource.byteSeek += (int)num8;
 					}
 					num6++;
 					num3++;
