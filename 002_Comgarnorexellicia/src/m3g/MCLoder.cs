@@ -71,10 +71,12 @@ namespace com.garnorex.ellicia.m3g
             break;
         }
         res.byteSeek += length;
+        if (res.byteSeek + 4 > res.data.Length)
+          break;
         length = res.readUnsignedInt(16);
         type1 = res.readUnsignedInt(16);
       }
-      while (res.byteSeek + length < res.data.Length && length >= 0);
+      while (res.byteSeek + length <= res.data.Length && length >= 0);
       Figure figure = new Figure();
       figure.setMObject(MObj.create(ref mbac));
       Texture[] textures = new Texture[textureList.Count];
