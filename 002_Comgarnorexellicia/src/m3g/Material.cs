@@ -126,7 +126,7 @@ namespace com.garnorex.ellicia.m3g
             {
 
                 AnimationController controller = mAnimationTrack[i].Controller;
-                float weight = controller.GetWeight();
+                float weight = controller != null ? controller.GetWeight() : 0.0f;
                 KeyframeSequence sequence = mAnimationTrack[i].Sequence;
 
                 // A track with zero weight is skipped, so it adds nothing and does not count as an
