@@ -97,7 +97,7 @@ namespace com.garnorex.ellicia.m3g
             {
 
                 AnimationController controller = mAnimationTrack[i].Controller;
-                float weight = controller.GetWeight();
+                float weight = (controller != null) ? controller.GetWeight() : 0f;
                 KeyframeSequence sequence = mAnimationTrack[i].Sequence;
                 // sequence が拡張したので修正
                 if ((controller != null) && (sequence != null))
@@ -107,13 +107,12 @@ namespace com.garnorex.ellicia.m3g
 
                     if (target == AnimationTrack.Field.MORPH_WEIGHTS)
                     {
-                        // Takes the larger of the target count and the sequence width, so with 3
-                        // targets and a 5-wide sequence num is 5, which is more than weights can
-                        // hold.
+                        // Takes the larger of the target count and the sequence width, so value
+                        // holds the whole frame; only the first mTargetCount values are used.
                         num = (mTargetCount > sequence.GetComponentCount()) ? mTargetCount : sequence.GetComponentCount();
                         float[] value = new float[num];
                         sequence.GetFrame(time, ref value);
-                        for (uint j = 0; j < num; j++)
+                        for (uint j = 0; j < mTargetCount; j++)
                         {
                             // Weights from several tracks add up; weights 0.5 and 0.5 with values
                             // 1 and 0.4 give 0.7.
@@ -127,9 +126,8 @@ namespace com.garnorex.ellicia.m3g
 
             if (update)
             {
-                // The count is in bytes: 3 floats means 12 bytes. num comes from the last matching
-                // track only.
-                Buffer.BlockCopy(weights, 0, mWeights, 0, num * sizeof(float));
+                // The count is in bytes: 3 floats means 12 bytes.
+                Buffer.BlockCopy(weights, 0, mWeights, 0, mTargetCount * sizeof(float));
             }
 
             return 0;
