@@ -161,6 +161,7 @@ namespace com.garnorex.ellicia.m3g
                 worldInverseMatrix.Invert();
 
                 bool exist = false;
+                int paletteIndex = mMatrixPalette.Count;
 
                 for (int j = 0; j < mMatrixPalette.Count; j++)
                 {
@@ -169,6 +170,7 @@ namespace com.garnorex.ellicia.m3g
                     if (mMatrixPalette[j].node.mIndex == mBones[i].node.mIndex)
                     {
                         exist = true;
+                        paletteIndex = j;
                         break;
                     }
                 }
@@ -188,9 +190,9 @@ namespace com.garnorex.ellicia.m3g
                 {
                     MatrixPaletteData data = new MatrixPaletteData();
                     data.weight = mBones[i].weight;
-                    // Uses the last palette index, which is correct only when the bone was just
-                    // added; a repeat bone gets the index of the newest entry.
-                    data.matrixIndex = mMatrixPalette.Count - 1;
+                    // Uses the palette index of this bone, whether it was just added or found
+                    // among earlier entries.
+                    data.matrixIndex = paletteIndex;
                     bonePaletteData[mBones[i].firstVertex + j].Add(data);
                     // Tracks the largest number of influences on any one vertex; every skinned
                     // vertex gets arrays of this length.
