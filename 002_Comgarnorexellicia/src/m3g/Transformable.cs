@@ -27,13 +27,13 @@ namespace com.garnorex.ellicia.m3g
 
         public void preRotate(float angle, float ax, float ay, float az)
         {
-            quaternion rot = new quaternion(ax, ay, az, angle);
+            quaternion rot = quaternion.FromAxisAngle(new Vector3D(ax, ay, az), angle);
             this.mOrientation = rot * this.mOrientation;
         }
 
         public void postRotate(float angle, float ax, float ay, float az)
         {
-            quaternion rot = new quaternion(ax, ay, az, angle);
+            quaternion rot = quaternion.FromAxisAngle(new Vector3D(ax, ay, az), angle);
             this.mOrientation = this.mOrientation * rot;
         }
 
@@ -95,7 +95,7 @@ namespace com.garnorex.ellicia.m3g
             Vector3D _translate = new Vector3D(0, 0, 0);
             Vector3D _scale = new Vector3D(0, 0, 0);
             // Starts at the zero quaternion so the weighted sum begins empty, then it is
-            // normalized after each add.
+            // normalized once after all tracks are added.
             quaternion _orientation = new quaternion(0, 0, 0, 0);
 
             bool translate_update = false;
@@ -108,7 +108,7 @@ namespace com.garnorex.ellicia.m3g
             {
 
                 AnimationController controller = mAnimationTrack[i].Controller;
-                float weight = controller.GetWeight();
+                float weight = (controller != null) ? controller.GetWeight() : 0;
                 KeyframeSequence sequence = mAnimationTrack[i].Sequence;
 
                 // sequence が拡張したので修正
@@ -130,8 +130,8 @@ namespace com.garnorex.ellicia.m3g
                             _calc_orientation = new quaternion(value[0], value[1], value[2], value[3]);
                             _calc_orientation = _calc_orientation * weight;
                             _orientation = _orientation + _calc_orientation;
-                            _orientation.Normalize();
-                            orientation_update = true;
+                            if (weight != 0)
+                                orientation_update = true;
 
                             break;
 
@@ -143,15 +143,15 @@ namespace com.garnorex.ellicia.m3g
                             {
 
                                 sequence.GetFrame(time, ref value);
-                                // Each scale or translation track overwrites the ones before it
-                                // instead of adding, so only the last such track counts.
-                                _scale.@set(value[0] * weight, value[0] * weight, value[0] * weight);
+                                // Each scale or translation track is added to the ones before it
+                                // with its weight.
+                                _scale.@set(_scale.getX() + value[0] * weight, _scale.getY() + value[0] * weight, _scale.getZ() + value[0] * weight);
 
                             }
                             else
                             {
                                 sequence.GetFrame(time, ref value);
-                                _scale.@set(value[0] * weight, value[1] * weight, value[2] * weight);
+                                _scale.@set(_scale.getX() + value[0] * weight, _scale.getY() + value[1] * weight, _scale.getZ() + value[2] * weight);
                             }
 
                             scale_update = true;
@@ -161,7 +161,7 @@ namespace com.garnorex.ellicia.m3g
                         case AnimationTrack.Field.TRANSLATION:
 
                             sequence.GetFrame(time, ref value);
-                            _translate.@set(value[0] * weight, value[1] * weight, value[2] * weight);
+                            _translate.@set(_translate.getX() + value[0] * weight, _translate.getY() + value[1] * weight, _translate.getZ() + value[2] * weight);
                             translate_update = true;
 
                             break;
@@ -183,6 +183,7 @@ namespace com.garnorex.ellicia.m3g
 
             if (orientation_update)
             {
+                _orientation.Normalize();
                 Orientation = _orientation;
             }
             return 0;
