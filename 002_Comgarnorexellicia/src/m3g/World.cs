@@ -27,6 +27,7 @@ namespace com.garnorex.ellicia.m3g
 
     ~World()
     {
+      if (this.mObject != null)
       for (int index = this.mObject.Count - 1; index >= 0; --index)
       {
         if (this.mObject[index] != this)
