@@ -31,13 +31,14 @@ namespace com.garnorex.ellicia.master
 				getResponseHeader(dis);
 				dis.readInt();
 				int count = dis.readInt();
-				// Loaded data replaces the built-in table. Any read error returns false and leaves
-				// the data partly set.
-				ConnectionData = new int[count];
+				// Loaded data replaces the built-in table once every record is read. Any read error
+				// returns false and keeps the current table.
+				int[] loaded = new int[count];
 				for (int j = 0; j < count; j++)
 				{
-					ConnectionData[j] = dis.readInt();
+					loaded[j] = dis.readInt();
 				}
+				ConnectionData = loaded;
 			}
 			catch (Exception ec)
 			{
@@ -87,6 +88,7 @@ namespace com.garnorex.ellicia.master
 		public static IdRootQueue SearchRoot(int targetID, int nowID)
 		{
 			smTargetID = targetID;
+			FieldIdRoot = null;
 			FieldIdRootWork = new IdRootQueue();
 			FieldIdRootWork.Push(nowID);
 			// Starting at MaxValue means the first path found is accepted; each later path must be
@@ -99,8 +101,7 @@ namespace com.garnorex.ellicia.master
 				return null;
 			}
 			SearchId(index);
-			// If the target is never reached, this returns whatever route was kept from an earlier
-			// call.
+			// If the target is never reached, this returns null.
 			return FieldIdRoot;
 		}
 
