@@ -97,9 +97,8 @@ namespace com.garnorex.ellicia.media
 			}
 			if (0 > this.drawImageNum)
 			{
-				// Wraps to drawImageMax, one past the last frame; drawImage before the next step
-				// would index out of range.
-				this.drawImageNum = this.drawImageMax;
+				// Wraps to the last frame.
+				this.drawImageNum = this.drawImageMax - 1;
 				this.drawImageTimer = (long)(this.drawImageMax * 100);
 				return true;
 			}
