@@ -189,7 +189,7 @@ namespace com.garnorex.ellicia.media
 
 			try
 			{
-				mediaImage = MediaManager.getImage(@is);
+				mediaImage = MediaManager.getImage(new ByteArrayInputStream(signWord));
 				mediaImage.use();
 				image = mediaImage.getImage();
 				if (needTransparent)
