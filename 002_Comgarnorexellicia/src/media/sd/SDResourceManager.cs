@@ -153,7 +153,7 @@ namespace com.garnorex.ellicia.media.sd
             IDResource resource = new IDResource(0L, id);
 
             openAsResource(id.ToString() + Extension.SD_DESIGN_FILE, resource);
-            if (resource.data.Length == 0)
+            if (resource.data == null || resource.data.Length == 0)
             {
                 return null;
             }
@@ -392,6 +392,29 @@ namespace com.garnorex.ellicia.media.sd
                 Tools.trace("exception in culclating KB");
                 e.printStackTrace();
             }
+            // Checks at most the first 30 bytes. If every one of them is zero, the data is
+            // rejected and nothing is written. An empty array skips the loop and writes
+            // nothing.
+            int max = data.Length < 30 ? data.Length : 30;
+
+            Tools.trace("max=" + max.ToString());
+            for (int i = 0; i < max; i++)
+            {
+                Tools.trace("i=" + i.ToString() + " data[i]=" + data[i].ToString());
+
+                if (data[i] != 0)
+                {
+                    Tools.trace("resouce is not 0");
+                    break;
+                }
+
+                if (i == max - 1)
+                {
+                    Tools.trace("resouce is crash");
+                    return false;
+                }
+            }
+
             // Files are created with encryption switched on.
             EncryptionAttribute fattr = new EncryptionAttribute();
             fattr.setEncryption(true);
@@ -407,29 +430,6 @@ namespace com.garnorex.ellicia.media.sd
                 Tools.trace("file.open with write_only mode");
                 fe = work_file.open(1);
                 os = fe.openOutputStream();
-
-                // Checks at most the first 30 bytes. If every one of them is zero, the data is
-                // rejected and nothing is written. An empty array skips the loop and writes
-                // nothing.
-                int max = data.Length < 30 ? data.Length : 30;
-
-                Tools.trace("max=" + max.ToString());
-                for (int i = 0; i < max; i++)
-                {
-                    Tools.trace("i=" + i.ToString() + " data[i]=" + data[i].ToString());
-
-                    if (data[i] != 0)
-                    {
-                        Tools.trace("resouce is not 0");
-                        break;
-                    }
-
-                    if (i == max - 1)
-                    {
-                        Tools.trace("resouce is crash");
-                        return false;
-                    }
-                }
 
                 Tools.trace("before os.write");
                 os.write(data);
@@ -449,6 +449,7 @@ namespace com.garnorex.ellicia.media.sd
             {
                 Tools.trace("exception in writting");
                 e.printStackTrace();
+                return false;
             }
             finally
             {
@@ -480,7 +481,7 @@ namespace com.garnorex.ellicia.media.sd
                 Tools_common.SystemGCCollect();
             }
 
-            // Returns true after a write exception too, because the catch only traces it.
+            // Reached only when the write completed without an exception.
             Tools.trace("save() ends");
 
             return true;
