@@ -44,7 +44,7 @@ namespace com.garnorex.ellicia.network
 								SystemTool.println(e);
 								ExMethod.printStackTrace(e);
 							}
-							break;
+							return false;
 						}
 						finally
 						{
