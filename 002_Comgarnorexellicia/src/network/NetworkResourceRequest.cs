@@ -173,7 +173,7 @@ namespace com.garnorex.ellicia.network
 			{
 				Tools.trace("id,file=" + res.id + "," + key);
 				string fileName = convertResourceIdToFileName(key);
-				url = url + fileName;
+				url = url + (fileName.Equals("") ? key : fileName);
 				if(fileName.Equals(""))
 				{
 					Tools.trace("file id[" + key + "] is not found in the fileIdList");
