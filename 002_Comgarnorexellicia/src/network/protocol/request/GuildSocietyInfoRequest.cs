@@ -16,7 +16,7 @@ namespace com.garnorex.ellicia.network.protocol.request
 		}
 
 		/// <summary>
-		/// The array has one slot, so a count above 1 overruns it and the read fails.
+		/// The array has one slot per reported record, and never fewer than one.
 		/// </summary>
 		public override bool getParameter(DataInputStream dis)
 		{
@@ -24,12 +24,12 @@ namespace com.garnorex.ellicia.network.protocol.request
 			try
 			{
 				getResponseHeader(dis);
-				societies = new GuildSociety[1];
+				int count = dis.readInt();
+				societies = new GuildSociety[Math.Max(1, count)];
 				for (int i = 0; i < societies.Length; i++)
 				{
 					societies[i] = new GuildSociety();
 				}
-				int count = dis.readInt();
 				if (count >= 1)
 				{
 					for (int j = 0; j < count; j++)
