@@ -39,11 +39,11 @@ namespace com.garnorex.ellicia.network.protocol.request.master
             }
             catch (Exception e)
             {
-                // The catch does not return, so execution falls through: datas becomes the partly
-                // filled list, with null entries for unread rows, and the method still returns
-                // true.
+                // On a read failure datas is cleared and the method reports false, so no partly
+                // filled list is kept.
                 ExMethod.printStackTrace(e);
                 this.datas = null;
+                return false;
             }
             this.datas = list;
             return true;
