@@ -82,22 +82,29 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				// Pending items are merged into the outgoing chain, stopping at the first id
-				// already present in it.
-				for (com.garnorex.ellicia.item.Item item = sendItemLog; item != null; item = item.nextItem)
+				// Pending items are merged into the outgoing chain; a pending id already present
+				// in it adds its count to that entry, unless it is that same item object.
+				for (com.garnorex.ellicia.item.Item item2 = itemLog; item2 != null; )
 				{
-					for (com.garnorex.ellicia.item.Item item2 = itemLog; item2 != null; item2 = item2.nextItem)
+					com.garnorex.ellicia.item.Item next = item2.nextItem;
+					for (com.garnorex.ellicia.item.Item item = sendItemLog; item != null; item = item.nextItem)
 					{
 						if (item.id == item2.id)
 						{
+							if (item != item2)
+							{
+								item.stackControlCount += item2.stackControlCount;
+							}
 							break;
 						}
 						if (item.nextItem == null)
 						{
+							item2.nextItem = null;
 							item.nextItem = item2;
 							break;
 						}
 					}
+					item2 = next;
 				}
 			}
 			itemLog = null;
