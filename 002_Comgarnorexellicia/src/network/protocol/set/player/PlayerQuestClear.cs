@@ -42,22 +42,23 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		}
 		public override void setSendData()
 		{
+			sendingQuestClear = questClear;
 		}
 		public override bool setParameter(DataOutputStream dos)
 		{
 			try
 			{
 				base.setRequestHeader(dos);
-				dos.writeInt(questClear.questId);
+				dos.writeInt(sendingQuestClear.questId);
 				// getNum is sent as one byte.
-				dos.writeByte((int)questClear.getNum);
+				dos.writeByte((int)sendingQuestClear.getNum);
 				int num = 0;
-				for (QuestFlag questFlag = questClear.questFlag; questFlag != null; questFlag = questFlag.next)
+				for (QuestFlag questFlag = sendingQuestClear.questFlag; questFlag != null; questFlag = questFlag.next)
 				{
 					num++;
 				}
 				dos.writeByte(num);
-				for (QuestFlag questFlag2 = questClear.questFlag; questFlag2 != null; questFlag2 = questFlag2.next)
+				for (QuestFlag questFlag2 = sendingQuestClear.questFlag; questFlag2 != null; questFlag2 = questFlag2.next)
 				{
 					dos.writeByte((int)questFlag2.number);
 					dos.writeByte((int)questFlag2.value);
@@ -90,10 +91,15 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		{
 			// dispose moves the quest into sentQuestClear, so callers can still see what was sent
 			// after it is cleared.
-			sentQuestClear = questClear;
-			questClear = null;
+			sentQuestClear = sendingQuestClear;
+			if (questClear == sendingQuestClear)
+			{
+				questClear = null;
+			}
+			sendingQuestClear = null;
 		}
 		private QuestClear questClear;
+		private QuestClear sendingQuestClear;
 		public QuestClear sentQuestClear;
 		public Item[] deleteItems;
 	}
