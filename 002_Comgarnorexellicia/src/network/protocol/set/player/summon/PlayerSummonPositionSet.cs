@@ -211,6 +211,10 @@ namespace com.garnorex.ellicia.network.protocol.@set.player.summon
 					bool isWarp = false;
 					do
 					{
+						if (footstep.isWarp)
+						{
+							isWarp = true;
+						}
 						if (footstep.next == null)
 						{
 							break;
