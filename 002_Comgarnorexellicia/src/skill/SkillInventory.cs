@@ -440,10 +440,15 @@ namespace com.garnorex.ellicia.skill
         public Skill[] getGuildListSkillArray()
         {
             int[] guildListIdArray = this.getGuildListIdArray();
+            if (guildListIdArray == null)
+            {
+                return new Skill[0];
+            }
             Skill[] array = new Skill[guildListIdArray.Length];
             for (int i = 0; i < guildListIdArray.Length; i++)
             {
-                Skill skill = FieldData.PLAYER_SKILL_INVENTORY.skills[guildListIdArray[i]];
+                Skill skill = FieldData.PLAYER_SKILL_INVENTORY.skills[guildListIdArray[i] - 1];
+                array[i] = skill;
             }
             return array;
         }
