@@ -203,6 +203,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 				this.arrowCursor = new ImagePageCursor();
 				this.arrowCursor.create(global::com.tordetra.ui.Graphics.getColorOfRGB(197, 71, 23));
 			}
+			this.createSelectCursor();
 			// createImage only builds images that are missing, so calling it again after
 			// disposeImage rebuilds just what was freed.
 			this.isCreateImage = false;
