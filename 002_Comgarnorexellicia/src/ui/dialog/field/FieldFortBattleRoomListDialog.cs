@@ -1130,9 +1130,9 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			if (autoStartCountDownFlag)
 			{
 				int remainTime = autoStartRemainTime();
-				// Once the time is up this sends the start packet on every call. After the first
-				// send, the lock blocks the menu, but this check keeps sending.
-				if (remainTime <= 0)
+				// Once the time is up this sends the start packet. After the first send, the lock
+				// blocks the menu and stops this check from sending again.
+				if (remainTime <= 0 && !roomControlLockFlag)
 				{
 					this.sendStartPacket();
 				}
