@@ -72,6 +72,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field {
         private static String[] MES_NOT_SET_COMPOSE_ITEM = new String[]{"合成用素材がありません。"};
         private static String[] MES_CHECK_COMPOSE = new String[]{"本当に合成しますか？"};
         private static String[] MES_END = new String[]{"ｱｲﾃﾑ合成を終了しますか？"};
+        private static String[] MES_COMPOSE_FAILED = new String[]{"ｱｲﾃﾑ合成に失敗しました。"};
         private String[] mesInfo;
         private bool isMesInfo;
 
@@ -509,6 +510,10 @@ namespace com.garnorex.ellicia.ui.dialog.@field {
                         // isReflect is true, so they must be set before that flag.
                         this.resultBonusStatus = this.playerItemCompose.getItem.bonusStatus.getStrings();
                         this.playerItemCompose.isReflect = true;
+                    }
+                    else {
+                        this.mode = MODE_NORMAL;
+                        this.mesInfo = MES_COMPOSE_FAILED;
                     }
                 }
                 else if (Key.isKeyPush(20)) {
