@@ -664,8 +664,8 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			}
 			SmartphoneUIFlag.show(1);
 			// isReflect guards against applying the result to the local bag and money more than
-			// once across ticks. If result is false, nothing is applied and the dialog keeps
-			// waiting, because isReflect stays false.
+			// once across ticks. If result is false, nothing is applied and the dialog returns
+			// to the slot menu.
 			if (!this.playerItemCompose.isReflect)
 			{
 				if (this.playerItemCompose.result)
@@ -700,6 +700,10 @@ namespace com.garnorex.ellicia.ui.dialog.@field
                     // The fee is charged on every applied result, including failures.
                     FieldData.PLAYER_MONEY.money -= this.selectItemMaster.composeNeedMoney;
 					this.playerItemCompose.isReflect = true;
+				}
+				else
+				{
+					this.mode = 0;
 				}
 				return;
 			}
