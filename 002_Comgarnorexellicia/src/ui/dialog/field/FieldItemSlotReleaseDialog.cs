@@ -427,7 +427,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 		private void controlReleaseItem()
 		{
 			SmartphoneUIFlag.show(1);
-			if (Key.isKeyPush(20))
+			if (Key.isKeyPush(20) && releaseMenus.Length != 0)
 			{
 				// A material is accepted only if the bag holds one that is unlocked. If the bag
 				// holds none, the key is ignored with no message.
@@ -830,7 +830,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 				// non-empty list.
 				text = itemMenus[itemMenuCursor.point].getMaster().getComment();
 			}
-			else if (MODE_RELEASE_ITEM == mode)
+			else if (MODE_RELEASE_ITEM == mode && releaseMenus.Length != 0)
 			{
 				text = releaseMenus[releaseMenuCursor.point].getMaster().getComment();
 			}
