@@ -614,8 +614,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			SmartphoneUIFlag.show(1);
 			if (!playerItemUpgrade.isReflect)
 			{
-				// If result is false, isReflect stays unset, so the dialog stays on the progress
-				// screen.
+				// If result is false, nothing is applied and the dialog returns to the main menu.
 				if (playerItemUpgrade.result)
 				{
 					// When the item is deleted, it is first taken off if worn, and the new
@@ -658,6 +657,10 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					com.garnorex.ellicia.data.field.FieldData.PLAYER_MONEY.money -= com.garnorex.ellicia.master.MasterData.MASTER_ITEM_UPGRADE_ODDS[oddsIdMenus[oddsMenuCursor.point] - 1].needMoney;
 					// Set last, so every change above happens only once per request.
 					playerItemUpgrade.isReflect = true;
+				}
+				else
+				{
+					mode = MODE_NORMAL;
 				}
 			}
 			else if (Key.isKeyPush(20))
