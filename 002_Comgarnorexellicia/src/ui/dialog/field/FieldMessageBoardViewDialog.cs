@@ -1174,8 +1174,8 @@ namespace com.garnorex.ellicia.ui.dialog.field
 
         /// <summary>
         /// Splits a post's text into lines that fit a width of 180 (240 minus a margin of 30 on
-        /// each side). buf holds at most 5 entries, so text that needs a sixth line will overflow
-        /// the array.
+        /// each side). buf has one entry per character, so it can hold every line the loop
+        /// produces.
         /// </summary>
         private string[] divideMessageContent(String str)
         {
@@ -1183,7 +1183,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
             int width = 240 - 30 * 2;
             int line = 0;
             int index = 0;
-            string[] buf = new string[5];
+            string[] buf = new string[str.Length];
             int index2 = 0;
             for (int i = 0; i < str.Length; i++)
             {
