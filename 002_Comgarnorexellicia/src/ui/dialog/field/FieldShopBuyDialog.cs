@@ -171,7 +171,7 @@ namespace com.garnorex.ellicia.ui.dialog.field {
 			for (int i = 0; i < menuIds.Length; i++) {
 				// An ID is kept only when 1 <= id <= MASTER_ITEMS.Length and that slot is filled,
 				// because master IDs are 1-based; an ID of 5 reads MASTER_ITEMS[4].
-				if ((com.garnorex.ellicia.master.MasterData.MASTER_ITEMS.Length >= menuIds[i]) &&
+				if ((menuIds[i] >= 1) && (com.garnorex.ellicia.master.MasterData.MASTER_ITEMS.Length >= menuIds[i]) &&
 						(com.garnorex.ellicia.master.MasterData.MASTER_ITEMS[menuIds[i] - 1] != null)) {
 					menuCount++;
 				}
@@ -183,7 +183,7 @@ namespace com.garnorex.ellicia.ui.dialog.field {
 
 			menuCount = 0;
 			for (int i = 0; i < menuIds.Length; i++) {
-				if ((com.garnorex.ellicia.master.MasterData.MASTER_ITEMS.Length >= menuIds[i]) &&
+				if ((menuIds[i] >= 1) && (com.garnorex.ellicia.master.MasterData.MASTER_ITEMS.Length >= menuIds[i]) &&
 						(com.garnorex.ellicia.master.MasterData.MASTER_ITEMS[menuIds[i] - 1] != null)) {
 					this.menus[menuCount] = com.garnorex.ellicia.master.MasterData.MASTER_ITEMS[menuIds[i] - 1];
 					this.menuStacks[menuCount] = 0;
