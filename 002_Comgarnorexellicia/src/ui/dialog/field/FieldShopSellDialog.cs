@@ -366,6 +366,7 @@ namespace com.garnorex.ellicia.ui.dialog.field {
         /// </summary>
         public void changeStacksAfterConfirmDialog() {
             this.menuStacks[this.menuCursor.point] = this.mAfterChangeStacks;
+            setValue();
         }
 
         /// <summary>
