@@ -117,6 +117,7 @@ namespace com.garnorex.ellicia.ui.image
             ImageUI.parchmentCorner.draw(g, x + size * (w - 1), y + size * (h - 1));
             // The ornament is centred horizontally, 4 pixels from the top; the bottom copy is
             // flipped and sits 9 pixels above the bottom edge.
+            g.setFlipMode(0);
             ImageUI.parchmentDesign.draw(g, x + (size * w - ImageUI.parchmentDesign.getWidth()) / 2, y + 4);
             g.setFlipMode(3);
             ImageUI.parchmentDesign.draw(g, x + (size * w - ImageUI.parchmentDesign.getWidth()) / 2, y + size * h - 9);
