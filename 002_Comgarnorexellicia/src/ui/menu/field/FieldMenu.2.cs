@@ -615,7 +615,7 @@ namespace com.garnorex.ellicia.ui.menu.@field
 				// Whisper input goes to a separate whisper menu, never to the plain text input.
 				// That happens either on the whisper page, or on the "all" page when the chat
 				// window's current mode is whisper.
-				if (FieldMenuChatLog.MENU_ALL == this.page.point && ChatLog.TYPE_WISPER == ChatWindow.chatModeList[ChatWindow.chatMode] || FieldMenuChatLog.MENU_WISPER == this.page.point)
+				if (FieldMenuChatLog.MENU_ALL == this.page.point && ChatLog.TYPE_WISPER == ChatWindow.chatModeList[ChatWindow.chatMode] || FieldMenuChatLog.MENU_ALL != this.page.point && ChatLog.TYPE_WISPER == this.chatModeList[this.page.point - 1])
 				{
 					fs.fieldMenu.fieldMenuChatWisper.open(this, this);
 					fs.fieldMenu.setReserveMenu(fs.fieldMenu.fieldMenuChatWisper);
@@ -831,6 +831,10 @@ namespace com.garnorex.ellicia.ui.menu.@field
 					if (FieldMenuChatLog.MENU_ALL == this.page.point)
 					{
 						type2 = ChatWindow.chatModeList[ChatWindow.chatMode];
+					}
+					else if (this.fortBattleFlag)
+					{
+						type2 = this.chatModeList[this.page.point - 1];
 					}
 					else if (FieldMenuChatLog.MENU_SAY == this.page.point)
 					{
