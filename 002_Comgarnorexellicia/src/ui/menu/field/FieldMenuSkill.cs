@@ -124,7 +124,7 @@ namespace com.garnorex.ellicia.ui.menu.field {
     			}
     		} else if (Key.isKeyPush(Key.BUTTON1)) {
     			if (MODE_CURRENT == mode) {
-    				if (menus[menuCursor.point] != null) {
+    				if (0 <= menuCursor.point && menuCursor.point < menus.Length && menus[menuCursor.point] != null) {
     					fs.fieldMenu.fieldMenuSkillCurrent.open(this, menus[menuCursor.point].id);
     					fs.fieldMenu.setReserveMenu(fs.fieldMenu.fieldMenuSkillCurrent);
     				} else { // 未習得のスキルを開けて習得するメニューを出す
@@ -144,7 +144,7 @@ namespace com.garnorex.ellicia.ui.menu.field {
     		} else if (Key.isKeyPush(Key.BUTTON3)) { // 終了
     			close(fs);
     		} else if (Key.isKeyPush(Key.BUTTON2)) { // 解説描画
-    			if (menus[menuCursor.point] != null) {
+    			if (0 <= menuCursor.point && menuCursor.point < menus.Length && menus[menuCursor.point] != null) {
     				info.setSkill(menus[menuCursor.point].id);
     				info.isDraw = true;
     			}
@@ -261,7 +261,7 @@ namespace com.garnorex.ellicia.ui.menu.field {
     		}
     		// The setColor here has no effect before show(32); show(32) is only called when the
     		// selected slot holds a skill.
-    		if (menus[menuCursor.point] != null) {
+    		if (0 <= menuCursor.point && menuCursor.point < menus.Length && menus[menuCursor.point] != null) {
     			g.setColor(colorBlack);
     			SmartphoneUIFlag.show(32);
     		}
