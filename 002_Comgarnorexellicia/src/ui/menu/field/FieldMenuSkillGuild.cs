@@ -144,7 +144,7 @@ namespace com.garnorex.ellicia.ui.menu.field
             {
                 if (Key.isKeyPush(Key.BUTTON1))
                 {
-                    if (this.menuIds != null)
+                    if (this.menuIds != null && this.menuIds.Length != 0)
                     {
                         // Skill ids start at 1, so id 1 maps to index 0 of the inventory arrays.
                         Skill selectSkill = FieldData.PLAYER_SKILL_INVENTORY.skills[
@@ -177,9 +177,10 @@ namespace com.garnorex.ellicia.ui.menu.field
                 {
                     close(fs);
                 }
-                else if (Key.isKeyPush(Key.BUTTON_LEFT_SOFT))
+                else if (Key.isKeyPush(Key.BUTTON_LEFT_SOFT)
+                    && this.menuIds != null && this.menuIds.Length != 0)
                 {
-                    // Unlike BUTTON1, this path does not check menuIds for null.
+                    // Like BUTTON1, this path does nothing when the list is empty.
                     this.info.setSkill(this.menuIds[this.menuCursor.point]);
                     this.info.isDraw = true;
                 }
