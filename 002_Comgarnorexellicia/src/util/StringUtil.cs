@@ -75,8 +75,22 @@ namespace com.garnorex.ellicia.util {
         public static string[] split(string str, int width) {
             // 初回生成文字列配列の行数
             Tools.trace("str=" + str + " width=" + width);
-            // Line count is ceil(pixel width / width); for example, 250 px at width 100 gives 3.
+            // Line count is at least ceil(pixel width / width), for example 250 px at width 100 gives 3,
+            // and at least the number of lines the greedy breaking below produces.
             int firstLineNum = (Font.getDefaultFont().getBBoxWidth(str) - 1) / width + 1;
+            int needLineNum = 0;
+            for (string rest = str; ; ) {
+                needLineNum++;
+                if (Font.getDefaultFont().getBBoxWidth(rest) <= width) {
+                    break;
+                }
+                int rindex = Font.getDefaultFont().getLineBreak(rest, 0, rest.Length, width);
+                if (rindex <= 0 || rindex >= rest.Length) {
+                    break;
+                }
+                rest = rest.Substring(rindex);
+            }
+            firstLineNum = Math.Max(firstLineNum, needLineNum);
             string[] ret = new string[firstLineNum];
 
             // 1行目を生成
