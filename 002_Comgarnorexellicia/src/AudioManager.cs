@@ -299,10 +299,9 @@ namespace com.garnorex.ellicia
             ZipEntry ze;
             while ((ze = zis.GetNextEntry()) != null)
             {
-                byte[] bytes = new byte[ze.Size];
-                // A single Read may return fewer bytes than ze.Size; the buffer is sized from the
-                // entry header.
-                zis.Read(bytes, 0, (int)ze.Size);
+                MemoryStream ms = new MemoryStream();
+                zis.CopyTo(ms);
+                byte[] bytes = ms.ToArray();
                 Java.IO.File file;
                 if (BGM)
                 {
@@ -341,8 +340,9 @@ namespace com.garnorex.ellicia
             {
                 if (filename == null || ze.Name == filename)
                 {
-                    byte[] bytes = new byte[ze.Size];
-                    zis.Read(bytes, 0, (int)ze.Size);
+                    MemoryStream ms = new MemoryStream();
+                    zis.CopyTo(ms);
+                    byte[] bytes = ms.ToArray();
                     if (BGM)
                     {
                         string cacheName = "elliciaTempFile" + mCacheNum + ".dat";
