@@ -75,9 +75,9 @@ namespace com.garnorex.ellicia.media.sd
 					Resource res = new Resource(0);
 					SDResourceManager.getInstance().openAsResource(id.ToString() + com.garnorex.ellicia.data.Extension.SD_DESIGN_FILE, res);
 
-					// An empty file counts as missing, and the entry is handed to the network
-					// loader.
-					if (res.data.Length == 0)
+					// An empty or unreadable file counts as missing, and the entry is handed to
+					// the network loader.
+					if (res.data == null || res.data.Length == 0)
 					{
 						NetworkThread.netResConnector.add(id.ToString(), refBase);
 						removeIdList.Add(id);
