@@ -817,7 +817,16 @@ namespace com.garnorex.ellicia
 
                 lastTime = SystemTool.currentTimeMillis();
 
-                int readSize = stream.EndRead(ar);
+                int readSize;
+                try
+                {
+                    readSize = stream.EndRead(ar);
+                }
+                catch (Exception)
+                {
+                    updateState = UPDATE_STATE.ERROR;
+                    return;
+                }
 
                 if (readSize > 0)
                 {
