@@ -1,7 +1,9 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Android.Views;
 using com.garnorex.ellicia;
+using com.garnorex.ellicia.chat;
 using com.garnorex.ellicia.config;
 using com.garnorex.ellicia.data.field;
 using com.garnorex.ellicia.fieldwork;
@@ -19,6 +21,7 @@ using com.garnorex.ellicia.script;
 using com.garnorex.ellicia.ui;
 using com.garnorex.ellicia.ui.dialog;
 using com.garnorex.ellicia.ui.dialog.field;
+using com.garnorex.ellicia.ui.menu.field;
 using Xunit;
 using MiniGameJob = com.garnorex.ellicia.framework.job.field.MiniGame;
 
@@ -130,6 +133,24 @@ namespace Ellicia.Tests
 			Assert.True(GameApp.WaitFor(() => app.Run(() => MiniGameJob.roulette == null)));
 		}
 
+		// A field's mini-game job let go (the pipeline lets it go with its field) and collected leaves the roulette's
+		// field scene set.
+		[Fact]
+		public void CollectedMiniGameJobLeavesTheFieldScene()
+		{
+			FieldScene fs = app.EnterField("Dropper" + app.Server.Http);
+			LetGo(fs);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			Assert.Same(fs, MiniGameJob.field_scene);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static void LetGo(FieldScene fs)
+		{
+			new MiniGameJob(fs);
+		}
+
 		// 遊ぶ → クリスタルバトル (script command 155): the room list (17/4, 17/10), a room made there (17/3)
 		// with the stand-in's fighters, and its start (17/6) whose 17/7 push starts the battle in the field.
 		[Fact]
@@ -152,6 +173,26 @@ namespace Ellicia.Tests
 			string log = Programs.Text(app.Server.Log);
 			Assert.Contains("17/3 create in field 664 -> room", log);
 			Assert.Matches("17/6 start R\\d+ -> started", log);
+			// 3, 2, 1 shown before the battle starts (mode 5); in the battle the chat log's second page is the team's.
+			FieldInfo battleMode = typeof(FieldFortBattle).GetField("mode", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.True(GameApp.WaitFor(() => app.Run(() => (int)battleMode.GetValue(fs.fieldFortBattle)) == 5, 60000));
+			Assert.Equal(4, app.Run(() => (int)typeof(FieldFortBattle).GetField("countDownCount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fs.fieldFortBattle)));
+			app.Run(() =>
+			{
+				FieldMenuChatLog chatLog = fs.fieldMenu.fieldMenuChatLog;
+				chatLog.open(null);
+				((MenuCursor)typeof(FieldMenuChatLog).GetField("page", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chatLog)).point = 1;
+				chatLog.IMEEvent(3, "チームへ");
+			});
+			Assert.Equal(ChatLog.TYPE_FORTBATTLE_TEAM, app.Run(() =>
+			{
+				MessageLog m = FieldData.CHAT.log;
+				while (m.next != null)
+				{
+					m = m.next;
+				}
+				return m.type;
+			}));
 		}
 
 		// A member of a started room who is not in its battle (it left the field) finds the room again (17/10)

@@ -23,6 +23,19 @@ namespace Ellicia.Tests
 			this.server = server;
 		}
 
+		// A chat line wrapped to a width keeps every character, half-width kana with sound marks too: the lines are as
+		// many as the breaking needs.
+		[Fact]
+		public void WrappedChatLineKeepsEveryCharacter()
+		{
+			string text = "ｱﾊﾞﾀｰｶﾞｲﾄﾞﾊﾞｻﾞｰﾃﾞﾊﾞｲﾊﾞｲｼﾞｮｳｶﾞﾁｮｳﾀﾞｲﾃﾞﾌﾞﾌﾞｶﾞﾝﾊﾞﾛｳｾﾞﾎﾞｳﾎﾞﾊﾟﾍﾟﾎﾟ";
+			for (int width = 40; width <= 200; width += 7)
+			{
+				MessageLog[] lines = new MessageLog(ChatLog.TYPE_SAY, "a", text, 0).split(width);
+				Assert.Equal(text, string.Concat(System.Array.ConvertAll(lines, l => l.message)));
+			}
+		}
+
 		[Fact]
 		public void WhisperReachesTheNamedCharacterOnly()
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Android.Views;
+using com.garnorex.ellicia;
 using com.garnorex.ellicia.auction;
 using com.garnorex.ellicia.character;
 using com.garnorex.ellicia.character.status;
@@ -181,6 +182,24 @@ namespace Ellicia.Tests
 			Assert.True(GameApp.WaitFor(() => Log.Contains("forgets recipe 1 (knows )")), Log);
 		}
 
+		// Uses made while a batch is held (sent, its reply not read) join it at the next send: no hang on a pending chain
+		// of two, and no item is written more often than it was used (a, b, then a again and c: at most 4 uses).
+		[Fact]
+		public void UsesMadeWhileABatchIsHeldJoinIt()
+		{
+			PlayerItemUse use = new PlayerItemUse();
+			Item a = new Item { id = "a" }, b = new Item { id = "b" }, c = new Item { id = "c" };
+			use.set(null, a, null);
+			use.set(null, b, null);
+			use.setSendData();
+			use.set(null, a, null);
+			use.set(null, c, null);
+			Assert.True(System.Threading.Tasks.Task.Run(() => use.setSendData()).Wait(2000));
+			com.garnorex.ellicia.media.ByteDataOutputStream dos = new com.garnorex.ellicia.media.ByteDataOutputStream();
+			Assert.True(use.setParameter(dos));
+			Assert.InRange((int)dos.toByteArray()[4], 3, 4);
+		}
+
 		// 強化 (script command 50): the sword, the 100% odds, はい: FieldItemUpgradeDialog reads 5/44's +1, a herb and 100 go.
 		[Fact]
 		public void UpgradeReplyIsReadByTheDialog()
@@ -207,6 +226,37 @@ namespace Ellicia.Tests
 			Assert.Equal(1, app.Run(() => (int)FieldData.PLAYER_ITEMBAG.findId(sword.id).upgrade));
 			Assert.Equal(herbs - 1, Stack(5));
 			Assert.Equal(money - 100, Money());
+		}
+
+		// 強化 refused by 5/44 (the sword locked on the server meanwhile): the dialog leaves its progress bar for its
+		// menu with nothing applied, and 戻る, はい close it.
+		[Fact]
+		public void RefusedUpgradeReturnsToItsMenu()
+		{
+			FieldScene fs = app.EnterField("Refused" + app.Server.Http);
+			FieldItemUpgradeDialog upgrade = app.Open(fs, () =>
+			{
+				FieldItemUpgradeDialog d = new FieldItemUpgradeDialog(fs);
+				d.create();
+				return d;
+			});
+			app.Key(Keycode.Space);
+			app.Key(Keycode.Space);
+			Down(3);
+			app.Key(Keycode.Space);
+			app.Run(() =>
+			{
+				Item locked = new Item();
+				locked.id = ((Item)Get(upgrade, "selectItem")).id;
+				locked.isLock = true;
+				NetworkThread.gameServerTCPConnector.add(new PlayerItemLock(locked));
+			});
+			Yes();
+			Assert.True(GameApp.WaitFor(() => app.Run(() => upgrade.playerItemUpgrade != null && upgrade.playerItemUpgrade.isEnd && (int)Get(upgrade, "mode") == 0)), Log);
+			Assert.False(upgrade.playerItemUpgrade.isReflect);
+			app.Key(Keycode.Back);
+			Yes();
+			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 		}
 
 		// オークション: B lists a potion (15/2, its own list 15/3); A finds it (15/1) and buys it (15/4) in FieldAuctionBuyDialog;

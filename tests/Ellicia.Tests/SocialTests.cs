@@ -244,5 +244,16 @@ namespace Ellicia.Tests
 			Send(a, footprints);
 			Assert.Equal(new object[] { nameB }, footprints.datas);
 		}
+
+		// A post of six lines (each '\n' ends one) is divided for the board's view, which held five.
+		[Fact]
+		public void PostOfSixLinesIsDividedForTheView()
+		{
+			GameApp app = GameApp.Start();
+			FieldScene fs = app.EnterField("Poster" + app.Server.Http);
+			string[] lines = app.Run(() => (string[])typeof(FieldMessageBoardViewDialog).GetMethod("divideMessageContent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(new FieldMessageBoardViewDialog(fs, "つぶやき", new MessageSearchCondition(MessageSearchCondition.CATEGORY_TWEET)), new object[] { "1\n2\n3\n4\n5\n6" }));
+			Assert.Equal(6, lines.Length);
+		}
 	}
 }

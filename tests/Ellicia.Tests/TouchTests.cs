@@ -1,3 +1,4 @@
+using Android.Views;
 using System;
 using com.garnorex.ellicia;
 using com.garnorex.ellicia.configuration;
@@ -63,6 +64,24 @@ namespace Ellicia.Tests
 			Assert.True(GameApp.WaitFor(() => app.Run(() => ButtonManager.touchButton[31].checkEnable())));
 			app.Touch(31);
 			Assert.True(GameApp.WaitFor(() => ChatWindow.chatMode == 1));
+		}
+
+		// A slow swipe over the field, 1 px a frame, turns the camera: each frame's move counts, not only whole steps of 4.
+		[Fact]
+		public void SlowSwipeTurnsTheCamera()
+		{
+			FieldScene fs = app.EnterField("Swiper" + app.Server.Http);
+			float x = GameApp.Window(240), y = GameApp.Window(150);
+			float before = app.Run(() => fs.fieldCamera.heading + fs.fieldCamera.addHeading);
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)));
+			for (int i = 1; i <= 10; i++)
+			{
+				app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, x + i, y, 0)));
+				app.Frames(1);
+			}
+			app.Run(() => app.Activity.OnTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x + 10, y, 0)));
+			app.Frames(3);
+			Assert.NotEqual(before, app.Run(() => fs.fieldCamera.heading + fs.fieldCamera.addHeading));
 		}
 
 		// 強化 (FieldItemUpgradeDialog) by touch alone: 決定 on the item row and the first sword, the stick down to
