@@ -760,7 +760,16 @@ namespace com.garnorex.ellicia
             {
                 HttpWebRequest request = (HttpWebRequest)ar.AsyncState;
 
-                HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(ar);
+                HttpWebResponse response;
+                try
+                {
+                    response = (HttpWebResponse)request.EndGetResponse(ar);
+                }
+                catch (Exception)
+                {
+                    updateState = UPDATE_STATE.ERROR;
+                    return;
+                }
 
                 String SDcardPath = Global_each_platform.SD_PATH;
                 if (!Directory.Exists(SDcardPath))
@@ -808,7 +817,16 @@ namespace com.garnorex.ellicia
 
                 lastTime = SystemTool.currentTimeMillis();
 
-                int readSize = stream.EndRead(ar);
+                int readSize;
+                try
+                {
+                    readSize = stream.EndRead(ar);
+                }
+                catch (Exception)
+                {
+                    updateState = UPDATE_STATE.ERROR;
+                    return;
+                }
 
                 if (readSize > 0)
                 {
