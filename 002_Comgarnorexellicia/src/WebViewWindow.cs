@@ -77,8 +77,8 @@ namespace com.garnorex.ellicia
 
             // set position
             layout.LeftMargin = (GLView1.coordinateSystemGamearea.mWidth - convertedWidth)/2;
-            // mOffsetY was already added to convertedY above, so here it is counted a second time
-            // in the top margin.
+            // convertedY counts from the top of the game area; the margin counts from the top of the
+            // screen, so the band above the game area (mOffsetY) is added here.
             layout.TopMargin = convertedY + GLView1.coordinateSystemGamearea.mOffsetY;
 
             this.webView.LayoutParameters = (layout);

@@ -8,7 +8,7 @@ namespace Java.Lang
 {
 	/// <summary>
 	/// Every peer has a Handle; objects made here get a fresh one and are kept in a table of live
-	/// managed objects (by handle), which the JNI runtime (issue 10, a partial of this class) can use.
+	/// managed objects (by handle), which the JNI runtime (Jni.cs, a partial of this class) can use.
 	/// </summary>
 	public partial class Object : IJavaObject, IJavaPeerable, IDisposable
 	{

@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.Runtime / Java.Interop peer basics that Java.Lang.Object needs (issue 10 adds the JNI runtime to these namespaces).
+// Stands in for Mono.Android's Android.Runtime / Java.Interop peer basics that Java.Lang.Object needs (Jni.cs adds the JNI runtime to these namespaces).
 using System;
 
 namespace Android.Runtime
