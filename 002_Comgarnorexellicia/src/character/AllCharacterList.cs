@@ -102,8 +102,7 @@ namespace com.garnorex.ellicia.character
                 if (characterBase.type == 3)
                 {
                     NonPlayerCharacter nonPlayerCharacter = (NonPlayerCharacter)characterBase;
-                    bool flag = activeNode.CompScriptName(nonPlayerCharacter);
-                    if (flag)
+                    if (activeNode.CompScriptName(nonPlayerCharacter))
                     {
                         return nonPlayerCharacter;
                     }
@@ -254,8 +253,7 @@ namespace com.garnorex.ellicia.character
                             // treated as having no position. The owner's position and facing are
                             // used instead, and flag2 records that the owner's position was
                             // substituted.
-                            bool flag3 = fieldPlayerMinion == null || (fieldPlayerMinion.x == 0f && fieldPlayerMinion.y == 0f && fieldPlayerMinion.z == 0f);
-                            if (flag3)
+                            if (fieldPlayerMinion == null || (fieldPlayerMinion.x == 0f && fieldPlayerMinion.y == 0f && fieldPlayerMinion.z == 0f))
                             {
                                 x = otherPlayerCharacter.position.getX();
                                 y = otherPlayerCharacter.position.getY();
@@ -274,8 +272,7 @@ namespace com.garnorex.ellicia.character
                             // minion stays matched across updates even if its array slot changes.
                             string minionId = otherPlayerCharacter.getMinionId(fieldPlayer.minion[i].index);
                             OtherMinion otherMinion = (OtherMinion)this.findId(2, minionId);
-                            bool flag4 = otherMinion != null;
-                            if (flag4)
+                            if (otherMinion != null)
                             {
                                 Tools.trace("the minion is found in characterList");
                                 otherMinion.condition = (sbyte)fieldPlayerMinion.condition;
@@ -285,11 +282,9 @@ namespace com.garnorex.ellicia.character
                                 // When the server gave no position, an existing minion keeps its
                                 // own position unless that position is also the origin. This stops
                                 // it from snapping onto its owner every update.
-                                bool flag5 = !flag2;
-                                if (!flag5)
+                                if (flag2)
                                 {
-                                    bool flag6 = otherMinion.position.getX() != 0f || otherMinion.position.getY() != 0f || otherMinion.position.getZ() != 0f;
-                                    if (flag6)
+                                    if (otherMinion.position.getX() != 0f || otherMinion.position.getY() != 0f || otherMinion.position.getZ() != 0f)
                                     {
                                         x = otherMinion.position.getX();
                                         y = otherMinion.position.getY();
@@ -311,8 +306,7 @@ namespace com.garnorex.ellicia.character
                                 // this update, and the master data is requested. A later merge
                                 // then finds the master and creates the minion.
                                 com.garnorex.ellicia.network.model.MasterMonster masterMonster = com.garnorex.ellicia.master.MasterData.masterMonster(fieldPlayerMinion.monsterId);
-                                bool flag7 = masterMonster != null;
-                                if (flag7)
+                                if (masterMonster != null)
                                 {
                                     com.tordetra.ui.util3d.Vector3D position = new com.tordetra.ui.util3d.Vector3D(x, y, z);
                                     // A newly created minion always starts facing 0, whatever
@@ -382,12 +376,10 @@ namespace com.garnorex.ellicia.character
                 characterBase3 = characterBase3.next;
                 // A node farther away than its predecessor is out of place. It is cut out, and its
                 // old successor is joined to the sorted tail.
-                bool flag = characterBase2.cameraDistance < characterBase.cameraDistance;
-                if (flag)
+                if (characterBase2.cameraDistance < characterBase.cameraDistance)
                 {
                     characterBase2.next = characterBase3;
-                    bool flag2 = characterBase3 != null;
-                    if (flag2)
+                    if (characterBase3 != null)
                     {
                         characterBase3.prev = characterBase2;
                     }
@@ -396,8 +388,7 @@ namespace com.garnorex.ellicia.character
                     // moved node just after it.
                     for (CharacterBase characterBase4 = characterBase2.prev; characterBase4 != null; characterBase4 = characterBase4.prev)
                     {
-                        bool flag4 = characterBase4.cameraDistance > characterBase.cameraDistance;
-                        if (flag4)
+                        if (characterBase4.cameraDistance > characterBase.cameraDistance)
                         {
                             CharacterBase next = characterBase4.next;
                             characterBase4.next = characterBase;
@@ -409,8 +400,7 @@ namespace com.garnorex.ellicia.character
                         }
                     }
                     // No farther node exists, so the moved node becomes the new head.
-                    bool flag5 = flag3;
-                    if (flag5)
+                    if (flag3)
                     {
                         this.character.prev = characterBase;
                         characterBase.next = this.character;
@@ -437,18 +427,15 @@ namespace com.garnorex.ellicia.character
             CharacterBase characterBase = this.character;
             while (characterBase != null)
             {
-                bool flag = 2 == characterBase.subType;
-                if (flag)
+                if (2 == characterBase.subType)
                 {
-                    bool flag2 = characterBase.scriptData != null;
-                    if (flag2)
+                    if (characterBase.scriptData != null)
                     {
                         characterBase = characterBase.next;
                     }
                     else
                     {
-                        bool flag3 = fieldPlayerList == null;
-                        if (flag3)
+                        if (fieldPlayerList == null)
                         {
                             // Advances before addDeleteList, because that call clears next on the
                             // node being removed.
@@ -460,16 +447,14 @@ namespace com.garnorex.ellicia.character
                         {
                             for (com.garnorex.ellicia.network.model.field.FieldPlayer fieldPlayer = fieldPlayerList; fieldPlayer != null; fieldPlayer = fieldPlayer.next)
                             {
-                                bool flag4 = fieldPlayer.playerId.Equals(characterBase.id);
-                                if (flag4)
+                                if (fieldPlayer.playerId.Equals(characterBase.id))
                                 {
                                     characterBase = characterBase.next;
                                     break;
                                 }
                                 // The last server entry has been reached without a match, so the
                                 // character is gone from the server's view.
-                                bool flag5 = fieldPlayer.next == null;
-                                if (flag5)
+                                if (fieldPlayer.next == null)
                                 {
                                     CharacterBase characterBase3 = characterBase;
                                     characterBase = characterBase.next;
@@ -499,47 +484,40 @@ namespace com.garnorex.ellicia.character
             {
                 // Captured first, because addDeleteList clears characterBase.next.
                 CharacterBase next = characterBase.next;
-                bool flag = 5 == characterBase.subType;
-                if (flag)
+                if (5 == characterBase.subType)
                 {
                     bool flag2 = false;
-                    bool flag3 = characterBase.scriptData != null;
-                    if (flag3)
+                    if (characterBase.scriptData != null)
                     {
                         flag2 = true;
                     }
                     else
                     {
-                        bool flag4 = fieldPlayerList != null;
-                        if (flag4)
+                        if (fieldPlayerList != null)
                         {
                             for (com.garnorex.ellicia.network.model.field.FieldPlayer fieldPlayer = fieldPlayerList; fieldPlayer != null; fieldPlayer = fieldPlayer.next)
                             {
-                                bool flag5 = fieldPlayer.minion != null && fieldPlayer.minion.Length >= 1;
-                                if (flag5)
+                                if (fieldPlayer.minion != null && fieldPlayer.minion.Length >= 1)
                                 {
                                     for (int i = 0; i < fieldPlayer.minion.Length; i++)
                                     {
                                         com.garnorex.ellicia.network.model.field.FieldPlayerMinion fieldPlayerMinion = fieldPlayer.minion[i];
                                         string minionId = PlayerCharacter.getMinionId(fieldPlayer.playerId, fieldPlayer.minion[i].index);
-                                        bool flag6 = minionId.Equals(characterBase.id);
-                                        if (flag6)
+                                        if (minionId.Equals(characterBase.id))
                                         {
                                             flag2 = true;
                                             break;
                                         }
                                     }
                                 }
-                                bool flag7 = flag2;
-                                if (flag7)
+                                if (flag2)
                                 {
                                     break;
                                 }
                             }
                         }
                     }
-                    bool flag8 = !flag2;
-                    if (flag8)
+                    if (!flag2)
                     {
                         this.addDeleteList(characterBase);
                     }
@@ -558,16 +536,14 @@ namespace com.garnorex.ellicia.character
             // Reset so that the rest of the caller's server list never becomes chained into this
             // queue.
             newCh.next = null;
-            bool flag = this.newOtherPCList == null;
-            if (flag)
+            if (this.newOtherPCList == null)
             {
                 this.newOtherPCList = newCh;
             }
             else
             {
                 // A duplicate at the head takes over the head and its successors.
-                bool flag2 = this.newOtherPCList.playerId.Equals(newCh.playerId);
-                if (flag2)
+                if (this.newOtherPCList.playerId.Equals(newCh.playerId))
                 {
                     newCh.next = this.newOtherPCList.next;
                     this.newOtherPCList = newCh;
@@ -576,30 +552,25 @@ namespace com.garnorex.ellicia.character
                 {
                     for (com.garnorex.ellicia.network.model.field.FieldPlayer fieldPlayer = this.newOtherPCList; fieldPlayer != null; fieldPlayer = fieldPlayer.next)
                     {
-                        bool flag3 = fieldPlayer.next == null;
-                        if (flag3)
+                        if (fieldPlayer.next == null)
                         {
                             fieldPlayer.next = newCh;
                             break;
                         }
-                        bool flag4 = fieldPlayer.next.playerId.Equals(newCh.playerId);
-                        if (flag4)
+                        if (fieldPlayer.next.playerId.Equals(newCh.playerId))
                         {
-                            bool flag5 = newCh.actionLog == null;
-                            if (flag5)
+                            if (newCh.actionLog == null)
                             {
                                 newCh.actionLog = fieldPlayer.next.actionLog;
                             }
                             else
                             {
-                                bool flag6 = fieldPlayer.next.actionLog != null;
-                                if (flag6)
+                                if (fieldPlayer.next.actionLog != null)
                                 {
                                     com.garnorex.ellicia.character.log.ActionLog actionLog;
                                     for (actionLog = fieldPlayer.next.actionLog; actionLog != null; actionLog = actionLog.next)
                                     {
-                                        bool flag7 = actionLog.next == null;
-                                        if (flag7)
+                                        if (actionLog.next == null)
                                         {
                                             break;
                                         }
@@ -668,8 +639,7 @@ namespace com.garnorex.ellicia.character
                 // over as it is.
                 otherPlayerCharacter.emotionLog = fieldPlayer.emotionLog;
                 otherPlayerCharacter.condition = fieldPlayer.condition;
-                bool flag2 = fieldPlayer.mountId != 0;
-                if (flag2)
+                if (fieldPlayer.mountId != 0)
                 {
                     otherPlayerCharacter.mount = new com.garnorex.ellicia.mount.Mount(fieldPlayer.mountId);
                 }
@@ -691,8 +661,7 @@ namespace com.garnorex.ellicia.character
                 this.add(otherPlayerCharacter);
                 // Minions with unloaded masters are not created here. Their master data is
                 // requested, and a later mergeOPC creates them once it is present.
-                bool flag3 = fieldPlayer.minion != null && fieldPlayer.minion.Length >= 1;
-                if (flag3)
+                if (fieldPlayer.minion != null && fieldPlayer.minion.Length >= 1)
                 {
                     for (int i = 0; i < fieldPlayer.minion.Length; i++)
                     {
@@ -700,8 +669,7 @@ namespace com.garnorex.ellicia.character
                         com.tordetra.ui.util3d.Vector3D position = new com.tordetra.ui.util3d.Vector3D(fieldPlayerMinion.x, fieldPlayerMinion.y, fieldPlayerMinion.z);
                         float degree = 0f;
                         com.garnorex.ellicia.network.model.MasterMonster masterMonster = com.garnorex.ellicia.master.MasterData.masterMonster(fieldPlayerMinion.monsterId);
-                        bool flag4 = masterMonster != null;
-                        if (flag4)
+                        if (masterMonster != null)
                         {
                             // Here the minion id comes from the array slot i, whereas mergeOPC
                             // builds it from each minion's index field.
@@ -735,8 +703,7 @@ namespace com.garnorex.ellicia.character
                 com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = fieldMonsterList;
                 fieldMonsterList = fieldMonsterList.next;
                 Monster monster = (Monster)this.findId(2, fieldCharacter.id);
-                bool flag = monster != null;
-                if (flag)
+                if (monster != null)
                 {
                     monster.targetId = fieldCharacter.targetId;
                     monster.footstep = fieldCharacter.footstep;
@@ -770,18 +737,15 @@ namespace com.garnorex.ellicia.character
             CharacterBase characterBase = this.character;
             while (characterBase != null)
             {
-                bool flag = 2 == characterBase.type && 3 == characterBase.subType;
-                if (flag)
+                if (2 == characterBase.type && 3 == characterBase.subType)
                 {
-                    bool flag2 = characterBase.scriptData != null;
-                    if (flag2)
+                    if (characterBase.scriptData != null)
                     {
                         characterBase = characterBase.next;
                     }
                     else
                     {
-                        bool flag3 = fieldMonsterList == null;
-                        if (flag3)
+                        if (fieldMonsterList == null)
                         {
                             CharacterBase characterBase2 = characterBase;
                             characterBase = characterBase.next;
@@ -791,14 +755,12 @@ namespace com.garnorex.ellicia.character
                         {
                             for (com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = fieldMonsterList; fieldCharacter != null; fieldCharacter = fieldCharacter.next)
                             {
-                                bool flag4 = fieldCharacter.id.Equals(characterBase.id);
-                                if (flag4)
+                                if (fieldCharacter.id.Equals(characterBase.id))
                                 {
                                     characterBase = characterBase.next;
                                     break;
                                 }
-                                bool flag5 = fieldCharacter.next == null;
-                                if (flag5)
+                                if (fieldCharacter.next == null)
                                 {
                                     CharacterBase characterBase3 = characterBase;
                                     characterBase = characterBase.next;
@@ -822,15 +784,13 @@ namespace com.garnorex.ellicia.character
         private void addMonster(com.garnorex.ellicia.network.model.field.FieldCharacter newCh)
         {
             newCh.next = null;
-            bool flag = this.newMonsterList == null;
-            if (flag)
+            if (this.newMonsterList == null)
             {
                 this.newMonsterList = newCh;
             }
             else
             {
-                bool flag2 = this.newMonsterList.id.Equals(newCh.id);
-                if (flag2)
+                if (this.newMonsterList.id.Equals(newCh.id))
                 {
                     newCh.next = this.newMonsterList.next;
                     this.newMonsterList = newCh;
@@ -839,30 +799,25 @@ namespace com.garnorex.ellicia.character
                 {
                     for (com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = this.newMonsterList; fieldCharacter != null; fieldCharacter = fieldCharacter.next)
                     {
-                        bool flag3 = fieldCharacter.next == null;
-                        if (flag3)
+                        if (fieldCharacter.next == null)
                         {
                             fieldCharacter.next = newCh;
                             break;
                         }
-                        bool flag4 = fieldCharacter.next.id.Equals(newCh.id);
-                        if (flag4)
+                        if (fieldCharacter.next.id.Equals(newCh.id))
                         {
-                            bool flag5 = newCh.actionLog == null;
-                            if (flag5)
+                            if (newCh.actionLog == null)
                             {
                                 newCh.actionLog = fieldCharacter.next.actionLog;
                             }
                             else
                             {
-                                bool flag6 = fieldCharacter.next.actionLog != null;
-                                if (flag6)
+                                if (fieldCharacter.next.actionLog != null)
                                 {
                                     com.garnorex.ellicia.character.log.ActionLog actionLog;
                                     for (actionLog = fieldCharacter.next.actionLog; actionLog != null; actionLog = actionLog.next)
                                     {
-                                        bool flag7 = actionLog.next == null;
-                                        if (flag7)
+                                        if (actionLog.next == null)
                                         {
                                             break;
                                         }
@@ -897,15 +852,13 @@ namespace com.garnorex.ellicia.character
                 com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = this.newMonsterList;
                 this.newMonsterList = this.newMonsterList.next;
                 com.garnorex.ellicia.network.model.MasterMonster masterMonster = com.garnorex.ellicia.master.MasterData.masterMonster(fieldCharacter.masterId);
-                bool flag2 = masterMonster == null;
-                if (flag2)
+                if (masterMonster == null)
                 {
                     result = true;
                 }
                 else
                 {
-                    bool flag3 = fieldCharacter.type == 2;
-                    if (flag3)
+                    if (fieldCharacter.type == 2)
                     {
                         Tools.trace("create new other minion , but this code is already deleted");
                         result = true;
@@ -949,8 +902,7 @@ namespace com.garnorex.ellicia.character
                 com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = fieldNPCList;
                 fieldNPCList = fieldNPCList.next;
                 NonPlayerCharacter nonPlayerCharacter = (NonPlayerCharacter)this.findId(3, fieldCharacter.id);
-                bool flag = nonPlayerCharacter != null;
-                if (flag)
+                if (nonPlayerCharacter != null)
                 {
                     nonPlayerCharacter.footstep = fieldCharacter.footstep;
                     this.mergeActionLog(nonPlayerCharacter, fieldCharacter.actionLog);
@@ -974,18 +926,15 @@ namespace com.garnorex.ellicia.character
             CharacterBase characterBase = this.character;
             while (characterBase != null)
             {
-                bool flag = 3 == characterBase.type;
-                if (flag)
+                if (3 == characterBase.type)
                 {
-                    bool flag2 = characterBase.scriptData != null;
-                    if (flag2)
+                    if (characterBase.scriptData != null)
                     {
                         characterBase = characterBase.next;
                     }
                     else
                     {
-                        bool flag3 = fieldNPCList == null;
-                        if (flag3)
+                        if (fieldNPCList == null)
                         {
                             CharacterBase characterBase2 = characterBase;
                             characterBase = characterBase.next;
@@ -995,14 +944,12 @@ namespace com.garnorex.ellicia.character
                         {
                             for (com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = fieldNPCList; fieldCharacter != null; fieldCharacter = fieldCharacter.next)
                             {
-                                bool flag4 = fieldCharacter.id.Equals(characterBase.id);
-                                if (flag4)
+                                if (fieldCharacter.id.Equals(characterBase.id))
                                 {
                                     characterBase = characterBase.next;
                                     break;
                                 }
-                                bool flag5 = fieldCharacter.next == null;
-                                if (flag5)
+                                if (fieldCharacter.next == null)
                                 {
                                     CharacterBase characterBase3 = characterBase;
                                     characterBase = characterBase.next;
@@ -1026,15 +973,13 @@ namespace com.garnorex.ellicia.character
         private void addNPC(com.garnorex.ellicia.network.model.field.FieldCharacter newCh)
         {
             newCh.next = null;
-            bool flag = this.newNPCList == null;
-            if (flag)
+            if (this.newNPCList == null)
             {
                 this.newNPCList = newCh;
             }
             else
             {
-                bool flag2 = this.newNPCList.id.Equals(newCh.id);
-                if (flag2)
+                if (this.newNPCList.id.Equals(newCh.id))
                 {
                     newCh.next = this.newNPCList.next;
                     this.newNPCList = newCh;
@@ -1043,30 +988,25 @@ namespace com.garnorex.ellicia.character
                 {
                     for (com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = this.newNPCList; fieldCharacter != null; fieldCharacter = fieldCharacter.next)
                     {
-                        bool flag3 = fieldCharacter.next == null;
-                        if (flag3)
+                        if (fieldCharacter.next == null)
                         {
                             fieldCharacter.next = newCh;
                             break;
                         }
-                        bool flag4 = fieldCharacter.next.id.Equals(newCh.id);
-                        if (flag4)
+                        if (fieldCharacter.next.id.Equals(newCh.id))
                         {
-                            bool flag5 = newCh.actionLog == null;
-                            if (flag5)
+                            if (newCh.actionLog == null)
                             {
                                 newCh.actionLog = fieldCharacter.next.actionLog;
                             }
                             else
                             {
-                                bool flag6 = fieldCharacter.next.actionLog != null;
-                                if (flag6)
+                                if (fieldCharacter.next.actionLog != null)
                                 {
                                     com.garnorex.ellicia.character.log.ActionLog actionLog;
                                     for (actionLog = fieldCharacter.next.actionLog; actionLog != null; actionLog = actionLog.next)
                                     {
-                                        bool flag7 = actionLog.next == null;
-                                        if (flag7)
+                                        if (actionLog.next == null)
                                         {
                                             break;
                                         }
@@ -1101,8 +1041,7 @@ namespace com.garnorex.ellicia.character
                 com.garnorex.ellicia.network.model.field.FieldCharacter fieldCharacter = this.newNPCList;
                 this.newNPCList = this.newNPCList.next;
                 com.garnorex.ellicia.network.model.MasterMonster masterMonster = com.garnorex.ellicia.master.MasterData.masterNPC(fieldCharacter.masterId);
-                bool flag2 = masterMonster == null;
-                if (flag2)
+                if (masterMonster == null)
                 {
                     result = true;
                 }
@@ -1136,8 +1075,7 @@ namespace com.garnorex.ellicia.character
                 characterBase = characterBase.next;
                 // The successor was read before this point, because the links of characterBase2
                 // may be cleared.
-                bool flag = 1 == characterBase2.subType || characterBase2.isMySummonedMonster();
-                if (flag)
+                if (1 == characterBase2.subType || characterBase2.isMySummonedMonster())
                 {
                     characterBase2.next = null;
                     characterBase2.prev = null;
@@ -1166,19 +1104,16 @@ namespace com.garnorex.ellicia.character
         /// </summary>
         private void mergeActionLog(CharacterBase owner, com.garnorex.ellicia.character.log.ActionLog actLog)
         {
-            bool flag = 3 == owner.condition;
-            if (!flag)
+            if (3 != owner.condition)
             {
-                bool flag2 = 2 == owner.subType;
-                if (flag2)
+                if (2 == owner.subType)
                 {
                     for (com.garnorex.ellicia.character.log.ActionLog actionLog = actLog; actionLog != null; actionLog = actionLog.next)
                     {
                         for (com.garnorex.ellicia.character.log.DamageLog damageLog = actionLog.damageLog; damageLog != null; damageLog = damageLog.next)
                         {
                             CharacterBase characterBase = this.findId(damageLog.targetType, damageLog.targetId);
-                            bool flag3 = characterBase != null && 1 == characterBase.subType && 3 != characterBase.condition;
-                            if (flag3)
+                            if (characterBase != null && 1 == characterBase.subType && 3 != characterBase.condition)
                             {
                                 characterBase.statusNow.hp += damageLog.damage;
                             }
@@ -1187,8 +1122,7 @@ namespace com.garnorex.ellicia.character
                 }
                 // Appending keeps earlier unplayed actions ahead of the new ones. The scan to the
                 // tail costs one step per queued action.
-                bool flag4 = owner.actionLog == null;
-                if (flag4)
+                if (owner.actionLog == null)
                 {
                     owner.actionLog = actLog;
                 }
@@ -1197,8 +1131,7 @@ namespace com.garnorex.ellicia.character
                     com.garnorex.ellicia.character.log.ActionLog actionLog2;
                     for (actionLog2 = owner.actionLog; actionLog2 != null; actionLog2 = actionLog2.next)
                     {
-                        bool flag5 = actionLog2.next == null;
-                        if (flag5)
+                        if (actionLog2.next == null)
                         {
                             break;
                         }
@@ -1214,8 +1147,7 @@ namespace com.garnorex.ellicia.character
         /// </summary>
         public void mergeEmotionLog(CharacterBase owner, com.garnorex.ellicia.character.log.EmotionLog emotionLog)
         {
-            bool flag = owner.emotionLog == null;
-            if (flag)
+            if (owner.emotionLog == null)
             {
                 owner.emotionLog = emotionLog;
             }
@@ -1224,8 +1156,7 @@ namespace com.garnorex.ellicia.character
                 EmotionLog emotionLog2;
                 for (emotionLog2 = owner.emotionLog; emotionLog2 != null; emotionLog2 = emotionLog2.next)
                 {
-                    bool flag2 = emotionLog2.next == null;
-                    if (flag2)
+                    if (emotionLog2.next == null)
                     {
                         break;
                     }
@@ -1243,30 +1174,25 @@ namespace com.garnorex.ellicia.character
         {
             for (CharacterBase characterBase = this.character; characterBase != null; characterBase = characterBase.next)
             {
-                bool flag = 1 == characterBase.type;
-                if (flag)
+                if (1 == characterBase.type)
                 {
-                    bool flag2 = id.Equals(characterBase.id);
-                    if (flag2)
+                    if (id.Equals(characterBase.id))
                     {
                         return characterBase;
                     }
                 }
                 else
                 {
-                    bool flag3 = 2 == characterBase.type;
-                    if (flag3)
+                    if (2 == characterBase.type)
                     {
-                        bool flag4 = id.Equals(characterBase.id);
-                        if (flag4)
+                        if (id.Equals(characterBase.id))
                         {
                             return characterBase;
                         }
                     }
                     else
                     {
-                        bool flag5 = 3 == characterBase.type && id.Equals(characterBase.id);
-                        if (flag5)
+                        if (3 == characterBase.type && id.Equals(characterBase.id))
                         {
                             return characterBase;
                         }
@@ -1284,30 +1210,25 @@ namespace com.garnorex.ellicia.character
         {
             for (CharacterBase characterBase = this.character; characterBase != null; characterBase = characterBase.next)
             {
-                bool flag = 1 == characterBase.type;
-                if (flag)
+                if (1 == characterBase.type)
                 {
-                    bool flag2 = name.Equals(characterBase.name);
-                    if (flag2)
+                    if (name.Equals(characterBase.name))
                     {
                         return characterBase;
                     }
                 }
                 else
                 {
-                    bool flag3 = 2 == characterBase.type;
-                    if (flag3)
+                    if (2 == characterBase.type)
                     {
-                        bool flag4 = name.Equals(characterBase.name);
-                        if (flag4)
+                        if (name.Equals(characterBase.name))
                         {
                             return characterBase;
                         }
                     }
                     else
                     {
-                        bool flag5 = 3 == characterBase.type && name.Equals(characterBase.name);
-                        if (flag5)
+                        if (3 == characterBase.type && name.Equals(characterBase.name))
                         {
                             return characterBase;
                         }
@@ -1326,8 +1247,7 @@ namespace com.garnorex.ellicia.character
             int num = 0;
             for (CharacterBase characterBase = this.character; characterBase != null; characterBase = characterBase.next)
             {
-                bool flag = characterBase.isMySummonedMonster();
-                if (flag)
+                if (characterBase.isMySummonedMonster())
                 {
                     num++;
                 }
@@ -1344,8 +1264,7 @@ namespace com.garnorex.ellicia.character
                 num = 0;
                 for (CharacterBase characterBase2 = this.character; characterBase2 != null; characterBase2 = characterBase2.next)
                 {
-                    bool flag3 = characterBase2.isMySummonedMonster();
-                    if (flag3)
+                    if (characterBase2.isMySummonedMonster())
                     {
                         array[num] = (SummonedMonster)characterBase2;
                         num++;
@@ -1362,23 +1281,20 @@ namespace com.garnorex.ellicia.character
         /// </summary>
         public void setView(sbyte type, bool flg)
         {
-            bool flag = AllCharacterList.VIEW_ALL == type;
-            if (flag)
+            if (AllCharacterList.VIEW_ALL == type)
             {
                 this.isViewOPC = flg;
                 this.isViewMob = flg;
             }
             else
             {
-                bool flag2 = AllCharacterList.VIEW_OPC == type;
-                if (flag2)
+                if (AllCharacterList.VIEW_OPC == type)
                 {
                     this.isViewOPC = flg;
                 }
                 else
                 {
-                    bool flag3 = AllCharacterList.VIEW_MOB == type;
-                    if (flag3)
+                    if (AllCharacterList.VIEW_MOB == type)
                     {
                         this.isViewMob = flg;
                     }

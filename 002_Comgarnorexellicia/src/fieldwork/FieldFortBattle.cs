@@ -32,8 +32,7 @@ namespace com.garnorex.ellicia.fieldwork
 			this.isActive = true;
 			this.gameSetPacketReceivedFlag = false;
 			this.reenterFlag = false;
-			bool flag = reenterRoom != null;
-			if (flag)
+			if (reenterRoom != null)
 			{
 				this.reenterFlag = true;
 			}
@@ -46,8 +45,7 @@ namespace com.garnorex.ellicia.fieldwork
 			{
 				characterBase.resetFortBattleTeam();
 			}
-			bool flag2 = roomData != null;
-			if (flag2)
+			if (roomData != null)
 			{
 				// Member team numbers are 1-based while teamInfo is 0-based, so a member with team
 				// 1 goes into teamInfo[0].
@@ -56,8 +54,7 @@ namespace com.garnorex.ellicia.fieldwork
 					this.teamInfo[i] = new TeamInfo(this.fieldScene, i);
 					// The length check lets a rejoin payload carry fewer than two crystal counts;
 					// missing teams keep zero.
-					bool flag3 = reenterRoom != null && reenterRoom.destroyedCrystal.Length > i;
-					if (flag3)
+					if (reenterRoom != null && reenterRoom.destroyedCrystal.Length > i)
 					{
 						// Passing false loads the count without queuing the destroy effect, so a
 						// rejoin does not replay earlier crystal falls.
@@ -66,8 +63,7 @@ namespace com.garnorex.ellicia.fieldwork
 					for (int j = 0; j < roomData.memberList.Length; j++)
 					{
 						com.garnorex.ellicia.ui.dialog.field.FortBattleMember fortBattleMember = roomData.memberList[j];
-						bool flag4 = fortBattleMember != null && i == fortBattleMember.team - 1;
-						if (flag4)
+						if (fortBattleMember != null && i == fortBattleMember.team - 1)
 						{
 							Tools.trace("team[" + i.ToString() + "] name=" + fortBattleMember.name);
 							this.teamInfo[i].addMember(fortBattleMember.name);
@@ -130,27 +126,23 @@ namespace com.garnorex.ellicia.fieldwork
 		/// </summary>
 		public void update()
 		{
-			bool flag = !this.isActive;
-			if (!flag)
+			if (this.isActive)
 			{
 				// As long as the battle is active and party data is present, every frame asks to
 				// leave the party; the isExists check keeps a second leave packet from being
 				// queued while one is pending.
-				bool flag2 = com.garnorex.ellicia.data.field.FieldData.PARTY.data != null;
-				if (flag2)
+				if (com.garnorex.ellicia.data.field.FieldData.PARTY.data != null)
 				{
 					Tools.trace("player is a member of a party");
 					Tools.trace("player leaves from the party absolutely");
-					bool flag3 = !NetworkThread.gameServerTCPConnector.isExists(8, 6);
-					if (flag3)
+					if (!NetworkThread.gameServerTCPConnector.isExists(8, 6))
 					{
 						Tools.trace("send packet of leaving party");
 						com.garnorex.ellicia.network.protocol.set.PartyLeaveSet set = new com.garnorex.ellicia.network.protocol.set.PartyLeaveSet();
 						NetworkThread.gameServerTCPConnector.add(set);
 					}
 				}
-				bool flag4 = this.nextMode != -1;
-				if (flag4)
+				if (this.nextMode != -1)
 				{
 					this.mode = this.nextMode;
 					this.modeInitFlag = true;
@@ -163,8 +155,7 @@ namespace com.garnorex.ellicia.fieldwork
 				switch (this.mode)
 				{
 					case 0:
-					bool flag5 = this.modeInitFlag;
-					if (!flag5)
+					if (!this.modeInitFlag)
 					{
 						break;
 					}
@@ -174,8 +165,7 @@ namespace com.garnorex.ellicia.fieldwork
 					this.changeMode(1);
 					break;
 					case 1:
-					bool flag6 = this.modeInitFlag;
-					if (!flag6)
+					if (!this.modeInitFlag)
 					{
 						break;
 					}
@@ -208,8 +198,7 @@ namespace com.garnorex.ellicia.fieldwork
 					break;
 					case 2:
 					{
-						bool flag7 = this.modeInitFlag;
-						if (flag7)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							this.fieldScene.pc.absolutelyRecoverHpSpFlag = true;
@@ -217,13 +206,11 @@ namespace com.garnorex.ellicia.fieldwork
 							for (int num = 0; num < 1; num++)
 							{
 								string text = null;
-								bool flag8 = num == 0;
-								if (flag8)
+								if (num == 0)
 								{
 									text = "crystalPercentGauge.png";
 								}
-								bool flag9 = text != null;
-								if (flag9)
+								if (text != null)
 								{
 									this.image[num] = com.garnorex.ellicia.media.ImageManager.createImage("smartphone_fortbattle/" + text);
 								}
@@ -231,8 +218,7 @@ namespace com.garnorex.ellicia.fieldwork
 						}
 						// Stays in mode 2 until every image has loaded and no animation is
 						// playing.
-						bool flag10 = GameThread.mScriptObjManager.checkAllReadImageFinished() && !GameThread.mScriptObjManager.checkAnyAnimatingObj();
-						if (!flag10)
+						if (!(GameThread.mScriptObjManager.checkAllReadImageFinished() && !GameThread.mScriptObjManager.checkAnyAnimatingObj()))
 						{
 							Tools.trace("waiting to finish to read all images");
 							break;
@@ -242,8 +228,7 @@ namespace com.garnorex.ellicia.fieldwork
 					}
 					case 3:
 					{
-						bool flag11 = this.modeInitFlag;
-						if (flag11)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							com.garnorex.ellicia.ui.field.ChatWindow.createChatModeList(true);
@@ -254,23 +239,19 @@ namespace com.garnorex.ellicia.fieldwork
 							// passed since the mode began.
 							this.startWaitingPeriodicConnection();
 						}
-						bool flag12 = this.checkWaitingPeriodicConnection(0);
-						if (flag12)
+						if (this.checkWaitingPeriodicConnection(0))
 						{
 							long num2 = SystemTool.currentTimeMillis() - this.modeStartTime;
-							bool flag13 = num2 >= 4000L;
-							if (flag13)
+							if (num2 >= 4000L)
 							{
-								bool flag14 = this.scriptObjRef != null;
-								if (flag14)
+								if (this.scriptObjRef != null)
 								{
 									// scriptObjRef is cleared during setup and never set again in
 									// this class, so this branch runs only if something outside
 									// sets it.
 									this.scriptObjRef.setDelete();
 								}
-								bool flag15 = !GameThread.mScriptObjManager.checkAnyAnimatingObj();
-								if (flag15)
+								if (!GameThread.mScriptObjManager.checkAnyAnimatingObj())
 								{
 									this.changeMode(4);
 								}
@@ -280,8 +261,7 @@ namespace com.garnorex.ellicia.fieldwork
 					}
 					case 4:
 					{
-						bool flag16 = this.modeInitFlag;
-						if (flag16)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							this.drawUiFlag = true;
@@ -289,8 +269,7 @@ namespace com.garnorex.ellicia.fieldwork
 							// Countdown shows 3, 2 and 1 at 0, 1600 and 3200 ms, then starts the
 							// battle at 4800 ms; each image is shown for 800 ms.
 							this.countDownCount = 0;
-							bool flag17 = this.reenterFlag;
-							if (flag17)
+							if (this.reenterFlag)
 							{
 								this.changeMode(5);
 								// A rejoin skips the countdown and returns right away, so no
@@ -300,8 +279,7 @@ namespace com.garnorex.ellicia.fieldwork
 						}
 						long num3 = SystemTool.currentTimeMillis() - this.modeStartTime;
 						int num4 = 1600;
-						bool flag18 = this.countDownCount == 0;
-						if (flag18)
+						if (this.countDownCount == 0)
 						{
 							this.countDownCount = 1;
 							Tools_common.drawImageMessage("smartphone_fortbattle", "count_3.png", -1, 800);
@@ -309,8 +287,7 @@ namespace com.garnorex.ellicia.fieldwork
 						}
 						else
 						{
-							bool flag19 = this.countDownCount == 1 && num3 >= num4;
-							if (flag19)
+							if (this.countDownCount == 1 && num3 >= num4)
 							{
 								this.countDownCount = 2;
 								Tools_common.drawImageMessage("smartphone_fortbattle", "count_2.png", -1, 800);
@@ -318,8 +295,7 @@ namespace com.garnorex.ellicia.fieldwork
 							}
 							else
 							{
-								bool flag20 = this.countDownCount == 2 && num3 >= num4 * 2;
-								if (flag20)
+								if (this.countDownCount == 2 && num3 >= num4 * 2)
 								{
 									this.countDownCount = 3;
 									Tools_common.drawImageMessage("smartphone_fortbattle", "count_1.png", -1, 800);
@@ -327,8 +303,7 @@ namespace com.garnorex.ellicia.fieldwork
 								}
 								else
 								{
-									bool flag21 = this.countDownCount == 3 && num3 >= num4 * 3;
-									if (flag21)
+									if (this.countDownCount == 3 && num3 >= num4 * 3)
 									{
 										this.countDownCount = 4;
 										this.changeMode(5);
@@ -338,8 +313,7 @@ namespace com.garnorex.ellicia.fieldwork
 										// Between countdown steps, the battle starts only once the
 										// full countdown time has passed and no animation is
 										// playing.
-										bool flag22 = num3 >= num4 * 3 && !GameThread.mScriptObjManager.checkAnyAnimatingObj();
-										if (flag22)
+										if (num3 >= num4 * 3 && !GameThread.mScriptObjManager.checkAnyAnimatingObj())
 										{
 											this.changeMode(5);
 										}
@@ -350,8 +324,7 @@ namespace com.garnorex.ellicia.fieldwork
 						break;
 					}
 					case 5:
-					bool flag23 = !this.modeInitFlag;
-					if (!flag23)
+					if (this.modeInitFlag)
 					{
 						this.modeInitFlag = false;
 						this.fieldScene.pc.closeDeadDialogAbsolutely = false;
@@ -363,8 +336,7 @@ namespace com.garnorex.ellicia.fieldwork
 					break;
 					case 6:
 					{
-						bool flag24 = this.modeInitFlag;
-						if (flag24)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							this.fieldScene.pc.closeDeadDialogAbsolutely = true;
@@ -374,8 +346,7 @@ namespace com.garnorex.ellicia.fieldwork
 							this.fieldScene.targetModeView.startHide();
 							this.fieldScene.fieldMenu.close(this.fieldScene);
 						}
-						bool flag25 = !GameThread.mScriptObjManager.checkAnyAnimatingObj();
-						if (flag25)
+						if (!GameThread.mScriptObjManager.checkAnyAnimatingObj())
 						{
 							this.changeMode(7);
 						}
@@ -383,19 +354,16 @@ namespace com.garnorex.ellicia.fieldwork
 					}
 					case 7:
 					{
-						bool flag26 = this.modeInitFlag;
-						if (flag26)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							this.fieldScene.bgm.stop();
-							bool flag27 = this.pcTeam == this.winTeam;
-							if (flag27)
+							if (this.pcTeam == this.winTeam)
 							{
 								Tools_common.drawImageMessage("smartphone_fortbattle", "youwin.png", -1, 5000);
 								this.fieldScene.sePlayer.play(com.garnorex.ellicia.config.SEConfig.JINGLE_WIN);
 								// A random choice between two emotions for the result.
-								bool flag28 = GameThread.random.nextInt(2) == 0;
-								if (flag28)
+								if (GameThread.random.nextInt(2) == 0)
 								{
 									this.fieldScene.pc.playEmotion(com.garnorex.ellicia.character.log.EmotionLog.TYPE_GUTSPOSE);
 								}
@@ -408,8 +376,7 @@ namespace com.garnorex.ellicia.fieldwork
 							{
 								Tools_common.drawImageMessage("smartphone_fortbattle", "youlose.png", -1, 5000);
 								this.fieldScene.sePlayer.play(com.garnorex.ellicia.config.SEConfig.JINGLE_LOSE);
-								bool flag29 = GameThread.random.nextInt(2) == 0;
-								if (flag29)
+								if (GameThread.random.nextInt(2) == 0)
 								{
 									this.fieldScene.pc.playEmotion(com.garnorex.ellicia.character.log.EmotionLog.TYPE_DISAPPONTED);
 								}
@@ -420,13 +387,11 @@ namespace com.garnorex.ellicia.fieldwork
 							}
 						}
 						bool flag30 = false;
-						bool flag31 = !GameThread.mScriptObjManager.checkAnyAnimatingObj();
-						if (flag31)
+						if (!GameThread.mScriptObjManager.checkAnyAnimatingObj())
 						{
 							flag30 = true;
 						}
-						bool flag32 = !flag30;
-						if (flag32)
+						if (!flag30)
 						{
 							break;
 						}
@@ -438,8 +403,7 @@ namespace com.garnorex.ellicia.fieldwork
 					}
 					case 8:
 					{
-						bool flag33 = this.modeInitFlag;
-						if (flag33)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							this.drawUiFlag = false;
@@ -462,8 +426,7 @@ namespace com.garnorex.ellicia.fieldwork
 					}
 					case 9:
 					{
-						bool flag34 = this.modeInitFlag;
-						if (flag34)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							this.drawUiFlag = false;
@@ -479,8 +442,7 @@ namespace com.garnorex.ellicia.fieldwork
 							}
 							for (int num5 = 0; num5 < 1; num5++)
 							{
-								bool flag35 = this.image[num5] != null;
-								if (flag35)
+								if (this.image[num5] != null)
 								{
 									this.image[num5].dispose();
 									this.image[num5] = null;
@@ -488,8 +450,7 @@ namespace com.garnorex.ellicia.fieldwork
 							}
 							this.startWaitingPeriodicConnection();
 						}
-						bool flag36 = this.checkWaitingPeriodicConnection(0);
-						if (flag36)
+						if (this.checkWaitingPeriodicConnection(0))
 						{
 							this.changeMode(FieldFortBattle.MODE_FINALIZE2);
 						}
@@ -497,8 +458,7 @@ namespace com.garnorex.ellicia.fieldwork
 					}
 					case 10:
 					{
-						bool flag37 = this.modeInitFlag;
-						if (flag37)
+						if (this.modeInitFlag)
 						{
 							this.modeInitFlag = false;
 							com.garnorex.ellicia.character.model.PCModel pcmodel = (com.garnorex.ellicia.character.model.PCModel)this.fieldScene.pc.model;
@@ -524,8 +484,7 @@ namespace com.garnorex.ellicia.fieldwork
 		private void closeAllDialogAndEndScript()
 		{
 			this.fieldScene.dialog.closeAll();
-			bool flag = this.fieldScene.pc.scriptData != null;
-			if (flag)
+			if (this.fieldScene.pc.scriptData != null)
 			{
 				this.fieldScene.pc.scriptData = null;
 				this.fieldScene.allCharacterList.setView(com.garnorex.ellicia.character.AllCharacterList.VIEW_ALL, true);
@@ -562,8 +521,7 @@ namespace com.garnorex.ellicia.fieldwork
 
 		private void initializeCharacterData()
 		{
-			bool flag = this.fieldScene.pc.isMounting();
-			if (flag)
+			if (this.fieldScene.pc.isMounting())
 			{
 				this.fieldScene.pc.unmount();
 			}
@@ -585,8 +543,7 @@ namespace com.garnorex.ellicia.fieldwork
 			int num = 0;
 			for (com.garnorex.ellicia.item.Item item = com.garnorex.ellicia.data.field.FieldData.PLAYER_ITEMBAG.playerItem; item != null; item = item.next)
 			{
-				bool flag = item.getMaster().categoryId == 1;
-				if (flag)
+				if (item.getMaster().categoryId == 1)
 				{
 					num++;
 				}
@@ -595,8 +552,7 @@ namespace com.garnorex.ellicia.fieldwork
 			num = 0;
 			for (com.garnorex.ellicia.item.Item item2 = com.garnorex.ellicia.data.field.FieldData.PLAYER_ITEMBAG.playerItem; item2 != null; item2 = item2.next)
 			{
-				bool flag3 = item2.getMaster().categoryId == 1;
-				if (flag3)
+				if (item2.getMaster().categoryId == 1)
 				{
 					array[num] = item2;
 					num++;
@@ -609,8 +565,7 @@ namespace com.garnorex.ellicia.fieldwork
 			}
 			for (int j = 0; j < array.Length; j++)
 			{
-				bool flag2 = com.garnorex.ellicia.data.field.FieldData.PLAYER_ITEMBAG.isEquip(array[j]);
-				if (flag2)
+				if (com.garnorex.ellicia.data.field.FieldData.PLAYER_ITEMBAG.isEquip(array[j]))
 				{
 					((com.garnorex.ellicia.character.model.PCModel)this.fieldScene.pc.model).setEquipment(array[j]);
 					this.fieldScene.periodicConnect.playerEquipSet.set(((com.garnorex.ellicia.character.model.PCModel)this.fieldScene.pc.model).getEquipments());
@@ -620,8 +575,7 @@ namespace com.garnorex.ellicia.fieldwork
 
 		private void restoreCharacterData()
 		{
-			bool flag = this.fieldScene.pc.isMounting();
-			if (flag)
+			if (this.fieldScene.pc.isMounting())
 			{
 				this.fieldScene.pc.unmount();
 			}
@@ -642,8 +596,7 @@ namespace com.garnorex.ellicia.fieldwork
 			for (int i = 0; i < 2; i++)
 			{
 				int num = this.teamInfo[i].searchPlayerFromName(name);
-				bool flag = num != -1;
-				if (flag)
+				if (num != -1)
 				{
 					this.teamInfo[i].deleteMember(num);
 				}
@@ -660,12 +613,10 @@ namespace com.garnorex.ellicia.fieldwork
 			int num = -1;
 			for (int i = 0; i < 2; i++)
 			{
-				bool flag = this.teamInfo[i] != null;
-				if (flag)
+				if (this.teamInfo[i] != null)
 				{
 					int num2 = this.teamInfo[i].searchPlayerFromName(name);
-					bool flag2 = num2 != -1;
-					if (flag2)
+					if (num2 != -1)
 					{
 						num = i;
 						break;
@@ -690,8 +641,7 @@ namespace com.garnorex.ellicia.fieldwork
 			{
 				num = 1;
 			}
-			bool flag = this.teamInfo[num - 1].searchPlayerFromName(playerName) != -1;
-			if (flag)
+			if (this.teamInfo[num - 1].searchPlayerFromName(playerName) != -1)
 			{
 				return true;
 			}
@@ -736,8 +686,7 @@ namespace com.garnorex.ellicia.fieldwork
 		{
 			for (int i = 0; i < this.fortBattleEffectObj.Length; i++)
 			{
-				bool flag = this.fortBattleEffectObj[i] != null;
-				if (flag)
+				if (this.fortBattleEffectObj[i] != null)
 				{
 					this.fortBattleEffectObj[i] = null;
 				}
@@ -753,16 +702,14 @@ namespace com.garnorex.ellicia.fieldwork
 			bool flag = false;
 			for (int i = 0; i < this.fortBattleEffectObj.Length; i++)
 			{
-				bool flag2 = this.fortBattleEffectObj[i] == null;
-				if (flag2)
+				if (this.fortBattleEffectObj[i] == null)
 				{
 					this.fortBattleEffectObj[i] = _effectObj;
 					flag = true;
 					break;
 				}
 			}
-			bool flag3 = !flag;
-			if (flag3)
+			if (!flag)
 			{
 				Tools.trace("fieldFortBattle:registerEffectObj:can't find blank effectObj");
 			}
@@ -770,14 +717,12 @@ namespace com.garnorex.ellicia.fieldwork
 
 		private void checkPlayEffectObj()
 		{
-			bool flag = GameThread.mScriptObjManager.checkAnyAnimatingObj();
-			if (!flag)
+			if (!GameThread.mScriptObjManager.checkAnyAnimatingObj())
 			{
 				int num = -1;
 				for (int i = 0; i < this.fortBattleEffectObj.Length; i++)
 				{
-					bool flag2 = this.fortBattleEffectObj[i] != null;
-					if (flag2)
+					if (this.fortBattleEffectObj[i] != null)
 					{
 						// Only one queued effect plays per frame, and only when no animation is
 						// running; the 2000 ms message then holds off the next one.
@@ -793,8 +738,7 @@ namespace com.garnorex.ellicia.fieldwork
 						break;
 					}
 				}
-				bool flag3 = num != -1;
-				if (flag3)
+				if (num != -1)
 				{
 					// Moves the remaining entries forward so the queue keeps its first-in,
 					// first-out order.

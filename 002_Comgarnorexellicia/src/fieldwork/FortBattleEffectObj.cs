@@ -11,8 +11,7 @@ namespace com.garnorex.ellicia.fieldwork
 		public FortBattleEffectObj(string _fileName, int _se = -1)
 		{
 			this.fileName = _fileName;
-			bool flag = _se != -1;
-			if (flag)
+			if (_se != -1)
 			{
 				this.setSound(_se);
 			}

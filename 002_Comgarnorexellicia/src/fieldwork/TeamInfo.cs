@@ -23,8 +23,7 @@ namespace com.garnorex.ellicia.fieldwork
 		/// </summary>
 		public void setDestroyedCrystal(int newNum, bool effectFlag)
 		{
-			bool flag = this.destroyedCrystal < newNum;
-			if (flag)
+			if (this.destroyedCrystal < newNum)
 			{
 				this.destroyedCrystal = newNum;
 				if (effectFlag)
@@ -57,8 +56,7 @@ namespace com.garnorex.ellicia.fieldwork
 		public bool checkFlashingCrystalNumber()
 		{
 			bool result = false;
-			bool flag = this.destroyedCrystalTime != -1L && SystemTool.currentTimeMillis() - this.destroyedCrystalTime < 1000L;
-			if (flag)
+			if (this.destroyedCrystalTime != -1L && SystemTool.currentTimeMillis() - this.destroyedCrystalTime < 1000L)
 			{
 				result = true;
 			}
@@ -74,8 +72,7 @@ namespace com.garnorex.ellicia.fieldwork
 			bool flag = false;
 			for (int i = 0; i < this.memberNameList.Length; i++)
 			{
-				bool flag2 = this.memberNameList[i] == null;
-				if (flag2)
+				if (this.memberNameList[i] == null)
 				{
 					this.memberNameList[i] = addedMemberName;
 					this.countPlayerNum();
@@ -83,8 +80,7 @@ namespace com.garnorex.ellicia.fieldwork
 					break;
 				}
 			}
-			bool flag3 = !flag;
-			if (flag3)
+			if (!flag)
 			{
 				Tools.trace("error. the number of team member is too big");
 				Tools.trace("can't add new member , in TeamInfo:addMember()");
@@ -106,8 +102,7 @@ namespace com.garnorex.ellicia.fieldwork
 			int num = 0;
 			for (int i = 0; i < this.memberNameList.Length; i++)
 			{
-				bool flag = this.memberNameList[i] != null;
-				if (flag)
+				if (this.memberNameList[i] != null)
 				{
 					num++;
 				}
@@ -123,8 +118,7 @@ namespace com.garnorex.ellicia.fieldwork
 			int result = -1;
 			for (int i = 0; i < this.memberNameList.Length; i++)
 			{
-				bool flag = this.memberNameList[i] != null && this.memberNameList[i].Equals(name);
-				if (flag)
+				if (this.memberNameList[i] != null && this.memberNameList[i].Equals(name))
 				{
 					result = i;
 					break;

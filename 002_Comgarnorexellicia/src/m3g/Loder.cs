@@ -388,8 +388,7 @@ namespace com.garnorex.ellicia.m3g
 			node.AlphaFactor = alphaFactor;
 			node.Scope = scope;
 			// When present, the alignment data is consumed only to keep the stream in position.
-			bool flag = readBool(res);
-			if (flag)
+			if (readBool(res))
 			{
 				int num = res.readSignedInt(8);
 				int num2 = res.readSignedInt(8);
@@ -405,8 +404,7 @@ namespace com.garnorex.ellicia.m3g
 		private static void perseTransformable(Transformable trans, Resource res)
 		{
 			perseObject3D(trans, res);
-			bool flag = readBool(res);
-			if (flag)
+			if (readBool(res))
 			{
 				Vector3D vector3D = new Vector3D(0f, 0f, 0f);
 				vector3D.setX(readFloat(res));
@@ -426,8 +424,7 @@ namespace com.garnorex.ellicia.m3g
 				trans.SetOrientation(angle, vector3D3.getX(), vector3D3.getY(), vector3D3.getZ());
 			}
 
-			bool flag2 = readBool(res);
-			if (flag2)
+			if (readBool(res))
 			{
 				float[] array = new float[16];
 				for (int i = 0; i < 16; i++)

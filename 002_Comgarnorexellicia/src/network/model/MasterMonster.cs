@@ -132,8 +132,7 @@ namespace com.garnorex.ellicia.network.model
 			this.attackRange = dis.readFloat();
 			if (monsterFlag)
 			{
-				bool flag = dis.readByte() != 0;
-				if (flag)
+				if (dis.readByte() != 0)
 				{
 					this.minionAdditionalData = new MasterMonster.MinionAdditionalData();
 					// The minion's damage receive rate is copied from sp, so sp must already be

@@ -43,8 +43,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				{
 					// The new item's own link is cut before it is appended, so a stale chain from
 					// an earlier batch is not dragged in.
-					bool flag = itemLog.nextItem != null;
-					if (flag)
+					if (itemLog.nextItem != null)
 					{
 						itemLog.nextItem = null;
 					}
@@ -62,8 +61,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = itemLog != null;
-				if (flag)
+				if (itemLog != null)
 				{
 					result = true;
 				}
@@ -126,8 +124,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				sentLog = new List<com.garnorex.ellicia.item.Item>();
 				for (com.garnorex.ellicia.item.Item item3 = sendItemLog; item3 != null; item3 = item3.nextItem)
 				{
-					bool flag = item2 != null;
-					if (flag)
+					if (item2 != null)
 					{
 						// Links are cut one step behind the cursor, so the chain is taken apart
 						// while it is walked and each item ends up detached.
@@ -160,8 +157,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				// Each result byte matches one entry of sentLog in order; entries past the end of
 				// the array are treated as code 0, a successful use.
 				int num = (int)dis.readByte();
-				bool flag = num >= 1;
-				if (flag)
+				if (num >= 1)
 				{
 					int[] array = new int[num];
 					for (int i = 0; i < num; i++)
@@ -173,8 +169,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 					{
 						bool useCheck = true;
 						int num3 = 0;
-						bool flag2 = num2 < array.Length;
-						if (flag2)
+						if (num2 < array.Length)
 						{
 							num3 = array[num2];
 						}
@@ -185,8 +180,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 						case 1:
 						{
 							useCheck = false;
-							bool flag3 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
-							if (flag3)
+							if (Chat.isFilter(ChatLog.TYPE_SYSTEM))
 							{
 								string msg = "ｴﾗｰが発生したため、ｱｲﾃﾑを使用できませんでした。";
 								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
@@ -196,8 +190,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 						case 2:
 						{
 							useCheck = false;
-							bool flag5 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
-							if (flag5)
+							if (Chat.isFilter(ChatLog.TYPE_SYSTEM))
 							{
 								string msg = "ｱｲﾃﾑ所持数が一杯のため、宝箱は使えませんでした。";
 								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
@@ -207,8 +200,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 						case 3:
 						{
 							useCheck = false;
-							bool flag6 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
-							if (flag6)
+							if (Chat.isFilter(ChatLog.TYPE_SYSTEM))
 							{
 								string msg = "ﾒｲﾝｿｻｴﾃｨが登録されていないため、使用できませんでした。";
 								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
@@ -218,8 +210,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 						case 4:
 						{
 							useCheck = false;
-							bool flag7 = Chat.isFilter(ChatLog.TYPE_SYSTEM);
-							if (flag7)
+							if (Chat.isFilter(ChatLog.TYPE_SYSTEM))
 							{
 								string msg = "ｿｻｴﾃｨのﾚﾍﾞﾙが最大のため、使用できませんでした。";
 								ItemBag.sm_MsgLog = ChatLog.createMessageLog(null, msg, ChatLog.TYPE_SYSTEM);
@@ -238,8 +229,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			// This check runs whether or not the request succeeded; error 5 reloads all item data
 			// and money.
-			bool flag4 = error == 5;
-			if (flag4)
+			if (error == 5)
 			{
 				fieldScene.pc.resetAllItemDataAndMoney();
 			}

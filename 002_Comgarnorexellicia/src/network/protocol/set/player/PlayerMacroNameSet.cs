@@ -46,8 +46,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = macroNameSetLog != null;
-				if (flag)
+				if (macroNameSetLog != null)
 				{
 					result = true;
 				}

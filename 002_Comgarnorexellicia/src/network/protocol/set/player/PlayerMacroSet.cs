@@ -41,8 +41,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = macroSetLog != null;
-				if (flag)
+				if (macroSetLog != null)
 				{
 					result = true;
 				}

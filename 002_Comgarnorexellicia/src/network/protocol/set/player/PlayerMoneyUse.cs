@@ -30,8 +30,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = 0 < useMoney;
-				if (flag)
+				if (0 < useMoney)
 				{
 					result = true;
 				}

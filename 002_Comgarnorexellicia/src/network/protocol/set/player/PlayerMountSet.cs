@@ -31,8 +31,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = isUpdate;
-				if (flag)
+				if (isUpdate)
 				{
 					result = true;
 				}

@@ -45,8 +45,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = questFlag != null;
-				if (flag)
+				if (questFlag != null)
 				{
 					result = true;
 				}

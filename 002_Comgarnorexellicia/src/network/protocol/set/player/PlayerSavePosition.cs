@@ -71,15 +71,13 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			}
 			else
 			{
-				bool flag = sendFootstep != null;
-				if (flag)
+				if (sendFootstep != null)
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag2 = footstep != null;
-					if (flag2)
+					if (footstep != null)
 					{
 						result = true;
 					}
@@ -119,16 +117,14 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				dos.writeInt(FieldData.PLAYER_POSITION.mstFieldId);
 				// On entering a new field the area byte is zero, and any pending area override is
 				// dropped.
-				bool flag = FieldData.PLAYER_POSITION.mstFieldId != lastMstFieldId;
-				if (flag)
+				if (FieldData.PLAYER_POSITION.mstFieldId != lastMstFieldId)
 				{
 					dos.writeByte(0);
 					changeArea = 0;
 				}
 				else
 				{
-					bool flag2 = changeArea != 0;
-					if (flag2)
+					if (changeArea != 0)
 					{
 						dos.writeByte((int)changeArea);
 						changeArea = 0;
@@ -177,8 +173,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				FieldData.PLAYER_POSITION.area = (sbyte)dis.readByte();
 				// A 1 here means the server is moving the player: a destination field and warp
 				// footstep follow.
-				bool flag = 1 == dis.readByte();
-				if (flag)
+				if (1 == dis.readByte())
 				{
 					moveFieldId = (int)dis.readInt();
 					Footstep footstep = new Footstep();

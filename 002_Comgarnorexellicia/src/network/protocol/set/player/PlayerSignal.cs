@@ -36,16 +36,14 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				dos.writeUTF(playerId);
 				// Login adds a fixed byte and the client version; timeout extension adds its
 				// length; logout sends only the id.
-				bool flag = 3 == command;
-				if (flag)
+				if (3 == command)
 				{
 					dos.writeByte(5);
 					dos.writeInt(VersionCheck.version);
 				}
 				else
 				{
-					bool flag2 = 5 == command;
-					if (flag2)
+					if (5 == command)
 					{
 						dos.writeInt(conTimeoutLength);
 					}
@@ -62,8 +60,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		protected override void getOriginalParameter(DataInputStream dis)
 		{
 			// Position data is read only for a successful login.
-			bool flag = command == 3 && result;
-			if (flag)
+			if (command == 3 && result)
 			{
 				this.playerPosition = new PlayerPosition();
 				this.playerPosition.create(dis);
