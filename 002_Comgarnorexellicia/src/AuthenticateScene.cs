@@ -203,7 +203,7 @@ namespace com.garnorex.ellicia
 						// Only starts the request. This state machine does not receive the result;
 						// it leaves STATE_GET_GARNOREX_TOKEN_WAIT only when GotoNext or the suspend
 						// check below sets a new state.
-						accountManager.GetAuthToken(googleAccount.getSelectAccount(), "ah", (Android.OS.Bundle) null,Global_each_platform.mActivity,Global_each_platform.mActivity,null);
+						accountManager.GetAuthToken(googleAccount.getSelectAccount(), "ah", null, Global_each_platform.mActivity,Global_each_platform.mActivity,null);
 						Tools.trace("after accountManager.GetAuthToken");
 					});
 					state = STATE_GET_GARNOREX_TOKEN_WAIT;
@@ -276,7 +276,7 @@ namespace com.garnorex.ellicia
 							Setting.googleAccount = "";
 							Setting.save();
 							Android.App.AlertDialog.Builder buider = new Android.App.AlertDialog.Builder(Global_each_platform.mActivity);
-							AlertDialog alert =(AlertDialog)buider.Create();
+							AlertDialog alert = buider.Create();
 							alert.SetTitle(ERROR_AUTHENTICATE);
 							alert.SetMessage(ERROR_GOOGLE_ACCOUNT);
 							alert.SetCancelable(false);
@@ -331,7 +331,7 @@ namespace com.garnorex.ellicia
 						Global_each_platform.mActivity.RunOnUiThread(()=>
 						{
 							Android.App.AlertDialog.Builder buider = new Android.App.AlertDialog.Builder(Global_each_platform.mActivity);
-							AlertDialog alert =(AlertDialog)buider.Create();
+							AlertDialog alert = buider.Create();
 							alert.SetTitle(ERROR_AUTHENTICATE);
 							alert.SetMessage(ERROR_GET_GARNOREX_ID);
 							alert.SetCancelable(false);

@@ -30,7 +30,7 @@ namespace com.garnorex.ellicia
             // Returns 0 instead of dividing by zero when either height is unknown.
             if (Global.ACTUAL_SCREEN_HEIGHT != 0 && tempHeight != 0)
             {
-                width = (float)Global.ACTUAL_SCREEN_HEIGHT / (float)tempHeight;
+                width = Global.ACTUAL_SCREEN_HEIGHT / (float)tempHeight;
             }
             else
             {
@@ -45,7 +45,7 @@ namespace com.garnorex.ellicia
         public int convertFromOtherCoordinateSystemWidth(CoordinateSystem otherCoords, int width)
         {
             double convertedWidth;
-            double otherWidth = (double)width;
+            double otherWidth = width;
             // Scales by the ratio of widths: 100 in a 640-wide system becomes 100/640*960 = 150 in
             // a 960-wide one. Truncates toward zero, and a zero otherCoords.mWidth gives infinity
             // or NaN before the cast.
@@ -60,7 +60,7 @@ namespace com.garnorex.ellicia
         public int convertFromOtherCoordinateSystemHeight(CoordinateSystem otherCoords, int height)
         {
             double convertedHeight;
-            double otherHeight = (double)height;
+            double otherHeight = height;
             convertedHeight = (otherHeight / otherCoords.mHeight);
             convertedHeight = convertedHeight * mHeight;
             return (int)convertedHeight;
@@ -74,7 +74,7 @@ namespace com.garnorex.ellicia
             // The other system's offset is added before scaling and this system's offset is
             // subtracted after, so margins on both sides are accounted for: (10+20)/640*960 - 30 =
             // 15.
-            double convertedX = (((double)otherX + (double)otherCoords.mOffsetX) / otherCoords.mWidth);
+            double convertedX = ((otherX + (double)otherCoords.mOffsetX) / otherCoords.mWidth);
             convertedX = this.mWidth * convertedX;
             convertedX -= this.mOffsetX;
             return (int)convertedX;
@@ -82,7 +82,7 @@ namespace com.garnorex.ellicia
 
         public int convertFromOtherCoordinateSystemY(CoordinateSystem otherCoords, int otherY)
         {
-            double convertedY = (((double)otherY + (double)otherCoords.mOffsetY) / otherCoords.mHeight);
+            double convertedY = ((otherY + (double)otherCoords.mOffsetY) / otherCoords.mHeight);
             convertedY = this.mHeight * convertedY;
             convertedY -= this.mOffsetY;
             return (int)convertedY;

@@ -147,7 +147,7 @@ namespace com.garnorex.ellicia
 				return;
 			// Only the screen x and y are used; further components are ignored.
 			for (int i = 0; i < 2; i++) {
-				pos [i] = (float)vpos [i];
+				pos [i] = vpos[i];
 			}
 			// Converts from the projection's coordinates to game-area pixels.
 			float actualX = pos [0] + GLView1.coordinateSystemDocomo.mOffsetX;
@@ -160,7 +160,7 @@ namespace com.garnorex.ellicia
 					this.num [i].posY = pos [1];
 					// Centres the digits on the target. Digit 0 is the ones digit and goes
 					// rightmost; digits are spaced at 0.7 of the glyph width.
-					nx = ((float)(this.num.Length - 1) / 2.0f) * 32 * DamageView.aspectW ;
+					nx = ((this.num.Length - 1) / 2.0f) * 32 * DamageView.aspectW ;
 					this.num [i].posX = nx + pos [0] - (32 * DamageView.aspectW  * i * 0.7f);
 				}
 				break;
@@ -172,7 +172,7 @@ namespace com.garnorex.ellicia
 				for (int i = 0; i < this.num.Length; i++) {
 					// The EXP layout is shifted right by 32.5 pixels. The label glyph (StringFig)
 					// takes an extra slot, one to the left of the last digit.
-					nx = ((float)(this.num.Length - 1) / 2.0f) * 32 * DamageView.aspectW + (pos[0] + 32.5f);
+					nx = ((this.num.Length - 1) / 2.0f) * 32 * DamageView.aspectW + (pos[0] + 32.5f);
 					if (this.num [i].StringFig) {
 						this.num [i].posX = nx - (32 * DamageView.aspectW * (i + 1));
 					} else {
@@ -248,7 +248,7 @@ namespace com.garnorex.ellicia
 			if (pos != null) {
 				float[] pos2 = new float[2];
 				for (int i = 0; i < 2; i++) {
-					pos2 [i] = (float)pos [i];
+					pos2 [i] = pos[i];
 				}
 				
 				float actualX = pos2 [0] + GLView1.coordinateSystemDocomo.mOffsetX;
@@ -359,7 +359,7 @@ namespace com.garnorex.ellicia
 				
 				float[] pos2 = new float[2];
 				for (int i = 0; i < 2; i++)
-					pos2 [i] = (float)pos [i];
+					pos2 [i] = pos[i];
 				float actualX = pos2 [0] + GLView1.coordinateSystemDocomo.mOffsetX;
 				actualX *= (float)GLView1.coordinateSystemGamearea.mWidth / GLView1.coordinateSystemDocomo.mWidth;
 				pos2 [0] = actualX;
@@ -467,7 +467,7 @@ namespace com.garnorex.ellicia
 						// time: 255/(2-1.5) = 510 per second for damage.
 						if (b.anim.GetAddAlphaTime () <= b.anim.GetFrameCounter ()) {
 							float AddAlphaTime = b.anim.GetDeleteTime () - b.anim.GetAddAlphaTime ();
-							float AddAlpha = ((float) 255 / AddAlphaTime);
+							float AddAlpha = (255 / AddAlphaTime);
 							AddAlpha *= Ellicia.gameThread.elapseTimeBySec;
 							b.anim.AddAlpha (-AddAlpha);
 						}
@@ -487,7 +487,7 @@ namespace com.garnorex.ellicia
 			GL.BindTexture (All.Texture2D, TextureManager.mTextureData[effect.mTextureNum].mNum);
 			GL.VertexPointer (2, All.Float, 0, square_vertices_center);
 			// Centres the critical backdrop on the middle digit; for 4 digits the index is 1.
-			int backTargetIndex = ((int) dmg.num.Length >> 1) - 1;  // 背景表示対象の数字の指定
+			int backTargetIndex = (dmg.num.Length >> 1) - 1;  // 背景表示対象の数字の指定
 			if(backTargetIndex < 0) {
 				backTargetIndex = 0;
 			}
@@ -507,10 +507,10 @@ namespace com.garnorex.ellicia
 
 
 			byte[] colors = {
-				255, 255, 255, (byte) dmg.BottomAlpha,
-				255, 255, 255, (byte) dmg.BottomAlpha,
-				255, 255, 255, (byte) dmg.TopAlpha,
-				255, 255, 255, (byte) dmg.TopAlpha
+				255, 255, 255, dmg.BottomAlpha,
+				255, 255, 255, dmg.BottomAlpha,
+				255, 255, 255, dmg.TopAlpha,
+				255, 255, 255, dmg.TopAlpha
 			};
 			GL.ColorPointer (4, All.UnsignedByte, 0, colors);
 			
@@ -536,10 +536,10 @@ namespace com.garnorex.ellicia
 				RenderEffect(dmg);
 			}
 			byte[] colors = {
-				dmg.BottomR, dmg.BottomG, dmg.BottomB, (byte) dmg.BottomAlpha,
-				dmg.BottomR, dmg.BottomG, dmg.BottomB, (byte) dmg.BottomAlpha,
-				dmg.TopR, dmg.TopG, dmg.TopB, (byte) dmg.TopAlpha,
-				dmg.TopR, dmg.TopG, dmg.TopB, (byte) dmg.TopAlpha
+				dmg.BottomR, dmg.BottomG, dmg.BottomB, dmg.BottomAlpha,
+				dmg.BottomR, dmg.BottomG, dmg.BottomB, dmg.BottomAlpha,
+				dmg.TopR, dmg.TopG, dmg.TopB, dmg.TopAlpha,
+				dmg.TopR, dmg.TopG, dmg.TopB, dmg.TopAlpha
 			};
 
 			foreach (var n in dmg.num) {

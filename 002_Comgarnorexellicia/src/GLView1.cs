@@ -22,11 +22,11 @@ namespace com.garnorex.ellicia
         /// </summary>
         public static int graphicsLockState;
         
-        public const int GRAPHICSLOCKSTATE_UNLOCK = (int)0;
+        public const int GRAPHICSLOCKSTATE_UNLOCK = 0;
         
-        public const int GRAPHICSLOCKSTATE_LOCK = (int)1;
+        public const int GRAPHICSLOCKSTATE_LOCK = 1;
         
-        public const int GRAPHICSLOCKSTATE_DRAWING = (int)2;
+        public const int GRAPHICSLOCKSTATE_DRAWING = 2;
         
         public static com.garnorex.android.AndroidDialog mDialog;
         
@@ -53,17 +53,17 @@ namespace com.garnorex.ellicia
         /// </summary>
         public static int mResumePoint;
         
-        public const int RESUMEPOINT_NONE = (int)0;
+        public const int RESUMEPOINT_NONE = 0;
         
-        public const int RESUMEPOINT_TITLE = (int)1;
+        public const int RESUMEPOINT_TITLE = 1;
         
-        public const int RESUMEPOINT_CHARACTERSELECT = (int)2;
+        public const int RESUMEPOINT_CHARACTERSELECT = 2;
         
-        public const int RESUMEPOINT_LOGOFF = (int)3;
+        public const int RESUMEPOINT_LOGOFF = 3;
         
-        public const int RESUMEPOINT_LOGOFF_AND_RECONNECT = (int)4;
+        public const int RESUMEPOINT_LOGOFF_AND_RECONNECT = 4;
         
-        public const int RESUMEPOINT_NOJUMP = (int)5;
+        public const int RESUMEPOINT_NOJUMP = 5;
         
         /// <summary>
         /// Set by setCoordinateSystem when the text layer is shorter than the 640-high UI layer.
@@ -184,7 +184,7 @@ namespace com.garnorex.ellicia
         {
             // The viewport uses the 320-high layer size; DOCOMO_LAYER_WIDTH must already have been
             // set by setCoordinateSystem.
-            OpenTK.Graphics.ES11.GL.Viewport(((int)(0)), ((int)(0)), com.garnorex.ellicia.Global.DOCOMO_LAYER_WIDTH, ((int)(320)));
+            OpenTK.Graphics.ES11.GL.Viewport(0, 0, com.garnorex.ellicia.Global.DOCOMO_LAYER_WIDTH, 320);
             // 9729 is the GL_LINEAR enum value.
             OpenTK.Graphics.ES11.GL.Fog(OpenTK.Graphics.ES11.All.FogMode, 9729F);
             OpenTK.Graphics.ES11.GL.Hint(OpenTK.Graphics.ES11.All.FogHint, OpenTK.Graphics.ES11.All.Fastest);
@@ -214,18 +214,18 @@ namespace com.garnorex.ellicia
             com.garnorex.ellicia.GLView1.coordinateSystemGamearea = new com.garnorex.ellicia.CoordinateSystem();
             com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mWidth = com.garnorex.ellicia.Global.ACTUAL_SCREEN_WIDTH;
             com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight = com.garnorex.ellicia.Global.ACTUAL_SCREEN_HEIGHT;
-            com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetX = ((int)(0));
-            com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetY = ((int)(0));
+            com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetX = 0;
+            com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetY = 0;
             double d;
-            float aspect = ((float)(com.garnorex.ellicia.Global.ACTUAL_SCREEN_WIDTH)) / ((float)(com.garnorex.ellicia.Global.ACTUAL_SCREEN_HEIGHT));
+            float aspect = Global.ACTUAL_SCREEN_WIDTH / ((float)(com.garnorex.ellicia.Global.ACTUAL_SCREEN_HEIGHT));
             // Screens narrower than 3:2 are letterboxed. For example, 1024x768 (aspect 1.33) gives
             // a game area height of 1024/1.5 = 682 and an offsetY of (768-682)/2 = 43. Wider
             // screens keep their full height.
             if ((aspect < 1.5F))
             {
                 com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight = ((int)((com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mWidth / 1.5)));
-                com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetY = ((int)(((com.garnorex.ellicia.Global.ACTUAL_SCREEN_HEIGHT - com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight) 
-                                / 2)));
+                com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetY = ((com.garnorex.ellicia.Global.ACTUAL_SCREEN_HEIGHT - com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight)
+                                / 2);
             }
             Tools.trace(((("actual screen size=" + com.garnorex.ellicia.Global.ACTUAL_SCREEN_WIDTH) 
                             + ("," + com.garnorex.ellicia.Global.ACTUAL_SCREEN_HEIGHT))));
@@ -235,17 +235,17 @@ namespace com.garnorex.ellicia
             Tools.trace(("offsetY=" + com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mOffsetY));
             // For example, an 800x480 game area gives d = 320/480, so DOCOMO_LAYER_WIDTH = 533,
             // and UI_LAYER_WIDTH = 800*640/480 = 1066.
-            d = (320F / ((float)(com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight)));
+            d = (320F / coordinateSystemGamearea.mHeight);
             com.garnorex.ellicia.Global.DOCOMO_LAYER_WIDTH = ((int)((com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mWidth * d)));
-            d = (640F / ((float)(com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight)));
+            d = (640F / coordinateSystemGamearea.mHeight);
             com.garnorex.ellicia.Global.UI_LAYER_WIDTH = ((int)((com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mWidth * d)));
             com.garnorex.ellicia.GLView1.coordinateSystemDocomo = new com.garnorex.ellicia.CoordinateSystem();
             com.garnorex.ellicia.GLView1.coordinateSystemDocomo.mWidth = com.garnorex.ellicia.Global.DOCOMO_LAYER_WIDTH;
             com.garnorex.ellicia.GLView1.coordinateSystemDocomo.mHeight = 320;
             // Centers a 240-wide area inside the layer. With width 533, mOffsetX = (533-240)/2 =
             // 146.
-            com.garnorex.ellicia.GLView1.coordinateSystemDocomo.mOffsetX = ((int)(((com.garnorex.ellicia.Global.DOCOMO_LAYER_WIDTH - 240) 
-                            / 2)));
+            com.garnorex.ellicia.GLView1.coordinateSystemDocomo.mOffsetX = ((com.garnorex.ellicia.Global.DOCOMO_LAYER_WIDTH - 240)
+                            / 2);
             com.garnorex.ellicia.GLView1.coordinateSystemDocomo.setFontSize(12);
             com.garnorex.ellicia.GLView1.coordinateSystemUi = new com.garnorex.ellicia.CoordinateSystem();
             com.garnorex.ellicia.GLView1.coordinateSystemUi.mWidth = com.garnorex.ellicia.Global.UI_LAYER_WIDTH;
@@ -254,7 +254,7 @@ namespace com.garnorex.ellicia
             com.garnorex.ellicia.GLView1.coordinateSystemText = new com.garnorex.ellicia.CoordinateSystem();
             com.garnorex.ellicia.GLView1.coordinateSystemText.mWidth = com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mWidth;
             com.garnorex.ellicia.GLView1.coordinateSystemText.mHeight = com.garnorex.ellicia.GLView1.coordinateSystemGamearea.mHeight;
-            com.garnorex.ellicia.GLView1.coordinateSystemText.mOffsetX = ((int)(0));
+            com.garnorex.ellicia.GLView1.coordinateSystemText.mOffsetX = 0;
             // Text font size equals 12 units of the 320-high layer, converted into text-layer
             // coordinates.
             com.garnorex.ellicia.GLView1.coordinateSystemText.setFontSize(com.garnorex.ellicia.Tools_common.convertToTextCoords(com.garnorex.ellicia.GLView1.coordinateSystemDocomo, 12));

@@ -176,7 +176,7 @@ namespace com.garnorex.ellicia
             {
                 this.currentTime = SystemTool.currentTimeMillis();
                 this.elapseTime = this.currentTime - this.lastTime;
-                this.elapseTimeBySec = (float)this.elapseTime / 1000.0f;
+                this.elapseTimeBySec = elapseTime / 1000.0f;
                 this.lastTime = this.currentTime;
                 this.timeCounter += (int)this.elapseTime;
                 // Whole 100 ms frames elapsed. For example, 250 ms carried in gives frameCount 2

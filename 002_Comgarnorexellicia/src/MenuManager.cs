@@ -116,7 +116,7 @@ namespace com.garnorex.ellicia {
 						// Parchment height is counted in 24-pixel tiles and rounds up only past
 						// half a tile. 60 gives 2 and 65 gives 3. Width always truncates.
 						int Height = sm_TableSize.m_Height / 24;
-						if (((float) sm_TableSize.m_Height / 24f) - Height > 0.5f)
+						if ((sm_TableSize.m_Height / 24f) - Height > 0.5f)
 							Height++;
 						
 						image.ImageParchment.drawParchment(g, PosX, PosY, sm_TableSize.m_Width / 24, Height);

@@ -238,9 +238,9 @@ namespace com.garnorex.ellicia{
 			int imgHeight=font.getBBoxHeight(str) ;
 			
 			//android端末Fontだとはみでるわ
-			imgWidth=(int)((float)imgWidth * 1.04f);
+			imgWidth=(int)(imgWidth * 1.04f);
 			// Height grows by 40% and width by 4% to keep glyphs from being clipped.
-			imgHeight=(int)((float)imgHeight*14.0f/10);
+			imgHeight=(int)(imgHeight * 14.0f/10);
 			
 			Image tempImage =Image.createImage(imgWidth,imgHeight);
 

@@ -174,7 +174,7 @@ namespace com.garnorex.ellicia
                 Tools.trace("can\'t create the bitmap. tried 10 times");
                 return null;
             }
-            newBitmap.EraseColor(((int)(Android.Graphics.Color.Argb(((int)(0)), ((int)(0)), ((int)(0)), ((int)(0))))));
+            newBitmap.EraseColor(((int)(Android.Graphics.Color.Argb(0, 0, 0, 0))));
             Android.Graphics.Canvas canvas = new Android.Graphics.Canvas(newBitmap);
             try
             {

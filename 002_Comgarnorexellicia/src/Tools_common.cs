@@ -246,7 +246,7 @@ namespace com.garnorex.ellicia
 			InputStream inputStream = null;
 			try
 			{
-				connection = (HttpConnection) javax.microedition.io.Connector.open(url, 0, true);
+				connection = javax.microedition.io.Connector.open(url, 0, true);
 				connection.setRequestMethod(HttpConnection.GET);
 				connection.connect();
 				// connect keeps no body after a failed request, so getLength throws then.
@@ -527,8 +527,8 @@ namespace com.garnorex.ellicia
 			grp.setCoordinateSystem(GLView1.coordinateSystemUi);
 			grp.setTexture(TextureManager.mTextureData[mbsImg.mTextureNum]);
 			grp.setGetBitmapArea(0, 0, mbsImg.getWidth(), mbsImg.getHeight());
-			float nx = (float)(GLView1.coordinateSystemUi.mWidth) / ((float)mbsImg.getWidth());
-			float ny = (float)(GLView1.coordinateSystemUi.mHeight) / ((float)mbsImg.getHeight());
+			float nx = GLView1.coordinateSystemUi.mWidth / ((float)mbsImg.getWidth());
+			float ny = GLView1.coordinateSystemUi.mHeight / ((float)mbsImg.getHeight());
 			float n = nx > ny ? nx : ny;
 			int dw = (int)(mbsImg.getWidth() * n);
 			int dh = (int)(mbsImg.getHeight() * n);

@@ -418,10 +418,10 @@ public class TouchManager
 	/// 270, minus coords.mOffsetX. A null coords or a zero width gives 0.
 	/// </summary>
 	public static int convert_to_buffer_point_x(CoordinateSystem coords, int actual_x) {
-		float _u = (float)(0);
+		float _u = 0;
 		
 		if (coords != null && coords.mWidth > 0) {
-			_u = ((float)actual_x - GLView1.coordinateSystemGamearea.mOffsetX) / ((float)GLView1.coordinateSystemGamearea.mWidth / (float)coords.mWidth);
+			_u = ((float)actual_x - GLView1.coordinateSystemGamearea.mOffsetX) / (GLView1.coordinateSystemGamearea.mWidth / (float)coords.mWidth);
 			_u -= coords.mOffsetX;
 		}
 		
@@ -436,10 +436,10 @@ public class TouchManager
 	/// Same mapping as the x version, using the height, offsets and sizes of the y axis.
 	/// </summary>
 	public static int convert_to_buffer_point_y(CoordinateSystem coords, int actual_y) {
-		float _v = (float)(0);
+		float _v = 0;
 		
 		if (coords != null && coords.mHeight > 0) {
-			_v = ((float)actual_y - GLView1.coordinateSystemGamearea.mOffsetY) / ((float)GLView1.coordinateSystemGamearea.mHeight / (float)coords.mHeight);
+			_v = ((float)actual_y - GLView1.coordinateSystemGamearea.mOffsetY) / (GLView1.coordinateSystemGamearea.mHeight / (float)coords.mHeight);
 			_v -= coords.mOffsetY;
 		}
 		

@@ -28,12 +28,12 @@ namespace com.garnorex.ellicia{
 			g.drawString(titleStr, 96, 138+Font.getDefaultFont().getAscent());
 			g.drawString("最大", 4*18, 170+Font.getDefaultFont().getAscent());
 			
-			string currentStr=StringUtil.numFormat((long)currentMoney)+"i";
+			string currentStr=StringUtil.numFormat(currentMoney) +"i";
 			g.drawStringNumber( currentStr, 168-g.getWidthDrawStringNumber(currentStr) , 155+Font.getDefaultFont().getAscent() );
 			
 			g.drawLine(4*18, 168, 167,168);
 			
-			string maxStr=StringUtil.numFormat((long)maxMoney)+"i";
+			string maxStr=StringUtil.numFormat(maxMoney) +"i";
 			g.drawStringNumber( maxStr, 168-g.getWidthDrawStringNumber(maxStr) , 170+Font.getDefaultFont().getAscent() );
 		}
 

@@ -12,8 +12,8 @@ namespace com.garnorex.ellicia
 
 		public void setPlusXY(int px, int py)
 		{
-			this.plusX = (float)px;
-			this.plusY = (float)py;
+			this.plusX = px;
+			this.plusY = py;
 		}
 
 		public void move(bool touchingFlag)
@@ -21,7 +21,7 @@ namespace com.garnorex.ellicia
 			if (this.lastMoveTime != -1L)
 			{
 				// The first call has no earlier time, so it moves by zero time.
-				this.lastSpentTime = (long)((int)(SystemTool.currentTimeMillis() - this.lastMoveTime));
+				this.lastSpentTime = (int)(SystemTool.currentTimeMillis() - this.lastMoveTime);
 			}
 			else
 			{
@@ -70,7 +70,7 @@ namespace com.garnorex.ellicia
 		private float moveRatio()
 		{
 			// 100 ms counts as one normal frame, so 200 ms gives a ratio of 2.
-			return (float)this.lastSpentTime / 100f;
+			return lastSpentTime / 100f;
 		}
 
 		public int getX()

@@ -34,7 +34,7 @@ namespace com
 							sbyte[] response = null;
 							try
 							{
-								httpConnection = (global::com.tordetra.io.HttpConnection)global::javax.microedition.io.Connector.open(global::com.garnorex.ellicia.config.NetworkConfig.DB_SERVER, 0, true);
+								httpConnection = global::javax.microedition.io.Connector.open(global::com.garnorex.ellicia.config.NetworkConfig.DB_SERVER, 0, true);
 								httpConnection.setRequestMethod(0);
 								httpConnection.setRequestProperty(global::com.garnorex.ellicia.network.NetworkResourceRequest.REQUEST_PROPERTY_CONTENT_TYPE, global::com.garnorex.ellicia.network.NetworkResourceRequest.CONTENT_TYPE);
 								outputStream = httpConnection.openOutputStream();

@@ -359,7 +359,7 @@ public class LoadingScreen {
             pattern = 0;
         }
 
-        float imageRate = mImage[IMAGE_ANIME].getWidth() * ((float)aimPercent / (float)100);
+        float imageRate = mImage[IMAGE_ANIME].getWidth() * (aimPercent / (float)100);
         int cx = GLView1.coordinateSystemUi.mWidth >> 1;// 中央
         int cy = GLView1.coordinateSystemUi.mHeight - 160;
         

@@ -524,7 +524,7 @@ namespace com.garnorex.ellicia.character
 			// active length. A zero length skips the wrap to avoid an endless loop.
 			if (changeStatus.isAttack())
 			{
-				motion.frame += (float)Ellicia.gameThread.elapseTimeBySec * Motion.MTRA_ANIMATION_RATE;
+				motion.frame += Ellicia.gameThread.elapseTimeBySec * Motion.MTRA_ANIMATION_RATE;
 				float activeMaxFrame = motion.getActiveMaxFrame();
 				while (motion.frame > activeMaxFrame && activeMaxFrame != 0f)
 				{
@@ -677,10 +677,10 @@ namespace com.garnorex.ellicia.character
 			// shows 50%.
 			int totalScore = statusMax.hp + monster.master.firstAttackScore + monster.master.lastAttackScore;
 			int restScore = totalScore - crystalBalanceGauge.eachTeamPercentage[0] - crystalBalanceGauge.eachTeamPercentage[1];
-			float teamScore = (float)crystalBalanceGauge.eachTeamPercentage[0] + (float)restScore / 2f;
+			float teamScore = crystalBalanceGauge.eachTeamPercentage[0] + restScore / 2f;
 			if (totalScore >= 1)
 			{
-				percentage = teamScore * 100f / (float)totalScore;
+				percentage = teamScore * 100f / totalScore;
 				if (percentage < 0f)
 				{
 					percentage = 0f;
@@ -694,7 +694,7 @@ namespace com.garnorex.ellicia.character
 			{
 				percentage = 50f;
 			}
-			float fillWidth = (float)gaugeWidth * percentage / 100f;
+			float fillWidth = gaugeWidth * percentage / 100f;
 			int start_x = screenPos[0] - gaugeWidth / 2;
 			int start_y = screenPos[1];
 			g.setColor(Graphics.getColorOfRGB(0, 0, 255));

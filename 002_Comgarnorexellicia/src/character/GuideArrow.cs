@@ -428,8 +428,8 @@ namespace com.garnorex.ellicia.character
 				}
 
 				// ARROW ICON SIZE.
-				float dirRateY = (float)GLView1.coordinateSystemGamearea.mHeight / (float)GLView1.coordinateSystemUi.mHeight;
-				float dirRateX = (float)GLView1.coordinateSystemGamearea.mWidth / (float)GLView1.coordinateSystemUi.mWidth;
+				float dirRateY = GLView1.coordinateSystemGamearea.mHeight / (float)GLView1.coordinateSystemUi.mHeight;
+				float dirRateX = GLView1.coordinateSystemGamearea.mWidth / (float)GLView1.coordinateSystemUi.mWidth;
 				if (array[0] + 20f * dirRateX > touchedX && array[0] - 20f * dirRateX < touchedX && array[1] + 20f * dirRateY > touchedY && array[1] - 20f * dirRateY < touchedY)
 				{
 					GuideArrow.sx = touchedX;
@@ -478,7 +478,7 @@ namespace com.garnorex.ellicia.character
 			localTransform.rotate(0f, 1f, 0f, num2 * 3.14159274f / 180f);
 			if (doRoll)
 			{
-				localTransform.rotate(0f, 0f, 1f, (float)roll * 3.14159274f / 180f);
+				localTransform.rotate(0f, 0f, 1f, roll * 3.14159274f / 180f);
 			}
 			localTransform.scale(0.005f, 0.005f, 0.005f);
 		}
@@ -654,8 +654,8 @@ namespace com.garnorex.ellicia.character
 			// This is the inverse of Convert_SaveData: the low nibble is type and the high nibble
 			// is processType. A saved string has the form "target#id$count$id$count..."; only the
 			// part after '#' is parsed as process data.
-			data.type = (int)(server_byte & 15);
-			data.processType = (int)((server_byte & 240) >> 4);
+			data.type = server_byte & 15;
+			data.processType = (server_byte & 240) >> 4;
 			int num = ExMethod.indexOf(server_string, "#");
 			data.target = ((num == -1) ? server_string : ExMethod.substring(server_string, 0, num));
 			// When there is no '#', num is -1 and substring(num + 1) returns the whole string, so

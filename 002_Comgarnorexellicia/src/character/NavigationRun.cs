@@ -55,12 +55,12 @@ namespace com.garnorex.ellicia.character
       this.fieldChanged = false;
       this.mainRoute = new Route[2];
       for (int index = 0; index < 2; ++index)
-        this.mainRoute[index] = (Route) null;
+        this.mainRoute[index] = null;
       this.subRoute = new Route[2];
       for (int index = 0; index < 2; ++index)
-        this.subRoute[index] = (Route) null;
-      this.searchRoute = (SearchRoute) null;
-      this.log_GuideArrow_AimPosition = (Vector3D) null;
+        this.subRoute[index] = null;
+      this.searchRoute = null;
+      this.log_GuideArrow_AimPosition = null;
       this.ang = 90;
     }
 
@@ -94,8 +94,8 @@ namespace com.garnorex.ellicia.character
     public void SetMode_RESEARCH(FieldScene fieldScene)
     {
       this.mode = NavigationRun.MODE.SEARCH;
-      this.nera_AimPosition = (Vector3D) null;
-      fieldScene.pc.autoRunFlag = (byte) 1;
+      this.nera_AimPosition = null;
+      fieldScene.pc.autoRunFlag = 1;
       this.researchFlag = true;
     }
 
@@ -109,10 +109,10 @@ namespace com.garnorex.ellicia.character
       {
         if (Chat.isFilter(ChatLog.TYPE_SYSTEM))
         {
-          MessageLog log = ChatLog.createMessageLog((string) null, "ｵｰﾄﾅﾋﾞｹﾞｰｼｮﾝを中断しました。", ChatLog.TYPE_SYSTEM);
+          MessageLog log = ChatLog.createMessageLog(null, "ｵｰﾄﾅﾋﾞｹﾞｰｼｮﾝを中断しました。", ChatLog.TYPE_SYSTEM);
           garnorex.ellicia.data.field.FieldData.CHAT.addLog(CharacterBase.fieldScene, log);
         }
-        CharacterBase.fieldScene.pc.autoRunFlag = (byte) 1;
+        CharacterBase.fieldScene.pc.autoRunFlag = 1;
       }
       this.SetMode_WAIT();
       NavigationRun.searchExe = false;
@@ -150,17 +150,17 @@ namespace com.garnorex.ellicia.character
             if (this.aimPosition == null || this.searchingThreadRunningFlag)
               break;
             for (int index = 0; index < 2; ++index)
-              this.mainRoute[index] = (Route) null;
+              this.mainRoute[index] = null;
             for (int index = 0; index < 2; ++index)
-              this.subRoute[index] = (Route) null;
+              this.subRoute[index] = null;
             NavigationRun.searchExe = true;
             this.searchingThreadRunningFlag = true;
-            new Thread((ThreadStart) (() =>
+            new Thread(() =>
             {
               this.setAbortFlag(false);
               this.Search(true, fieldScene, fieldScene.pc.position, this.subRoute);
               this.searchingThreadRunningFlag = false;
-            })).Start();
+            }).Start();
             break;
           case NavigationRun.MODE.RUN:
             this.AutoRun(fieldScene);
@@ -218,7 +218,7 @@ namespace com.garnorex.ellicia.character
     public void Remove_AutoRun(MainPlayerCharacter pc)
     {
       this.Remove_aimPosition(pc, NavigationRun.MODE.WAIT);
-      this.log_GuideArrow_AimPosition = (Vector3D) null;
+      this.log_GuideArrow_AimPosition = null;
     }
 
     public void FieldChange()
@@ -245,7 +245,7 @@ namespace com.garnorex.ellicia.character
       {
         this.modeReserve = this.mode;
         this.mode = NavigationRun.MODE.WAIT;
-        this.nera_AimPosition = (Vector3D) null;
+        this.nera_AimPosition = null;
       }
     }
 
@@ -260,7 +260,7 @@ namespace com.garnorex.ellicia.character
       this.modeReserve = NavigationRun.MODE.WAIT;
       if (this.mode != NavigationRun.MODE.RUN)
         return;
-      pc.autoRunFlag = (byte) 3;
+      pc.autoRunFlag = 3;
     }
 
     /// <summary>
@@ -346,7 +346,7 @@ namespace com.garnorex.ellicia.character
         int num = (int) (((double) FastMath.sin(this.ang) + 1.0) * 80.0 / 2.0);
         try
         {
-          this.scriptObj.setColor((byte)byte.MaxValue, (byte) byte.MaxValue, (byte) byte.MaxValue, (byte) (num + 175));
+          this.scriptObj.setColor(byte.MaxValue, byte.MaxValue, byte.MaxValue, (byte) (num + 175));
         }
         catch
         {
@@ -370,7 +370,7 @@ namespace com.garnorex.ellicia.character
       var stPosition = new Vector3D(startPosition);
       Heightmap hmap = fieldScene.field.hmap;
       // Same limit as SearchRoute: a cell at height 255 * accuracy counts as a wall.
-      NavigationRun.maxHeight = (float) byte.MaxValue * FieldConfig.HEIGHTMAP_ACCURACY;
+      NavigationRun.maxHeight = byte.MaxValue * FieldConfig.HEIGHTMAP_ACCURACY;
       float y = stPosition.getY();
       if (!NavigationRun.StraightSearch(routeArray, this.aimPosition, stPosition, hmap))
       {
@@ -379,14 +379,14 @@ namespace com.garnorex.ellicia.character
         if (fieldScene.field == null)
           return;
         this.scriptObjCreatedFlag = false;
-        Global_each_platform.RunOnUiThread((Action) (() =>
+        Global_each_platform.RunOnUiThread(() =>
         {
-          scriptObj = Tools_common.drawBigText("ﾙｰﾄを探索中", -1, 20000, (byte) 0, (byte) 1, -1);
+          scriptObj = Tools_common.drawBigText("ﾙｰﾄを探索中", -1, 20000, 0, 1, -1);
           scriptObjCreatedFlag = true;
-        }));
+        });
         flag = true;
         for (int index = 0; index < 2; ++index)
-          routeArray[index] = (Route) null;
+          routeArray[index] = null;
         this.searchRoute.Set_SG(startPosition, this.aimPosition);
         bool flag2 = this.searchRoute.hiroseSearch(hmap, routeArray);
         // Waits up to 8 s in 50 ms steps for the UI thread to create the text, so it can be
@@ -403,14 +403,14 @@ namespace com.garnorex.ellicia.character
           if (flag && this.scriptObj != null)
           {
             this.scriptObj.getAction().setLifeTime(0);
-            this.scriptObj = (ScriptObj) null;
+            this.scriptObj = null;
           }
           return;
         }
         Route.Put_Head_Forward(routeArray);
       }
       Tools_common.timeMeasurerStart("navigation:shortCut");
-      Route vhead = (Route) null;
+      Route vhead = null;
       // On a replan the virtual head stops shortcuts from rejoining behind the player.
       if (this.researchFlag)
         vhead = Route.GetVHead(routeArray, fieldScene.field.hmap);
@@ -423,7 +423,7 @@ namespace com.garnorex.ellicia.character
       if (flag && this.scriptObj != null)
       {
         this.scriptObj.getAction().setLifeTime(0);
-        this.scriptObj = (ScriptObj) null;
+        this.scriptObj = null;
       }
       // Escape during the shortcut pass leaves the result unused.
       if (!NavigationRun.searchExe)
@@ -463,7 +463,7 @@ namespace com.garnorex.ellicia.character
             float len = (this.nera_AimPosition - fieldScene.pc.position).GetLength();
             if (this.CheckGoal(len, fieldScene))
               break;
-            fieldScene.pc.autoRunFlag = (byte) 3;
+            fieldScene.pc.autoRunFlag = 3;
             break;
           }
           float len1 = (this.nera_AimPosition - fieldScene.pc.position).GetLength();
@@ -492,7 +492,7 @@ namespace com.garnorex.ellicia.character
     /// </summary>
     private bool CheckGoal(float len, FieldScene fieldScene)
     {
-      if ((double) len >= (double) this.lenLog || GuideArrow.GetAimFieldID() == fieldScene.masterField.id && Route.Count(this.mainRoute) <= 1 && (double) len < 2.0)
+      if ((double) len >= lenLog || GuideArrow.GetAimFieldID() == fieldScene.masterField.id && Route.Count(this.mainRoute) <= 1 && (double) len < 2.0)
       {
         this.lenLog = float.MaxValue;
         if (Route.Count(this.mainRoute) > 1)
@@ -500,19 +500,19 @@ namespace com.garnorex.ellicia.character
           fieldScene.pc.position.setX(this.mainRoute[0].Pos.getX());
           fieldScene.pc.position.setY(this.mainRoute[0].Pos.getY());
           fieldScene.pc.position.setZ(this.mainRoute[0].Pos.getZ());
-          fieldScene.pc.autoRunFlag = (byte) 1;
+          fieldScene.pc.autoRunFlag = 1;
         }
         Route.Put_Head_Forward(this.mainRoute);
-        this.nera_AimPosition = (Vector3D) null;
+        this.nera_AimPosition = null;
         if (this.mainRoute[1] == null)
         {
           this.Remove_aimPosition(fieldScene.pc, NavigationRun.MODE.WAIT);
           NonPlayerCharacter character = fieldScene.allCharacterList.SearchNPC();
           if (character != null)
           {
-            fieldScene.target.character = (CharacterBase) character;
+            fieldScene.target.character = character;
             fieldScene.target.isAuto = false;
-            fieldScene.target.TargetColorSet((CharacterBase) character);
+            fieldScene.target.TargetColorSet(character);
           }
           this.NvigationEndMessage();
         }
@@ -526,15 +526,15 @@ namespace com.garnorex.ellicia.character
     {
       if (!Chat.isFilter(ChatLog.TYPE_SYSTEM))
         return;
-      MessageLog log = ChatLog.createMessageLog((string) null, "ｵｰﾄﾅﾋﾞｹﾞｰｼｮﾝを終了しました。", ChatLog.TYPE_SYSTEM);
+      MessageLog log = ChatLog.createMessageLog(null, "ｵｰﾄﾅﾋﾞｹﾞｰｼｮﾝを終了しました。", ChatLog.TYPE_SYSTEM);
       garnorex.ellicia.data.field.FieldData.CHAT.addLog(CharacterBase.fieldScene, log);
     }
 
     private void Remove_aimPosition(MainPlayerCharacter pc, NavigationRun.MODE mode)
     {
-      this.nera_AimPosition = (Vector3D) null;
-      pc.autoRunFlag = (byte) 1;
-      this.aimPosition = (Vector3D) null;
+      this.nera_AimPosition = null;
+      pc.autoRunFlag = 1;
+      this.aimPosition = null;
       this.mode = mode;
       Route.Clear(this.mainRoute);
     }
@@ -543,7 +543,7 @@ namespace com.garnorex.ellicia.character
     /// Walkable when the cell is not 0 (hole) or max height, and the step is strictly within
     /// CHARACTER_DUMP_RANGE either way.
     /// </summary>
-    public static bool isCheckMove(float dist, float hMapY) => 0.0 != (double) hMapY && (double) Math.Abs(NavigationRun.maxHeight - hMapY) > 0.01f && (double) dist < (double) FieldConfig.CHARACTER_DUMP_RANGE && (double) dist > -(double) FieldConfig.CHARACTER_DUMP_RANGE;
+    public static bool isCheckMove(float dist, float hMapY) => 0.0 != (double) hMapY && (double) Math.Abs(NavigationRun.maxHeight - hMapY) > 0.01f && (double) dist < FieldConfig.CHARACTER_DUMP_RANGE && (double) dist > -(double) FieldConfig.CHARACTER_DUMP_RANGE;
 
     private static bool checkFloat(float a, float b, float min) => (double) Math.Abs(a - b) <= (double) min;
 

@@ -33,9 +33,9 @@ namespace com.garnorex.ellicia.character
       this.isActive = false;
       this.menu.close(this.fieldScene);
       this.fieldScene.fieldMenu.close(this.fieldScene);
-      if (this.fieldScene.pc.condition != (sbyte) 4)
+      if (this.fieldScene.pc.condition != 4)
         return;
-      this.fieldScene.pc.reserveAction = (com.garnorex.ellicia.character.action.Action) new StandupAction(this.fieldScene.pc);
+      this.fieldScene.pc.reserveAction = new StandupAction(this.fieldScene.pc);
     }
   }
 }

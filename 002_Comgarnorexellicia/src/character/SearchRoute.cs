@@ -68,7 +68,7 @@ namespace com.garnorex.ellicia.character
     {
       this.mapSizeX = hmap.getMapSizeWidth();
       this.mapSizeY = hmap.getMapSizeHeight();
-      this.maxHeight = (float) byte.MaxValue * FieldConfig.HEIGHTMAP_ACCURACY;
+      this.maxHeight = byte.MaxValue * FieldConfig.HEIGHTMAP_ACCURACY;
       bool flag = false;
       if (this.costMap != null && this.costMap.Length == this.mapSizeY && this.costMap[0].Length == this.mapSizeX)
       {
@@ -78,7 +78,7 @@ namespace com.garnorex.ellicia.character
       }
       if (!flag)
       {
-        this.costMap = (ushort[][]) null;
+        this.costMap = null;
         Tools_common.SystemGCCollect();
         this.costMap = new ushort[this.mapSizeY][];
         for (int index = 0; index < this.costMap.Length; ++index)
@@ -89,7 +89,7 @@ namespace com.garnorex.ellicia.character
       {
         this.eachLineFinishFlag[index1] = false;
         for (int index2 = 0; index2 < this.mapSizeX; ++index2)
-          this.costMap[index1][index2] = (ushort)65535;
+          this.costMap[index1][index2] = 65535;
       }
       if (!this.calculateCostMap())
         return false;
@@ -99,8 +99,8 @@ namespace com.garnorex.ellicia.character
     public void dispose()
     {
 
-      this.costMap = (ushort[][]) null;
-      this.eachLineFinishFlag = (bool[]) null;
+      this.costMap = null;
+      this.eachLineFinishFlag = null;
       Tools_common.SystemGCCollect();
     }
 
@@ -125,7 +125,7 @@ namespace com.garnorex.ellicia.character
         if (!NavigationRun.searchExe)
           return false;
         float height = hmap.getHeight(num1, num2);
-        Route.PushNode(new Vector3D((float) num1, height, (float) num2), nodeArray);
+        Route.PushNode(new Vector3D(num1, height, num2), nodeArray);
         num4 = num5;
         ++num3;
         if (num1 == this.goalX && num2 == this.goalY)
@@ -137,7 +137,7 @@ namespace com.garnorex.ellicia.character
           return false;
         flag1 = false;
         float fromHeight = this.fieldScene.field.hmap.getHeight(num1, num2);
-        int num7 = (int) this.costMap[num2][num1];
+        int num7 = this.costMap[num2][num1];
         int num8 = -1;
         int num9 = -1;
         int num10 = 65535;
@@ -164,7 +164,7 @@ namespace com.garnorex.ellicia.character
           }
           int num13;
           if (num11 >= 0 && num12 >= 0 && num11 < this.mapSizeX && num12 < this.mapSizeY)
-            num13 = (int) this.costMap[num12][num11];
+            num13 = this.costMap[num12][num11];
           else
             num13 = 65534;
           if (num13 < num7)
@@ -211,7 +211,7 @@ namespace com.garnorex.ellicia.character
             return false;
           float height = this.fieldScene.field.hmap.getHeight(index2, index1);
           if (0.0 == (double) height || (double) Math.Abs(this.maxHeight - height) <= 0.01f)
-            this.costMap[index1][index2] = (ushort)65534;
+            this.costMap[index1][index2] = 65534;
         }
       }
       // Spiral for a free goal cell: up, down, left, right by num2, growing after each ring. It
@@ -240,7 +240,7 @@ namespace com.garnorex.ellicia.character
         }
         if (x < 0 || y < 0 || this.costMap.Length <= y || this.costMap[y].Length <= x)
           break;
-        if ((int) this.costMap[y][x] != 65534)
+        if (this.costMap[y][x] != 65534)
         {
           this.goalX = x;
           this.goalY = y;
@@ -251,12 +251,12 @@ namespace com.garnorex.ellicia.character
         num3 %= 4;
         ++num3;
       }
-      this.costMap[this.goalY][this.goalX] = (ushort)0;
+      this.costMap[this.goalY][this.goalX] = 0;
       bool flag1 = false;
-      if ((double) this.startY < (double) this.goalY)
+      if (startY < (double) this.goalY)
         flag1 = true;
       bool flag2 = false;
-      if ((double) this.startX < (double) this.goalX)
+      if (startX < (double) this.goalX)
         flag2 = true;
       // Only the goal row and its neighbours start unfinished; a row that changes reopens those
       // beside it.
@@ -308,10 +308,10 @@ namespace com.garnorex.ellicia.character
                 // touching a wall gets 1+1+3=5.
                 if (flag5)
                   num6 += num1;
-                if (num6 < (int) this.costMap[index2][x])
+                if (num6 < this.costMap[index2][x])
                 {
-                  if (num6 > (int) ushort.MaxValue)
-                    num6 = (int) ushort.MaxValue;
+                  if (num6 > ushort.MaxValue)
+                    num6 = ushort.MaxValue;
                   this.costMap[index2][x] = (ushort) num6;
                   flag4 = true;
                 }
@@ -337,7 +337,7 @@ namespace com.garnorex.ellicia.character
           break;
         // Once the start has a cost, one more sweep is allowed, unless over two sweeps are already
         // done, then it stops to save time.
-        if ((int) this.costMap[(int) this.startY][(int) this.startX] != (int) ushort.MaxValue)
+        if (this.costMap[(int)this.startY][(int)this.startX] != ushort.MaxValue)
         {
           Tools.trace("costmap arrived to startPoint");
           if (num5 > 2 || num4 >= 1)
@@ -372,7 +372,7 @@ namespace com.garnorex.ellicia.character
         string str = "";
         for (int index2 = 0; index2 < this.mapSizeX; ++index2)
         {
-          int num = (int) this.costMap[index1][index2];
+          int num = this.costMap[index1][index2];
           string s;
           if (num != 65534)
           {
@@ -403,9 +403,9 @@ namespace com.garnorex.ellicia.character
             }
             else
               s = val.ToString() ?? "";
-            if ((double) index2 == (double) this.startX && (double) index1 == (double) this.startY)
+            if (index2 == (double) this.startX && index1 == (double) this.startY)
               s = "S";
-            else if ((double) index2 == (double) this.goalX && (double) index1 == (double) this.goalY)
+            else if (index2 == (double) this.goalX && index1 == (double) this.goalY)
               s = "G";
           }
           else
@@ -427,8 +427,8 @@ namespace com.garnorex.ellicia.character
         return 65534;
       float height = this.fieldScene.field.hmap.getHeight(posX, posY);
       float num = height - fromHeight;
-      if (0.0 != (double) height && (double) Math.Abs(this.maxHeight - height) > 0.01f && (double) num < (double) FieldConfig.CHARACTER_DUMP_RANGE && (double) num > -(double) FieldConfig.CHARACTER_DUMP_RANGE)
-        return (int) this.costMap[posY][posX];
+      if (0.0 != (double) height && (double) Math.Abs(this.maxHeight - height) > 0.01f && (double) num < FieldConfig.CHARACTER_DUMP_RANGE && (double) num > -(double) FieldConfig.CHARACTER_DUMP_RANGE)
+        return this.costMap[posY][posX];
       return 65534;
     }
   }

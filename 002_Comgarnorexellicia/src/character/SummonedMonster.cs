@@ -493,7 +493,7 @@ namespace com.garnorex.ellicia.character
 			{
 				// Each skill level above 1 adds 10 percent, so level 1 gives 1.0 and level 6 gives
 				// 1.5; 0 or less falls back to 1.0.
-				percentage = 1.0f +(((float) skillLvScale - 1.0f) / 10.0f);
+				percentage = 1.0f +((skillLvScale - 1.0f) / 10.0f);
 			}
 
 			return percentage;

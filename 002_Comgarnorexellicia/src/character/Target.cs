@@ -399,7 +399,7 @@ namespace com.garnorex.ellicia.character
 				g.drawImage( imgPanelShort,offsetX - imgPanelShort.getWidth(), y - 26);
 				
 				//HPゲージの総量
-				int maxHpGau = (int)imgPanelShort.getWidth() - 6;
+				int maxHpGau = imgPanelShort.getWidth() - 6;
 				int hpGau = maxHpGau;
 
 				

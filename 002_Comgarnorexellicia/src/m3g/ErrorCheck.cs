@@ -11,7 +11,7 @@ namespace com.garnorex.ellicia.m3g
     /// </summary>
     public static bool Check()
     {
-      error = (All) 0;
+      error = 0;
       error = (All) GL.GetError();
       return (uint) error != 0U;
     }

@@ -168,7 +168,7 @@ namespace com.garnorex.ellicia.m3g
 				}
 			}
 			// 割合を求める
-			float t = (float)(t1 - mKeyframes[k1].time) / (float)(mKeyframes[k2].time - mKeyframes[k1].time);
+			float t = (t1 - mKeyframes[k1].time) / (float)(mKeyframes[k2].time - mKeyframes[k1].time);
 			
 			if (mInterpolation == Field.LINEAR)
 			{ // LINEARの場合、キーフレーム値から線形補間を行い戻り値に結果を格納
@@ -354,7 +354,7 @@ namespace com.garnorex.ellicia.m3g
 				}
 			}
 			// 割合を求める
-			float t = (float)(t1 - mKeyframes[k1].time) / (float)(mKeyframes[k2].time - mKeyframes[k1].time);
+			float t = (t1 - mKeyframes[k1].time) / (float)(mKeyframes[k2].time - mKeyframes[k1].time);
 			
 			
 			if (mInterpolation == Field.LINEAR)

@@ -896,7 +896,7 @@ namespace com.garnorex.ellicia.m3g
 							array4[n] = (byte)res.readUnsignedInt(8);
 							// Each quantized byte maps to bias + q/255 * scale. For example,
 							// q=255, scale=2 and bias=1 give 3.
-							array5[n] = (float)(int)array4[n] / 255f * array3[n] + array2[n];
+							array5[n] = array4[n] / 255f * array3[n] + array2[n];
 						}
 
 						keyframeSequence.SetKeyFrame(m, num3, ref array5);
@@ -915,7 +915,7 @@ namespace com.garnorex.ellicia.m3g
 						{
 							array6[num6] = (ushort)res.readSignedInt(16);
 							// 16-bit values map the same way with 65535 as the divisor.
-							array7[num6] = (float)(int)array6[num6] / 65535f * array3[num6] + array2[num6];
+							array7[num6] = array6[num6] / 65535f * array3[num6] + array2[num6];
 						}
 
 						keyframeSequence.SetKeyFrame(num4, num5, ref array7);

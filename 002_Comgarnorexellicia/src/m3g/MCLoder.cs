@@ -31,10 +31,10 @@ namespace com.garnorex.ellicia.m3g
       // The file must begin with the two ASCII bytes D4 and a zero byte after one skipped byte, or
       // null is returned.
       if (@string != "D4")
-        return (Figure) null;
+        return null;
       ++res.byteSeek;
       if (res.readSignedInt(8) != 0)
-        return (Figure) null;
+        return null;
       res.readSignedInt(32);
       res.byteSeek += 4;
       int num1 = res.readSignedInt(16);
@@ -56,7 +56,7 @@ namespace com.garnorex.ellicia.m3g
       do
       {
         byte[] _in = new byte[length];
-        Array.Copy((Array) res.data, res.byteSeek, (Array) _in, 0, length);
+        Array.Copy(res.data, res.byteSeek, _in, 0, length);
         switch (type1)
         {
           // Chunk type decides the use; unknown types are skipped by their length.

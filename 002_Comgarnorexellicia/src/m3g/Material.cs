@@ -215,7 +215,7 @@ namespace com.garnorex.ellicia.m3g
                 byte buffer_0 = (byte)(clamp(0.0f, 1.0f, ambient_rgb[0]) * 255);
                 byte buffer_1 = (byte)(clamp(0.0f, 1.0f, ambient_rgb[1]) * 255);
                 byte buffer_2 = (byte)(clamp(0.0f, 1.0f, ambient_rgb[2]) * 255);
-                mAmbient = (uint)((uint)buffer_0 << 16 | (uint)buffer_1 << 8 | (uint)buffer_2);
+                mAmbient = (uint)buffer_0 << 16 | (uint)buffer_1 << 8 | buffer_2;
             }
 
             if (diffuse_rgb_update)
@@ -226,7 +226,7 @@ namespace com.garnorex.ellicia.m3g
                 byte buffer_2 = (byte)(clamp(0.0f, 1.0f, diffuse_rgb[2]) * 255);
                 // Keeps the current alpha byte so that colour tracks and alpha tracks can drive
                 // diffuse independently.
-                mDiffuse = ((mDiffuse & 0xFF000000) | (((uint)buffer_0) << 16) | (((uint)buffer_1) << 8) | ((uint)buffer_2));
+                mDiffuse = ((mDiffuse & 0xFF000000) | (((uint)buffer_0) << 16) | (((uint)buffer_1) << 8) | buffer_2);
             }
 
             if (diffuse_a_update)

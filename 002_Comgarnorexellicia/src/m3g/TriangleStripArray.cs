@@ -31,7 +31,7 @@ namespace com.garnorex.ellicia.m3g
           num1 += (stripLengths[index] - 3) * 2;
       }
       this.mStripLength = new int[stripLengths.Length];
-      stripLengths.CopyTo((Array) this.mStripLength, 0);
+      stripLengths.CopyTo(mStripLength, 0);
       this.mIndies = new ushort[num1];
       int num2 = 0;
       int num3 = 0;
@@ -93,7 +93,7 @@ namespace com.garnorex.ellicia.m3g
           num2 += (stripLengths[index] - 3) * 2;
       }
       this.mStripLength = new int[stripLengths.Length];
-      stripLengths.CopyTo((Array) this.mStripLength, 0);
+      stripLengths.CopyTo(mStripLength, 0);
       ushort[] numArray = new ushort[num1];
       // The cast to ushort wraps once firstIndex plus the position passes 65535.
       for (int index = 0; index < num1; ++index)
@@ -133,7 +133,7 @@ namespace com.garnorex.ellicia.m3g
         num3 += this.mStripLength[index1];
         num4 += this.mStripLength[index1];
       }
-      numArray = (ushort[]) null;
+      numArray = null;
     }
 
     public override int animate(int time)

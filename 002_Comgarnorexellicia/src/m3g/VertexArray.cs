@@ -29,7 +29,7 @@ namespace com.garnorex.ellicia.m3g
 
     ~VertexArray()
     {
-      this.mVertices = (byte[]) null;
+      this.mVertices = null;
       if ((int) this.mBufferId == 0)
         return;
       GL.DeleteBuffers(1, ref this.mBufferId);
@@ -45,7 +45,7 @@ namespace com.garnorex.ellicia.m3g
       // The sbyte overloads ignore mComponentSize and assume one byte per component.
       int num1 = firstVertex * this.mNumConmponents;
       int num2 = numVertices * this.mNumConmponents;
-      Buffer.BlockCopy((Array) _values, 0, (Array) this.mVertices, num1, num2);
+      Buffer.BlockCopy(_values, 0, mVertices, num1, num2);
     }
 
     public void Set(int firstVertex, int numVertices, short[] _values)
@@ -54,21 +54,21 @@ namespace com.garnorex.ellicia.m3g
       // mComponentSize.
       int num1 = firstVertex * this.mNumConmponents * this.mComponentSize;
       int num2 = numVertices * this.mNumConmponents * this.mComponentSize;
-      Buffer.BlockCopy((Array) _values, 0, (Array) this.mVertices, num1, num2);
+      Buffer.BlockCopy(_values, 0, mVertices, num1, num2);
     }
 
     public void Get(int firstVertex, int numVertices, ref sbyte[] _values)
     {
       int num1 = firstVertex * this.mNumConmponents;
       int num2 = numVertices * this.mNumConmponents;
-      Buffer.BlockCopy((Array) this.mVertices, num1, (Array) _values, 0, num2);
+      Buffer.BlockCopy(mVertices, num1, _values, 0, num2);
     }
 
     public void Get(int firstVertex, int numVertices, ref short[] _values)
     {
       int num1 = firstVertex * this.mNumConmponents * this.mComponentSize;
       int num2 = numVertices * this.mNumConmponents * this.mComponentSize;
-      Buffer.BlockCopy((Array) this.mVertices, num1, (Array) _values, 0, num2);
+      Buffer.BlockCopy(mVertices, num1, _values, 0, num2);
     }
 
     public int GetVertexCount()
@@ -103,16 +103,16 @@ namespace com.garnorex.ellicia.m3g
         sbyte[] _values = new sbyte[this.mVertexLength];
         this.Get(0, numVertices, ref _values);
         for (int index = 0; index < numVertices * numConmponents; ++index)
-          _out[index] = (float) _values[index];
-        _values = (sbyte[]) null;
+          _out[index] = _values[index];
+        _values = null;
       }
       else if (componentSize == 2)
       {
         short[] _values = new short[this.mVertexLength];
         this.Get(0, numVertices, ref _values);
         for (int index = 0; index < numVertices * numConmponents; ++index)
-          _out[index] = (float) _values[index];
-        _values = (short[]) null;
+          _out[index] = _values[index];
+        _values = null;
       }
       // scalebias is laid out as scale first, then one bias per component; each value becomes
       // value * scale + bias.
@@ -121,7 +121,7 @@ namespace com.garnorex.ellicia.m3g
       for (int index1 = 0; index1 < numVertices; ++index1)
       {
         for (int index2 = 0; index2 < numConmponents; ++index2)
-          _out[index1 * numConmponents + index2] = (float) ((double) _out[index1 * numConmponents + index2] * (double) scalebias[0] + (double) scalebias[index2 + 1]);
+          _out[index1 * numConmponents + index2] = (float) (_out[index1 * numConmponents + index2] * (double) scalebias[0] + scalebias[index2 + 1]);
       }
     }
 

@@ -20,9 +20,9 @@ namespace com.garnorex.ellicia.m3g
 
     public VertexBuffer()
     {
-      this.mPositionArray = (VertexArray) null;
-      this.mNormalArray = (VertexArray) null;
-      this.mColorArray = (VertexArray) null;
+      this.mPositionArray = null;
+      this.mNormalArray = null;
+      this.mColorArray = null;
       this.mVertexCount = 0;
       this.mPosScale = 1f;
       // All bits set, so the default color starts fully opaque white in any packed ARGB or RGBA
@@ -32,7 +32,7 @@ namespace com.garnorex.ellicia.m3g
         this.mPosBias[index] = 0.0f;
       for (int index1 = 0; index1 < 16; ++index1)
       {
-        this.mTexCoordArray[index1] = (VertexArray) null;
+        this.mTexCoordArray[index1] = null;
         this.mTexScale[index1] = 1f;
         for (int index2 = 0; index2 < 3; ++index2)
           this.mTexBias[index1, index2] = 0.0f;
@@ -104,7 +104,7 @@ namespace com.garnorex.ellicia.m3g
     public VertexArray GetTexCoords(int index, ref float[,] scaleBias)
     {
       if (index < 0 || index >= 16)
-        return (VertexArray) null;
+        return null;
       // Only row index of the caller's two-dimensional array is filled, in the same
       // scale-then-bias order.
       scaleBias[index, 0] = this.mTexScale[index];
@@ -116,7 +116,7 @@ namespace com.garnorex.ellicia.m3g
     public VertexArray GetTexCoords(int index)
     {
       if (index < 0 || index >= 16)
-        return (VertexArray) null;
+        return null;
       return this.mTexCoordArray[index];
     }
 

@@ -31,12 +31,12 @@ namespace com.garnorex.ellicia.m3g
       for (int index = this.mObject.Count - 1; index >= 0; --index)
       {
         if (this.mObject[index] != this)
-          this.mObject[index] = (D4DObject) null;
+          this.mObject[index] = null;
       }
-      this.mObject = (List<D4DObject>) null;
-      this.mLight = (List<Light>) null;
-      this.mAppList = (List<World.AppearanceList>) null;
-      this.mAppDataList = (List<World.AppearanceList>) null;
+      this.mObject = null;
+      this.mLight = null;
+      this.mAppList = null;
+      this.mAppDataList = null;
     }
 
     public World.Blend WorldBlend
@@ -94,7 +94,7 @@ namespace com.garnorex.ellicia.m3g
       }
       // Links submeshes to appearances; must run before the split below, which reads submeshCount
       // and submesh.
-      this.SetAppChildren((Group) this);
+      this.SetAppChildren(this);
       List<World.AppearanceList> appearanceListList = new List<World.AppearanceList>();
       for (int index1 = 0; index1 < this.mAppCount; ++index1)
       {
@@ -130,8 +130,8 @@ namespace com.garnorex.ellicia.m3g
         else
           appearanceListList.Add(this.mAppDataList[index1]);
       }
-      this.mAppDataList = new List<World.AppearanceList>((IEnumerable<World.AppearanceList>) appearanceListList);
-      appearanceListList = (List<World.AppearanceList>) null;
+      this.mAppDataList = new List<World.AppearanceList>(appearanceListList);
+      appearanceListList = null;
       this.mAppCount = this.mAppDataList.Count;
       float[] _out = new float[4];
       float[] numArray1 = new float[3];
@@ -140,9 +140,9 @@ namespace com.garnorex.ellicia.m3g
       int _indexCount = 0;
       int num1 = 0;
       int submesh1 = 0;
-      VertexArray vertexArray = (VertexArray) null;
+      VertexArray vertexArray = null;
       Transform transform = new Transform();
-      IndexBuffer indexBuffer = (IndexBuffer) null;
+      IndexBuffer indexBuffer = null;
       int num2 = 0;
       for (int index1 = 0; index1 < this.mAppCount; ++index1)
       {
@@ -158,8 +158,8 @@ namespace com.garnorex.ellicia.m3g
           _in = vertexArray.GetVertexCount() * vertexArray.GetComponentCount();
           float[] vectors = new float[_in];
           transform.setIdentity();
-          transform.translate((float) _out[1], (float) _out[2], (float) _out[3]);
-          transform.scale((float) _out[0], (float) _out[0], (float) _out[0]);
+          transform.translate(_out[1], _out[2], _out[3]);
+          transform.scale(_out[0], _out[0], _out[0]);
           m3gutil.transform(vertexArray, ref vectors, true, transform);
           transform.setIdentity();
           mesh.GetWorldTransform(ref transform);
@@ -173,7 +173,7 @@ namespace com.garnorex.ellicia.m3g
           numArray2[0] = numArray2[1] = numArray2[2] = 0.0f;
           for (int index3 = 0; index3 < _indexCount; ++index3)
           {
-            num1 = (int) _indices[index3];
+            num1 = _indices[index3];
             num2 = num1 * 3;
             // The first index seeds both the max and min corners so later ones only widen the box.
             if (index3 == 0)
@@ -184,12 +184,12 @@ namespace com.garnorex.ellicia.m3g
             }
             else
             {
-              numArray1[0] = (double) numArray1[0] < (double) vectors[num2] ? vectors[num2] : numArray1[0];
-              numArray1[1] = (double) numArray1[1] < (double) vectors[num2 + 1] ? vectors[num2 + 1] : numArray1[1];
-              numArray1[2] = (double) numArray1[2] < (double) vectors[num2 + 2] ? vectors[num2 + 2] : numArray1[2];
-              numArray2[0] = (double) numArray2[0] > (double) vectors[num2] ? vectors[num2] : numArray2[0];
-              numArray2[1] = (double) numArray2[1] > (double) vectors[num2 + 1] ? vectors[num2 + 1] : numArray2[1];
-              numArray2[2] = (double) numArray2[2] > (double) vectors[num2 + 2] ? vectors[num2 + 2] : numArray2[2];
+              numArray1[0] = numArray1[0] < (double) vectors[num2] ? vectors[num2] : numArray1[0];
+              numArray1[1] = numArray1[1] < (double) vectors[num2 + 1] ? vectors[num2 + 1] : numArray1[1];
+              numArray1[2] = numArray1[2] < (double) vectors[num2 + 2] ? vectors[num2 + 2] : numArray1[2];
+              numArray2[0] = numArray2[0] > (double) vectors[num2] ? vectors[num2] : numArray2[0];
+              numArray2[1] = numArray2[1] > (double) vectors[num2 + 1] ? vectors[num2 + 1] : numArray2[1];
+              numArray2[2] = numArray2[2] > (double) vectors[num2 + 2] ? vectors[num2 + 2] : numArray2[2];
             }
           }
           // min and max hold the axis-aligned bounds; point lists the eight corners of that box.
@@ -224,14 +224,14 @@ namespace com.garnorex.ellicia.m3g
           this.mAppDataList[index1].submesh[index2].point[7, 0] = numArray1[0];
           this.mAppDataList[index1].submesh[index2].point[7, 1] = numArray2[1];
           this.mAppDataList[index1].submesh[index2].point[7, 2] = numArray1[2];
-          _indices = (ushort[]) null;
+          _indices = null;
         }
       }
       for (int index1 = 0; index1 < this.mAppCount; ++index1)
       {
         this.mAppList.Add(this.mAppDataList[index1]);
         // Submeshes sort in ascending subdist, the opposite order of AppCompare.
-        this.mAppList[index1].submesh.Sort(0, this.mAppList[index1].submesh.Count, (IComparer<World.SubmeshInfo>) new World.SubmeshCompare());
+        this.mAppList[index1].submesh.Sort(0, this.mAppList[index1].submesh.Count, new World.SubmeshCompare());
       }
     }
 
@@ -281,7 +281,7 @@ namespace com.garnorex.ellicia.m3g
           }
         }
       }
-      numArray = (int[]) null;
+      numArray = null;
     }
 
     public override int animate(int time)

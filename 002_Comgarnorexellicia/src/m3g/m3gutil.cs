@@ -34,12 +34,12 @@ namespace com.garnorex.ellicia.m3g
         int index1 = num1 + 1;
         int index2 = num1 + 2;
         int index3 = num1 + 3;
-        v[num1] = (float) ((double) numArray[0] * (double) vectors[num1] + (double) numArray[1] * (double) vectors[index1] + (double) numArray[2] * (double) vectors[index2] + (double) numArray[3] * (double) vectors[index3]);
-        v[index1] = (float) ((double) numArray[4] * (double) vectors[num1] + (double) numArray[5] * (double) vectors[index1] + (double) numArray[6] * (double) vectors[index2] + (double) numArray[7] * (double) vectors[index3]);
-        v[index2] = (float) ((double) numArray[8] * (double) vectors[num1] + (double) numArray[9] * (double) vectors[index1] + (double) numArray[10] * (double) vectors[index2] + (double) numArray[11] * (double) vectors[index3]);
-        v[index3] = (float) ((double) numArray[12] * (double) vectors[num1] + (double) numArray[13] * (double) vectors[index1] + (double) numArray[14] * (double) vectors[index2] + (double) numArray[15] * (double) vectors[index3]);
+        v[num1] = (float) (numArray[0] * (double) vectors[num1] + numArray[1] * (double) vectors[index1] + numArray[2] * (double) vectors[index2] + numArray[3] * (double) vectors[index3]);
+        v[index1] = (float) (numArray[4] * (double) vectors[num1] + numArray[5] * (double) vectors[index1] + numArray[6] * (double) vectors[index2] + numArray[7] * (double) vectors[index3]);
+        v[index2] = (float) (numArray[8] * (double) vectors[num1] + numArray[9] * (double) vectors[index1] + numArray[10] * (double) vectors[index2] + numArray[11] * (double) vectors[index3]);
+        v[index3] = (float) (numArray[12] * (double) vectors[num1] + numArray[13] * (double) vectors[index1] + numArray[14] * (double) vectors[index2] + numArray[15] * (double) vectors[index3]);
       }
-      v.CopyTo((Array) vectors, 0);
+      v.CopyTo(vectors, 0);
     }
 
     public static void transform2(int length, ref float[] vectors, ref float[] v, Transform mat)
@@ -51,12 +51,12 @@ namespace com.garnorex.ellicia.m3g
       for (int index1 = 0; index1 < num; ++index1)
       {
         int index2 = index1 * 4;
-        v[index2] = (float) ((double) numArray[0] * (double) vectors[index2] + (double) numArray[1] * (double) vectors[index2 + 1] + (double) numArray[2] * (double) vectors[index2 + 2] + (double) numArray[3] * (double) vectors[index2 + 3]);
-        v[index2 + 1] = (float) ((double) numArray[4] * (double) vectors[index2] + (double) numArray[5] * (double) vectors[index2 + 1] + (double) numArray[6] * (double) vectors[index2 + 2] + (double) numArray[7] * (double) vectors[index2 + 3]);
-        v[index2 + 2] = (float) ((double) numArray[8] * (double) vectors[index2] + (double) numArray[9] * (double) vectors[index2 + 1] + (double) numArray[10] * (double) vectors[index2 + 2] + (double) numArray[11] * (double) vectors[index2 + 3]);
-        v[index2 + 3] = (float) ((double) numArray[12] * (double) vectors[index2] + (double) numArray[13] * (double) vectors[index2 + 1] + (double) numArray[14] * (double) vectors[index2 + 2] + (double) numArray[15] * (double) vectors[index2 + 3]);
+        v[index2] = (float) (numArray[0] * (double) vectors[index2] + numArray[1] * (double) vectors[index2 + 1] + numArray[2] * (double) vectors[index2 + 2] + numArray[3] * (double) vectors[index2 + 3]);
+        v[index2 + 1] = (float) (numArray[4] * (double) vectors[index2] + numArray[5] * (double) vectors[index2 + 1] + numArray[6] * (double) vectors[index2 + 2] + numArray[7] * (double) vectors[index2 + 3]);
+        v[index2 + 2] = (float) (numArray[8] * (double) vectors[index2] + numArray[9] * (double) vectors[index2 + 1] + numArray[10] * (double) vectors[index2 + 2] + numArray[11] * (double) vectors[index2 + 3]);
+        v[index2 + 3] = (float) (numArray[12] * (double) vectors[index2] + numArray[13] * (double) vectors[index2 + 1] + numArray[14] * (double) vectors[index2 + 2] + numArray[15] * (double) vectors[index2 + 3]);
       }
-      v.CopyTo((Array) vectors, 0);
+      v.CopyTo(vectors, 0);
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ namespace com.garnorex.ellicia.m3g
         for (int index1 = 0; index1 < vertexCount; ++index1)
         {
           for (int index2 = 0; index2 < componentCount; ++index2)
-            vectors[index1 * 4 + index2] = (float) _values[index1 * componentCount + index2];
+            vectors[index1 * 4 + index2] = _values[index1 * componentCount + index2];
           for (int index2 = componentCount; index2 < 4; ++index2)
           {
             vectors[index1 * 4 + index2] = 0.0f;
@@ -84,7 +84,7 @@ namespace com.garnorex.ellicia.m3g
               vectors[index1 * 4 + index2] = 1f;
           }
         }
-        _values = (sbyte[]) null;
+        _values = null;
       }
       else if (componentType == 2)
       {
@@ -93,7 +93,7 @@ namespace com.garnorex.ellicia.m3g
         for (int index1 = 0; index1 < vertexCount; ++index1)
         {
           for (int index2 = 0; index2 < componentCount; ++index2)
-            vectors[index1 * 4 + index2] = (float) _values[index1 * componentCount + index2];
+            vectors[index1 * 4 + index2] = _values[index1 * componentCount + index2];
           for (int index2 = componentCount; index2 < 4; ++index2)
           {
             vectors[index1 * 4 + index2] = 0.0f;
@@ -101,12 +101,12 @@ namespace com.garnorex.ellicia.m3g
               vectors[index1 * 4 + index2] = 1f;
           }
         }
-        _values = (short[]) null;
+        _values = null;
       }
       m3gutil.transform(vertexCount * 4, ref vectors, mat);
       for (int index = 0; index < vertexCount; ++index)
-        Array.Copy((Array) vectors, index * 4, (Array) _out, index * componentCount, componentCount);
-      vectors = (float[]) null;
+        Array.Copy(vectors, index * 4, _out, index * componentCount, componentCount);
+      vectors = null;
     }
 
     /// <summary>
@@ -127,8 +127,8 @@ namespace com.garnorex.ellicia.m3g
       }
       m3gutil.transform(num * 4, ref vectors1, mat);
       for (int index = 0; index < num; ++index)
-        Array.Copy((Array) vectors1, index * 4, (Array) vectors, index * 3, 3);
-      vectors1 = (float[]) null;
+        Array.Copy(vectors1, index * 4, vectors, index * 3, 3);
+      vectors1 = null;
     }
   }
 }

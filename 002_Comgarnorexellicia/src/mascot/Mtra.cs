@@ -134,7 +134,7 @@ namespace com.garnorex.ellicia.mascot {
                     float x = res.readSignedInt (16);
                     float y = res.readSignedInt (16);
                     float z = res.readSignedInt (16);
-                    mtra.anim_bone_move[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (x, y, z, (float) frame);
+                    mtra.anim_bone_move[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (x, y, z, frame);
                 }
             } else if (code == 3) {
                 float x = res.readSignedInt (16);
@@ -153,7 +153,7 @@ namespace com.garnorex.ellicia.mascot {
                     float y = res.readSignedInt (16);
                     float z = res.readSignedInt (16);
                     float unit = 4096f;
-                    mtra.anim_bone_scale[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (x / unit, y / unit, z / unit, (float) frame);
+                    mtra.anim_bone_scale[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (x / unit, y / unit, z / unit, frame);
                 }
             }
 
@@ -166,7 +166,7 @@ namespace com.garnorex.ellicia.mascot {
                 float y = res.readSignedInt (16);
                 float z = res.readSignedInt (16);
                 float unit = 4096f;
-                mtra.anim_bone_face[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (x / unit, y / unit, z / unit, (float) frame);
+                mtra.anim_bone_face[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (x / unit, y / unit, z / unit, frame);
             }
 
             if (code == 2 || code == 4 || code == 6) {
@@ -176,14 +176,14 @@ namespace com.garnorex.ellicia.mascot {
                     int frame = res.readUnsignedInt (16);
                     // A full turn is 4096 units, so 1024 gives 90 degrees.
                     float angle = res.readSignedInt (16) * 360f / 4096f;
-                    mtra.anim_bone_roll[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (0f, 0f, angle, (float) frame);
+                    mtra.anim_bone_roll[anim, bone][index] = new global::com.tordetra.ui.util3d.Vector4D (0f, 0f, angle, frame);
                 }
             } else if (code == 3) {
                 // This integer form drops the fraction: 100 gives 36000 / 4096 = 8 degrees, not
                 // 8.79.
                 int angle = res.readSignedInt (16) * 360 / 4096;
                 mtra.anim_bone_roll[anim, bone] = new global::com.tordetra.ui.util3d.Vector4D[1];
-                mtra.anim_bone_roll[anim, bone][0] = new global::com.tordetra.ui.util3d.Vector4D (0f, 0f, (float) angle, 0f);
+                mtra.anim_bone_roll[anim, bone][0] = new global::com.tordetra.ui.util3d.Vector4D (0f, 0f, angle, 0f);
             }
         }
 

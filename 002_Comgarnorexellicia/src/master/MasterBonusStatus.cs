@@ -227,8 +227,8 @@ namespace com.garnorex.ellicia.master
 		/// </summary>
 		public void read(java.io.DataInputStream dis)
 		{
-			this.id = (int)dis.readInt();
-			int num = (int)dis.readByte();
+			this.id = dis.readInt();
+			int num = dis.readByte();
 			// Every entry must be fully consumed before the next one begins. A type code with no
 			// matching branch reads no value bytes, which shifts every entry that follows it.
 			for (int i = 0; i < num; i++)
@@ -244,174 +244,174 @@ namespace com.garnorex.ellicia.master
 		/// </summary>
 		public void readInfo(java.io.DataInputStream dis)
 		{
-			int num = (int)dis.readUnsignedByte();
-			if ((int)MasterBonusStatus.TYPE_ADD_HP == num)
+			int num = dis.readUnsignedByte();
+			if (TYPE_ADD_HP == num)
 			{
-				this.addStatus.hp = (int)dis.readShort();
+				this.addStatus.hp = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_HPR == num)
+			else if (TYPE_ADD_HPR == num)
 			{
-				this.addBattleStatus.hpr = (int)dis.readShort();
+				this.addBattleStatus.hpr = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_SP == num)
+			else if (TYPE_ADD_SP == num)
 			{
-				this.addStatus.sp = (int)dis.readShort();
+				this.addStatus.sp = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_SPR == num)
+			else if (TYPE_ADD_SPR == num)
 			{
-				this.addBattleStatus.spr = (int)dis.readShort();
+				this.addBattleStatus.spr = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_STR == num)
+			else if (TYPE_ADD_STR == num)
 			{
 				// Base-stat additions are stored in one byte, unlike their multipliers, which use
 				// two bytes. Both widths must match the master data layout.
-				this.addBaseStatus.str = (int)dis.readByte();
+				this.addBaseStatus.str = dis.readByte();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_VIT == num)
+			else if (TYPE_ADD_VIT == num)
 			{
-				this.addBaseStatus.vit = (int)dis.readByte();
+				this.addBaseStatus.vit = dis.readByte();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_INT == num)
+			else if (TYPE_ADD_INT == num)
 			{
-				this.addBaseStatus.inte = (int)dis.readByte();
+				this.addBaseStatus.inte = dis.readByte();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_AGI == num)
+			else if (TYPE_ADD_AGI == num)
 			{
-				this.addBaseStatus.agi = (int)dis.readByte();
+				this.addBaseStatus.agi = dis.readByte();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_DEX == num)
+			else if (TYPE_ADD_DEX == num)
 			{
-				this.addBaseStatus.dex = (int)dis.readByte();
+				this.addBaseStatus.dex = dis.readByte();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_LUK == num)
+			else if (TYPE_ADD_LUK == num)
 			{
-				this.addBaseStatus.luk = (int)dis.readByte();
+				this.addBaseStatus.luk = dis.readByte();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_ATK == num)
+			else if (TYPE_ADD_ATK == num)
 			{
-				this.addBattleStatus.atk = (int)dis.readShort();
+				this.addBattleStatus.atk = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_MATK == num)
+			else if (TYPE_ADD_MATK == num)
 			{
-				this.addBattleStatus.matk = (int)dis.readShort();
+				this.addBattleStatus.matk = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_DEF == num)
+			else if (TYPE_ADD_DEF == num)
 			{
-				this.addBattleStatus.def = (int)dis.readShort();
+				this.addBattleStatus.def = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_MDEF == num)
+			else if (TYPE_ADD_MDEF == num)
 			{
-				this.addBattleStatus.mdef = (int)dis.readShort();
+				this.addBattleStatus.mdef = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_ASPD == num)
+			else if (TYPE_ADD_ASPD == num)
 			{
-				this.addBattleStatus.aspd = (int)dis.readShort();
+				this.addBattleStatus.aspd = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_SSPD == num)
+			else if (TYPE_ADD_SSPD == num)
 			{
-				this.addBattleStatus.sspd = (int)dis.readShort();
+				this.addBattleStatus.sspd = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_HIT == num)
+			else if (TYPE_ADD_HIT == num)
 			{
-				this.addBattleStatus.hit = (int)dis.readShort();
+				this.addBattleStatus.hit = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_AVOID == num)
+			else if (TYPE_ADD_AVOID == num)
 			{
-				this.addBattleStatus.avoid = (int)dis.readShort();
+				this.addBattleStatus.avoid = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_CRI == num)
+			else if (TYPE_ADD_CRI == num)
 			{
-				this.addBattleStatus.cri = (int)dis.readShort();
+				this.addBattleStatus.cri = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_FISHING == num)
+			else if (TYPE_ADD_FISHING == num)
 			{
-				this.addBattleStatus.fishing = (int)dis.readShort();
+				this.addBattleStatus.fishing = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_HP == num)
+			else if (TYPE_MULTI_HP == num)
 			{
-				this.multiStatus.hp = (int)dis.readShort();
+				this.multiStatus.hp = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_HPR == num)
+			else if (TYPE_MULTI_HPR == num)
 			{
-				this.multiBattleStatus.hpr = (int)dis.readShort();
+				this.multiBattleStatus.hpr = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_SP == num)
+			else if (TYPE_MULTI_SP == num)
 			{
-				this.multiStatus.sp = (int)dis.readShort();
+				this.multiStatus.sp = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_SPR == num)
+			else if (TYPE_MULTI_SPR == num)
 			{
-				this.multiBattleStatus.spr = (int)dis.readShort();
+				this.multiBattleStatus.spr = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_STR == num)
+			else if (TYPE_MULTI_STR == num)
 			{
 				// Base-stat multipliers use a short because values near MULTI_BASE, such as 1000,
 				// do not fit in a byte.
-				this.multiBaseStatus.str = (int)dis.readShort();
+				this.multiBaseStatus.str = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_VIT == num)
+			else if (TYPE_MULTI_VIT == num)
 			{
-				this.multiBaseStatus.vit = (int)dis.readShort();
+				this.multiBaseStatus.vit = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_INT == num)
+			else if (TYPE_MULTI_INT == num)
 			{
-				this.multiBaseStatus.inte = (int)dis.readShort();
+				this.multiBaseStatus.inte = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_AGI == num)
+			else if (TYPE_MULTI_AGI == num)
 			{
-				this.multiBaseStatus.agi = (int)dis.readShort();
+				this.multiBaseStatus.agi = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_DEX == num)
+			else if (TYPE_MULTI_DEX == num)
 			{
-				this.multiBaseStatus.dex = (int)dis.readShort();
+				this.multiBaseStatus.dex = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_LUK == num)
+			else if (TYPE_MULTI_LUK == num)
 			{
-				this.multiBaseStatus.luk = (int)dis.readShort();
+				this.multiBaseStatus.luk = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_ATK == num)
+			else if (TYPE_MULTI_ATK == num)
 			{
-				this.multiBattleStatus.atk = (int)dis.readShort();
+				this.multiBattleStatus.atk = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_MATK == num)
+			else if (TYPE_MULTI_MATK == num)
 			{
-				this.multiBattleStatus.matk = (int)dis.readShort();
+				this.multiBattleStatus.matk = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_DEF == num)
+			else if (TYPE_MULTI_DEF == num)
 			{
-				this.multiBattleStatus.def = (int)dis.readShort();
+				this.multiBattleStatus.def = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_MDEF == num)
+			else if (TYPE_MULTI_MDEF == num)
 			{
-				this.multiBattleStatus.mdef = (int)dis.readShort();
+				this.multiBattleStatus.mdef = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_ASPD == num)
+			else if (TYPE_MULTI_ASPD == num)
 			{
-				this.multiBattleStatus.aspd = (int)dis.readShort();
+				this.multiBattleStatus.aspd = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_SSPD == num)
+			else if (TYPE_MULTI_SSPD == num)
 			{
-				this.multiBattleStatus.sspd = (int)dis.readShort();
+				this.multiBattleStatus.sspd = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_HIT == num)
+			else if (TYPE_MULTI_HIT == num)
 			{
-				this.multiBattleStatus.hit = (int)dis.readShort();
+				this.multiBattleStatus.hit = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_AVOID == num)
+			else if (TYPE_MULTI_AVOID == num)
 			{
-				this.multiBattleStatus.avoid = (int)dis.readShort();
+				this.multiBattleStatus.avoid = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_CRI == num)
+			else if (TYPE_MULTI_CRI == num)
 			{
-				this.multiBattleStatus.cri = (int)dis.readShort();
+				this.multiBattleStatus.cri = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_MULTI_MOVE_SPEED == num)
+			else if (TYPE_MULTI_MOVE_SPEED == num)
 			{
-				this.multiBattleStatus.moveSpeed = (int)dis.readShort();
+				this.multiBattleStatus.moveSpeed = dis.readShort();
 			}
-			else if ((int)MasterBonusStatus.TYPE_ADD_SPECIAL_BUFF == num)
+			else if (TYPE_ADD_SPECIAL_BUFF == num)
 			{
-				this.addBattleStatus.specialBuff = (int)dis.readShort();
+				this.addBattleStatus.specialBuff = dis.readShort();
 			}
 			else
 			{
@@ -419,35 +419,35 @@ namespace com.garnorex.ellicia.master
 				// means "not this group", so each group's ids must start at 1 for the fall-through
 				// chain to work.
 				int num2 = 0;
-				if ((int)MasterBonusStatus.TYPE_ATTR_LIGHT_ATK == num)
+				if (TYPE_ATTR_LIGHT_ATK == num)
 				{
 					num2 = MasterAttribute.ID_LIGHT;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_DARK_ATK == num)
+				else if (TYPE_ATTR_DARK_ATK == num)
 				{
 					num2 = MasterAttribute.ID_DARK;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_FIRE_ATK == num)
+				else if (TYPE_ATTR_FIRE_ATK == num)
 				{
 					num2 = MasterAttribute.ID_FIRE;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_WATER_ATK == num)
+				else if (TYPE_ATTR_WATER_ATK == num)
 				{
 					num2 = MasterAttribute.ID_WATER;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_WIND_ATK == num)
+				else if (TYPE_ATTR_WIND_ATK == num)
 				{
 					num2 = MasterAttribute.ID_WIND;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_SOIL_ATK == num)
+				else if (TYPE_ATTR_SOIL_ATK == num)
 				{
 					num2 = MasterAttribute.ID_SOIL;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_NON_ATK == num)
+				else if (TYPE_ATTR_NON_ATK == num)
 				{
 					num2 = MasterAttribute.ID_NON;
 				}
-				else if ((int)MasterBonusStatus.TYPE_ATTR_GHOST_ATK == num)
+				else if (TYPE_ATTR_GHOST_ATK == num)
 				{
 					num2 = MasterAttribute.ID_GHOST;
 				}
@@ -460,41 +460,41 @@ namespace com.garnorex.ellicia.master
 					{
 						// The array is sized by ID_NUM, which must be at least the largest id, or
 						// the store below throws IndexOutOfRange.
-						this.attrAtks = new global::System.Int32[(int)MasterAttribute.ID_NUM];
+						this.attrAtks = new global::System.Int32[MasterAttribute.ID_NUM];
 					}
-					this.attrAtks[num2 - 1] = (int)dis.readShort();
+					this.attrAtks[num2 - 1] = dis.readShort();
 				}
 				else
 				{
-					if ((int)MasterBonusStatus.TYPE_ATTR_LIGHT_DEF == num)
+					if (TYPE_ATTR_LIGHT_DEF == num)
 					{
 						num2 = MasterAttribute.ID_LIGHT;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_DARK_DEF == num)
+					else if (TYPE_ATTR_DARK_DEF == num)
 					{
 						num2 = MasterAttribute.ID_DARK;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_FIRE_DEF == num)
+					else if (TYPE_ATTR_FIRE_DEF == num)
 					{
 						num2 = MasterAttribute.ID_FIRE;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_WATER_DEF == num)
+					else if (TYPE_ATTR_WATER_DEF == num)
 					{
 						num2 = MasterAttribute.ID_WATER;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_WIND_DEF == num)
+					else if (TYPE_ATTR_WIND_DEF == num)
 					{
 						num2 = MasterAttribute.ID_WIND;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_SOIL_DEF == num)
+					else if (TYPE_ATTR_SOIL_DEF == num)
 					{
 						num2 = MasterAttribute.ID_SOIL;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_NON_DEF == num)
+					else if (TYPE_ATTR_NON_DEF == num)
 					{
 						num2 = MasterAttribute.ID_NON;
 					}
-					else if ((int)MasterBonusStatus.TYPE_ATTR_GHOST_DEF == num)
+					else if (TYPE_ATTR_GHOST_DEF == num)
 					{
 						num2 = MasterAttribute.ID_GHOST;
 					}
@@ -502,55 +502,55 @@ namespace com.garnorex.ellicia.master
 					{
 						if (this.attrDefs == null)
 						{
-							this.attrDefs = new global::System.Int32[(int)MasterAttribute.ID_NUM];
+							this.attrDefs = new global::System.Int32[MasterAttribute.ID_NUM];
 						}
 						// Same id - 1 indexing as attrAtks. Unlisted attributes stay at 0, which
 						// getStrings skips.
-						this.attrDefs[num2 - 1] = (int)dis.readShort();
+						this.attrDefs[num2 - 1] = dis.readShort();
 					}
 					else
 					{
-						if ((int)MasterBonusStatus.TYPE_RACE_HUMAN_ATK == num)
+						if (TYPE_RACE_HUMAN_ATK == num)
 						{
 							num2 = MasterRace.ID_HUMAN;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_DEVIL_ATK == num)
+						else if (TYPE_RACE_DEVIL_ATK == num)
 						{
 							num2 = MasterRace.ID_DEVIL;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_MAGIC_CREATURE_ATK == num)
+						else if (TYPE_RACE_MAGIC_CREATURE_ATK == num)
 						{
 							num2 = MasterRace.ID_MAGIC_CREATURE;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_ZOMBIE_ATK == num)
+						else if (TYPE_RACE_ZOMBIE_ATK == num)
 						{
 							num2 = MasterRace.ID_ZOMBIE;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_DRAGON_ATK == num)
+						else if (TYPE_RACE_DRAGON_ATK == num)
 						{
 							num2 = MasterRace.ID_DRAGON;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_FISH_ATK == num)
+						else if (TYPE_RACE_FISH_ATK == num)
 						{
 							num2 = MasterRace.ID_FISH;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_INSECT_ATK == num)
+						else if (TYPE_RACE_INSECT_ATK == num)
 						{
 							num2 = MasterRace.ID_INSECT;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_PLANT_ATK == num)
+						else if (TYPE_RACE_PLANT_ATK == num)
 						{
 							num2 = MasterRace.ID_PLANT;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_ANIMAL_ATK == num)
+						else if (TYPE_RACE_ANIMAL_ATK == num)
 						{
 							num2 = MasterRace.ID_ANIMAL;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_SLIME_ATK == num)
+						else if (TYPE_RACE_SLIME_ATK == num)
 						{
 							num2 = MasterRace.ID_SLIME;
 						}
-						else if ((int)MasterBonusStatus.TYPE_RACE_BIRD_ATK == num)
+						else if (TYPE_RACE_BIRD_ATK == num)
 						{
 							num2 = MasterRace.ID_BIRD;
 						}
@@ -558,55 +558,55 @@ namespace com.garnorex.ellicia.master
 						{
 							if (this.raceAtks == null)
 							{
-								this.raceAtks = new global::System.Int32[(int)MasterRace.ID_NUM];
+								this.raceAtks = new global::System.Int32[MasterRace.ID_NUM];
 							}
 							// Race arrays are sized by MasterRace.ID_NUM and indexed by race id -
 							// 1, so getStrings can match index i to MASTER_RACES[i].
-							this.raceAtks[num2 - 1] = (int)dis.readShort();
+							this.raceAtks[num2 - 1] = dis.readShort();
 						}
 						else
 						{
-							if ((int)MasterBonusStatus.TYPE_RACE_HUMAN_DEF == num)
+							if (TYPE_RACE_HUMAN_DEF == num)
 							{
 								num2 = MasterRace.ID_HUMAN;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_DEVIL_DEF == num)
+							else if (TYPE_RACE_DEVIL_DEF == num)
 							{
 								num2 = MasterRace.ID_DEVIL;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_MAGIC_CREATURE_DEF == num)
+							else if (TYPE_RACE_MAGIC_CREATURE_DEF == num)
 							{
 								num2 = MasterRace.ID_MAGIC_CREATURE;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_ZOMBIE_DEF == num)
+							else if (TYPE_RACE_ZOMBIE_DEF == num)
 							{
 								num2 = MasterRace.ID_ZOMBIE;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_DRAGON_DEF == num)
+							else if (TYPE_RACE_DRAGON_DEF == num)
 							{
 								num2 = MasterRace.ID_DRAGON;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_FISH_DEF == num)
+							else if (TYPE_RACE_FISH_DEF == num)
 							{
 								num2 = MasterRace.ID_FISH;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_INSECT_DEF == num)
+							else if (TYPE_RACE_INSECT_DEF == num)
 							{
 								num2 = MasterRace.ID_INSECT;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_PLANT_DEF == num)
+							else if (TYPE_RACE_PLANT_DEF == num)
 							{
 								num2 = MasterRace.ID_PLANT;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_ANIMAL_DEF == num)
+							else if (TYPE_RACE_ANIMAL_DEF == num)
 							{
 								num2 = MasterRace.ID_ANIMAL;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_SLIME_DEF == num)
+							else if (TYPE_RACE_SLIME_DEF == num)
 							{
 								num2 = MasterRace.ID_SLIME;
 							}
-							else if ((int)MasterBonusStatus.TYPE_RACE_BIRD_DEF == num)
+							else if (TYPE_RACE_BIRD_DEF == num)
 							{
 								num2 = MasterRace.ID_BIRD;
 							}
@@ -614,45 +614,45 @@ namespace com.garnorex.ellicia.master
 							{
 								if (this.raceDefs == null)
 								{
-									this.raceDefs = new global::System.Int32[(int)MasterRace.ID_NUM];
+									this.raceDefs = new global::System.Int32[MasterRace.ID_NUM];
 								}
-								this.raceDefs[num2 - 1] = (int)dis.readShort();
+								this.raceDefs[num2 - 1] = dis.readShort();
 							}
 							else
 							{
-								if ((int)MasterBonusStatus.TYPE_BUFF_ICON_RED_RESIST == num)
+								if (TYPE_BUFF_ICON_RED_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_ICON_RED;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_ICON_BLUE_RESIST == num)
+								else if (TYPE_BUFF_ICON_BLUE_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_ICON_BLUE;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_ICON_GRAY_RESIST == num)
+								else if (TYPE_BUFF_ICON_GRAY_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_ICON_GRAY;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_ICON_WHITE_RESIST == num)
+								else if (TYPE_BUFF_ICON_WHITE_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_ICON_WHITE;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_ICON_YELLOW_RESIST == num)
+								else if (TYPE_BUFF_ICON_YELLOW_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_ICON_YELLOW;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_FOG_YELLOW_RESIST == num)
+								else if (TYPE_BUFF_FOG_YELLOW_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_FOG_YELLOW;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_FOG_GRAY_RESIST == num)
+								else if (TYPE_BUFF_FOG_GRAY_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_FOG_GRAY;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_FOG_GREEN_RESIST == num)
+								else if (TYPE_BUFF_FOG_GREEN_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_FOG_GREEN;
 								}
-								else if ((int)MasterBonusStatus.TYPE_BUFF_FOG_AQUA_RESIST == num)
+								else if (TYPE_BUFF_FOG_AQUA_RESIST == num)
 								{
 									num2 = MasterBuff.GROUP_FOG_AQUA;
 								}
@@ -665,9 +665,9 @@ namespace com.garnorex.ellicia.master
 										// Sized by GROUP_NUM. getStrings reads fixed group slots
 										// from this array, so every GROUP_ constant must stay
 										// below GROUP_NUM + 1.
-										this.buffResists = new global::System.Int32[(int)MasterBuff.GROUP_NUM];
+										this.buffResists = new global::System.Int32[MasterBuff.GROUP_NUM];
 									}
-									this.buffResists[num2 - 1] = (int)dis.readShort();
+									this.buffResists[num2 - 1] = dis.readShort();
 								}
 							}
 						}
@@ -707,7 +707,7 @@ namespace com.garnorex.ellicia.master
 				masterBonusStatus.attrAtks = new global::System.Int32[this.attrAtks.Length];
 				for (int i = 0; i < masterBonusStatus.attrAtks.Length; i++)
 				{
-					masterBonusStatus.attrAtks[i] = (int)((float)this.attrAtks[i] * scale);
+					masterBonusStatus.attrAtks[i] = (int)(this.attrAtks[i] * scale);
 				}
 			}
 			if (this.attrDefs != null)
@@ -715,7 +715,7 @@ namespace com.garnorex.ellicia.master
 				masterBonusStatus.attrDefs = new global::System.Int32[this.attrDefs.Length];
 				for (int j = 0; j < masterBonusStatus.attrDefs.Length; j++)
 				{
-					masterBonusStatus.attrDefs[j] = (int)((float)this.attrDefs[j] * scale);
+					masterBonusStatus.attrDefs[j] = (int)(this.attrDefs[j] * scale);
 				}
 			}
 			if (this.raceAtks != null)
@@ -723,7 +723,7 @@ namespace com.garnorex.ellicia.master
 				masterBonusStatus.raceAtks = new global::System.Int32[this.raceAtks.Length];
 				for (int k = 0; k < masterBonusStatus.raceAtks.Length; k++)
 				{
-					masterBonusStatus.raceAtks[k] = (int)((float)this.raceAtks[k] * scale);
+					masterBonusStatus.raceAtks[k] = (int)(this.raceAtks[k] * scale);
 				}
 			}
 			if (this.raceDefs != null)
@@ -731,7 +731,7 @@ namespace com.garnorex.ellicia.master
 				masterBonusStatus.raceDefs = new global::System.Int32[this.raceDefs.Length];
 				for (int l = 0; l < masterBonusStatus.raceDefs.Length; l++)
 				{
-					masterBonusStatus.raceDefs[l] = (int)((float)this.raceDefs[l] * scale);
+					masterBonusStatus.raceDefs[l] = (int)(this.raceDefs[l] * scale);
 				}
 			}
 			if (this.buffResists != null)
@@ -739,7 +739,7 @@ namespace com.garnorex.ellicia.master
 				masterBonusStatus.buffResists = new global::System.Int32[this.buffResists.Length];
 				for (int m = 0; m < masterBonusStatus.buffResists.Length; m++)
 				{
-					masterBonusStatus.buffResists[m] = (int)((float)this.buffResists[m] * scale);
+					masterBonusStatus.buffResists[m] = (int)(this.buffResists[m] * scale);
 				}
 			}
 			return masterBonusStatus;

@@ -157,7 +157,7 @@ namespace com.garnorex.ellicia.master
 		{
 			// Steps record by record, each record taking n + 2 slots. It depends on the table
 			// being well-formed, or the index goes out of range.
-			for (int i = 0; i < ConnectionData.Length; i += (int) ConnectionData[i + 1] + 2)
+			for (int i = 0; i < ConnectionData.Length; i += ConnectionData[i + 1] + 2)
 			{
 				if (ConnectionData[i] == targetID)
 				{

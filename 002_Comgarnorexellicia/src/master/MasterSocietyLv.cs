@@ -14,8 +14,8 @@ namespace com.garnorex.ellicia.master
 		public void read(DataInputStream dis)
 		{
 			lvId = dis.readInt();
-			lv = (sbyte) dis.readByte();
-			neededExp = (long) dis.readLong();
+			lv = dis.readByte();
+			neededExp = dis.readLong();
 		}
 	}
 }

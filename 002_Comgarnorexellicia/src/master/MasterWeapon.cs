@@ -33,7 +33,7 @@ namespace com.garnorex.ellicia.master
 			// The motion table is read inline, so its layout must come right after the two flags.
 			motionTable = new MasterWeaponMotion();
 			motionTable.read(dis);
-			hitEffects = new MasterHitEffect[(int) dis.readByte()];
+			hitEffects = new MasterHitEffect[(dis.readByte())];
 			for (int i = 0; i < hitEffects.Length; i++)
 			{
 				hitEffects[i] = new MasterHitEffect();

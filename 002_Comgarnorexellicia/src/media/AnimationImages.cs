@@ -64,7 +64,7 @@ namespace com.garnorex.ellicia.media
 		{
 			this.drawImageMax = num;
 			// Timer starts at the full length, as if already at the end.
-			this.drawImageTimer = (long)(num * 100);
+			this.drawImageTimer = num * 100;
 			this.wNum = wNum;
 			this.sizeW = sizeW;
 			this.sizeH = sizeH;
@@ -75,7 +75,7 @@ namespace com.garnorex.ellicia.media
 		{
 			this.drawImageTimer += Ellicia.gameThread.elapseTime;
 			// At most one frame advances per call even after a long elapsed time.
-			if (this.drawImageTimer > (long)(this.drawImageNum * 100))
+			if (this.drawImageTimer > this.drawImageNum * 100)
 			{
 				this.drawImageNum++;
 			}
@@ -91,7 +91,7 @@ namespace com.garnorex.ellicia.media
 		public bool prevImage()
 		{
 			this.drawImageTimer += Ellicia.gameThread.elapseTime;
-			if (this.drawImageTimer < (long)(this.drawImageNum * 100))
+			if (this.drawImageTimer < this.drawImageNum * 100)
 			{
 				this.drawImageNum--;
 			}
@@ -99,7 +99,7 @@ namespace com.garnorex.ellicia.media
 			{
 				// Wraps to the last frame.
 				this.drawImageNum = this.drawImageMax - 1;
-				this.drawImageTimer = (long)(this.drawImageMax * 100);
+				this.drawImageTimer = this.drawImageMax * 100;
 				return true;
 			}
 			return false;

@@ -69,7 +69,7 @@ namespace com.garnorex.ellicia.media
 			try
 			{
 				// Configured volume is in tenths: setting 7 gives 0.7.
-				float volume = (float)Configuration.getValue(Configuration.ID_VOLUME_BGM) / 10f;
+				float volume = Configuration.getValue(Configuration.ID_VOLUME_BGM) / 10f;
 				AudioManager.PlayBGM(this.id.intValue());
 				AudioManager.SetBGMVolume(volume);
 			}

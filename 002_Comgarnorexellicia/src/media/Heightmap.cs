@@ -105,16 +105,16 @@ namespace com.garnorex.ellicia.media
 		/// </summary>
 		private int readInt(InputStream in0)
 		{
-			int num = 255 & (int)in0.read();
-			num += (255 & (int)in0.read()) << 8;
-			num += (255 & (int)in0.read()) << 16;
-			return num + ((255 & (int)in0.read()) << 24);
+			int num = 255 & in0.read();
+			num += (255 & in0.read()) << 8;
+			num += (255 & in0.read()) << 16;
+			return num + ((255 & in0.read()) << 24);
 		}
 
 		private int readShort(InputStream in0)
 		{
-			int num = 255 & (int)in0.read();
-			return num + ((255 & (int)in0.read()) << 8);
+			int num = 255 & in0.read();
+			return num + ((255 & in0.read()) << 8);
 		}
 
 		public float getHeight(int x, int z)
@@ -123,7 +123,7 @@ namespace com.garnorex.ellicia.media
 			{
 				// Out-of-range cells return the maximum height value, which callers treat as no
 				// data.
-				return 255f * FieldConfig.HEIGHTMAP_ACCURACY - (float)(this.pixels[x + z * this.width] & 255) * FieldConfig.HEIGHTMAP_ACCURACY;
+				return 255f * FieldConfig.HEIGHTMAP_ACCURACY - (this.pixels[x + z * this.width] & 255) * FieldConfig.HEIGHTMAP_ACCURACY;
 			}
 			return 255f * FieldConfig.HEIGHTMAP_ACCURACY;
 		}
@@ -149,8 +149,8 @@ namespace com.garnorex.ellicia.media
 					// baseHeight.
 					if (255f * FieldConfig.HEIGHTMAP_ACCURACY != num7 && 0f != num7 && num8 < ignoreDist && num8 > -ignoreDist)
 					{
-						float num9 = x - (float)num5;
-						float num10 = z - (float)num6;
+						float num9 = x - num5;
+						float num10 = z - num6;
 						float num11 = num9 * num9 + num10 * num10;
 						// Sitting on a sample returns it directly, avoiding a division by near
 						// zero.

@@ -19,7 +19,7 @@ namespace com.garnorex.ellicia.media
 
 		public static Image createImage(string path)
 		{
-			return createImage(path, (InputStream) null);
+			return createImage(path, null);
 		}
 
 		public static Image createImage(InputStream @is)

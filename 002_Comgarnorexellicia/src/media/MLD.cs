@@ -53,7 +53,7 @@ namespace com.garnorex.ellicia.media
 			audioPresenter.setAttribute(1, volume);
 
 			// Maps the 0..100 scale to 0.0..1.0, so 50 becomes 0.5.
-			AudioManager.SetBGMVolume((float) volume / (float) 100);
+			AudioManager.SetBGMVolume(volume / (float) 100);
 		}
 
 		public RefMediaSound refMediaSound;

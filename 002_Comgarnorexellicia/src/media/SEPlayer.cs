@@ -33,7 +33,7 @@ namespace com.garnorex.ellicia.media
 
 			try
 			{
-				float adjustVol = (float) Configuration.getValue(Configuration.ID_VOLUME_SE) / (float) 10;
+				float adjustVol = Configuration.getValue(Configuration.ID_VOLUME_SE) / (float) 10;
 
 				AudioManager.PlaySE(id.intValue(), adjustVol);
 			}

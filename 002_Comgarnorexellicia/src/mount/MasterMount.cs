@@ -48,27 +48,27 @@ namespace com.garnorex.ellicia.mount
 			this.itemId = dis.readInt();
 			this.speedMultiply = dis.readFloat();
 			this.scale = dis.readFloat();
-			this.jointId = (int)dis.readByte();
+			this.jointId = dis.readByte();
 			this.masterCastingId = dis.readInt();
 			this.castTime = dis.readInt();
 			this.delay = dis.readFloat();
-			this.constraintLevel = (int)dis.readByte();
+			this.constraintLevel = dis.readByte();
 			// The stream carries exactly one required skill per mount.
 			this.necessarySkills = new MountNecessarySkill[1];
 			this.necessarySkills[0] = new MountNecessarySkill();
 			this.necessarySkills[0].id = dis.readInt();
-			this.necessarySkills[0].level = (int)dis.readByte();
+			this.necessarySkills[0].level = dis.readByte();
 			this.traceId = new Integer(dis.readInt());
 			this.mbacId = new Integer(dis.readInt());
 			// Texture count is a signed byte.
-			this.textureIds = new Integer[(int)dis.readByte()];
+			this.textureIds = new Integer[(dis.readByte())];
 			for (int i = 0; i < this.textureIds.Length; i++)
 			{
 				this.textureIds[i] = new Integer(dis.readInt());
 			}
 			this.motionId = new Integer(dis.readInt());
-			this.motionWait = (int)dis.readByte();
-			this.motionRun = (int)dis.readByte();
+			this.motionWait = dis.readByte();
+			this.motionRun = dis.readByte();
 		}
 	}
 }

@@ -143,7 +143,7 @@ namespace com.garnorex.ellicia.network
 
 		public bool isExists(GameServerProtocol protocol)
 		{
-			return this.isExists((int)protocol.category, (int)protocol.command);
+			return this.isExists(protocol.category, protocol.command);
 		}
 		/// <summary>
 		/// Looks only in the queue that add() would fill while connecting: reserve during a
@@ -235,8 +235,8 @@ namespace com.garnorex.ellicia.network
 		/// </summary>
 		private bool callPurser(DataInputStream dis)
 		{
-			int num = (int)dis.readShort();
-			int num2 = (int)dis.readShort();
+			int num = dis.readShort();
+			int num2 = dis.readShort();
 			if (6 == num)
 			{
 				if (9 == num2)
@@ -342,7 +342,7 @@ namespace com.garnorex.ellicia.network
 					{
 						break;
 					}
-					if (this.periodicProtocols[i].isSet() && !this.isCurrentExists((int)this.periodicProtocols[i].category, (int)this.periodicProtocols[i].command))
+					if (this.periodicProtocols[i].isSet() && !this.isCurrentExists(periodicProtocols[i].category, periodicProtocols[i].command))
 					{
 						this.periodicProtocols[i].setSendData();
 						this.addCurrent(this.periodicProtocols[i]);

@@ -296,16 +296,16 @@ namespace com.garnorex.ellicia.network
         /// </summary>
         public virtual void setRequestHeader(DataOutputStream dos)
         {
-            dos.writeShort((int)this.category);
-            dos.writeShort((int)this.command);
+            dos.writeShort(category);
+            dos.writeShort(command);
         }
         /// <summary>
         /// Consumes the 4-byte reply header without checking it against category or command.
         /// </summary>
         public virtual void getResponseHeader(DataInputStream dis)
         {
-            int num = (int)dis.readShort();
-            int num2 = (int)dis.readShort();
+            int num = dis.readShort();
+            int num2 = dis.readShort();
         }
     }
 }

@@ -436,7 +436,7 @@ namespace com.garnorex.ellicia.network
 				bdos.flush();
 				if (con == null)
 				{
-					con = (SocketConnection) javax.microedition.io.Connector.open(URL);
+					con = javax.microedition.io.Connector.open(URL);
 					con.openRemotePort();
 					con.connect();
 				}

@@ -48,7 +48,7 @@ namespace com.garnorex.ellicia.network
 
 			foreach (String stringKey in hashTable.Keys)
 			{
-				string k = (string) stringKey;
+				string k = stringKey;
 				RefBase r = (RefBase)container.get(k);
 				if (r.isDispose)
 				{
@@ -108,7 +108,7 @@ namespace com.garnorex.ellicia.network
 				System.Collections.Hashtable hashTableSub = containerSub.getCsHashTable();
 				foreach (String stringKey in hashTableSub.Keys)
 				{
-					string k = (string) stringKey;
+					string k = stringKey;
 					RefBase r = (RefBase) containerSub.get(k);
 					container.put(k, r);
 				}

@@ -36,7 +36,7 @@ namespace com.garnorex.ellicia.network
 			java.io.InputStream inputStream = null;
 			try
 			{
-				connection = (HttpConnection) javax.microedition.io.Connector.open(url, 0, true);
+				connection = javax.microedition.io.Connector.open(url, 0, true);
 				connection.setRequestMethod(1);
 				connection.connect();
 
@@ -107,7 +107,7 @@ namespace com.garnorex.ellicia.network
 			java.io.InputStream inputStream = null;
 			try
 			{
-				connection = (HttpConnection) javax.microedition.io.Connector.open(url, 0, true);
+				connection = javax.microedition.io.Connector.open(url, 0, true);
 				connection.setRequestMethod(1);
 				connection.connect();
 				long length = connection.getLength();

@@ -23,7 +23,7 @@ namespace com.garnorex.ellicia.script
         {
             // The type byte comes first; type 5 stores the operator code in _int, and unknown
             // types read nothing more.
-            this.type = (int)dis.readByte();
+            this.type = dis.readByte();
             int num = this.type;
             if (num != 1)
             {
@@ -37,7 +37,7 @@ namespace com.garnorex.ellicia.script
                             {
                                 return;
                             }
-                            this._int = (int)dis.readByte();
+                            this._int = dis.readByte();
                         }
                         else
                         {

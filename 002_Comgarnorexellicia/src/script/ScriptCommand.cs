@@ -52,37 +52,37 @@ namespace com.garnorex.ellicia.script
             {
                 // Int and float assignments share one command type; the tag tells them apart.
                 case 1:
-                    com = new ScriptCommandSet(script, (int)b);
+                    com = new ScriptCommandSet(script, b);
                     break;
                 case 2:
-                    com = new ScriptCommandSet(script, (int)b);
+                    com = new ScriptCommandSet(script, b);
                     break;
                 case 3:
-                    com = new ScriptCommandSetString(script, (int)b);
+                    com = new ScriptCommandSetString(script, b);
                     break;
                 case 4:
-                    com = new ScriptCommandGetReturn(script, (int)b);
+                    com = new ScriptCommandGetReturn(script, b);
                     break;
                 case 5:
-                    com = new ScriptCommandIf(script, (int)b);
+                    com = new ScriptCommandIf(script, b);
                     break;
                 case 6:
-                    com = new ScriptCommandElse(script, (int)b);
+                    com = new ScriptCommandElse(script, b);
                     break;
                 case 7:
-                    com = new ScriptCommandEndIf(script, (int)b);
+                    com = new ScriptCommandEndIf(script, b);
                     break;
                 case 8:
-                    com = new ScriptCommandLabel(script, (int)b);
+                    com = new ScriptCommandLabel(script, b);
                     break;
                 case 9:
-                    com = new ScriptCommandGoto(script, (int)b);
+                    com = new ScriptCommandGoto(script, b);
                     break;
                 case 10:
-                    com = new ScriptCommandEllicia(script, (int)b);
+                    com = new ScriptCommandEllicia(script, b);
                     break;
                 case 11:
-                    com = new ScriptCommandEndScript(script, (int)b);
+                    com = new ScriptCommandEndScript(script, b);
                     break;
             }
             // A tag outside 1 to 11 leaves com null and throws here.

@@ -1203,7 +1203,7 @@ namespace com.garnorex.ellicia.script
 		/// <summary>プレイヤーの性別を取得する</summary>
 		private void  getPlayerSex()
 		{
-			this.script.returnData.set((int) FieldData.ACCOUNT_PLAYER.sex);
+			this.script.returnData.set(FieldData.ACCOUNT_PLAYER.sex);
 		}
 		
 		/// <summary>プレイヤーのジョブIDを取得する</summary>

@@ -25,7 +25,7 @@ namespace com.garnorex.ellicia.script
 			try
 			{
 				sbyte b = dis.readByte();
-				this.members = new int[(int)b];
+				this.members = new int[b];
 			}
 			catch (System.Exception)
 			{

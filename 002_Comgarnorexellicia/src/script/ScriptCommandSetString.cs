@@ -25,7 +25,7 @@ namespace com.garnorex.ellicia.script
 	    public override void read(DataInputStream dis)
 		{
 			this.answer = dis.readInt();
-			this.members = new int[(int)dis.readByte()];
+			this.members = new int[(dis.readByte())];
 			for (int i = 0; i < this.members.Length; i++)
 			{
 				this.members[i] = dis.readInt();

@@ -16,9 +16,9 @@ namespace com.garnorex.ellicia.util
     {
       if (isCri)
         def /= 2;
-      float num = (float) (def + 200);
+      float num = def + 200;
       float f1 = 200f / num;
-      float f2 = f1 * (float) atk - (float) vit * 0.6f;
+      float f2 = f1 * atk - vit * 0.6f;
       return (int) -f2;
     }
 
@@ -26,9 +26,9 @@ namespace com.garnorex.ellicia.util
     {
       if (isCri)
         mdef /= 2;
-      float num = (float) (mdef + 200);
+      float num = mdef + 200;
       float f1 = 200f / num;
-      float f2 = f1 * (float) matk - (float) inte * 0.6f;
+      float f2 = f1 * matk - inte * 0.6f;
       return (int) -f2;
     }
 
@@ -69,7 +69,7 @@ namespace com.garnorex.ellicia.util
         num = 1.01f;
         num += random.nextFloat() % 0.02f;
       }
-      return (int) ((float) damage * num);
+      return (int) (damage * num);
     }
 
     /// <summary>
@@ -116,7 +116,7 @@ namespace com.garnorex.ellicia.util
       if (isHQ)
         num1 = num1 * 110 / 100;
       if (0 < upgrade)
-        return (int) ((float) num1 * (1f + 0.01f * (float) upgrade) + (float) (upgrade * upgrade) / 5f * (0.8f + 0.2f * (float) itemLv) + (float) upgrade);
+        return (int) (num1 * (1f + 0.01f * upgrade) + upgrade * upgrade / 5f * (0.8f + 0.2f * itemLv) + upgrade);
       return num1;
     }
   }

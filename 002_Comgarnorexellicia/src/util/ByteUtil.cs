@@ -10,8 +10,8 @@ namespace com.garnorex.ellicia.util
     {
         public static sbyte[] loadBytes(string path)
         {
-            java.io.InputStream input = (java.io.InputStream)null;
-            sbyte[] numArray1 = (sbyte[])null;
+            java.io.InputStream input = null;
+            sbyte[] numArray1 = null;
             try
             {
                 input = LocalResourceManager.load(path);
@@ -19,12 +19,12 @@ namespace com.garnorex.ellicia.util
                 numArray1 = new sbyte[input.available()];
                 input.read(ref numArray1);
                 input.close();
-                input = (java.io.InputStream)null;
+                input = null;
             }
             catch (Exception ex)
             {
                 ExMethod.printStackTrace(ex);
-                numArray1 = (sbyte[])null;
+                numArray1 = null;
             }
             finally
             {
@@ -36,9 +36,9 @@ namespace com.garnorex.ellicia.util
                 catch (Exception ex)
                 {
                     ExMethod.printStackTrace(ex);
-                    numArray1 = (sbyte[])null;
+                    numArray1 = null;
                 }
-                input = (java.io.InputStream)null;
+                input = null;
                 Tools_common.SystemGCCollect();
             }
             return numArray1;
@@ -49,7 +49,7 @@ namespace com.garnorex.ellicia.util
         /// </summary>
         public static int intTo1Byte(int value)
         {
-            return value & (int)byte.MaxValue;
+            return value & byte.MaxValue;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace com.garnorex.ellicia.util
         /// </summary>
         public static int intTo2Byte(int value)
         {
-            return value & (int)ushort.MaxValue;
+            return value & ushort.MaxValue;
         }
     }
 }

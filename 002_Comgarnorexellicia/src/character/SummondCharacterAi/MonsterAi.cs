@@ -16,20 +16,20 @@ namespace com.garnorex.ellicia.character.SummondCharacterAi
       Vector3D vector = VectorUtil.vector3D;
       VectorUtil.sub(vector, target.position, client.position);
       client.degree = VectorUtil.get2DDegree(vector);
-      if ((double) (int) client.master.attackRange < (double) VectorUtil.get3DLength(vector))
+      if ((int)client.master.attackRange < (double) VectorUtil.get3DLength(vector))
       {
         client.isMove = true;
         vector.normalize();
-        if ((int) client.condition == 2)
-          VectorUtil.multi(vector, (float) client.master.battleMoveSpeed * client.changeStatus.moveSpeedScale * Ellicia.gameThread.elapseTimeBySec);
+        if (client.condition == 2)
+          VectorUtil.multi(vector, client.master.battleMoveSpeed * client.changeStatus.moveSpeedScale * Ellicia.gameThread.elapseTimeBySec);
         else
-          VectorUtil.multi(vector, (float) client.master.fieldMoveSpeed * client.changeStatus.moveSpeedScale * Ellicia.gameThread.elapseTimeBySec);
+          VectorUtil.multi(vector, client.master.fieldMoveSpeed * client.changeStatus.moveSpeedScale * Ellicia.gameThread.elapseTimeBySec);
         client.position.setX(client.position.getX() + vector.getX());
         client.position.setZ(client.position.getZ() + vector.getZ());
         // Y snaps to the cell height; 0 or max height are not ground, so the monster is hidden
         // there.
         client.position.setY(hmap.getHeight((int) client.position.getX(), (int) client.position.getZ()));
-        if ((double) client.position.getY() > 0.0 && (double) client.position.getY() < (double) byte.MaxValue * (double) FieldConfig.HEIGHTMAP_ACCURACY)
+        if ((double) client.position.getY() > 0.0 && (double) client.position.getY() < byte.MaxValue * (double) FieldConfig.HEIGHTMAP_ACCURACY)
           client.isVisible = true;
         else
           client.isVisible = false;

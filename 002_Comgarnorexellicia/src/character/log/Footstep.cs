@@ -33,7 +33,7 @@ namespace com.garnorex.ellicia.character.log
 			y = dis.readFloat();
 			z = dis.readFloat();
 			// The heading is sent as a short, so degree only ever holds whole numbers.
-			degree = (float)dis.readShort();
+			degree = dis.readShort();
 			// Only a byte of exactly 1 marks a warp; any other value is a normal step.
 			if (1 == dis.readByte()) {
 				isWarp = true;
@@ -50,7 +50,7 @@ namespace com.garnorex.ellicia.character.log
 			x = dis.readFloat();
 			y = dis.readFloat();
 			z = dis.readFloat();
-			degree = (float)dis.readShort();
+			degree = dis.readShort();
 			isWarp = true;
 		}
 

@@ -32,7 +32,7 @@ namespace com.garnorex.ellicia.framework.job
 		public bool onExecute(GameThread gt)
 		{
 			// Channels are 0–255 scaled to 0–1; for example 255 becomes 1.0.
-			OpenTK.Graphics.ES11.GL.ClearColor((float)r / 255.0f, (float)g / 255.0f, (float)b / 255.0f, 1.0f);
+			OpenTK.Graphics.ES11.GL.ClearColor(r / 255.0f, g / 255.0f, b / 255.0f, 1.0f);
 			OpenTK.Graphics.ES11.GL.Clear(OpenTK.Graphics.ES11.ClearBufferMask.ColorBufferBit | OpenTK.Graphics.ES11.ClearBufferMask.DepthBufferBit);
 			return true;
 		}

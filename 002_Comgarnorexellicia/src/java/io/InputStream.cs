@@ -156,8 +156,8 @@ namespace java.io
 
 		public virtual int readUnsignedByte()
 		{
-			int value = (byte)(m_buff[m_index++]);
-			return (int)value;
+			int value = m_buff[m_index++];
+			return value;
 		}
 
 		public int getLength() { return m_length; }

@@ -16,9 +16,9 @@ namespace com.garnorex.ellicia.master.world
 		public void read(java.io.DataInputStream dis)
 		{
 			// Each of these three fields is read as a single signed byte.
-			num = (sbyte) dis.readByte();
-			state = (sbyte) dis.readByte();
-			countPartyMember = (sbyte) dis.readByte();
+			num = dis.readByte();
+			state = dis.readByte();
+			countPartyMember = dis.readByte();
 		}
 	}
 }

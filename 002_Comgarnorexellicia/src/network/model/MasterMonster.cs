@@ -107,11 +107,11 @@ namespace com.garnorex.ellicia.network.model
 			this.sex = dis.readByte();
 			if (monsterFlag)
 			{
-				this.level = (int)dis.readShort();
+				this.level = dis.readShort();
 			}
 			else
 			{
-				this.level = (int)dis.readByte();
+				this.level = dis.readByte();
 			}
 			this.hp = dis.readInt();
 			this.sp = dis.readInt();
@@ -126,7 +126,7 @@ namespace com.garnorex.ellicia.network.model
 			this.equipmentId = dis.readInt();
 			this.battleStatus = new BattleStatus(BattleStatus.TYPE_ADD);
 			this.battleStatus.read(dis);
-			this.sizeType = (int)dis.readByte();
+			this.sizeType = dis.readByte();
 			this.activeType = dis.readByte();
 			this.activeRange = dis.readFloat();
 			this.attackRange = dis.readFloat();
@@ -140,7 +140,7 @@ namespace com.garnorex.ellicia.network.model
 					this.minionAdditionalData.damageReceiveRate = this.sp;
 					// readByte is signed, so a count above 127 comes out negative and the array
 					// allocation throws.
-					int num = (int)dis.readByte();
+					int num = dis.readByte();
 					this.minionAdditionalData.skillNum = num;
 					this.minionAdditionalData.skillId = new int[num];
 					this.minionAdditionalData.skillProbability = new int[num];
@@ -151,7 +151,7 @@ namespace com.garnorex.ellicia.network.model
 						this.minionAdditionalData.skillProbability[i] = dis.readInt();
 						// Each skill entry is four bytes id, four bytes probability, one byte HP
 						// rate, in that order.
-						this.minionAdditionalData.skillHPRate[i] = (int)dis.readByte();
+						this.minionAdditionalData.skillHPRate[i] = dis.readByte();
 					}
 				}
 				// Both scores are always read for monsters even when zero; nonzero values are only
@@ -180,10 +180,10 @@ namespace com.garnorex.ellicia.network.model
 			{
 				this.scriptFile = null;
 			}
-			this.deadMotionWait = (int)dis.readByte();
+			this.deadMotionWait = dis.readByte();
 			// Hit effect count is a signed byte; the mbac and texture counts below are four-byte
 			// ints.
-			this.hitEffects = new MasterHitEffect[(int)dis.readByte()];
+			this.hitEffects = new MasterHitEffect[(dis.readByte())];
 			for (int j = 0; j < this.hitEffects.Length; j++)
 			{
 				this.hitEffects[j] = new MasterHitEffect();

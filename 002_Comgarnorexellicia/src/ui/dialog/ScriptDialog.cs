@@ -589,7 +589,7 @@ namespace com.garnorex.ellicia.ui.dialog
 														}
 														else
 														{
-															this.script.returnData.set((int)this.script.itemUpgradeDialog.playerItemUpgrade.failureType);
+															this.script.returnData.set(script.itemUpgradeDialog.playerItemUpgrade.failureType);
 														}
 														this.script.itemUpgradeDialog = null;
 														this.execute();
@@ -804,7 +804,7 @@ namespace com.garnorex.ellicia.ui.dialog
 																							}
 																							else
 																							{
-																								this.script.returnData.set((int)this.script.itemSlotReleaseDialog.playerSphereSlotRelease.failureType);
+																								this.script.returnData.set(script.itemSlotReleaseDialog.playerSphereSlotRelease.failureType);
 																							}
 																							this.script.itemSlotReleaseDialog = null;
 																							this.execute();

@@ -78,8 +78,8 @@ namespace com.garnorex.ellicia.ui.@field
             // defaultScale is image pixels per field unit. The fit scale is the smaller of the two
             // axis ratios, so the whole field fits. Example: a 94x74 area and a 200x100 image at
             // defaultScale 2 give a 100x50 field; 94/100 = 0.94 and 74/50 = 1.48, so 0.94 is kept.
-            this.miniMapDefaultScale = (float)this.miniMapDrawAreaMaxW / ((float)this.imgMiniMap.getWidth() / this.defaultScale);
-            float num = (float)this.miniMapDrawAreaMaxH / ((float)this.imgMiniMap.getHeight() / this.defaultScale);
+            this.miniMapDefaultScale = miniMapDrawAreaMaxW / (this.imgMiniMap.getWidth() / this.defaultScale);
+            float num = miniMapDrawAreaMaxH / (this.imgMiniMap.getHeight() / this.defaultScale);
             if (this.miniMapDefaultScale > num)
             {
                 this.miniMapDefaultScale = num;
@@ -131,21 +131,21 @@ namespace com.garnorex.ellicia.ui.@field
                 this.miniMapScale = 1f;
                 // Near view draws at 1 screen pixel per field unit, so the window is the inner
                 // frame size, shrunk to the field size when the field is smaller on an axis.
-                this.miniMapDrawW = ((((float)this.miniMapDrawAreaMaxW < (float)this.imgMiniMap.getWidth() / this.defaultScale) ? this.miniMapDrawAreaMaxW : ((int)((float)this.imgMiniMap.getWidth() / this.defaultScale))));
-                this.miniMapDrawH = ((((float)this.miniMapDrawAreaMaxH < (float)this.imgMiniMap.getHeight() / this.defaultScale) ? this.miniMapDrawAreaMaxH : ((int)((float)this.imgMiniMap.getHeight() / this.defaultScale))));
+                this.miniMapDrawW = (((miniMapDrawAreaMaxW < this.imgMiniMap.getWidth() / this.defaultScale) ? this.miniMapDrawAreaMaxW : ((int)(this.imgMiniMap.getWidth() / this.defaultScale))));
+                this.miniMapDrawH = (((miniMapDrawAreaMaxH < this.imgMiniMap.getHeight() / this.defaultScale) ? this.miniMapDrawAreaMaxH : ((int)(this.imgMiniMap.getHeight() / this.defaultScale))));
             }
             else
             {
                 // Far view shows the whole field scaled to fit, so the window is the full field
                 // and the scale comes from create().
                 this.miniMapScale = this.miniMapDefaultScale;
-                this.miniMapDrawW = (int)((float)this.imgMiniMap.getWidth() / this.defaultScale);
-                this.miniMapDrawH = (int)((float)this.imgMiniMap.getHeight() / this.defaultScale);
+                this.miniMapDrawW = (int)(this.imgMiniMap.getWidth() / this.defaultScale);
+                this.miniMapDrawH = (int)(this.imgMiniMap.getHeight() / this.defaultScale);
             }
             // Centre the drawn map inside the frame. With a 94x74 area and a 94x47 map, drawAreaY
             // = (74 - 47) / 2 = 13 and drawAreaX = 0.
-            this.miniMapDrawAreaW = (int)((float)this.miniMapDrawW * this.miniMapScale);
-            this.miniMapDrawAreaH = (int)((float)this.miniMapDrawH * this.miniMapScale);
+            this.miniMapDrawAreaW = (int)(miniMapDrawW * this.miniMapScale);
+            this.miniMapDrawAreaH = (int)(miniMapDrawH * this.miniMapScale);
             this.miniMapDrawAreaX = (this.miniMapDrawAreaMaxW - this.miniMapDrawAreaW) / 2;
             this.miniMapDrawAreaY = (this.miniMapDrawAreaMaxH - this.miniMapDrawAreaH) / 2;
         }
@@ -250,28 +250,28 @@ namespace com.garnorex.ellicia.ui.@field
 				{
 					// Centre the window on the player, then clamp it to the field, so the player
 					// cursor leaves the centre near the map edges.
-					this.miniMapDrawX = (int)(x - (float)(this.miniMapDrawW / 2));
-					this.miniMapDrawY = (int)(num - (float)(this.miniMapDrawH / 2));
+					this.miniMapDrawX = (int)(x - this.miniMapDrawW / 2);
+					this.miniMapDrawY = (int)(num - this.miniMapDrawH / 2);
 					if (this.miniMapDrawX < 0)
 					{
 						this.miniMapDrawX = 0;
 					}
-					else if ((float)this.miniMapDrawX > (float)this.imgMiniMap.getWidth() / this.defaultScale - (float)this.miniMapDrawW)
+					else if (miniMapDrawX > this.imgMiniMap.getWidth() / this.defaultScale - miniMapDrawW)
 					{
-						this.miniMapDrawX = (int)((float)this.imgMiniMap.getWidth() / this.defaultScale) - this.miniMapDrawW;
+						this.miniMapDrawX = (int)(this.imgMiniMap.getWidth() / this.defaultScale) - this.miniMapDrawW;
 					}
 					if (this.miniMapDrawY < 0)
 					{
 						this.miniMapDrawY = 0;
 					}
-					else if ((float)this.miniMapDrawY > (float)this.imgMiniMap.getHeight() / this.defaultScale - (float)this.miniMapDrawH)
+					else if (miniMapDrawY > this.imgMiniMap.getHeight() / this.defaultScale - miniMapDrawH)
 					{
-						this.miniMapDrawY = (int)((float)this.imgMiniMap.getHeight() / this.defaultScale) - this.miniMapDrawH;
+						this.miniMapDrawY = (int)(this.imgMiniMap.getHeight() / this.defaultScale) - this.miniMapDrawH;
 					}
 					// In near view, cursor positions are offsets into the window in field units.
 					// They equal screen pixels only because the near scale is 1.
-					this.cursorX = (int)(x - (float)this.miniMapDrawX);
-					this.cursorY = (int)(num - (float)this.miniMapDrawY);
+					this.cursorX = (int)(x - miniMapDrawX);
+					this.cursorY = (int)(num - miniMapDrawY);
 				}
 				else
 				{
@@ -320,7 +320,7 @@ namespace com.garnorex.ellicia.ui.@field
 				g.fillRect(MiniMap.MAP_FRAME_DISTANCE, MiniMap.MAP_FRAME_DISTANCE, this.miniMapDrawAreaMaxW, this.miniMapDrawAreaMaxH);
 				// Source rectangle is the window converted from field units to image pixels (times
 				// defaultScale). Destination is the centred draw area inside the 3-pixel border.
-				g.drawScaledImage(this.imgMiniMap, this.miniMapDrawAreaX + MiniMap.MAP_FRAME_DISTANCE, this.miniMapDrawAreaY + MiniMap.MAP_FRAME_DISTANCE, this.miniMapDrawAreaW, this.miniMapDrawAreaH, (int)((float)this.miniMapDrawX * this.defaultScale), (int)((float)this.miniMapDrawY * this.defaultScale), (int)((float)this.miniMapDrawW * this.defaultScale), (int)((float)this.miniMapDrawH * this.defaultScale));
+				g.drawScaledImage(this.imgMiniMap, this.miniMapDrawAreaX + MiniMap.MAP_FRAME_DISTANCE, this.miniMapDrawAreaY + MiniMap.MAP_FRAME_DISTANCE, this.miniMapDrawAreaW, this.miniMapDrawAreaH, (int)(miniMapDrawX * this.defaultScale), (int)(miniMapDrawY * this.defaultScale), (int)(miniMapDrawW * this.defaultScale), (int)(miniMapDrawH * this.defaultScale));
 				if (this.eventIcons != null)
 				{
 					for (int i = 0; i < this.eventIcons.Length; i++)
@@ -338,8 +338,8 @@ namespace com.garnorex.ellicia.ui.@field
 							}
 							else
 							{
-								num = (int)((float)this.eventX[i] * this.miniMapScale);
-								num2 = (int)((float)this.eventY[i] * this.miniMapScale);
+								num = (int)(this.eventX[i] * this.miniMapScale);
+								num2 = (int)(this.eventY[i] * this.miniMapScale);
 							}
 							int num3 = this.miniMapDrawAreaX + num - this.eventIcons[i].getWidth() / 2 + MiniMap.MAP_FRAME_DISTANCE;
 							int num4 = this.miniMapDrawAreaY + num2 - this.eventIcons[i].getHeight() / 2 + MiniMap.MAP_FRAME_DISTANCE;
@@ -379,8 +379,8 @@ namespace com.garnorex.ellicia.ui.@field
                                     }
                                     else
                                     {
-                                        num5 = (int)((float)num5 * this.miniMapScale);
-                                        num6 = (int)((float)num6 * this.miniMapScale);
+                                        num5 = (int)(num5 * this.miniMapScale);
+                                        num6 = (int)(num6 * this.miniMapScale);
                                     }
                                     num5 += this.miniMapDrawAreaX + MiniMap.MAP_FRAME_DISTANCE;
                                     num6 += this.miniMapDrawAreaY + MiniMap.MAP_FRAME_DISTANCE;
@@ -419,8 +419,8 @@ namespace com.garnorex.ellicia.ui.@field
                                     }
                                     else
                                     {
-                                        num7 = (int)((float)num7 * this.miniMapScale);
-                                        num8 = (int)((float)num8 * this.miniMapScale);
+                                        num7 = (int)(num7 * this.miniMapScale);
+                                        num8 = (int)(num8 * this.miniMapScale);
                                     }
                                     num7 += this.miniMapDrawAreaX + MiniMap.MAP_FRAME_DISTANCE;
                                     num8 += this.miniMapDrawAreaY + MiniMap.MAP_FRAME_DISTANCE;
@@ -450,8 +450,8 @@ namespace com.garnorex.ellicia.ui.@field
 					}
 					else
 					{
-						num9 = (int)((float)scriptIcon.x * this.miniMapScale);
-						num10 = (int)((float)scriptIcon.z * this.miniMapScale);
+						num9 = (int)(scriptIcon.x * this.miniMapScale);
+						num10 = (int)(scriptIcon.z * this.miniMapScale);
 					}
 					num9 += this.miniMapDrawAreaX + MiniMap.MAP_FRAME_DISTANCE;
 					num10 += this.miniMapDrawAreaY + MiniMap.MAP_FRAME_DISTANCE;

@@ -41,7 +41,7 @@ namespace com.garnorex.android
 			GL.Enable(All.Texture2D);
 			// Filtering and wrap settings below are stored on the bound texture, so they persist
 			// for its later draws.
-			GL.BindTexture(All.Texture2D, (int)textureData.mNum);
+			GL.BindTexture(All.Texture2D, textureData.mNum);
 			if (antialiasFlag)
 			{
 				GL.TexParameter(All.Texture2D, All.TextureMagFilter, 9729);

@@ -161,7 +161,7 @@ namespace com.garnorex.ellicia.character.action.@field
 				pc.degree = VectorUtil.get2DDegree(pc.position, target.position);
 			}
 			// skill.delay is in milliseconds; setDelay receives seconds, so 1500 becomes 1.5.
-			FieldData.DELAY.setDelay(((float) skill.delay) / 1000f);
+			FieldData.DELAY.setDelay(skill.delay / 1000f);
 		}
 
 		/// <summary>
@@ -474,7 +474,7 @@ namespace com.garnorex.ellicia.character.action.@field
 							// negative below 30, which raises the odds. A stat of 80 gives 0.3. A
 							// stat of 197 or more gives 1 or more, and then the buff is never
 							// applied.
-							resist = (float)(resistStat - 30) * 0.006f;
+							resist = (resistStat - 30) * 0.006f;
 						}
 						if (1f > resist)
 						{
@@ -482,14 +482,14 @@ namespace com.garnorex.ellicia.character.action.@field
 							// scaled down: index 1..5 is multiplied by (10-i)/10 and index 6 and
 							// above by 0.5. For example, odds 40, level 3 and bonus 5 give 0.5; at
 							// i=2 that becomes 0.4, and with resist 0.3 it becomes 0.28.
-							float odds = ((float) masterBuff.odds + (float)(skillLevel - 1) * this.skill.buffAddOdds) * 0.01f;
+							float odds = (masterBuff.odds + (float)(skillLevel - 1) * this.skill.buffAddOdds) * 0.01f;
 							if (5 < i)
 							{
 								odds *= 0.5f;
 							}
 							else if (0 < i)
 							{
-								odds = odds * (float)(10 - i) * 0.1f;
+								odds = odds * (10 - i) * 0.1f;
 							}
 							odds *= 1f - resist;
 							damageLog.isBuff = odds > GameThread.random.nextFloat();
@@ -587,7 +587,7 @@ namespace com.garnorex.ellicia.character.action.@field
 						// magnification 0.5, distance 3 and range 6 give a factor of 0.75.
 						if (0f < characters[i].distance)
 						{
-							damageLog.damage = (int)((float) damageLog.damage * (1f - (1f - masterMultiHit.magnification) * characters[i].distance / masterMultiHit.range));
+							damageLog.damage = (int)(damageLog.damage * (1f - (1f - masterMultiHit.magnification) * characters[i].distance / masterMultiHit.range));
 						}
 					}
 					// A hit always deals at least 1 damage; any result above -1 is forced to -1.
@@ -668,18 +668,18 @@ namespace com.garnorex.ellicia.character.action.@field
 							{
 								resistStat = monster.master.baseStatus.luk;
 							}
-							resist = (float)(resistStat - 30) * 0.006f;
+							resist = (resistStat - 30) * 0.006f;
 						}
 						if (1f > resist)
 						{
-							float odds = ((float) masterBuff.odds + (float)(skillLevel - 1) * this.skill.buffAddOdds) * 0.01f;
+							float odds = (masterBuff.odds + (float)(skillLevel - 1) * this.skill.buffAddOdds) * 0.01f;
 							if (5 < i)
 							{
 								odds *= 0.5f;
 							}
 							else if (0 < i)
 							{
-								odds = odds * (float)(10 - i) * 0.1f;
+								odds = odds * (10 - i) * 0.1f;
 							}
 							odds *= 1f - resist;
 							damageLog.isBuff = odds > GameThread.random.nextFloat();
@@ -740,14 +740,14 @@ namespace com.garnorex.ellicia.character.action.@field
 			frame += Ellicia.gameThread.elapseTimeBySec;
 			if (1 == owner.type)
 			{
-				if (frame * 1000f > (float) skill.motionTime)
+				if (frame * 1000f > skill.motionTime)
 				{
 					fieldScene.target.UpdateHP();
 					return true;
 				}
 				// Maps elapsed seconds onto motion frames. For example, with 30 max frames and a
 				// motionTime of 1500, 0.75 s gives frame 15.
-				motionFrame = getMaxFrame() * frame / ((float) skill.motionTime / 1000f);
+				motionFrame = getMaxFrame() * frame / (skill.motionTime / 1000f);
 			}
 			else
 			{
@@ -789,7 +789,7 @@ namespace com.garnorex.ellicia.character.action.@field
 					{
 						// Effect start frames are in tenths of a motion frame. Each particle
 						// starts once, when the motion first reaches its frame.
-						if (!isEffectStarts[i][j] && motionFrame * 10f >= (float) effectStartFrames[i][j])
+						if (!isEffectStarts[i][j] && motionFrame * 10f >= effectStartFrames[i][j])
 						{
 							isEffectStarts[i][j] = true;
 							if (EffectAnimation.MOVE_ANIMATION == skill.effects[i].animationType)

@@ -76,7 +76,7 @@ namespace com.garnorex.ellicia.character.action.field
 									{
 										// Damage as a percent of max HP, using the skill target's
 										// max HP. Example: -300 against 1000 max HP gives 30.
-										float num2 = (float)num * -1f * 100f / (float)this.target.statusMax.hp;
+										float num2 = num * -1f * 100f / target.statusMax.hp;
 										// Under 25% gives a small converging shake of strength
 										// percent / 7.5 with a floor of 0.2, then doubled.
 										// Example: 15% gives 2, shake 4. From 25% up, a big shock

@@ -203,7 +203,7 @@ namespace com.garnorex.ellicia.character.action.field
 					{
 						if (Configuration.ON == Configuration.getValue(Configuration.ID_EFFECT_SHAKE_DAMAGE))
 						{
-							float num2 = (float)num * -1f * 100f / (float)this.target.statusMax.hp;
+							float num2 = num * -1f * 100f / target.statusMax.hp;
 							if (num2 < 25f)
 							{
 								float num3 = num2 / 7.5f;
@@ -325,14 +325,14 @@ namespace com.garnorex.ellicia.character.action.field
 			{
 				return true;
 			}
-			this.frame += (float)Ellicia.gameThread.elapseTimeBySec;
+			this.frame += Ellicia.gameThread.elapseTimeBySec;
 			// motionFrame only advances during the attack motion or while the owner is attacking,
 			// while frame always advances toward the delay.
 			if (this.isAttackMotion || this.owner.changeStatus.isAttack())
 			{
-				this.motionFrame += (float)Ellicia.gameThread.elapseTimeBySec;
+				this.motionFrame += Ellicia.gameThread.elapseTimeBySec;
 			}
-			float num = (float)this.actionLog.delay / 1000f;
+			float num = actionLog.delay / 1000f;
 			if (this.frame >= num)
 			{
 				return true;
@@ -382,7 +382,7 @@ namespace com.garnorex.ellicia.character.action.field
 					{
 						// effectStartFrame is in tenths of a second, so motionFrame is scaled by
 						// 10 before comparing.
-						if (!this.isEffectStarts[i][0] && (float)this.masterMonster.hitEffects[i].effectStartFrame <= this.motionFrame * 10f)
+						if (!this.isEffectStarts[i][0] && masterMonster.hitEffects[i].effectStartFrame <= this.motionFrame * 10f)
 						{
 							this.isEffectStarts[i][0] = true;
 							Particle eff = new Particle(1, this.fieldScene.fieldCamera);

@@ -260,7 +260,7 @@ namespace com.garnorex.ellicia.character.action.field
 			}
 
 			// Progress is reported to the delay tracker for the casting bar.
-			FieldData.DELAY.setCasting(((float)frame/10.0f), castingTime);
+			FieldData.DELAY.setCasting((frame / 10.0f), castingTime);
 
 			//モーション時間調整
 			float maxFrame = getMaxFrame();

@@ -99,12 +99,12 @@ namespace com.garnorex.ellicia.character.action.field
 			damageLog.isCritical = flag;
 			this.actionLog = new ActionLog();
 			this.actionLog.skillId = 0;
-			this.actionLog.skillLevel = (int)0;
+			this.actionLog.skillLevel = 0;
 			this.actionLog.delay = num;
 			this.actionLog.damageLog = damageLog;
 			this.fieldScene.periodicConnect.playerAttackLogSet.set(this.actionLog);
-			uint num5 = (uint)((damageLog.isCritical && damageLog.isHit) ? 4294967040u : 4294901760u);
-			uint num6 = (uint)((damageLog.isCritical && damageLog.isHit) ? 4294934528u : 4294934528u);
+			uint num5 = (damageLog.isCritical && damageLog.isHit) ? 4294967040u : 4294901760u;
+			uint num6 = (damageLog.isCritical && damageLog.isHit) ? 4294934528u : 4294934528u;
 			DamageView.addDamageList(this.target.position, num5, num6, this.fieldScene.fieldCamera.viewTransform, damageLog, 0);
 			if (Chat.isFilter(ChatLog.TYPE_BATTLE_PC))
 			{
@@ -126,7 +126,7 @@ namespace com.garnorex.ellicia.character.action.field
 			}
 			mainPlayerCharacter.degree = VectorUtil.get2DDegree(mainPlayerCharacter.position, monster.position);
 			this.createMotion();
-			FieldData.DELAY.setAttack((float)num / 1000f);
+			FieldData.DELAY.setAttack(num / 1000f);
 			return true;
 		}
 		public static bool checkRange(MainPlayerCharacter pc, Monster mons)

@@ -28,7 +28,7 @@ namespace com.garnorex.ellicia.framework.job.field
 		{
             // While a dialog is open or the player's condition is 3, the job does nothing and
             // still returns true, so it stays scheduled and resumes afterward.
-            if (this.fieldScene.dialog.isActive() || (byte)3 == this.fieldScene.pc.condition)
+            if (this.fieldScene.dialog.isActive() || 3 == this.fieldScene.pc.condition)
             {
                 return true;
             }

@@ -35,7 +35,7 @@ namespace com.garnorex.ellicia.framework.job.field
             FieldMacroBox macroBox = this.fieldScene.fieldMacroBox;
             // In condition 3 a running macro is stopped and the box is closed. The else branch
             // below then resets commandIndex.
-            if ((byte)3 == this.fieldScene.pc.condition)
+            if (3 == this.fieldScene.pc.condition)
             {
                 macroBox.isExcecute = false;
                 macroBox.isActive = false;

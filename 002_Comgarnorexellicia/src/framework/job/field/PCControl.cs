@@ -54,9 +54,9 @@ namespace com.garnorex.ellicia.framework.job.field
             }
             // Condition 6 or fishing cancels auto-run, pursuit and action targets, and only the
             // fishing button (34) is shown.
-            if ((byte)6 == pc.condition || fieldScene.fieldFishing.isActive)
+            if (6 == pc.condition || fieldScene.fieldFishing.isActive)
             {
-                pc.autoRunFlag = (byte)1;
+                pc.autoRunFlag = 1;
                 pc.pursuitTarget = null;
                 pc.actionTarget = null;
                 pc.isPursuitActionTarget = false;
@@ -65,7 +65,7 @@ namespace com.garnorex.ellicia.framework.job.field
             }
             // In condition 3, key 20 replaces any dialogs with the dead dialog, and all pursuit is
             // cleared.
-            if ((byte)3 == pc.condition)
+            if (3 == pc.condition)
             {
                 if (Key.isKeyPush(20))
                 {
@@ -74,7 +74,7 @@ namespace com.garnorex.ellicia.framework.job.field
                     deadDialog.create();
                     fieldScene.dialog.add(deadDialog);
                 }
-                pc.autoRunFlag = (byte)1;
+                pc.autoRunFlag = 1;
                 pc.pursuitTarget = null;
                 pc.actionTarget = null;
                 pc.isPursuitActionTarget = false;
@@ -191,7 +191,7 @@ namespace com.garnorex.ellicia.framework.job.field
             }
             // Releasing the stick clears movement unless auto-run (autoRunFlag other than 1) is
             // active.
-            if (!ButtonManager.isStickgripped() && (byte)1 != pc.autoRunFlag)
+            if (!ButtonManager.isStickgripped() && 1 != pc.autoRunFlag)
             {
                 pc.keyMove = 0;
                 pc.dx = 0;
@@ -201,7 +201,7 @@ namespace com.garnorex.ellicia.framework.job.field
             // actionTarget is kept.
             if (!pc.changeStatus.isMove())
             {
-                pc.autoRunFlag = (byte)1;
+                pc.autoRunFlag = 1;
                 pc.pursuitTarget = null;
                 pc.isPursuitActionTarget = false;
                 pc.keyMove = 0;
@@ -211,9 +211,9 @@ namespace com.garnorex.ellicia.framework.job.field
             {
                 // Condition 4: any move input stands the player up from a sitting action instead
                 // of moving, and returns early.
-                if ((byte)4 == pc.condition)
+                if (4 == pc.condition)
                 {
-                    pc.autoRunFlag = (byte)1;
+                    pc.autoRunFlag = 1;
                     pc.pursuitTarget = null;
                     pc.actionTarget = null;
                     pc.isPursuitActionTarget = false;
@@ -240,11 +240,11 @@ namespace com.garnorex.ellicia.framework.job.field
                 }
                 // autoRunFlag 2 and 3 keep the player moving until key 19 or 17 is pushed. A value
                 // of 1 means no auto-run.
-                if ((byte)3 == pc.autoRunFlag || (byte)2 == pc.autoRunFlag)
+                if (3 == pc.autoRunFlag || 2 == pc.autoRunFlag)
                 {
                     if (Key.isKeyPush(19) || Key.isKeyPush(17))
                     {
-                        pc.autoRunFlag = (byte)1;
+                        pc.autoRunFlag = 1;
                     }
                     else
                     {
@@ -284,10 +284,10 @@ namespace com.garnorex.ellicia.framework.job.field
                     pc.keyMove = 0;
                     pc.keyMove |= 1;
                     pc.isMove = true;
-                    pc.autoRunFlag = (byte)2;
+                    pc.autoRunFlag = 2;
 
                     // Auto-run switches condition 2 to condition 1.
-                    if ((byte)2 == pc.condition)
+                    if (2 == pc.condition)
                     {
                         pc.condition = 1;
                     }
@@ -295,12 +295,12 @@ namespace com.garnorex.ellicia.framework.job.field
                 // A target lock always cancels auto-run.
                 if (target.isLock)
                 {
-                    pc.autoRunFlag = (byte)1;
+                    pc.autoRunFlag = 1;
                 }
             }
             // The context buttons shown depend on the target's type and subType. With no target,
             // only the fishing button is shown at a fishing spot.
-            if ((byte)1 == pc.condition || (byte)2 == pc.condition)
+            if (1 == pc.condition || 2 == pc.condition)
             {
                 if (target.character != null)
                 {
@@ -358,7 +358,7 @@ namespace com.garnorex.ellicia.framework.job.field
             // Key 20 is the main action (mode 0) and virtual key 21 is skill (mode 1). Key 32 or a
             // long press of 1 stops the minion and clears the action target, but the target is
             // kept while the macro box is open.
-            if ((byte)1 == pc.condition || (byte)2 == pc.condition)
+            if (1 == pc.condition || 2 == pc.condition)
             {
                 if (Key.isKeyPush(20))
                 {
@@ -366,7 +366,7 @@ namespace com.garnorex.ellicia.framework.job.field
                 }
                 else
                 {
-                    if (ButtonManager.mVirtualKey.getPushState((byte)21))
+                    if (ButtonManager.mVirtualKey.getPushState(21))
                     {
                         actionStart(1);
                     }
@@ -399,7 +399,7 @@ namespace com.garnorex.ellicia.framework.job.field
             {
                 if (target.character.position != null)
                 {
-                    if ((byte)3 == target.character.type)
+                    if (3 == target.character.type)
                     {
                         if (((NonPlayerCharacter)target.character).master.scriptFile != null)
                         {
@@ -412,7 +412,7 @@ namespace com.garnorex.ellicia.framework.job.field
                                 ScriptDialog dialog = new ScriptDialog(fieldScene, npc.master.scriptFile, npc);
                                 dialog.create();
                                 fieldScene.dialog.add(dialog);
-                                pc.autoRunFlag = (byte)1;
+                                pc.autoRunFlag = 1;
                                 pc.pursuitTarget = null;
                                 pc.actionTarget = null;
                                 pc.isPursuitActionTarget = false;
@@ -425,7 +425,7 @@ namespace com.garnorex.ellicia.framework.job.field
                                 if (2 == mode)
                                 {
                                     pc.pursuitTarget = target.character;
-                                    pc.autoRunFlag = (byte)1;
+                                    pc.autoRunFlag = 1;
                                     pc.isPursuitActionTarget = false;
                                     if (pc.action == null && pc.reserveAction != null && Action.TYPE_PURSUIT == pc.reserveAction.type)
                                     {

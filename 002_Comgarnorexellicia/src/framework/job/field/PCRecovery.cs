@@ -35,11 +35,11 @@ namespace com.garnorex.ellicia.framework.job.field
             if (time > RECOVERY_TIME)
             {
                 time = 0;
-                if ((byte)3 != pc.condition)
+                if (3 != pc.condition)
                 {
                     // Condition 4 restores full hpr and spr. Other living conditions restore only
                     // SP, at spr / 5 with integer division, so an spr of 12 gives 2.
-                    if ((byte)4 == pc.condition)
+                    if (4 == pc.condition)
                     {
                         pc.statusNow.hp += pc.actionStatus.battleStatus.hpr;
                         if (pc.statusNow.hp > pc.statusMax.hp)
@@ -77,7 +77,7 @@ namespace com.garnorex.ellicia.framework.job.field
                         {
                             pc.buffs[i].time = 0;
                             // Dead players' buff timers still reset, but no effect is applied.
-                            if ((byte)3 != fieldScene.pc.condition)
+                            if (3 != fieldScene.pc.condition)
                             {
                                 MasterBonusStatus mbs = pc.buffs[i].getMstBuff().getMstBonusStatus();
                                 // addStatus is scaled and truncated. Poison and similar buffs

@@ -87,7 +87,7 @@ namespace com.garnorex.ellicia.framework.job.field
 				
 				        if (targetId != null)
 				        {
-				            CharacterBase target = (CharacterBase)(fieldScene.allCharacterList.findId(2, targetId));
+				            CharacterBase target = fieldScene.allCharacterList.findId(2, targetId);
 				            // Only a live character of type 2 with subType 3 found by id is
 				            // accepted.
 				            if (target != null && 3 != target.condition && 2 == target.type && 3 == target.subType)
@@ -114,7 +114,7 @@ namespace com.garnorex.ellicia.framework.job.field
 						mons.condition = 2;
 					    if (mons.targetId != null)
 					    {
-						    CharacterBase target = (CharacterBase)(fieldScene.allCharacterList.findId(2, mons.targetId));
+						    CharacterBase target = fieldScene.allCharacterList.findId(2, mons.targetId);
 						    if (target != null)
 						    {
 						        moveBattle(mons,target);
@@ -161,7 +161,7 @@ namespace com.garnorex.ellicia.framework.job.field
 			    formerStep.z = mons.position.getZ();
 			    formerStep.degree = mons.degree;
 			    formerStep.isWarp = false;
-		        this.fieldScene.periodicConnect.playerSummonPositionSet.set(formerStep, mons.summonIndex, (int)mons.condition);
+		        this.fieldScene.periodicConnect.playerSummonPositionSet.set(formerStep, mons.summonIndex, mons.condition);
 			    // アクション更新
 			    if (null != mons.action)
 			    {
@@ -177,7 +177,7 @@ namespace com.garnorex.ellicia.framework.job.field
 			    {
 			        if (null == mons.action && null != mons.targetId)
 			        {
-			            CharacterBase target = (CharacterBase)fieldScene.allCharacterList.findId(2, mons.targetId);
+			            CharacterBase target = fieldScene.allCharacterList.findId(2, mons.targetId);
 
 				        // When the target is gone or in condition 3, attacking ends, the monster
 				        // returns to condition 1 and a new route is planned after the battle.

@@ -35,7 +35,7 @@ namespace com.garnorex.ellicia.framework.job.field
 			{
 				return true;
 			}
-			view((com.garnorex.ellicia.character.CharacterBase) com.garnorex.ellicia.framework.scene.FieldScene.revivalPoint);
+			view(scene.FieldScene.revivalPoint);
 			return true;
 		}
 		
@@ -74,7 +74,7 @@ namespace com.garnorex.ellicia.framework.job.field
 			}
 			// The current target uses the marker's fog colour so it stands out; every other
 			// character uses its own status fog.
-			if ((object) ch == (object) fieldScene.target.character)
+			if (ch == fieldScene.target.character)
 			{
 				g3d.setFog(fieldScene.target.fog);
 			}

@@ -94,11 +94,11 @@ namespace com.garnorex.ellicia.framework.job.title
             // Negative values from the starting delay are passed to setAlpha as 0.
             if (logoAlpha < 0)
             {
-                TitleScene.staticImgLogo.setAlpha((int)0);
+                TitleScene.staticImgLogo.setAlpha(0);
             }
             else
             {
-                TitleScene.staticImgLogo.setAlpha((int)logoAlpha);
+                TitleScene.staticImgLogo.setAlpha(logoAlpha);
             }
 
             drawTitleLogo();
@@ -220,7 +220,7 @@ namespace com.garnorex.ellicia.framework.job.title
             // panel. In other states this job draws nothing.
             if (TitleScene.STATE_MENU == titleScene.state)
             {
-                TitleScene.staticImgLogo.setAlpha((int)255);
+                TitleScene.staticImgLogo.setAlpha(255);
                 drawTitleLogo();
 
                 drawTitleButtonSprite();
@@ -229,13 +229,13 @@ namespace com.garnorex.ellicia.framework.job.title
             }
             else if (TitleScene.STATE_OPEN_MENU == titleScene.state)
             {
-                TitleScene.staticImgLogo.setAlpha((int)255);
+                TitleScene.staticImgLogo.setAlpha(255);
                 drawTitleLogo();
                 drawTitleButtonSprite();
             }
             else if (TitleScene.STATE_FREECOURSE == titleScene.state)
             {
-                TitleScene.staticImgLogo.setAlpha((int)255);
+                TitleScene.staticImgLogo.setAlpha(255);
                 drawTitleLogo();
                 titleScene.freeCourceMenu.draw(gt.g);
             }

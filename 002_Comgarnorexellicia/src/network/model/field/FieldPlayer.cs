@@ -96,8 +96,8 @@ namespace com.garnorex.ellicia.network.model.field
 			if (guildExtentionFlag)
 			{
 				this.guildName = dis.readUTF();
-				this.positionInGuild = (int)dis.readByte();
-				this.guildIcon = (int)dis.readByte();
+				this.positionInGuild = dis.readByte();
+				this.guildIcon = dis.readByte();
 			}
 			else
 			{
@@ -120,16 +120,16 @@ namespace com.garnorex.ellicia.network.model.field
 			index = dis.getIndex();
 			FieldPlayer.readActionLog(dis, ref this.footstep, ref this.actionLog, ref this.emotionLog, ref this.addHp);
 			// A signed count below 1 leaves minion null instead of an empty array.
-			int num = (int)dis.readByte();
+			int num = dis.readByte();
 			if (num >= 1)
 			{
 				this.minion = new FieldPlayerMinion[num];
 				for (int k = 0; k < num; k++)
 				{
 					this.minion[k] = new FieldPlayerMinion();
-					this.minion[k].index = (int)dis.readByte();
+					this.minion[k].index = dis.readByte();
 					this.minion[k].monsterId = dis.readInt();
-					this.minion[k].condition = (int)dis.readByte();
+					this.minion[k].condition = dis.readByte();
 					// Non-null defaults so a minion log without footsteps still gives coordinates
 					// of zero.
 					Footstep footstep = new Footstep();

@@ -37,7 +37,7 @@ namespace com.garnorex.ellicia.network.protocol.set
 				setRequestHeader(dos);
 				Tools.trace("gameserver=" + NetCon.GAME_SERVER);
 				Tools.trace("registrationId=" + Global.registrationId);
-				dos.writeByte((int) Ellicia.getClientType());
+				dos.writeByte(Ellicia.getClientType());
 				dos.writeInt(VersionCheck.version);
 				if (4 == command)
 				{

@@ -29,7 +29,7 @@ namespace com.garnorex.ellicia.network.protocol.set
                 }
                 // The error byte is read whatever the result was, so subclasses can branch on it
                 // in getOriginalParameter().
-                this.error = (int)dis.readByte();
+                this.error = dis.readByte();
                 this.getOriginalParameter(dis);
             }
             catch (Exception exception)

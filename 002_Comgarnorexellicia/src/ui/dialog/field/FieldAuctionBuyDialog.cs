@@ -819,7 +819,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
                     {
                         g.setColor(com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 0));
                     }
-                    s = StringUtil.numFormat((long)this.itemMenus[this.itemMenuCursor.point + i].price);
+                    s = StringUtil.numFormat(itemMenus[itemMenuCursor.point + i].price);
                     g.drawStringNumber(s, 195 - g.getWidthDrawStringNumber(s), 61 + 15 * i + com.tordetra.ui.Font.getDefaultFont().getAscent());
                     g.setColor(com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
                     // Category 1 shows "-" in the owned column and does not look up the bag.
@@ -996,7 +996,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
             {
                 g.setColor(com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 0));
             }
-            s = StringUtil.numFormat((long)this.selectItem.price) + "i";
+            s = StringUtil.numFormat(selectItem.price) + "i";
             g.drawString(s, 157 - com.tordetra.ui.Font.getDefaultFont().getBBoxWidth(s) / 2, 120 + com.tordetra.ui.Font.getDefaultFont().getAscent());
             // For a single item the unit price is the listing price. It is drawn again in grey
             // using the price colour string already built.
@@ -1028,7 +1028,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
                 {
                     g.setColor(com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
                 }
-                s = StringUtil.numFormat((long)unitprice) + "i";
+                s = StringUtil.numFormat(unitprice) + "i";
                 g.drawString(s, 157 - com.tordetra.ui.Font.getDefaultFont().getBBoxWidth(s) / 2, 136 + com.tordetra.ui.Font.getDefaultFont().getAscent());
             }
             g.setColor(com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
@@ -1053,7 +1053,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
                 }
             }
             g.drawLine(54, 245, 202, 245);
-            s = StringUtil.numFormat((long)FieldData.PLAYER_MONEY.money) + "i";
+            s = StringUtil.numFormat(FieldData.PLAYER_MONEY.money) + "i";
             g.drawString("所持金", 156 - com.tordetra.ui.Font.getDefaultFont().getBBoxWidth(s), 248 + com.tordetra.ui.Font.getDefaultFont().getAscent());
             g.drawString(s, 204 - com.tordetra.ui.Font.getDefaultFont().getBBoxWidth(s), 248 + com.tordetra.ui.Font.getDefaultFont().getAscent());
         }

@@ -825,7 +825,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					// example, 1005 over 10 gives 100 remainder 5, and 5 >= 10/2, so the unit
 					// price is 101.
 					this.selectUnitPrice = this.selectMoney / this.selectStack;
-					if (this.selectStack / 2f <= (float)(this.selectMoney % this.selectStack))
+					if (this.selectStack / 2f <= this.selectMoney % this.selectStack)
 					{
 						this.selectUnitPrice++;
 					}
@@ -1418,7 +1418,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 					{
 						g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 0));
 					}
-					text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.exhibitMenus[this.exhibitMenuCursor.point + i].price);
+					text = global::com.garnorex.ellicia.util.StringUtil.numFormat(exhibitMenus[exhibitMenuCursor.point + i].price);
 					g.drawStringNumber(text, 180 - g.getWidthDrawStringNumber(text), 61 + 15 * i + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 					g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
 					if (this.exhibitMenus[this.exhibitMenuCursor.point + i].isSold)
@@ -1623,7 +1623,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			{
 				g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
 			}
-			text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.selectPrice) + "i";
+			text = global::com.garnorex.ellicia.util.StringUtil.numFormat(selectPrice) + "i";
 			g.drawStringNumber(text, 157 - g.getWidthDrawStringNumber(text) / 2, 140 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 			if (1 == this.selectStack)
 			{
@@ -1649,7 +1649,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			{
 				g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
 			}
-			text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.selectUnitPrice) + "i";
+			text = global::com.garnorex.ellicia.util.StringUtil.numFormat(selectUnitPrice) + "i";
 			g.drawStringNumber(text, 157 - g.getWidthDrawStringNumber(text) / 2, 163 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 			g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(255, 255, 255));
 			text = this.selectDays + "日";
@@ -1663,8 +1663,8 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 			g.setColor(global::com.tordetra.ui.Graphics.getColorOfRGB(0, 0, 0));
 			g.drawLine(54, 231, 202, 231);
-			string moneyText = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)global::com.garnorex.ellicia.data.field.FieldData.PLAYER_MONEY.money) + "i";
-			string commissionText = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.getCommission()) + "i";
+			string moneyText = global::com.garnorex.ellicia.util.StringUtil.numFormat(data.field.FieldData.PLAYER_MONEY.money) + "i";
+			string commissionText = global::com.garnorex.ellicia.util.StringUtil.numFormat(this.getCommission()) + "i";
 			int labelOffset;
 			// The labels are aligned to whichever amount is drawn wider, money or fee, so both
 			// values stay right-aligned under one label column.
@@ -1690,10 +1690,10 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			{
 				g.drawString("価格入力", 96, 138 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				g.drawString("最大", 72, 170 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
-				string text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.selectMoney) + "i";
+				string text = global::com.garnorex.ellicia.util.StringUtil.numFormat(selectMoney) + "i";
 				g.drawStringNumber(text, 168 - g.getWidthDrawStringNumber(text), 155 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				g.drawLine(72, 168, 167, 168);
-				text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.maxPrice) + "i";
+				text = global::com.garnorex.ellicia.util.StringUtil.numFormat(maxPrice) + "i";
 				g.drawStringNumber(text, 168 - g.getWidthDrawStringNumber(text), 170 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				return;
 			}
@@ -1701,11 +1701,11 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			{
 				g.drawString("単価入力", 96, 138 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				g.drawString("最大", 72, 170 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
-				string text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)this.selectMoney) + "i";
+				string text = global::com.garnorex.ellicia.util.StringUtil.numFormat(selectMoney) + "i";
 				g.drawStringNumber(text, 168 - g.getWidthDrawStringNumber(text), 155 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 				g.drawLine(72, 168, 167, 168);
 				// Shows the same per-unit cap that controlExhibitPrice enforces.
-				text = global::com.garnorex.ellicia.util.StringUtil.numFormat((long)(this.maxPrice / this.selectStack)) + "i";
+				text = global::com.garnorex.ellicia.util.StringUtil.numFormat(this.maxPrice / this.selectStack) + "i";
 				g.drawStringNumber(text, 168 - g.getWidthDrawStringNumber(text), 170 + global::com.tordetra.ui.Font.getDefaultFont().getAscent());
 			}
 		}

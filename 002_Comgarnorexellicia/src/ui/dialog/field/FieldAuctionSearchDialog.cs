@@ -261,14 +261,14 @@ namespace com.garnorex.ellicia.ui.dialog.field
                     // both checks must change together.
                     if (auctionSearchCondition.categoryId == 1 ||
                         auctionSearchCondition.categoryId == 2) {
-                            count = (int)auctionSearchCondition.maxLv;
+                            count = auctionSearchCondition.maxLv;
                             mode  = MODE_SEARCH_LV_MAX;
                     }
                 }
                 else if (searchCursor.point == SEARCH_LV_MIN) {
                     if (auctionSearchCondition.categoryId == 1 ||
                         auctionSearchCondition.categoryId == 2) {
-                            count = (int)auctionSearchCondition.minLv;
+                            count = auctionSearchCondition.minLv;
                             mode  = MODE_SEARCH_LV_MIN;
                     }
                 }
@@ -503,31 +503,31 @@ namespace com.garnorex.ellicia.ui.dialog.field
                 count *= 10;
             }
             else if (Key.isKeyPush(Key.KEY_NUM1)) {
-                count = (int)(count * 10 + 1);
+                count = count * 10 + 1;
             }
             else if (Key.isKeyPush(Key.KEY_NUM2)) {
-                count = (int)(count * 10 + 2);
+                count = count * 10 + 2;
             }
             else if (Key.isKeyPush(Key.KEY_NUM3)) {
-                count = (int)(count * 10 + 3);
+                count = count * 10 + 3;
             }
             else if (Key.isKeyPush(Key.KEY_NUM4)) {
-                count = (int)(count * 10 + 4);
+                count = count * 10 + 4;
             }
             else if (Key.isKeyPush(Key.KEY_NUM5)) {
-                count = (int)(count * 10 + 5);
+                count = count * 10 + 5;
             }
             else if (Key.isKeyPush(Key.KEY_NUM6)) {
-                count = (int)(count * 10 + 6);
+                count = count * 10 + 6;
             }
             else if (Key.isKeyPush(Key.KEY_NUM7)) {
-                count = (int)(count * 10 + 7);
+                count = count * 10 + 7;
             }
             else if (Key.isKeyPush(Key.KEY_NUM8)) {
-                count = (int)(count * 10 + 8);
+                count = count * 10 + 8;
             }
             else if (Key.isKeyPush(Key.KEY_NUM9)) {
-                count = (int)(count * 10 + 9);
+                count = count * 10 + 9;
             }
             
             // Clamping after every key keeps count no larger than maxPrice, 99,999,999. The next
@@ -874,7 +874,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
                         text = AuctionSearchCondition.UNSETTING;
                     }
                     else {
-                        text = StringUtil.numFormat((long)auctionSearchCondition.minPrice) + "i";
+                        text = StringUtil.numFormat(auctionSearchCondition.minPrice) + "i";
                     }
                 }
                 else if (i == SEARCH_PRICE_MAX) {
@@ -883,7 +883,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
                         text = AuctionSearchCondition.UNSETTING;
                     }
                     else {
-                        text = StringUtil.numFormat((long)auctionSearchCondition.maxPrice) + "i";
+                        text = StringUtil.numFormat(auctionSearchCondition.maxPrice) + "i";
                     }
                 }
                 else if (i == SEARCH_SORT_TYPE) {
@@ -968,12 +968,12 @@ namespace com.garnorex.ellicia.ui.dialog.field
 
             // The typed value is right-aligned to x = 156, above the line, with the cap shown
             // beneath it as the limit.
-            String str = "Lv" + StringUtil.numFormat((long)count);
+            String str = "Lv" + StringUtil.numFormat(count);
             g.drawString(str, 156 - Font.getDefaultFont().getBBoxWidth(str), 155 + Font.getDefaultFont().getAscent());
 
             g.drawLine(84, 168, 155, 168);
 
-            str = "Lv" + StringUtil.numFormat((long)ImmediateEffectConfig.levelCap);
+            str = "Lv" + StringUtil.numFormat(ImmediateEffectConfig.levelCap);
             g.drawString(str, 156 - Font.getDefaultFont().getBBoxWidth(str), 170 + Font.getDefaultFont().getAscent());
         }
 
@@ -988,12 +988,12 @@ namespace com.garnorex.ellicia.ui.dialog.field
             }
             g.drawString("最大", 72, 170 + Font.getDefaultFont().getAscent());
 
-            string str = StringUtil.numFormat((long)count) + "i";
+            string str = StringUtil.numFormat(count) + "i";
             g.drawStringNumber(str, 168 - g.getWidthDrawStringNumber(str), 155 + Font.getDefaultFont().getAscent());
 
             g.drawLine(72, 168, 167, 168);
 
-            str = StringUtil.numFormat((long)maxPrice) + "i";
+            str = StringUtil.numFormat(maxPrice) + "i";
             g.drawStringNumber(str, 168 - g.getWidthDrawStringNumber(str), 170 + Font.getDefaultFont().getAscent());
         }
 

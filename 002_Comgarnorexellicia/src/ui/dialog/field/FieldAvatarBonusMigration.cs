@@ -797,7 +797,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			for (int i = 0; i < array.Length; i++)
 			{
 				Item item2 = array[i];
-				if ((object)item2 == (object)item)
+				if (item2 == item)
 				{
 					return false;
 				}

@@ -1322,7 +1322,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 			// 今の時刻とスタートの時刻から、経過時間を計算
 			long progTime = SystemTool.currentTimeMillis() - autoStartCountDownStartTime;
 			// Remaining time = 5000 - elapsed. For example, 1200 ms elapsed leaves 3800.
-			long remainTime = (long)(AUTO_START_COUNT - progTime);
+			long remainTime = AUTO_START_COUNT - progTime;
 		
 			int intRemainTime = (int)remainTime;
 			if (intRemainTime < 0)

@@ -48,7 +48,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 				Tools.trace("now in playing crystalBattle.");
 				Tools.trace("the dialog be cancelled");
 				this.guildMasterShiftAnswerSet.isAnswer = false;
-				if (!NetworkThread.gameServerTCPConnector.isExists((GameServerProtocol)this.guildMasterShiftAnswerSet))
+				if (!NetworkThread.gameServerTCPConnector.isExists(guildMasterShiftAnswerSet))
 				{
 					NetworkThread.gameServerTCPConnector.add(this.guildMasterShiftAnswerSet);
 				}
@@ -68,7 +68,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 		public override void yes()
 		{
 			this.guildMasterShiftAnswerSet.isAnswer = true;
-			if (!NetworkThread.gameServerTCPConnector.isExists((GameServerProtocol)this.guildMasterShiftAnswerSet))
+			if (!NetworkThread.gameServerTCPConnector.isExists(guildMasterShiftAnswerSet))
 			{
 				NetworkThread.gameServerTCPConnector.add(this.guildMasterShiftAnswerSet);
 			}
@@ -80,7 +80,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 		public override void no()
 		{
 			this.guildMasterShiftAnswerSet.isAnswer = false;
-			if (!NetworkThread.gameServerTCPConnector.isExists((GameServerProtocol)this.guildMasterShiftAnswerSet))
+			if (!NetworkThread.gameServerTCPConnector.isExists(guildMasterShiftAnswerSet))
 			{
 				NetworkThread.gameServerTCPConnector.add(this.guildMasterShiftAnswerSet);
 			}

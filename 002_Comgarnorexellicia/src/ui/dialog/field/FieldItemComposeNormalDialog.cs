@@ -777,7 +777,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 			if (this.selectItemMaster != null)
 			{
 				str = this.selectItemMaster.composeOdds + "%";
-				str2 = StringUtil.numFormat((long)this.selectItemMaster.composeNeedMoney) + "i";
+				str2 = StringUtil.numFormat(selectItemMaster.composeNeedMoney) + "i";
 				str3 = this.selectItemMaster.getName();
 				str4 = this.getNextGrade();
 			}
@@ -983,7 +983,7 @@ namespace com.garnorex.ellicia.ui.dialog.@field
 
 		private void drawMoney(Graphics g)
 		{
-            string str = "所持金:" + StringUtil.numFormat((long)FieldData.PLAYER_MONEY.money) + "i";
+            string str = "所持金:" + StringUtil.numFormat(FieldData.PLAYER_MONEY.money) + "i";
 			g.setColor(Graphics.getColorOfRGB(0, 0, 0));
             g.drawString(str, 239 - Font.getDefaultFont().getBBoxWidth(str), 259 + Font.getDefaultFont().getAscent());
         }

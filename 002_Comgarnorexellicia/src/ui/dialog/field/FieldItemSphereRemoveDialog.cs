@@ -293,7 +293,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 						}
 						if (MENU_ITEM_SLOT1 <= menuCursor.point && menuCursor.point <= MENU_ITEM_SLOT4 && menuCursor.point <= selectEquip.spheres.Length && selectEquip.spheres[menuCursor.point - 1] != null)
 						{
-							info.setItem((MasterItem)selectEquip.spheres[menuCursor.point - 1]);
+							info.setItem(selectEquip.spheres[menuCursor.point - 1]);
 							info.isDraw = true;
 							return;
 						}

@@ -190,7 +190,7 @@ namespace com.garnorex.ellicia.ui.dialog.field {
             this.value = 0;
             for (int i = 0; i < this.menuStacks.Length; i++) {
                 if (0 < this.menuStacks[i]) {
-                    this.value += (long) this.menus[i].getMaster().sellPrice * (long) this.menuStacks[i];
+                    this.value += menus[i].getMaster().sellPrice * (long) this.menuStacks[i];
                 }
             }
         }
@@ -447,7 +447,7 @@ namespace com.garnorex.ellicia.ui.dialog.field {
                 }
                 g.drawStringMaxWidth(this.menus[this.menuCursor.viewPoint + i].getName(), 24, (i * 15) + 68 + com.tordetra.ui.Font.getDefaultFont().getAscent(), 86);
                 g.clearClip();
-                string str = StringUtil.numFormat((long) this.menus[this.menuCursor.viewPoint + i].getMaster().sellPrice);
+                string str = StringUtil.numFormat(menus[menuCursor.viewPoint + i].getMaster().sellPrice);
                 g.drawStringNumber(str, 165 - g.getWidthDrawStringNumber(str), (i * 15) + 68 + com.tordetra.ui.Font.getDefaultFont().getAscent());
                 str = this.menuStacks[this.menuCursor.viewPoint + i] + "";
                 g.drawStringNumber(str, 190 - g.getWidthDrawStringNumber(str), (i * 15) + 68 + com.tordetra.ui.Font.getDefaultFont().getAscent());
@@ -469,7 +469,7 @@ namespace com.garnorex.ellicia.ui.dialog.field {
             }
             g.setColor(Graphics.getColorOfRGB(0, 0, 0));
             g.drawLine(22, 218, 218, 218);
-            string str2 = StringUtil.numFormat((long) FieldData.PLAYER_MONEY.money) + "i";
+            string str2 = StringUtil.numFormat(FieldData.PLAYER_MONEY.money) + "i";
             string str3 = StringUtil.numFormat(this.value) + "i";
             // Both labels are right-aligned against the wider of the two amounts so the 合計 and 所持金
             // columns line up.

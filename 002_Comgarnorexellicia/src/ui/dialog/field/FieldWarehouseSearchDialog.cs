@@ -806,7 +806,7 @@ namespace com.garnorex.ellicia.ui.dialog.field
 				arrowCursor.draw(
 					g, 
 					(int) (drawPosition[search][0] + (double) drawPosition[search][2] / 2), 
-					(int) (drawPosition[search][1] + 3), 
+					drawPosition[search][1] + 3, 
 					(int) ((double) drawPosition[search][2] / 2 - 13));
 			}
 		}

@@ -208,7 +208,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 					{
 						if (items[j] != null && itemMenus[i].id == items[j].id)
 						{
-							isubmenus[num] = (ECItem)items[j];
+							isubmenus[num] = items[j];
 							items[j] = null;
 							num++;
 							break;
@@ -219,7 +219,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 				{
 					if (items[i] != null)
 					{
-						isubmenus[num] = (ECItem)items[i];
+						isubmenus[num] = items[i];
 						num++;
 					}
 				}
@@ -416,7 +416,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 					if (null == fieldScene.periodicConnect.ecItemToPlayerBag.ecItems)
 					{
 						pickedupItemOneOrMoreFlag = true;
-						fieldScene.periodicConnect.ecItemToPlayerBag.ecItems = new ECItem[] { (ECItem)itemMenus[itemMenuCursor.point] };
+						fieldScene.periodicConnect.ecItemToPlayerBag.ecItems = new ECItem[] { itemMenus[itemMenuCursor.point] };
 						NetworkThread.gameServerTCPConnector.add(fieldScene.periodicConnect.ecItemToPlayerBag);
 						// The item is removed from the local bag right away. setMenu() then sees
 						// the change and rebuilds the list without it.

@@ -350,7 +350,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 
             g.drawStringTop("所持金",
                 stringOfLeftPosX, tmpTextTop);
-            str = StringUtil.numFormat((long)FieldData.PLAYER_MONEY.money) + "i";
+            str = StringUtil.numFormat(FieldData.PLAYER_MONEY.money) + "i";
             stringPosX = panelLeft + panelWidth - ImageUI.PANEL_SIZE - Font.getDefaultFont().getBBoxWidth(str);
             g.drawStringTop(str, stringPosX, tmpTextTop);
 
@@ -360,7 +360,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 
             // The black box is sized to the widest amount so that it stays the same size while
             // digits are typed.
-            str = StringUtil.numFormat((long)inputNumberMax) + "i";
+            str = StringUtil.numFormat(inputNumberMax) + "i";
 
             stringPosX = panelLeft + panelWidth -
                 ImageUI.PANEL_SIZE - Font.getDefaultFont().getBBoxWidth(str);
@@ -369,7 +369,7 @@ namespace com.garnorex.ellicia.ui.menu.field
                 Font.getDefaultFont().getBBoxWidth(str) + 4,
                 Font.getDefaultFont().mSize + 4);
 
-            str = StringUtil.numFormat((long)sendingMoney) + "i";
+            str = StringUtil.numFormat(sendingMoney) + "i";
 
             stringPosX = panelLeft + panelWidth -
                 ImageUI.PANEL_SIZE - Font.getDefaultFont().getBBoxWidth(str);

@@ -599,7 +599,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 				}
 				else
 				{
-					if ((Object) checkItem != menus[menuCursor.point])
+					if (checkItem != menus[menuCursor.point])
 					{
 						checkItem = menus[menuCursor.point];
 						mode = MODE_NORMAL;

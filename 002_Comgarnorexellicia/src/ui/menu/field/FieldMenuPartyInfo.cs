@@ -35,7 +35,7 @@ namespace com.garnorex.ellicia.ui.menu.field
     /// Slot 0 is filled with the target member's name each time the sync entry is chosen, so this
     /// shared static array is rewritten before every display.
     /// </summary>
-    private static string[] MES_SYNCHRONIZE = new string[] { (string) null, "ﾚﾍﾞﾙをｼﾝｸﾛしますか？" };
+    private static string[] MES_SYNCHRONIZE = new string[] { null, "ﾚﾍﾞﾙをｼﾝｸﾛしますか？" };
     private static string[] MES_SYNCHRONIZE_CANCEL = new string[] { "ｼﾝｸﾛ状態を解除しますか？" };
     private int mode;
     private MenuCursor characterCursor;
@@ -63,7 +63,7 @@ namespace com.garnorex.ellicia.ui.menu.field
     public override void dispose()
     {
       this.cursorIcon.dispose();
-      this.cursorIcon = (QuillPen) null;
+      this.cursorIcon = null;
       Tools_common.SystemGCCollect();
     }
 
@@ -71,12 +71,12 @@ namespace com.garnorex.ellicia.ui.menu.field
     {
       base.open(prev);
       this.mode = FieldMenuPartyInfo.MODE_NORMAL;
-      this.mesInfo = (string[]) null;
+      this.mesInfo = null;
       this.characterCursor.point = 0;
       if (prev is MenuNormal)
         this.menuNomal = (MenuNormal) prev;
       else
-        this.menuNomal = (MenuNormal) null;
+        this.menuNomal = null;
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ namespace com.garnorex.ellicia.ui.menu.field
         {
           // A non-leader, including one who was just demoted while a dialog was open, loses any
           // pending dialog or action menu and falls back to normal mode.
-          this.mesInfo = (string[]) null;
+          this.mesInfo = null;
           this.mode = FieldMenuPartyInfo.MODE_NORMAL;
           if (Key.isKeyPush(32))
           {
@@ -176,30 +176,30 @@ namespace com.garnorex.ellicia.ui.menu.field
         if (FieldMenuPartyInfo.MES_DELETE == this.mesInfo)
         {
           if (this.isMesInfo)
-            NetworkThread.gameServerTCPConnector.add((GameServerProtocol) new PartyExpelSet(this.selectMember.id));
+            NetworkThread.gameServerTCPConnector.add(new PartyExpelSet(this.selectMember.id));
         }
         else if (FieldMenuPartyInfo.MES_CHANGE_LEADER == this.mesInfo)
         {
           if (this.isMesInfo)
-            NetworkThread.gameServerTCPConnector.add((GameServerProtocol) new PartyLeaderChangeSet(this.selectMember.id));
+            NetworkThread.gameServerTCPConnector.add(new PartyLeaderChangeSet(this.selectMember.id));
         }
         else if (FieldMenuPartyInfo.MES_SYNCHRONIZE == this.mesInfo)
         {
           if (this.isMesInfo)
-            NetworkThread.gameServerTCPConnector.add((GameServerProtocol) new PartySynchronizeSet(true, this.selectMember.id));
+            NetworkThread.gameServerTCPConnector.add(new PartySynchronizeSet(true, this.selectMember.id));
         }
         else if (FieldMenuPartyInfo.MES_SYNCHRONIZE_CANCEL == this.mesInfo && this.isMesInfo)
-          NetworkThread.gameServerTCPConnector.add((GameServerProtocol) new PartySynchronizeSet(false, (string) null));
+          NetworkThread.gameServerTCPConnector.add(new PartySynchronizeSet(false, null));
         // After key 20 the screen goes back to the member list whatever was chosen. The action
         // menu is not reopened.
         this.mode = FieldMenuPartyInfo.MODE_NORMAL;
-        this.mesInfo = (string[]) null;
+        this.mesInfo = null;
       }
       else
       {
         if (Key.isKeyPush(32))
         {
-          this.mesInfo = (string[]) null;
+          this.mesInfo = null;
           return;
         }
         if (Key.isKeyPush(16))
@@ -326,26 +326,26 @@ namespace com.garnorex.ellicia.ui.menu.field
       g.drawString("ﾊﾟｰﾃｨｰﾒﾝﾊﾞｰ情報", 23, 107 + Font.getDefaultFont().getAscent());
       if (FieldData.PARTY.isSynchronize())
       {
-        g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, (byte) 0));
+        g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, 0));
         g.drawString("ｼﾝｸﾛ中", 178, 107 + Font.getDefaultFont().getAscent());
         g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, byte.MaxValue));
       }
       g.drawLine(23, 121, 249, 121);
       for (int index = 0; index < this.characterMax; ++index)
       {
-        PartyMember partyMember = (PartyMember) null;
+        PartyMember partyMember = null;
         if (index == 0)
           partyMember = FieldData.PARTY.data.myData;
         else if (FieldData.PARTY.data.members == null)
-          partyMember = (PartyMember) null;
+          partyMember = null;
         else
           partyMember = FieldData.PARTY.data.members[index - 1];
         // The highlighted row is drawn only for the leader in normal mode with no dialog open.
         // Otherwise every row gets the same dark fill.
         if (PartyMember.TYPE_LEADER == FieldData.PARTY.data.myData.type && this.characterCursor.point == index && (FieldMenuPartyInfo.MODE_NORMAL == this.mode && this.mesInfo == null))
-          g.setColor(Graphics.getColorOfRGB((byte) 60, (byte) 60, (byte) 60));
+          g.setColor(Graphics.getColorOfRGB(60, 60, 60));
         else
-          g.setColor(Graphics.getColorOfRGB((byte) 30, (byte) 30, (byte) 30));
+          g.setColor(Graphics.getColorOfRGB(30, 30, 30));
         g.fillRect(23, 123 + index * 15, 14, 14);
         g.fillRect(38, 123 + index * 15, 86, 14);
         g.fillRect(125, 123 + index * 15, 38, 14);
@@ -360,7 +360,7 @@ namespace com.garnorex.ellicia.ui.menu.field
         else
         {
           if (partyMember.isSynchronize)
-            g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, (byte) 0));
+            g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, 0));
           else
             g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, byte.MaxValue));
           if (PartyMember.TYPE_LEADER == partyMember.type)
@@ -373,12 +373,12 @@ namespace com.garnorex.ellicia.ui.menu.field
           g.drawString(s, 39, 124 + index * 15 + Font.getDefaultFont().getAscent());
           string str = partyMember.level.ToString() ?? "";
           if (PartyMember.LEVEL_TYPE_SYNCHRONIZE == partyMember.levelType)
-            g.setColor(Graphics.getColorOfRGB((byte) 135, (byte) 206, (byte) 250));
+            g.setColor(Graphics.getColorOfRGB(135, 206, 250));
           // The level is right-aligned to end at x=144, where the "/" separator starts. The job
           // level likewise ends at x=162.
           g.drawString(str, 144 - Font.getDefaultFont().getBBoxWidth(str), 124 + index * 15 + Font.getDefaultFont().getAscent());
           if (partyMember.isSynchronize)
-            g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, (byte) 0));
+            g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, 0));
           else
             g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, byte.MaxValue));
           g.drawString("/", 144, 124 + index * 15 + Font.getDefaultFont().getAscent());
@@ -404,7 +404,7 @@ namespace com.garnorex.ellicia.ui.menu.field
       g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, byte.MaxValue));
       g.drawString(this.selectMember.name, num3 + 4 + (num1 - 8 - Font.getDefaultFont().getBBoxWidth(this.selectMember.name)) / 2, num4 + 4 + Font.getDefaultFont().getAscent());
       g.drawLine(num3 + 4, num4 + 17, num3 + num1 - 5, num4 + 17);
-      g.setColor(Graphics.getColorOfRGB((byte) 70, (byte) 70, (byte) 70));
+      g.setColor(Graphics.getColorOfRGB(70, 70, 70));
       g.fillRect(num3 + 4, num4 + 19 + 14 * this.menuCursor.point, num1 - 8, 14);
       g.setColor(Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, byte.MaxValue));
       for (int index = 0; index < this.menus.Length; ++index)
@@ -451,7 +451,7 @@ namespace com.garnorex.ellicia.ui.menu.field
       if (this.mesInfo == null)
         return;
       ImageParchment.drawParchment(g, 36, 124, 7, 3);
-      g.setColor(Graphics.getColorOfRGB((byte) 0, (byte) 0, (byte) 0));
+      g.setColor(Graphics.getColorOfRGB(0, 0, 0));
       for (int index = 0; index < this.mesInfo.Length; ++index)
         g.drawString(this.mesInfo[index], 48, 136 + 14 * index + Font.getDefaultFont().getAscent());
       if (!this.isMesInfoSelect())

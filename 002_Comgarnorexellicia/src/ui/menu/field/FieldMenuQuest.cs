@@ -33,10 +33,10 @@ namespace com.garnorex.ellicia.ui.menu.field
     {
       this.title = "ｸｴｽﾄ一覧";
       this.colorWhite = Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, byte.MaxValue);
-      this.colorBlack = Graphics.getColorOfRGB((byte) 0, (byte) 0, (byte) 0);
-      this.colorScrollBar = Graphics.getColorOfRGB((byte) 80, (byte) 80, (byte) 80);
-      this.colorNameBack = Graphics.getColorOfRGB((byte) 48, (byte) 28, (byte) 7);
-      this.colorYellow = Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, (byte) 0);
+      this.colorBlack = Graphics.getColorOfRGB(0, 0, 0);
+      this.colorScrollBar = Graphics.getColorOfRGB(80, 80, 80);
+      this.colorNameBack = Graphics.getColorOfRGB(48, 28, 7);
+      this.colorYellow = Graphics.getColorOfRGB(byte.MaxValue, byte.MaxValue, 0);
       this.menuViewNum = 11;
       this.captionLineNum = 3;
       this.isFullScreen = true;
@@ -55,7 +55,7 @@ namespace com.garnorex.ellicia.ui.menu.field
     public override void dispose()
     {
       this.cursorIcon.dispose();
-      this.cursorIcon = (QuillPen) null;
+      this.cursorIcon = null;
     }
 
     /// <summary>
@@ -65,11 +65,11 @@ namespace com.garnorex.ellicia.ui.menu.field
     public override void open(MenuJob prev)
     {
       base.open(prev);
-      this.menus = (QuestTitle[]) null;
-      if (NetworkThread.gameServerTCPConnector.isExists((GameServerProtocol) this.questTitleReq))
+      this.menus = null;
+      if (NetworkThread.gameServerTCPConnector.isExists(questTitleReq))
         return;
-      this.questTitleReq.datas = (object[]) null;
-      NetworkThread.gameServerTCPConnector.add((GameServerProtocol) this.questTitleReq);
+      this.questTitleReq.datas = null;
+      NetworkThread.gameServerTCPConnector.add(questTitleReq);
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ namespace com.garnorex.ellicia.ui.menu.field
         {
           for (int index2 = 0; index2 < index3 - 1; ++index2)
           {
-            if (this.menus[index2].mainID != 0 && this.menus[index2 + 1].mainID != 0 && (int) this.menus[index2].mainID > (int) this.menus[index2 + 1].mainID)
+            if (this.menus[index2].mainID != 0 && this.menus[index2 + 1].mainID != 0 && menus[index2].mainID > menus[index2 + 1].mainID)
             {
               QuestTitle menu = this.menus[index2];
               this.menus[index2] = this.menus[index2 + 1];
@@ -180,7 +180,7 @@ namespace com.garnorex.ellicia.ui.menu.field
         {
           for (int index2 = index3; index2 < this.menus.Length - 1; ++index2)
           {
-            if (this.menus[index2].mainID != 0 && this.menus[index2 + 1].mainID != 0 && (int) this.menus[index2].mainID > (int) this.menus[index2 + 1].mainID)
+            if (this.menus[index2].mainID != 0 && this.menus[index2 + 1].mainID != 0 && menus[index2].mainID > menus[index2 + 1].mainID)
             {
               QuestTitle menu = this.menus[index2];
               this.menus[index2] = this.menus[index2 + 1];
@@ -201,7 +201,7 @@ namespace com.garnorex.ellicia.ui.menu.field
     public override void setSoftLabel(Canvas canvas)
     {
       canvas.setSoftLabel(1, "閉じる");
-      canvas.setSoftLabel(2, (string) null);
+      canvas.setSoftLabel(2, null);
     }
 
     public override void control(FieldScene fs)
@@ -256,14 +256,14 @@ namespace com.garnorex.ellicia.ui.menu.field
     public override void draw(Graphics g)
     {
       Tools_common.drawMenuBack();
-      ImagePanel.drawPanel(g, 0, 0, 240, 24, ImageUI.panelCornerL, Graphics.getColorOfRGB((byte) 0, (byte) 0, (byte) 0));
+      ImagePanel.drawPanel(g, 0, 0, 240, 24, ImageUI.panelCornerL, Graphics.getColorOfRGB(0, 0, 0));
       g.setColor(this.colorWhite);
       g.drawString(this.title, 96, 6 + Font.getDefaultFont().getAscent());
       ImageParchment.drawParchment(g, 24, 40, 8, 9);
       g.setColor(this.colorBlack);
       g.drawString("ｸﾘｱ", 38, 53 + Font.getDefaultFont().getAscent());
       g.drawString("ｸｴｽﾄ名", 114, 53 + Font.getDefaultFont().getAscent());
-      ImagePanel.drawPanel(g, 0, 272, 240, 48, ImageUI.panelCornerL, Graphics.getColorOfRGB((byte) 0, (byte) 0, (byte) 0));
+      ImagePanel.drawPanel(g, 0, 272, 240, 48, ImageUI.panelCornerL, Graphics.getColorOfRGB(0, 0, 0));
       if (this.menus != null)
       {
         if (this.menus.Length == 0)
@@ -275,7 +275,7 @@ namespace com.garnorex.ellicia.ui.menu.field
           g.setColor(this.colorNameBack);
           g.fillRect(37, 69 + 16 * index, 20, 14);
           g.fillRect(61, 69 + 16 * index, 142, 14);
-          if ((int) menu.mainID != 0)
+          if (menu.mainID != 0)
             g.setColor(this.colorYellow);
           else
             g.setColor(this.colorWhite);

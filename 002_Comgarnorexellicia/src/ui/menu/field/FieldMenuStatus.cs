@@ -126,7 +126,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 			this.helpCursor = new MenuCursor();
 
 			this.pageIcon = new ImagePageCursor();
-            this.pageIcon.create((int) Graphics.getColorOfRGB(0xc5, 0x47, 0x17));
+            this.pageIcon.create(Graphics.getColorOfRGB(0xc5, 0x47, 0x17));
 		}
 		
 		public override void dispose()
@@ -669,7 +669,7 @@ namespace com.garnorex.ellicia.ui.menu.field
 			if(this.fieldScene.playerLoginBonusJob != null && this.fieldScene.playerLoginBonusJob.playerLoginBonus != null &&
             this.fieldScene.playerLoginBonusJob.playerLoginBonus.currentPoint >= 1)
 			{
-				str = "ログイン " + StringUtil.numFormat((long) this.fieldScene.playerLoginBonusJob.playerLoginBonus.currentPoint) + "日目";
+				str = "ログイン " + StringUtil.numFormat(fieldScene.playerLoginBonusJob.playerLoginBonus.currentPoint) + "日目";
 				g.drawString(str, 4, 155 + Font.getDefaultFont().getAscent());
 			}
 		}

@@ -234,8 +234,8 @@ namespace com.garnorex.ellicia.ui.menu.field
 			// Scales the backdrop by the larger of the two ratios so it covers the whole UI area
 			// while keeping its aspect ratio. For a 240x320 image on a 480x800 area, nx=2 and
 			// ny=2.5, so it draws at 600x800 centred, with the sides cropped.
-			float nx = (float)(GLView1.coordinateSystemUi.mWidth) / ((float)mbsImg.getWidth());
-			float ny = (float)(GLView1.coordinateSystemUi.mHeight) / ((float)mbsImg.getHeight());
+			float nx = GLView1.coordinateSystemUi.mWidth / ((float)mbsImg.getWidth());
+			float ny = GLView1.coordinateSystemUi.mHeight / ((float)mbsImg.getHeight());
 			float n;
 			if (nx > ny)
 			{

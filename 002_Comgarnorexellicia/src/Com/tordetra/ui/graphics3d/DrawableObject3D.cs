@@ -6,7 +6,7 @@ namespace com.tordetra.ui.graphics3d {
 	/// </summary>
 	public class DrawableObject3D : Object3D {
 
-		public float alpha = (float)255;
+		public float alpha = 255;
 
 		public const int BLEND_NORMAL = 0;
 		public const int BLEND_ALPHA  = 1;

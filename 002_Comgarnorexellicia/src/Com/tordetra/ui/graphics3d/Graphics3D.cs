@@ -91,8 +91,8 @@ namespace com.tordetra.ui.graphics3d
 			top = near * (float)Math.Tan(degree * Math.PI / 360.0);
 			bottom = -top;
 			// The horizontal extent is scaled by the screen aspect so that pixels stay square.
-			right = top * ((float)Global.ACTUAL_SCREEN_WIDTH / (float)Global.ACTUAL_SCREEN_HEIGHT);
-			left = bottom * ((float)Global.ACTUAL_SCREEN_WIDTH / (float)Global.ACTUAL_SCREEN_HEIGHT);
+			right = top * (Global.ACTUAL_SCREEN_WIDTH / (float)Global.ACTUAL_SCREEN_HEIGHT);
+			left = bottom * (Global.ACTUAL_SCREEN_WIDTH / (float)Global.ACTUAL_SCREEN_HEIGHT);
 			GL.Frustum(left, right, bottom, top, near, far);
 		}
 

@@ -199,7 +199,7 @@ namespace com.tordetra.ui.util3d
 				for (j = 0; j < 4; j++)
 				{
 					array2[i, j] = array3[i * 4 + j];
-					array[i, j] = (float)((i == j) ? 1 : 0);
+					array[i, j] = (i == j) ? 1 : 0;
 				}
 			}
 			for (i = 0; i < 4; i++)

@@ -30,7 +30,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         this.datas = null;
         return false;
       }
-      this.datas = (object[]) mBonusStatus;
+      this.datas = mBonusStatus;
       return true;
     }
 

@@ -33,7 +33,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         return false;
       }
 
-      this.datas = (object[]) mBuffCategorys;
+      this.datas = mBuffCategorys;
       return true;
     }
 

@@ -34,7 +34,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         return false;
       }
 
-      this.datas = (object[]) mBuffs;
+      this.datas = mBuffs;
       return true;
     }
 

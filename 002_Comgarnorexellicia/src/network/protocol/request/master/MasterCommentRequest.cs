@@ -22,7 +22,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
           mComments[i] = new MasterComment();
           mComments[i].read(dis);
         }
-        this.datas = (object[]) mComments;
+        this.datas = mComments;
       }
       catch (Exception ex) {
         

@@ -35,7 +35,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         return false;
       }
 
-      this.datas = (object[]) mev;
+      this.datas = mev;
       return true;
     }
 

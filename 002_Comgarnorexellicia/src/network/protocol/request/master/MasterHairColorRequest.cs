@@ -30,7 +30,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         this.datas = null;
         return false;
       }
-      this.datas = (object[]) mHairColors;
+      this.datas = mHairColors;
       return true;
     }
 

@@ -31,7 +31,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         this.datas = null;
         return false;
       }
-      this.datas = (object[]) mHairTypes;
+      this.datas = mHairTypes;
       return true;
     }
 

@@ -48,7 +48,7 @@ namespace com.garnorex.ellicia.network.protocol.request.master {
         mItemCategory2[mItemCategory1[k].id - 1] = mItemCategory1[k];
       }
 
-      this.datas = (object[]) mItemCategory2;
+      this.datas = mItemCategory2;
       return true;
     }
 

@@ -23,7 +23,7 @@ namespace com.garnorex.ellicia.network.protocol.request.messageboard {
         for (int i = 0; i < tarr.Length; i++) {
           tarr[i] = dis.readUTF();
         }
-        this.datas = (object[]) tarr;
+        this.datas = tarr;
       }
       catch (Exception ex) {
         

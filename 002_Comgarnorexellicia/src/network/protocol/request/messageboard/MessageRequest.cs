@@ -30,7 +30,7 @@ namespace com.garnorex.ellicia.network.protocol.request.messageboard {
         }
         // The total follows the messages and is written back into the caller's search condition.
         this.messageSearchCondition.total = dis.readInt();
-        this.datas = (object[])ms;
+        this.datas = ms;
       }
       catch (Exception ex) {
         

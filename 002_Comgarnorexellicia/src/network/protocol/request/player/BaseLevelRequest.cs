@@ -42,7 +42,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) babLvs;
+      this.datas = babLvs;
       return true;
     }
 

@@ -35,7 +35,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) baStas;
+      this.datas = baStas;
       return true;
     }
 

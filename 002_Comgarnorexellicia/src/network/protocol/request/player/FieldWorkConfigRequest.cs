@@ -36,7 +36,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
       }
 
       // The result is always one config, never one per record.
-      this.datas = (object[]) new FieldWorkConfig[]{fwconf};
+      this.datas = (new FieldWorkConfig[] { fwconf });
       return true;
     }
 

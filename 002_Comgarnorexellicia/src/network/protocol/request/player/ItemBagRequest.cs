@@ -48,7 +48,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) items;
+      this.datas = items;
       return true;
     }
 

@@ -52,7 +52,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) new JobLevel[]{jobLv};
+      this.datas = (new JobLevel[] { jobLv });
       return true;
     }
 

@@ -55,7 +55,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) new MacroData[]{macD};
+      this.datas = (new MacroData[] { macD });
       return true;
     }
 

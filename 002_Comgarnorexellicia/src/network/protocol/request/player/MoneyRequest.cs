@@ -37,7 +37,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) moneys;
+      this.datas = moneys;
       return true;
     }
 

@@ -56,7 +56,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) qs;
+      this.datas = qs;
       return true;
     }
 

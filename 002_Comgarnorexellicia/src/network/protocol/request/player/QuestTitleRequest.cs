@@ -33,7 +33,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) qts;
+      this.datas = qts;
       return true;
     }
 

@@ -23,7 +23,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
           r[i] = new RecipeList();
           r[i].read(dis);
         }
-        this.datas = (object[]) r;
+        this.datas = r;
       }
       catch (Exception ex) {
         

@@ -43,7 +43,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) new SkillInventory[]{sInv};
+      this.datas = (new SkillInventory[] { sInv });
       return true;
     }
 

@@ -31,7 +31,7 @@ namespace com.garnorex.ellicia.network.protocol.request.player {
         return false;
       }
 
-      this.datas = (object[]) stas;
+      this.datas = stas;
       return true;
     }
 

@@ -38,11 +38,11 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		{
 			// The reply may list several items; only the entry whose id matches the requested item
 			// is kept, so itemId stays null if none matches.
-			int num = (int)dis.readUnsignedByte();
+			int num = dis.readUnsignedByte();
 			for (int i = 0; i < num; i++)
 			{
 				string text = dis.readUTF();
-				int num2 = (int)dis.readUnsignedByte();
+				int num2 = dis.readUnsignedByte();
 				// The server sends seconds; multiplying by 1000 gives milliseconds, e.g. 90
 				// becomes 90000.
 				long millis = dis.readLong() * 1000L;

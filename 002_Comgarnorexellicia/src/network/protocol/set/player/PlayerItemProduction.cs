@@ -53,18 +53,18 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		{
 			if (result)
 			{
-				successCount = (int)dis.readInt();
-				highQualityCount = (int)dis.readInt();
-				failureCount = (int)dis.readInt();
+				successCount = dis.readInt();
+				highQualityCount = dis.readInt();
+				failureCount = dis.readInt();
 				// A count of zero gives empty arrays rather than null; both arrays are indexed in
 				// parallel.
-				int num = (int)dis.readInt();
+				int num = dis.readInt();
 				discardItemIds = new string[num];
 				discardItemStacks = new int[num];
 				for (int i = 0; i < num; i++)
 				{
 					discardItemIds[i] = dis.readUTF();
-					discardItemStacks[i] = (int)dis.readInt();
+					discardItemStacks[i] = dis.readInt();
 				}
 			}
 		}

@@ -40,15 +40,15 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			if (result)
 			{
 				// Both values are read as signed bytes.
-				failureType = (sbyte)dis.readByte();
-				upgradeNum = (sbyte)dis.readByte();
-				int num = (int)dis.readInt();
+				failureType = dis.readByte();
+				upgradeNum = dis.readByte();
+				int num = dis.readInt();
 				discardItemIds = new string[num];
 				discardItemStacks = new int[num];
 				for (int i = 0; i < num; i++)
 				{
 					discardItemIds[i] = dis.readUTF();
-					discardItemStacks[i] = (int)dis.readInt();
+					discardItemStacks[i] = dis.readInt();
 				}
 			}
 		}

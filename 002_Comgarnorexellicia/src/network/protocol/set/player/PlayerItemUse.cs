@@ -156,13 +156,13 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			{
 				// Each result byte matches one entry of sentLog in order; entries past the end of
 				// the array are treated as code 0, a successful use.
-				int num = (int)dis.readByte();
+				int num = dis.readByte();
 				if (num >= 1)
 				{
 					int[] array = new int[num];
 					for (int i = 0; i < num; i++)
 					{
-						array[i] = (int)dis.readByte();
+						array[i] = dis.readByte();
 					}
 					int num2 = 0;
 					foreach (com.garnorex.ellicia.item.Item current in this.sentLog)

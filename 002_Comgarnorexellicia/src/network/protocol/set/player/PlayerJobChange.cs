@@ -34,8 +34,8 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		protected override void getOriginalParameter(DataInputStream dis)
 		{
 			// Both values are read regardless of the result flag.
-			jobData.skillSlotCurrent = (int)dis.readInt();
-			jobData.skillSlotPreserve = (int)dis.readInt();
+			jobData.skillSlotCurrent = dis.readInt();
+			jobData.skillSlotPreserve = dis.readInt();
 		}
 		public override void dispose()
 		{

@@ -64,9 +64,9 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			try
 			{
 				// Counts are unsigned bytes, so each list holds 0 to 255 items.
-				lastGivenPoint = (int) dis.readUnsignedByte();
+				lastGivenPoint = dis.readUnsignedByte();
 				currentPoint = dis.readInt();
-				obtainedItemNumber = (int) dis.readUnsignedByte();
+				obtainedItemNumber = dis.readUnsignedByte();
 				// A count of zero leaves the array null rather than empty, so readers must check
 				// for null.
 				if (obtainedItemNumber == 0)
@@ -81,7 +81,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 						obtainedItem[i] = new LoginBonusItem(dis);
 					}
 				}
-				nextObtainedItemNumber = (int) dis.readUnsignedByte();
+				nextObtainedItemNumber = dis.readUnsignedByte();
 				if (nextObtainedItemNumber == 0)
 				{
 					nextObtainedItem = null;

@@ -51,7 +51,7 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				base.setRequestHeader(dos);
 				dos.writeInt(sendingQuestClear.questId);
 				// getNum is sent as one byte.
-				dos.writeByte((int)sendingQuestClear.getNum);
+				dos.writeByte(sendingQuestClear.getNum);
 				int num = 0;
 				for (QuestFlag questFlag = sendingQuestClear.questFlag; questFlag != null; questFlag = questFlag.next)
 				{
@@ -60,8 +60,8 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				dos.writeByte(num);
 				for (QuestFlag questFlag2 = sendingQuestClear.questFlag; questFlag2 != null; questFlag2 = questFlag2.next)
 				{
-					dos.writeByte((int)questFlag2.number);
-					dos.writeByte((int)questFlag2.value);
+					dos.writeByte(questFlag2.number);
+					dos.writeByte(questFlag2.value);
 				}
 			}
 			catch (Exception ex)
@@ -77,12 +77,12 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 			{
 				// The item count is read as a signed byte, so a value above 127 would come out
 				// negative and the array allocation would throw.
-				Item[] array = new Item[(int)dis.readByte()];
+				Item[] array = new Item[(dis.readByte())];
 				for (int i = 0; i < array.Length; i++)
 				{
 					array[i] = new Item();
 					array[i].id = dis.readUTF();
-					array[i].stack = (int)dis.readInt();
+					array[i].stack = dis.readInt();
 				}
 				deleteItems = array;
 			}

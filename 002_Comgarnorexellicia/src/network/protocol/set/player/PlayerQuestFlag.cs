@@ -90,8 +90,8 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				{
 					// The id is sent as an int; number and value are each cut down to one byte.
 					dos.writeInt(questFlag2.id);
-					dos.writeByte((int)questFlag2.number);
-					dos.writeByte((int)questFlag2.value);
+					dos.writeByte(questFlag2.number);
+					dos.writeByte(questFlag2.value);
 				}
 			}
 			catch (Exception ex)

@@ -126,12 +126,12 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 				{
 					if (changeArea != 0)
 					{
-						dos.writeByte((int)changeArea);
+						dos.writeByte(changeArea);
 						changeArea = 0;
 					}
 					else
 					{
-						dos.writeByte((int)FieldData.PLAYER_POSITION.area);
+						dos.writeByte(FieldData.PLAYER_POSITION.area);
 					}
 				}
 				// Recorded after writing, so the next send compares against this field.
@@ -170,12 +170,12 @@ namespace com.garnorex.ellicia.network.protocol.set.player
 		{
 			if (result)
 			{
-				FieldData.PLAYER_POSITION.area = (sbyte)dis.readByte();
+				FieldData.PLAYER_POSITION.area = dis.readByte();
 				// A 1 here means the server is moving the player: a destination field and warp
 				// footstep follow.
 				if (1 == dis.readByte())
 				{
-					moveFieldId = (int)dis.readInt();
+					moveFieldId = dis.readInt();
 					Footstep footstep = new Footstep();
 					footstep.createWarp(dis);
 					moveFootstep = footstep;

@@ -75,7 +75,7 @@ namespace com.garnorex.android.android.Billing2020_sou
 			// and client runs only until isInit is set.
 			if( billingManager == null ) 
 			{
-				billingManager		= new GarnorexBillingClient( this, (Activity)Global_each_platform.mActivity );
+				billingManager		= new GarnorexBillingClient( this, Global_each_platform.mActivity);
 			}
 
 			if ( !isInit && billingManager != null ) 
