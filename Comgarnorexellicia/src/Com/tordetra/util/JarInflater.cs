@@ -51,12 +51,7 @@ namespace com.tordetra.util
 					{
 						// Read until the end of the entry, since the size may be unknown.
 						MemoryStream ms = new MemoryStream();
-						byte[] chunk = new byte[4096];
-						int n;
-						while ((n = zip.Read(chunk, 0, chunk.Length)) > 0)
-						{
-							ms.Write(chunk, 0, n);
-						}
+						zip.CopyTo(ms);
 						byte[] buffer = ms.ToArray();
 						// A duplicate entry name makes Add throw; the catch then stops reading,
 						// keeping only the entries collected so far.
