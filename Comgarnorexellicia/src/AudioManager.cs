@@ -550,9 +550,9 @@ namespace com.garnorex.ellicia
             {
                 return;
             }
+            threadRunningFlag = true;
             Thread thread = new Thread(() =>
             {
-                threadRunningFlag = true;
                 CreateSEThread(id);
                 threadRunningFlag = false;
             });
