@@ -164,7 +164,10 @@ namespace com.tordetra.ui.util3d
 			Vector4 vector2;
 			vector2 = default(Vector4);
 			vector2 = Vector4.Transform(vector, this.mat);
-			_out = new Vector4D(vector2.X, vector2.Y, vector2.Z, vector2.Z);
+			_out.X = vector2.X;
+			_out.Y = vector2.Y;
+			_out.Z = vector2.Z;
+			_out.W = vector2.W;
 		}
 
 		public void transVector(Vector3D _in, Vector3D _out)
