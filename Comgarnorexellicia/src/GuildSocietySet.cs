@@ -18,7 +18,7 @@ namespace com.garnorex.ellicia
 	namespace network.protocol.set.player
 	{
 		/// <summary>
-		/// Sets the guild's society by id; on reply it resets guild skills and records the id
+		/// Sets the guild's society by id; on success it resets guild skills and records the id
 		/// locally.
 		/// </summary>
 		public class GuildSocietySet : DataSetProtocol
@@ -55,9 +55,9 @@ namespace com.garnorex.ellicia
 			
 			protected override void  getOriginalParameter(DataInputStream dis)
 			{
-				// This local update runs whatever the result is, and indexNumber has to be a valid
-				// index into society.
-				if (myGuild != null)
+				// The local update runs only when the server accepted the change, and indexNumber has
+				// to be a valid index into society.
+				if (result == true && myGuild != null)
 				{
 					FieldData.PLAYER_SKILL_INVENTORY.resetSkill(fieldScene, Skill.STATE_GUILD);
 					Tools.trace("guildSkill resetted");

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using com.garnorex.ellicia;
 using com.garnorex.ellicia.blacklist;
 using com.garnorex.ellicia.character.status;
 using com.garnorex.ellicia.chat;
@@ -185,6 +186,26 @@ namespace Ellicia.Tests
 			Send(a, check, data = new GuildDataRequest());
 			Assert.True(check.result, Programs.Text(server.Log));
 			Assert.Equal(GuildMember.TYPE_MASTER, ((GuildData[])data.datas)[0].members[1].type);
+		}
+
+		// 氏族 chosen by a player who is no guild master (ScriptCommandEllicia.selectSociety): the server refuses it
+		// (error 2), and the guild's society stays as it was.
+		[Fact]
+		public void RefusedSocietyLeavesTheGuildAsItWas()
+		{
+			GameApp app = GameApp.Start();
+			FieldScene fs = app.EnterField("Clan" + app.Server.Http);
+			GuildData guild = new GuildData { society = new[] { new GuildSociety() } };
+			GuildSocietySet set = new GuildSocietySet(fs, 1, guild, 0);
+			MoneyRequest next = new MoneyRequest(false);
+			app.Run(() =>
+			{
+				NetworkThread.gameServerTCPConnector.add(set);
+				NetworkThread.gameServerTCPConnector.add(next);
+			});
+			Assert.True(GameApp.WaitFor(() => next.datas != null), Programs.Text(app.Server.Log));
+			Assert.Equal(2, set.error);
+			Assert.Equal(0, guild.society[0].id);
 		}
 
 		[Fact]
