@@ -438,7 +438,6 @@ namespace com.garnorex.ellicia.network
 			}
 			finally
 			{
-				this.isConnecting = false;
 				try
 				{
 					byteDataOutputStream.close();
@@ -466,6 +465,9 @@ namespace com.garnorex.ellicia.network
 				{
                     ExMethod.printStackTrace(ex2);
 				}
+				// Cleared only after reset(), so a protocol added meanwhile goes to reserve and is
+				// moved into the next batch instead of being dropped with the sent one.
+				this.isConnecting = false;
 				Tools_common.SystemGCCollect();
 			}
 		}

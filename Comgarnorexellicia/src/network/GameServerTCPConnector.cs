@@ -522,7 +522,6 @@ namespace com.garnorex.ellicia.network
 			}
 			finally
 			{
-				isConnecting = false;
 				bool allClose = false;
 				try
 				{
@@ -564,6 +563,9 @@ namespace com.garnorex.ellicia.network
 						dis = null;
 					}
 				}
+				// Cleared only after reset(), so a protocol added meanwhile goes to reserve and is
+				// moved into the next batch instead of being dropped with the sent one.
+				isConnecting = false;
 				Tools_common.ThreadSleep(200);
 			}
 		}
