@@ -20,6 +20,7 @@ using com.garnorex.ellicia.network.protocol.request.master;
 using com.garnorex.ellicia.network.protocol.request.player;
 using com.garnorex.ellicia.network.protocol.set;
 using com.garnorex.ellicia.network.protocol.set.player;
+using com.garnorex.ellicia.network.protocol.set.player.summon;
 using com.garnorex.ellicia.quest;
 using com.garnorex.ellicia.script;
 using com.garnorex.ellicia.skill;
@@ -169,6 +170,17 @@ namespace Ellicia.Tests
 			WaitText(script, "ﾌﾟﾙﾌﾟﾙがついてきた。");
 			SummonedMonster minion = app.Run(() => Assert.Single(fs.listSummonedMonster));
 			Assert.Equal(1, minion.master.id);
+			// A warp gives one step to the player's and the minions' position sets (FieldWarpDialog): the minion's
+			// next step (SummonedMonsterUpdate) joins its own chain, not the player's.
+			com.garnorex.ellicia.character.log.Footstep warp = new com.garnorex.ellicia.character.log.Footstep { isWarp = true };
+			app.Run(() =>
+			{
+				new PlayerSavePosition().setFieldChange(warp);
+				PlayerSummonPositionSet minions = new PlayerSummonPositionSet(fs);
+				minions.setFieldChange(warp);
+				minions.set(new com.garnorex.ellicia.character.log.Footstep(), minion.summonIndex, minion.condition);
+			});
+			Assert.Null(warp.next);
 			app.Key(Keycode.Space);
 			Choose(fs, script, "やめる");
 

@@ -113,7 +113,9 @@ namespace com.garnorex.ellicia.network.protocol.@set.player.summon
 
 		/// <summary>
 		/// Slot i is bound to minion i, so the minion array must not be longer than the slot array.
-		/// Any chain already in the slot is replaced, not appended to.
+		/// Any chain already in the slot is replaced, not appended to. Each slot gets its own copy of
+		/// the step, since the caller gives the same step to PlayerSavePosition and later steps are
+		/// appended to each chain.
 		/// </summary>
 		public void setFieldChange(com.garnorex.ellicia.character.log.Footstep footstep)
 		{
@@ -127,7 +129,7 @@ namespace com.garnorex.ellicia.network.protocol.@set.player.summon
 					eachMonsFootStep[i].usingFlag = true;
 					eachMonsFootStep[i].summonId = summonIndex;
 					eachMonsFootStep[i].condition = condition;
-					eachMonsFootStep[i].footstep = footstep;
+					eachMonsFootStep[i].footstep = new com.garnorex.ellicia.character.log.Footstep { x = footstep.x, y = footstep.y, z = footstep.z, degree = footstep.degree, isWarp = footstep.isWarp };
 				}
 			}
 		}
