@@ -19,6 +19,12 @@ namespace com.garnorex.ellicia.m3g
 		private Vector3D mRotation = new Vector3D();
 		
 		/// <summary>
+		/// GL buffers of vertex and index arrays the garbage collector has finalized. The
+		/// finalizer thread has no GL context, so Render deletes them on the GL thread.
+		/// </summary>
+		public static System.Collections.Generic.List<uint> releasedBufferIds = new System.Collections.Generic.List<uint>();
+		
+		/// <summary>
 		/// Uploads data once into a new GL buffer for static drawing and returns its id. Only
 		/// byte[] and ushort[] arrays are uploaded. The target is unbound afterwards so later
 		/// client-side pointer calls are not read as buffer offsets.
@@ -55,10 +61,19 @@ namespace com.garnorex.ellicia.m3g
 		
 		/// <summary>
 		/// Draws only World objects; any other type leaves the matrix stack untouched. The push/pop
-		/// pair keeps the caller's modelview intact whether or not a transform is given.
+		/// pair keeps the caller's modelview intact whether or not a transform is given. Buffers in
+		/// releasedBufferIds are deleted first.
 		/// </summary>
 		public void Render(D4DObject obj, Transform trans)
 		{
+			lock (releasedBufferIds)
+			{
+				if (releasedBufferIds.Count > 0)
+				{
+					GL.DeleteBuffers(releasedBufferIds.Count, releasedBufferIds.ToArray());
+					releasedBufferIds.Clear();
+				}
+			}
 			if(obj == null)
 				return;
 			

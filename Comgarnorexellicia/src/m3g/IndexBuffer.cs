@@ -5,8 +5,8 @@ using OpenTK.Platform.Android;
 namespace com.garnorex.ellicia.m3g
 {
 	/// <summary>
-	/// Holds 16-bit vertex indices and, optionally, a GL buffer id that is released when the object
-	/// is finalized.
+	/// Holds 16-bit vertex indices and, optionally, a GL buffer id that is handed to
+	/// Graphics3D.releasedBufferIds when the object is finalized.
 	/// </summary>
 	public class
 		IndexBuffer : D4DObject
@@ -23,7 +23,7 @@ namespace com.garnorex.ellicia.m3g
 		{
 			mIndies = null;
 			if (mBufferId > 0)
-				GL.DeleteBuffers(1,ref mBufferId); 
+				lock (Graphics3D.releasedBufferIds) Graphics3D.releasedBufferIds.Add(mBufferId); 
 		}	// ~IndexBuffer()
 		
 		// インデックス数取得

@@ -32,7 +32,8 @@ namespace com.garnorex.ellicia.m3g
       this.mVertices = null;
       if ((int) this.mBufferId == 0)
         return;
-      GL.DeleteBuffers(1, ref this.mBufferId);
+      lock (Graphics3D.releasedBufferIds)
+        Graphics3D.releasedBufferIds.Add(this.mBufferId);
     }
 
     public byte[] GetVertices()
