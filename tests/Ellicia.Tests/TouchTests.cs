@@ -113,6 +113,22 @@ namespace Ellicia.Tests
 			Assert.True(GameApp.WaitFor(() => !app.Run(() => fs.dialog.isActive())));
 		}
 
+		// A device's keys each hold a bit of the canvas's key state: D (10) stays down while F (11) is pressed and let go.
+		[Fact]
+		public void ReleasedKeyLeavesTheHeldOneDown()
+		{
+			long held = app.Run(() =>
+			{
+				app.Activity.OnKeyDown(Keycode.D, new KeyEvent(KeyEventActions.Down, Keycode.D));
+				app.Activity.OnKeyDown(Keycode.F, new KeyEvent(KeyEventActions.Down, Keycode.F));
+				app.Activity.OnKeyUp(Keycode.F, new KeyEvent(KeyEventActions.Up, Keycode.F));
+				long state = com.garnorex.ellicia.Ellicia.gameThread.canvas.mKeyState;
+				app.Activity.OnKeyUp(Keycode.D, new KeyEvent(KeyEventActions.Up, Keycode.D));
+				return state;
+			});
+			Assert.Equal(1L << 10, held & (3L << 10));
+		}
+
 		// Opens the question, as FieldMenuConfiguration does on a preset.
 		void Ask(FieldScene fs, ConfigurationSet preset)
 		{

@@ -470,11 +470,10 @@ namespace com.garnorex.android
 			}
 			int docomoKeyCode = Tools.convertKeyCodeAndroidToDocomo(keyCode);
 
-			// Clears the key's bit by shifting a mask with bit 0 cleared: code 3 gives 0xFFFFFFF0,
-			// which also clears bits 0 to 2.
-			uint buf = 0xfffffffe;
+			// Clears only the key's bit: code 3 gives 0xFFFFFFF7, so other held keys stay down.
+			uint buf = 1;
 			buf <<= docomoKeyCode;
-			Ellicia.gameThread.canvas.mKeyState &= buf;
+			Ellicia.gameThread.canvas.mKeyState &= ~buf;
 
 			return base.OnKeyUp(keyCode, keyEvent);
 		}
@@ -527,16 +526,16 @@ namespace com.garnorex.android
 
 		public void openWebUIThread()
 		{
-			WebRequest request = WebRequest.Create(mOpenUrlStr);
-			request.Timeout = 15000;
-			WebResponse response = request.GetResponse();
-			Stream stream = response.GetResponseStream();
-			StreamReader reader = new StreamReader(stream);
-			String result = reader.ReadToEnd();
-			reader.Close();
-
 			try
 			{
+				WebRequest request = WebRequest.Create(mOpenUrlStr);
+				request.Timeout = 15000;
+				WebResponse response = request.GetResponse();
+				Stream stream = response.GetResponseStream();
+				StreamReader reader = new StreamReader(stream);
+				String result = reader.ReadToEnd();
+				reader.Close();
+
 				mWebView.LoadData(result, "", "UTF-8");
 				mWebView.SetWebViewClient(new WebViewClient());
 
@@ -544,7 +543,7 @@ namespace com.garnorex.android
 				r3.AddRule(LayoutRules.RightOf, 1);
 				mMain.AddView(mWebView, r3);
 
-				mWebView.LoadUrl("http://www.google.co.jp");
+				mWebView.LoadUrl(mOpenUrlStr);
 			}
 			catch ( Exception e)
 			{
