@@ -323,8 +323,8 @@ namespace com.garnorex.ellicia.character
 		/// </summary>
 		public static void Clear(Route[] nodeArray)
 		{
-			// Breaks only the next links, from the tail back; the prev links stay and the tail
-			// entry is not cleared.
+			// Breaks only the next links, from the tail back; the prev links stay. Both entries
+			// are cleared, so the list reads as empty.
 			Route tempPT = nodeArray[1];
 			while (tempPT != null)
 			{
@@ -332,6 +332,7 @@ namespace com.garnorex.ellicia.character
 				tempPT = tempPT.prev;
 			}
 			nodeArray[0] = null;
+			nodeArray[1] = null;
 		}
 		public static Route Search(Vector3D vec, Route[] nodeArray)
 		{
