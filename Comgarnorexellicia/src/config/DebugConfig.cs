@@ -11,6 +11,10 @@ namespace com.garnorex.ellicia.config {
 			try {
 				configure = new Configure();
 				configure.create("debug.txt", false);
+				// Without the file the switches keep their defaults (off).
+				if (!configure.checkLoadedSuccessful()) {
+					return;
+				}
 				// A switch is on only when its value is exactly "1". Any other value, or a missing
 				// key, turns it off.
 				isNormalDeleteInfo = "1".Equals(configure.getValue("NORMAL_DELETE_INFO"));
