@@ -220,6 +220,7 @@ namespace com.garnorex.ellicia.network
 
 		public virtual void opensAsGET(string path, IDResource res)
 		{
+			isConnecting = true;
 			string url = cdnResourceUrl(path, res);
 			responseData = new Resource(0);
 
